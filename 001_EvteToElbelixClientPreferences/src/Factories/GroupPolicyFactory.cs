@@ -1,0 +1,26 @@
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Contracts.Preferences;
+using EvteTo.Elbelix.Client.Infra;
+
+namespace EvteTo.Elbelix.Client.Preferences.Factories
+{
+    public class GroupPolicyFactory : IGroupPolicyFactory
+    {
+        private readonly IRegistryService regService;
+
+        /// <summary>
+        /// The scope defaults to both the Local and Machine flags. Every policy this factory
+        /// creates shares the one injected registry service.
+        /// </summary>
+        public IGroupPolicy Create(string keyName, string valueName, RegScope scope = RegScope.Local | RegScope.Machine)
+        {
+            return new GroupPolicy(regService, keyName, valueName, scope);
+        }
+
+        // DI constructor
+        public GroupPolicyFactory(IRegistryService regService)
+        {
+            this.regService = regService;
+        }
+    }
+}

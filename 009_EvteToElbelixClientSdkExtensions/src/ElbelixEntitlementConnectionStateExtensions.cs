@@ -1,0 +1,19 @@
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.SDK;
+
+namespace EvteTo.Elbelix.Client.SdkExtensions
+{
+    public static class ElbelixEntitlementConnectionStateExtensions
+    {
+        public static EntitlementConnectionState ToConnectionState(this ElbelixEntitlementConnectionState state)
+        {
+            return state switch
+            {
+                ElbelixEntitlementConnectionState.Unknown => EntitlementConnectionState.Unknown,
+                ElbelixEntitlementConnectionState.Logoff => EntitlementConnectionState.Logoff,
+                ElbelixEntitlementConnectionState.Connected => EntitlementConnectionState.Connected,
+                _ => EntitlementConnectionState.Unknown
+            };
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.SDK;
+
+
+namespace EvteTo.Elbelix.Client.SdkExtensions
+{
+    public static class EntitlementSourceExtensions
+    {
+        public static EntitlementSource ToSource(this ElbelixSource source)
+        {
+            return source switch
+            {
+                ElbelixSource.ConnectionServer => EntitlementSource.ConnectionServer,
+                ElbelixSource.Cloud => EntitlementSource.Cloud,
+                _ => EntitlementSource.ConnectionServer
+            };
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.Contracts
+{
+    public enum LaunchingType
+    {
+        ParametricLaunch = 1,
+        ControllerApiLaunch,
+        UserLaunch
+    }
+}

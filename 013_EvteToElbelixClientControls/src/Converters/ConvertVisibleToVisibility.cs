@@ -1,0 +1,70 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace EvteTo.Elbelix.Client.Controls.Converters;
+
+//
+// Summary:
+//     Converts a Boolean to/from a Visibility.
+[ValueConversion(typeof(bool), typeof(Visibility))]
+public class ConvertVisibleToVisibility : IValueConverter
+{
+    //
+    // Summary:
+    //     Converts a Boolean to a Visibility enumeration value.
+    //
+    // Parameters:
+    //   value:
+    //     The System.Boolean value to convert.
+    //
+    //   targetType:
+    //     The target type, which should be the System.Windows.Visibility type.
+    //
+    //   parameter:
+    //     This parameter is not used.
+    //
+    //   culture:
+    //     This parameter is not used.
+    //
+    // Returns:
+    //     A Visibility.Visible value if value is a Boolean with a value of true; otherwise,
+    //     if value is a Boolean with a value of false, the converter returns Visibility.Collapsed.
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        // Convert.ToBoolean accepts bools, numbers and "True"/"False" strings; a failure lands in
+        // the catch.
+        try
+        {
+            return (System.Convert.ToBoolean(value) ? Visibility.Visible : Visibility.Collapsed);
+        }
+        catch 
+        { }
+        // Input that cannot be converted collapses the element, the same as false.
+        return Visibility.Collapsed;
+    }
+
+    //
+    // Summary:
+    //     Converts a Visibility enumeration value to a Boolean value.
+    //
+    // Parameters:
+    //   value:
+    //     The System.Windows.Visibility value to test.
+    //
+    //   targetType:
+    //     The target type, which should be the System.Boolean type.
+    //
+    //   parameter:
+    //     This parameter is not used.
+    //
+    //   culture:
+    //     This parameter is not used.
+    //
+    // Returns:
+    //     true if value is a Visibility with a value of Visibility.Visible; otherwise
+    //     the converter returns false.
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        => (((Visibility)value) == Visibility.Visible);
+}

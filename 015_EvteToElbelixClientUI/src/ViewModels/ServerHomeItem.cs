@@ -1,0 +1,28 @@
+using Prism.Mvvm;
+using System.Windows.Media;
+
+namespace EvteTo.Elbelix.Client.UI.ViewModels
+{
+    /// <summary>
+    /// Describes a server tile; the name is fixed at construction and the image can be set later.
+    /// </summary>
+    public class ServerHomeItem : BindableBase
+    {
+        private string name;
+
+        public string Name
+        {
+            get
+            {
+                return name;
+            }
+        }
+
+        public Geometry Image { get; set; }
+
+        public ServerHomeItem(string name)
+        {
+            this.name = name;
+        }
+    }
+}

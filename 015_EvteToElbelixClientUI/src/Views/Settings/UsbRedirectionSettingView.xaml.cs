@@ -1,0 +1,10 @@
+namespace EvteTo.Elbelix.Client.UI.Views.Settings;
+
+public partial class UsbRedirectionSettingView : UserControl
+{
+    public UsbRedirectionSettingView()
+    {
+        // Loads the XAML-defined layout; the page has no code-behind logic beyond this.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,12 @@
+namespace EvteTo.Elbelix.Client.UI.Views;
+
+public partial class ShortcutInstallConfirmView
+{
+    /// <summary>
+    /// InitializeComponent loads the XAML markup; named elements are null until it runs.
+    /// </summary>
+    public ShortcutInstallConfirmView()
+    {
+        InitializeComponent();
+    }
+}

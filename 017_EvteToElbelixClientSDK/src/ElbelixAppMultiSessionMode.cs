@@ -1,0 +1,12 @@
+using EvteTo.Elbelix.Client.SDK.Utils;
+
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixAppMultiSessionMode
+   {
+      Disabled,
+      DefaultOff,
+      DefaultOn,
+      EnabledEnforced
+   }
+}

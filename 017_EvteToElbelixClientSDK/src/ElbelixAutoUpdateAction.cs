@@ -1,0 +1,10 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixAutoUpdateAction
+   {
+      Downloading,
+      Verifying,
+      Extracting,
+      Installing
+   }
+}

@@ -1,0 +1,4 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public delegate void ElbelixEventHandler<TEventArgs>(TEventArgs args);
+}

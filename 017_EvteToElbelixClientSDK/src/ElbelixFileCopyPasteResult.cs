@@ -1,0 +1,7 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixFileCopyPasteResult
+   {
+      GeneralError = 1
+   }
+}

@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixFileDragDropResult
+   {
+      Success = 1,
+      Cancelled,
+      GeneralError
+   }
+}

@@ -1,0 +1,8 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixFolderRedirectionMode
+   {
+      Normal = 0,
+      ForcedByAgent
+   }
+}

@@ -1,0 +1,8 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixPasscodeAuthType
+   {
+      RSA_SECURID,
+      RADIUS
+   }
+}

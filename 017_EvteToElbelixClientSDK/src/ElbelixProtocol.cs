@@ -1,0 +1,10 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixProtocol
+   {
+      Unknown,
+      PCoIP = 1,
+      Blast = 2,
+      RDP = 4
+   }
+}

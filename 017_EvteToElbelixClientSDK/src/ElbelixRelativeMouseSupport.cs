@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixRelativeMouseSupport
+   {
+      Unknown,
+      Supported,
+      Unsupported
+   }
+}

@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public enum ElbelixWebrtcSharingPerm
+   {
+      Undefined = -1,
+      Deny,
+      Allow
+   }
+}

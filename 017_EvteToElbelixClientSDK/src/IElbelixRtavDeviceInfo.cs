@@ -1,0 +1,8 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public interface IElbelixRtavDeviceInfo
+   {
+      string Id { get; set; }
+      string Name { get; set; }
+   }
+}

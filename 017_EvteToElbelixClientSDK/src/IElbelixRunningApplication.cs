@@ -1,0 +1,8 @@
+namespace EvteTo.Elbelix.Client.SDK
+{
+   public interface IElbelixRunningApplication
+   {
+      string Name { get; }
+      string Icon { get; }
+   }
+}
