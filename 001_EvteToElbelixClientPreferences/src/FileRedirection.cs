@@ -48,7 +48,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             Preference = preference ?? new XElement("FileRedirection");
         }
 
-        public FileRedirection(IEnumerable<IAppExtensionInfo> appExtensionInfos) : this(null)
+        public FileRedirection(IEnumerable<IAppExtensionInfo> appExtensionInfos) : this((XElement)null)
         {
             AppExtensionInfos = appExtensionInfos;
         }

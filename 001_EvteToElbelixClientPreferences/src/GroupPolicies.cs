@@ -268,7 +268,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // reused afterwards. The value itself is read through GetValue on every call. The
                 // null check and the assignment are not synchronized, so concurrent first accesses
                 // may each create an object.
-                return (this.serverURL ?? (this.serverURL = this.groupPolicyFactory.Create(ClientRegistry, "ServerURL", RegScope.Machine))).GetValue();
+                return (this.serverURL ?? (this.serverURL = this.groupPolicyFactory.Create(ClientRegistry, "ServerURL", RegScope.ALL))).GetValue();
             }
         }
 
@@ -279,7 +279,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.userName ?? (this.userName = this.groupPolicyFactory.Create(ClientRegistry, "UserName", RegScope.Machine))).GetValue();
+                return (this.userName ?? (this.userName = this.groupPolicyFactory.Create(ClientRegistry, "UserName", RegScope.ALL))).GetValue();
             }
         }
 
@@ -293,7 +293,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // Created on every access and never cached, so no policy object for the password
                 // stays referenced by this instance. Each call returns a new SecureString that the
                 // caller is responsible for.
-                return this.groupPolicyFactory.Create(ClientRegistry, "Password", RegScope.Machine).GetSecureValue();
+                return this.groupPolicyFactory.Create(ClientRegistry, "Password", RegScope.ALL).GetSecureValue();
             }
         }
 
@@ -304,7 +304,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.domainName ?? (this.domainName = this.groupPolicyFactory.Create(ClientRegistry, "DomainName", RegScope.Machine))).GetValue();
+                return (this.domainName ?? (this.domainName = this.groupPolicyFactory.Create(ClientRegistry, "DomainName", RegScope.ALL))).GetValue();
             }
         }
 
@@ -315,7 +315,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.desktopName ?? (this.desktopName = this.groupPolicyFactory.Create(ClientRegistry, "DesktopName", RegScope.Machine))).GetValue();
+                return (this.desktopName ?? (this.desktopName = this.groupPolicyFactory.Create(ClientRegistry, "DesktopName", RegScope.ALL))).GetValue();
             }
         }
 
@@ -328,7 +328,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Read fresh on every access, not cached. Invalid or unset text yields null rather
                 // than an exception, because it is validated before conversion.
-                string value = this.groupPolicyFactory.Create(ClientRegistry, "DesktopLayout", RegScope.Machine).GetValue();
+                string value = this.groupPolicyFactory.Create(ClientRegistry, "DesktopLayout", RegScope.ALL).GetValue();
                 if (value.IsValidDesktopLayout())
                 {
                     // The two out values from ValueToDesktopLayout are not needed for the layout
@@ -349,7 +349,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoSyncToggleKeys ?? (this.autoSyncToggleKeys = this.groupPolicyFactory.Create(ClientRegistry, "AutoSyncToggleKeys", RegScope.Machine))).GetValue<bool>();
+                return (this.autoSyncToggleKeys ?? (this.autoSyncToggleKeys = this.groupPolicyFactory.Create(ClientRegistry, "AutoSyncToggleKeys", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -377,7 +377,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.lockedGuestWidth ?? (this.lockedGuestWidth = this.groupPolicyFactory.Create(ClientRegistry, "LockedGuestWidth", RegScope.Machine))).GetValue<int>();
+                return (this.lockedGuestWidth ?? (this.lockedGuestWidth = this.groupPolicyFactory.Create(ClientRegistry, "LockedGuestWidth", RegScope.ALL))).GetValue<int>();
             }
         }
 
@@ -385,7 +385,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.lockedGuestHeight ?? (this.lockedGuestHeight = this.groupPolicyFactory.Create(ClientRegistry, "LockedGuestHeight", RegScope.Machine))).GetValue<int>();
+                return (this.lockedGuestHeight ?? (this.lockedGuestHeight = this.groupPolicyFactory.Create(ClientRegistry, "LockedGuestHeight", RegScope.ALL))).GetValue<int>();
             }
         }
 
@@ -398,7 +398,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Reads from the Local scope, while the neighbouring security settings use
                 // Machine.
-                return (this.enableFIPSMode ?? (this.enableFIPSMode = this.groupPolicyFactory.Create(SecurityRegistry, "EnableFIPSMode", RegScope.Local))).GetValue<bool>();
+                return (this.enableFIPSMode ?? (this.enableFIPSMode = this.groupPolicyFactory.Create(SecurityRegistry, "EnableFIPSMode", RegScope.HKLM))).GetValue<bool>();
             }
         }
 
@@ -409,7 +409,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableSmartCardSSO ?? (this.enableSmartCardSSO = this.groupPolicyFactory.Create(SecurityRegistry, "EnableSmartCardSSO", RegScope.Machine))).GetValue<bool>();
+                return (this.enableSmartCardSSO ?? (this.enableSmartCardSSO = this.groupPolicyFactory.Create(SecurityRegistry, "EnableSmartCardSSO", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -420,7 +420,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.ignoreRevocation ?? (this.ignoreRevocation = this.groupPolicyFactory.Create(SecurityRegistry, "IgnoreRevocation", RegScope.Machine))).GetValue<bool>();
+                return (this.ignoreRevocation ?? (this.ignoreRevocation = this.groupPolicyFactory.Create(SecurityRegistry, "IgnoreRevocation", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -431,7 +431,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.noTSCAddins ?? (this.noTSCAddins = this.groupPolicyFactory.Create(ClientRegistry, "NoTSCAddins", RegScope.Machine))).GetValue<bool>();
+                return (this.noTSCAddins ?? (this.noTSCAddins = this.groupPolicyFactory.Create(ClientRegistry, "NoTSCAddins", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -442,7 +442,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableTimeZoneForwarding ?? (this.disableTimeZoneForwarding = this.groupPolicyFactory.Create(ClientRegistry, "DisableTimeZoneForwarding", RegScope.Machine))).GetValue<bool>();
+                return (this.disableTimeZoneForwarding ?? (this.disableTimeZoneForwarding = this.groupPolicyFactory.Create(ClientRegistry, "DisableTimeZoneForwarding", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -453,7 +453,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.automaticInputFocus ?? (this.automaticInputFocus = this.groupPolicyFactory.Create(ClientRegistry, "AutomaticInputFocus", RegScope.Machine))).GetValue<bool>();
+                return (this.automaticInputFocus ?? (this.automaticInputFocus = this.groupPolicyFactory.Create(ClientRegistry, "AutomaticInputFocus", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -464,7 +464,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableToast ?? (this.disableToast = this.groupPolicyFactory.Create(ClientRegistry, "DisableToast", RegScope.Machine))).GetValue<bool>();
+                return (this.disableToast ?? (this.disableToast = this.groupPolicyFactory.Create(ClientRegistry, "DisableToast", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -475,7 +475,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableHomeSiteRedirection ?? (this.enableHomeSiteRedirection = this.groupPolicyFactory.Create(ClientRegistry, "EnableHomeSiteRedirection", RegScope.Machine))).GetValue<bool>();
+                return (this.enableHomeSiteRedirection ?? (this.enableHomeSiteRedirection = this.groupPolicyFactory.Create(ClientRegistry, "EnableHomeSiteRedirection", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -486,7 +486,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableRelativeMouse ?? (this.enableRelativeMouse = this.groupPolicyFactory.Create(ClientRegistry, "EnableRelativeMouse", RegScope.Machine))).GetValue<bool>();
+                return (this.enableRelativeMouse ?? (this.enableRelativeMouse = this.groupPolicyFactory.Create(ClientRegistry, "EnableRelativeMouse", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -497,7 +497,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableDisconnectMessages ?? (this.disableDisconnectMessages = this.groupPolicyFactory.Create(ClientRegistry, "DisableDisconnectMessages", RegScope.Machine))).GetValue<bool>();
+                return (this.disableDisconnectMessages ?? (this.disableDisconnectMessages = this.groupPolicyFactory.Create(ClientRegistry, "DisableDisconnectMessages", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -508,7 +508,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableServerSessionTimeOutMessage ?? (this.disableServerSessionTimeOutMessage = this.groupPolicyFactory.Create(ClientRegistry, "DisableServerSessionTimeOutMessage", RegScope.Machine))).GetValue<bool>();
+                return (this.disableServerSessionTimeOutMessage ?? (this.disableServerSessionTimeOutMessage = this.groupPolicyFactory.Create(ClientRegistry, "DisableServerSessionTimeOutMessage", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -519,7 +519,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideClientAfterLaunchSession ?? (this.hideClientAfterLaunchSession = this.groupPolicyFactory.Create(ClientRegistry, "HideClientAfterLaunchSession", RegScope.Machine))).GetValue<bool>();
+                return (this.hideClientAfterLaunchSession ?? (this.hideClientAfterLaunchSession = this.groupPolicyFactory.Create(ClientRegistry, "HideClientAfterLaunchSession", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -530,7 +530,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableJumplist ?? (this.enableJumplist = this.groupPolicyFactory.Create(SecurityRegistry, "EnableJumplist", RegScope.Machine))).GetValue<bool>();
+                return (this.enableJumplist ?? (this.enableJumplist = this.groupPolicyFactory.Create(SecurityRegistry, "EnableJumplist", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -541,7 +541,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.azureActiveDirectoryEnabled ?? (this.azureActiveDirectoryEnabled = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLogin", RegScope.Machine))).GetValue<bool>();
+                return (this.azureActiveDirectoryEnabled ?? (this.azureActiveDirectoryEnabled = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLogin", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -552,7 +552,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.azureActiveDirectoryDisplay ?? (this.azureActiveDirectoryDisplay = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLogin_Display", RegScope.Machine))).GetValue<bool>();
+                return (this.azureActiveDirectoryDisplay ?? (this.azureActiveDirectoryDisplay = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLogin_Display", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -563,7 +563,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.azureActiveDirectoryVADCAlwaysPrompt ?? (this.azureActiveDirectoryVADCAlwaysPrompt = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLoginVADCAlwaysPrompt", RegScope.Machine))).GetValue<bool>();
+                return (this.azureActiveDirectoryVADCAlwaysPrompt ?? (this.azureActiveDirectoryVADCAlwaysPrompt = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLoginVADCAlwaysPrompt", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -574,7 +574,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.azureActiveDirectoryLoginVADCEnabled ?? (this.azureActiveDirectoryLoginVADCEnabled = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLoginVADCEnabled", RegScope.Machine))).GetValue<bool>();
+                return (this.azureActiveDirectoryLoginVADCEnabled ?? (this.azureActiveDirectoryLoginVADCEnabled = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryLoginVADCEnabled", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -585,7 +585,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.azureActiveDirectoryClientId ?? (this.azureActiveDirectoryClientId = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryClientId", RegScope.Machine))).GetValue();
+                return (this.azureActiveDirectoryClientId ?? (this.azureActiveDirectoryClientId = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryClientId", RegScope.ALL))).GetValue();
             }
         }
 
@@ -596,7 +596,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.azureActiveDirectoryDeviceResourceUriPrefix ?? (this.azureActiveDirectoryDeviceResourceUriPrefix = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryDeviceResourceUriPrefix", RegScope.Machine))).GetValue();
+                return (this.azureActiveDirectoryDeviceResourceUriPrefix ?? (this.azureActiveDirectoryDeviceResourceUriPrefix = this.groupPolicyFactory.Create(SecurityRegistry, "AzureActiveDirectoryDeviceResourceUriPrefix", RegScope.ALL))).GetValue();
             }
         }
 
@@ -607,7 +607,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.logInAsCurrentUser ?? (this.logInAsCurrentUser = this.groupPolicyFactory.Create(SecurityRegistry, "LogInAsCurrentUser", RegScope.Machine))).GetValue<bool>();
+                return (this.logInAsCurrentUser ?? (this.logInAsCurrentUser = this.groupPolicyFactory.Create(SecurityRegistry, "LogInAsCurrentUser", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -618,7 +618,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.logInAsCurrentUserDefault ?? (this.logInAsCurrentUserDefault = this.groupPolicyFactory.Create(SecurityRegistry, "LogInAsCurrentUser_Default", RegScope.Machine))).GetValue<bool>();
+                return (this.logInAsCurrentUserDefault ?? (this.logInAsCurrentUserDefault = this.groupPolicyFactory.Create(SecurityRegistry, "LogInAsCurrentUser_Default", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -629,7 +629,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.logInAsCurrentUserDisplay ?? (this.logInAsCurrentUserDisplay = this.groupPolicyFactory.Create(SecurityRegistry, "LogInAsCurrentUser_Display", RegScope.Machine))).GetValue<bool>();
+                return (this.logInAsCurrentUserDisplay ?? (this.logInAsCurrentUserDisplay = this.groupPolicyFactory.Create(SecurityRegistry, "LogInAsCurrentUser_Display", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -640,7 +640,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.helpURL ?? (this.helpURL = this.groupPolicyFactory.Create(ClientRegistry, "HelpURL", RegScope.Machine))).GetValue();
+                return (this.helpURL ?? (this.helpURL = this.groupPolicyFactory.Create(ClientRegistry, "HelpURL", RegScope.ALL))).GetValue();
             }
         }
 
@@ -659,7 +659,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                     // failure all leave a cached empty string, and the file is not retried on
                     // later calls.
                     this.errorFooterText = string.Empty;
-                    string errorFooterFile = this.groupPolicyFactory.Create(ClientRegistry, "ErrorFooterTextFile", RegScope.Machine).GetValue();
+                    string errorFooterFile = this.groupPolicyFactory.Create(ClientRegistry, "ErrorFooterTextFile", RegScope.ALL).GetValue();
                     // An unset or empty registry path, or a path to a file that does not exist,
                     // gives an empty footer without attempting a read.
                     if (!string.IsNullOrEmpty(errorFooterFile) && File.Exists(errorFooterFile))
@@ -695,7 +695,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoUpdateURL ?? (this.autoUpdateURL = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateURL", RegScope.Machine))).GetValue();
+                return (this.autoUpdateURL ?? (this.autoUpdateURL = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateURL", RegScope.ALL))).GetValue();
             }
         }
 
@@ -706,7 +706,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoUpdateAllowed ?? (this.autoUpdateAllowed = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateAllowed", RegScope.Machine))).GetValue<bool>();
+                return (this.autoUpdateAllowed ?? (this.autoUpdateAllowed = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateAllowed", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -717,7 +717,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoCheckForUpdate ?? (this.autoCheckForUpdate = this.groupPolicyFactory.Create(ClientRegistry, "AutoCheckForUpdate", RegScope.Machine))).GetValue<bool>();
+                return (this.autoCheckForUpdate ?? (this.autoCheckForUpdate = this.groupPolicyFactory.Create(ClientRegistry, "AutoCheckForUpdate", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -728,7 +728,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoUpdateMessagePopUp ?? (this.autoUpdateMessagePopUp = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateMessagePopUp", RegScope.Machine))).GetValue<bool>();
+                return (this.autoUpdateMessagePopUp ?? (this.autoUpdateMessagePopUp = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateMessagePopUp", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -739,7 +739,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoUpdateAllowSkip ?? (this.autoUpdateAllowSkip = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateAllowSkip", RegScope.Machine))).GetValue<bool>();
+                return (this.autoUpdateAllowSkip ?? (this.autoUpdateAllowSkip = this.groupPolicyFactory.Create(ClientRegistry, "AutoUpdateAllowSkip", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -752,7 +752,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The registry value name is "MRBroker", not "DefaultServer", and it is read from
                 // the Local scope.
-                return (this.defaultServer ?? (this.defaultServer = this.groupPolicyFactory.Create(ClientRegistry, "MRBroker", RegScope.Local))).GetValue();
+                return (this.defaultServer ?? (this.defaultServer = this.groupPolicyFactory.Create(ClientRegistry, "MRBroker", RegScope.HKLM))).GetValue();
             }
         }
 
@@ -763,7 +763,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableTLSv11TLSv12 ?? (this.enableTLSv11TLSv12 = this.groupPolicyFactory.Create(SecurityRegistry, "EnableTLSv11TLSv12", RegScope.Machine))).GetValue<bool>();
+                return (this.enableTLSv11TLSv12 ?? (this.enableTLSv11TLSv12 = this.groupPolicyFactory.Create(SecurityRegistry, "EnableTLSv11TLSv12", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -774,7 +774,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.sslCipherList ?? (this.sslCipherList = this.groupPolicyFactory.Create(SecurityRegistry, "SSLCipherList", RegScope.Machine))).GetValue();
+                return (this.sslCipherList ?? (this.sslCipherList = this.groupPolicyFactory.Create(SecurityRegistry, "SSLCipherList", RegScope.ALL))).GetValue();
             }
         }
 
@@ -785,7 +785,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableTLSv13 ?? (this.enableTLSv13 = this.groupPolicyFactory.Create(SecurityRegistry, "EnableTLSv13", RegScope.Machine))).GetValue<bool>();
+                return (this.enableTLSv13 ?? (this.enableTLSv13 = this.groupPolicyFactory.Create(SecurityRegistry, "EnableTLSv13", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -796,7 +796,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.sslCipherSuites ?? (this.sslCipherSuites = this.groupPolicyFactory.Create(SecurityRegistry, "SSLCipherSuites", RegScope.Machine))).GetValue();
+                return (this.sslCipherSuites ?? (this.sslCipherSuites = this.groupPolicyFactory.Create(SecurityRegistry, "SSLCipherSuites", RegScope.ALL))).GetValue();
             }
         }
 
@@ -807,7 +807,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.sslSignatureAlgorithms ?? (this.sslSignatureAlgorithms = this.groupPolicyFactory.Create(SecurityRegistry, "SSLSignatureAlgorithms", RegScope.Machine))).GetValue();
+                return (this.sslSignatureAlgorithms ?? (this.sslSignatureAlgorithms = this.groupPolicyFactory.Create(SecurityRegistry, "SSLSignatureAlgorithms", RegScope.ALL))).GetValue();
             }
         }
 
@@ -818,7 +818,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.sslSupportedGroups ?? (this.sslSupportedGroups = this.groupPolicyFactory.Create(SecurityRegistry, "SSLSupportedGroups", RegScope.Machine))).GetValue();
+                return (this.sslSupportedGroups ?? (this.sslSupportedGroups = this.groupPolicyFactory.Create(SecurityRegistry, "SSLSupportedGroups", RegScope.ALL))).GetValue();
             }
         }
 
@@ -829,7 +829,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.strictCertRevocationCheck ?? (this.strictCertRevocationCheck = this.groupPolicyFactory.Create(SecurityRegistry, "StrictCertRevocationCheck", RegScope.Machine))).GetValue<bool>();
+                return (this.strictCertRevocationCheck ?? (this.strictCertRevocationCheck = this.groupPolicyFactory.Create(SecurityRegistry, "StrictCertRevocationCheck", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -840,7 +840,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.allowCmdLineCredentials ?? (this.allowCmdLineCredentials = this.groupPolicyFactory.Create(SecurityRegistry, "AllowCmdLineCredentials", RegScope.Machine))).GetValue<bool>();
+                return (this.allowCmdLineCredentials ?? (this.allowCmdLineCredentials = this.groupPolicyFactory.Create(SecurityRegistry, "AllowCmdLineCredentials", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -851,7 +851,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.alwaysOnTop ?? (this.alwaysOnTop = this.groupPolicyFactory.Create(ClientRegistry, "AlwaysOnTop", RegScope.Machine))).GetValue<bool>();
+                return (this.alwaysOnTop ?? (this.alwaysOnTop = this.groupPolicyFactory.Create(ClientRegistry, "AlwaysOnTop", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -864,7 +864,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Not cached, unlike most getters, so every access creates a new policy object and
                 // rereads the registry.
-                return this.groupPolicyFactory.Create(ClientRegistry, "InitialPinState", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(ClientRegistry, "InitialPinState", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -875,7 +875,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableShade ?? (this.enableShade = this.groupPolicyFactory.Create(ClientRegistry, "EnableShade", RegScope.Machine))).GetValue<bool>();
+                return (this.enableShade ?? (this.enableShade = this.groupPolicyFactory.Create(ClientRegistry, "EnableShade", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -888,7 +888,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Created on every access rather than cached, so a changed registry value is
                 // picked up on the next read.
-                return this.groupPolicyFactory.Create(ClientRegistry, "DisableSharing", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(ClientRegistry, "DisableSharing", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -900,7 +900,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // Created on every access rather than cached.
-                return this.groupPolicyFactory.Create(ClientRegistry, "DisableFileRedirection", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(ClientRegistry, "DisableFileRedirection", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -912,7 +912,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The registry value name is "EnableRecursiveUnlock" under the Security key.
-                return (this.recursiveUnlockEnabled ?? (this.recursiveUnlockEnabled = this.groupPolicyFactory.Create(SecurityRegistry, "EnableRecursiveUnlock", RegScope.Machine))).GetValue<bool>();
+                return (this.recursiveUnlockEnabled ?? (this.recursiveUnlockEnabled = this.groupPolicyFactory.Create(SecurityRegistry, "EnableRecursiveUnlock", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -923,7 +923,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.autoInstallShortcuts ?? (this.autoInstallShortcuts = this.groupPolicyFactory.Create(ClientRegistry, "AutomaticallyInstallShortcuts", RegScope.Machine))).GetValue<bool>();
+                return (this.autoInstallShortcuts ?? (this.autoInstallShortcuts = this.groupPolicyFactory.Create(ClientRegistry, "AutomaticallyInstallShortcuts", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -934,7 +934,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.listSmartCardCertsOnly ?? (this.listSmartCardCertsOnly = this.groupPolicyFactory.Create(SecurityRegistry, "ListSmartCardCertsOnly", RegScope.Machine))).GetValue<bool>();
+                return (this.listSmartCardCertsOnly ?? (this.listSmartCardCertsOnly = this.groupPolicyFactory.Create(SecurityRegistry, "ListSmartCardCertsOnly", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -945,7 +945,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.allowDisplayScaling ?? (this.allowDisplayScaling = this.groupPolicyFactory.Create(ClientRegistry, "AllowDisplayScaling", RegScope.Machine))).GetValue<bool>();
+                return (this.allowDisplayScaling ?? (this.allowDisplayScaling = this.groupPolicyFactory.Create(ClientRegistry, "AllowDisplayScaling", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -956,7 +956,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.allowPluginUpdate ?? (this.allowPluginUpdate = this.groupPolicyFactory.Create(ClientRegistry, "AllowPluginUpdate", RegScope.Machine))).GetValue<bool>();
+                return (this.allowPluginUpdate ?? (this.allowPluginUpdate = this.groupPolicyFactory.Create(ClientRegistry, "AllowPluginUpdate", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -967,7 +967,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.displaySwitchModifierKey ?? (this.displaySwitchModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "DisplaySwitchModifierKey", RegScope.Machine))).GetValue();
+                return (this.displaySwitchModifierKey ?? (this.displaySwitchModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "DisplaySwitchModifierKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -978,7 +978,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.displaySwitchFunctionKey ?? (this.displaySwitchFunctionKey = this.groupPolicyFactory.Create(ClientRegistry, "DisplaySwitchFunctionKey", RegScope.Machine))).GetValue();
+                return (this.displaySwitchFunctionKey ?? (this.displaySwitchFunctionKey = this.groupPolicyFactory.Create(ClientRegistry, "DisplaySwitchFunctionKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -989,7 +989,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.grabDesktopModifierKey ?? (this.grabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "GrabDesktopModifierKey", RegScope.Machine))).GetValue();
+                return (this.grabDesktopModifierKey ?? (this.grabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "GrabDesktopModifierKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1000,7 +1000,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.secondGrabDesktopModifierKey ?? (this.secondGrabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "SecondGrabDesktopModifierKey", RegScope.Machine))).GetValue();
+                return (this.secondGrabDesktopModifierKey ?? (this.secondGrabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "SecondGrabDesktopModifierKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1013,7 +1013,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The registry value name is "GrabDesktopLetterKey", which differs from the
                 // property name.
-                return (this.grabDesktopFunctionKey ?? (this.grabDesktopFunctionKey = this.groupPolicyFactory.Create(ClientRegistry, "GrabDesktopLetterKey", RegScope.Machine))).GetValue();
+                return (this.grabDesktopFunctionKey ?? (this.grabDesktopFunctionKey = this.groupPolicyFactory.Create(ClientRegistry, "GrabDesktopLetterKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1024,7 +1024,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.ungrabDesktopModifierKey ?? (this.ungrabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "UngrabDesktopModifierKey", RegScope.Machine))).GetValue();
+                return (this.ungrabDesktopModifierKey ?? (this.ungrabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "UngrabDesktopModifierKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.secondUngrabDesktopModifierKey ?? (this.secondUngrabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "SecondUngrabDesktopModifierKey", RegScope.Machine))).GetValue();
+                return (this.secondUngrabDesktopModifierKey ?? (this.secondUngrabDesktopModifierKey = this.groupPolicyFactory.Create(ClientRegistry, "SecondUngrabDesktopModifierKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1046,7 +1046,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.ungrabDesktopFunctionKey ?? (this.ungrabDesktopFunctionKey = this.groupPolicyFactory.Create(ClientRegistry, "UngrabDesktopFunctionKey", RegScope.Machine))).GetValue();
+                return (this.ungrabDesktopFunctionKey ?? (this.ungrabDesktopFunctionKey = this.groupPolicyFactory.Create(ClientRegistry, "UngrabDesktopFunctionKey", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1057,7 +1057,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.minimizeToTaskBar ?? (this.minimizeToTaskBar = this.groupPolicyFactory.Create(ClientRegistry, "MinimizeToTaskBar", RegScope.Machine))).GetValue<bool>();
+                return (this.minimizeToTaskBar ?? (this.minimizeToTaskBar = this.groupPolicyFactory.Create(ClientRegistry, "MinimizeToTaskBar", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1068,7 +1068,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.blastConnectThroughProxy ?? (this.blastConnectThroughProxy = this.groupPolicyFactory.Create(ClientRegistry, "BlastConnectThroughProxy", RegScope.Machine))).GetValue<bool>();
+                return (this.blastConnectThroughProxy ?? (this.blastConnectThroughProxy = this.groupPolicyFactory.Create(ClientRegistry, "BlastConnectThroughProxy", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1079,7 +1079,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableDisplayNetworkState ?? (this.disableDisplayNetworkState = this.groupPolicyFactory.Create(ClientRegistry, "DisableDisplayNetworkState", RegScope.Machine))).GetValue<bool>();
+                return (this.disableDisplayNetworkState ?? (this.disableDisplayNetworkState = this.groupPolicyFactory.Create(ClientRegistry, "DisableDisplayNetworkState", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1090,7 +1090,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableEntitlementFolderFeature ?? (this.disableEntitlementFolderFeature = this.groupPolicyFactory.Create(ClientRegistry, "DisableEntitlementFolderFeature", RegScope.Machine))).GetValue<bool>();
+                return (this.disableEntitlementFolderFeature ?? (this.disableEntitlementFolderFeature = this.groupPolicyFactory.Create(ClientRegistry, "DisableEntitlementFolderFeature", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1102,7 +1102,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The registry value name is "AllowConnectionViaAnSslProxy".
-                return (this.allowSSLProxy ?? (this.allowSSLProxy = this.groupPolicyFactory.Create(SecurityRegistry, "AllowConnectionViaAnSslProxy", RegScope.Machine))).GetValue<bool>();
+                return (this.allowSSLProxy ?? (this.allowSSLProxy = this.groupPolicyFactory.Create(SecurityRegistry, "AllowConnectionViaAnSslProxy", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1117,7 +1117,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // registry value yields an undefined ProtocolConnectionCertCheckMode rather than
                 // null.
                 return (ProtocolConnectionCertCheckMode?)(this.protocolCertCheckMode ?? (this.protocolCertCheckMode =
-                    this.groupPolicyFactory.Create(SecurityRegistry, "ProtocolConnectionCertCheckMode", RegScope.Machine))).GetValue<int>();
+                    this.groupPolicyFactory.Create(SecurityRegistry, "ProtocolConnectionCertCheckMode", RegScope.ALL))).GetValue<int>();
             }
         }
 
@@ -1128,7 +1128,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.allowResolutionDpiSync ?? (this.allowResolutionDpiSync = this.groupPolicyFactory.Create(ClientRegistry, "AllowResolutionDpiSync", RegScope.Machine))).GetValue<bool>();
+                return (this.allowResolutionDpiSync ?? (this.allowResolutionDpiSync = this.groupPolicyFactory.Create(ClientRegistry, "AllowResolutionDpiSync", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1140,7 +1140,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The registry value name is "ForceUserAffinity".
-                return (this.userAffinity ?? (this.userAffinity = this.groupPolicyFactory.Create(ClientRegistry, "ForceUserAffinity", RegScope.Machine))).GetValue<bool>();
+                return (this.userAffinity ?? (this.userAffinity = this.groupPolicyFactory.Create(ClientRegistry, "ForceUserAffinity", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1155,7 +1155,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // and whichever getter runs first creates it.
                 if (this.allowNTLMAuth == null)
                 {
-                    this.allowNTLMAuth = this.groupPolicyFactory.Create(NTLMRegistry, "AllowNTLMAuthentication", RegScope.Machine);
+                    this.allowNTLMAuth = this.groupPolicyFactory.Create(NTLMRegistry, "AllowNTLMAuthentication", RegScope.ALL);
                 }
 
                 // Only an explicit true passes this check. An unset value (null) is treated as
@@ -1163,7 +1163,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 if (this.allowNTLMAuth.GetValue<bool>() == true)
                 {
                     // 'AllowKerberosFallBackToNTLM' only exists if NTLM is allowed in the first place.
-                    return (this.allowFallBackToNTLM ?? (this.allowFallBackToNTLM = this.groupPolicyFactory.Create(NTLMRegistry, "AllowKerberosFallBackToNTLM", RegScope.Machine))).GetValue<bool>();
+                    return (this.allowFallBackToNTLM ?? (this.allowFallBackToNTLM = this.groupPolicyFactory.Create(NTLMRegistry, "AllowKerberosFallBackToNTLM", RegScope.ALL))).GetValue<bool>();
                 }
 
                 // Returns a definite false, not null, whenever NTLM authentication is not
@@ -1179,7 +1179,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableWindowsHelloForBusinessCredentials ?? (this.disableWindowsHelloForBusinessCredentials = this.groupPolicyFactory.Create(SecurityRegistry, "DisableWindowsHelloForBusinessCredentials", RegScope.Machine))).GetValue<bool>();
+                return (this.disableWindowsHelloForBusinessCredentials ?? (this.disableWindowsHelloForBusinessCredentials = this.groupPolicyFactory.Create(SecurityRegistry, "DisableWindowsHelloForBusinessCredentials", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1194,7 +1194,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // AllowFallBackToNTLM.
                 if (this.allowNTLMAuth == null)
                 {
-                    this.allowNTLMAuth = this.groupPolicyFactory.Create(NTLMRegistry, "AllowNTLMAuthentication", RegScope.Machine);
+                    this.allowNTLMAuth = this.groupPolicyFactory.Create(NTLMRegistry, "AllowNTLMAuthentication", RegScope.ALL);
                 }
 
                 // Unlike AllowFallBackToNTLM, this tests "!= false", so an unset (null)
@@ -1202,7 +1202,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // suppresses it.
                 if (this.allowNTLMAuth.GetValue<bool>() != false)
                 {
-                    return (this.serversAlwaysUseNTLM ?? (this.serversAlwaysUseNTLM = this.groupPolicyFactory.Create(NTLMRegistry, "ServersAlwaysUseNTLM", RegScope.Machine))).GetValues<string>();
+                    return (this.serversAlwaysUseNTLM ?? (this.serversAlwaysUseNTLM = this.groupPolicyFactory.Create(NTLMRegistry, "ServersAlwaysUseNTLM", RegScope.ALL))).GetValues<string>();
                 }
 
                 // Null here means NTLM was explicitly disabled, not that the list is empty.
@@ -1219,7 +1219,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The registry value name is "BrokersTrustedForDelegation", under the Security key
                 // rather than the NTLM key.
-                return (this.serversTrustedForDelegation ?? (this.serversTrustedForDelegation = this.groupPolicyFactory.Create(SecurityRegistry, "BrokersTrustedForDelegation", RegScope.Machine))).GetValues<string>();
+                return (this.serversTrustedForDelegation ?? (this.serversTrustedForDelegation = this.groupPolicyFactory.Create(SecurityRegistry, "BrokersTrustedForDelegation", RegScope.ALL))).GetValues<string>();
             }
         }
 
@@ -1229,7 +1229,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         public uint? GlobalMaxDumpCount
         {
             // May be null when unset. No default or range is applied here.
-            get { return (this.globalMaxDumpCount ?? (this.globalMaxDumpCount = this.groupPolicyFactory.Create(DumpRegistry, "GlobalMaxDumpCount", RegScope.Machine))).GetValue<uint>(); }
+            get { return (this.globalMaxDumpCount ?? (this.globalMaxDumpCount = this.groupPolicyFactory.Create(DumpRegistry, "GlobalMaxDumpCount", RegScope.ALL))).GetValue<uint>(); }
         }
 
         /// <summary>
@@ -1237,7 +1237,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public string GlobalDumpType
         {
-            get { return (this.globalDumpType ?? (this.globalDumpType = this.groupPolicyFactory.Create(DumpRegistry, "GlobalDumpType", RegScope.Machine))).GetValue(); }
+            get { return (this.globalDumpType ?? (this.globalDumpType = this.groupPolicyFactory.Create(DumpRegistry, "GlobalDumpType", RegScope.ALL))).GetValue(); }
         }
 
         /// <summary>
@@ -1249,17 +1249,17 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The registry integer is mapped explicitly rather than cast. Any value other than
                 // 0, 1 or 2 yields null, the same result as an unset value.
-                int? certificateCheckMode = (this.certificateVerification ?? (this.certificateVerification = this.groupPolicyFactory.Create(SecurityRegistry, "CertCheckMode", RegScope.Machine))).GetValue<int>();
+                int? certificateCheckMode = (this.certificateVerification ?? (this.certificateVerification = this.groupPolicyFactory.Create(SecurityRegistry, "CertCheckMode", RegScope.ALL))).GetValue<int>();
                 if (certificateCheckMode != null)
                 {
                     switch (certificateCheckMode)
                     {
                         case 2:
-                            return CertificateVerifyMode.NoSecurity;
+                            return CertificateVerifyMode.Insecure;
                         case 0:
-                            return CertificateVerifyMode.FullSecurity;
+                            return CertificateVerifyMode.Valid;
                         case 1:
-                            return CertificateVerifyMode.FailIfNoScr;
+                            return CertificateVerifyMode.Warn;
                     }
                 }
 
@@ -1272,7 +1272,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableDamageOverlays
         {
-            get { return (this.enableDamageOverlays ?? (this.enableDamageOverlays = this.groupPolicyFactory.Create(ClientRegistry, "EnableDamageOverlays", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableDamageOverlays ?? (this.enableDamageOverlays = this.groupPolicyFactory.Create(ClientRegistry, "EnableDamageOverlays", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1280,7 +1280,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableMoveDrivenHostDrag
         {
-            get { return (this.enableMoveDrivenHostDrag ?? (this.enableMoveDrivenHostDrag = this.groupPolicyFactory.Create(ClientRegistry, "EnableMoveDrivenHostDrag", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableMoveDrivenHostDrag ?? (this.enableMoveDrivenHostDrag = this.groupPolicyFactory.Create(ClientRegistry, "EnableMoveDrivenHostDrag", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1288,7 +1288,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableTitlebarHostDrag
         {
-            get { return (this.enableTitlebarHostDrag ?? (this.enableTitlebarHostDrag = this.groupPolicyFactory.Create(ClientRegistry, "EnableTitlebarHostDrag", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableTitlebarHostDrag ?? (this.enableTitlebarHostDrag = this.groupPolicyFactory.Create(ClientRegistry, "EnableTitlebarHostDrag", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1296,7 +1296,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableOptimizedWindowResize
         {
-            get { return (this.enableOptimizedWindowResize ?? (this.enableOptimizedWindowResize = this.groupPolicyFactory.Create(ClientRegistry, "EnableOptimizedWindowResize", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableOptimizedWindowResize ?? (this.enableOptimizedWindowResize = this.groupPolicyFactory.Create(ClientRegistry, "EnableOptimizedWindowResize", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1304,7 +1304,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableNotificationAreaRedirection
         {
-            get { return (this.enableNotificationAreaRedirection ?? (this.enableNotificationAreaRedirection = this.groupPolicyFactory.Create(ClientRegistry, "EnableNotificationAreaRedirection", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableNotificationAreaRedirection ?? (this.enableNotificationAreaRedirection = this.groupPolicyFactory.Create(ClientRegistry, "EnableNotificationAreaRedirection", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1312,7 +1312,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableAeroPeek
         {
-            get { return (this.enableAeroPeek ?? (this.enableAeroPeek = this.groupPolicyFactory.Create(ClientRegistry, "EnableAeroPeek", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableAeroPeek ?? (this.enableAeroPeek = this.groupPolicyFactory.Create(ClientRegistry, "EnableAeroPeek", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1320,7 +1320,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? ForceFloatingLanguageBarOff
         {
-            get { return (this.forceFloatingLanguageBarOff ?? (this.forceFloatingLanguageBarOff = this.groupPolicyFactory.Create(ClientRegistry, "ForceFloatingLanguageBarOff", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.forceFloatingLanguageBarOff ?? (this.forceFloatingLanguageBarOff = this.groupPolicyFactory.Create(ClientRegistry, "ForceFloatingLanguageBarOff", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1328,7 +1328,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? GHIMessagesOverMKSControl
         {
-            get { return (this.ghiMessagesOverMKSControl ?? (this.ghiMessagesOverMKSControl = this.groupPolicyFactory.Create(ClientRegistry, "GHIMessagesOverMKSControl", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.ghiMessagesOverMKSControl ?? (this.ghiMessagesOverMKSControl = this.groupPolicyFactory.Create(ClientRegistry, "GHIMessagesOverMKSControl", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1336,7 +1336,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AlwaysRespectTopMostWindowStyle
         {
-            get { return (this.alwaysRespectTopMostWindowStyle ?? (this.alwaysRespectTopMostWindowStyle = this.groupPolicyFactory.Create(ClientRegistry, "AlwaysRespectTopMostWindowStyle", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.alwaysRespectTopMostWindowStyle ?? (this.alwaysRespectTopMostWindowStyle = this.groupPolicyFactory.Create(ClientRegistry, "AlwaysRespectTopMostWindowStyle", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1344,7 +1344,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RefreshDesktopIcons
         {
-            get { return (this.refreshDesktopIcons ?? (this.refreshDesktopIcons = this.groupPolicyFactory.Create(ClientRegistry, "RefreshDesktopIcons", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.refreshDesktopIcons ?? (this.refreshDesktopIcons = this.groupPolicyFactory.Create(ClientRegistry, "RefreshDesktopIcons", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1352,7 +1352,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowConvertNormalWindowToMenu
         {
-            get { return (this.allowConvertNormalWindowToMenu ?? (this.allowConvertNormalWindowToMenu = this.groupPolicyFactory.Create(ClientRegistry, "AllowConvertNormalWindowToMenu", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowConvertNormalWindowToMenu ?? (this.allowConvertNormalWindowToMenu = this.groupPolicyFactory.Create(ClientRegistry, "AllowConvertNormalWindowToMenu", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1360,7 +1360,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableHighQualityTaskbarIcons
         {
-            get { return (this.enableHighQualityTaskbarIcons ?? (this.enableHighQualityTaskbarIcons = this.groupPolicyFactory.Create(ClientRegistry, "EnableHighQualityTaskbarIcons", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableHighQualityTaskbarIcons ?? (this.enableHighQualityTaskbarIcons = this.groupPolicyFactory.Create(ClientRegistry, "EnableHighQualityTaskbarIcons", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1373,7 +1373,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Stored as REG_SZ in the Local scope. The text is returned as-is, without
                 // checking it against the four documented values.
-                return (this.ipProtocolUsage ?? (this.ipProtocolUsage = this.groupPolicyFactory.Create(ClientRegistry, "IpProtocolUsage", RegScope.Local))).GetValue();
+                return (this.ipProtocolUsage ?? (this.ipProtocolUsage = this.groupPolicyFactory.Create(ClientRegistry, "IpProtocolUsage", RegScope.HKLM))).GetValue();
             }
         }
 
@@ -1382,7 +1382,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? ForceUnityPaused
         {
-            get { return (this.forceUnityPaused ?? (this.forceUnityPaused = this.groupPolicyFactory.Create(ClientRegistry, "ForceUnityPaused", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.forceUnityPaused ?? (this.forceUnityPaused = this.groupPolicyFactory.Create(ClientRegistry, "ForceUnityPaused", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1390,7 +1390,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? ForceUnityOff
         {
-            get { return (this.forceUnityOff ?? (this.forceUnityOff = this.groupPolicyFactory.Create(ClientRegistry, "ForceUnityOff", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.forceUnityOff ?? (this.forceUnityOff = this.groupPolicyFactory.Create(ClientRegistry, "ForceUnityOff", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1400,7 +1400,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             // The registry value name carries a "Sec" suffix, so the value is in seconds. No
             // default is applied.
-            get { return (this.forceUnityTimeout ?? (this.forceUnityTimeout = this.groupPolicyFactory.Create(ClientRegistry, "ForceUnityTimeoutSec", RegScope.Machine))).GetValue<uint>(); }
+            get { return (this.forceUnityTimeout ?? (this.forceUnityTimeout = this.groupPolicyFactory.Create(ClientRegistry, "ForceUnityTimeoutSec", RegScope.ALL))).GetValue<uint>(); }
         }
 
         /// <summary>
@@ -1408,7 +1408,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EventBasedScrollingEnabled
         {
-            get { return (this.eventBasedScrollingEnabled ?? (this.eventBasedScrollingEnabled = this.groupPolicyFactory.Create(ClientRegistry, "enableEventScroll", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.eventBasedScrollingEnabled ?? (this.eventBasedScrollingEnabled = this.groupPolicyFactory.Create(ClientRegistry, "enableEventScroll", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1416,7 +1416,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableSoftKeypad
         {
-            get { return (this.enableSoftKeypad ?? (this.enableSoftKeypad = this.groupPolicyFactory.Create(ClientRegistry, "enableSoftKeypad", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableSoftKeypad ?? (this.enableSoftKeypad = this.groupPolicyFactory.Create(ClientRegistry, "enableSoftKeypad", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1424,7 +1424,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientBlastCodec
         {
-            get { return (this.allowClientBlastCodec ?? (this.allowClientBlastCodec = this.groupPolicyFactory.Create(ClientRegistry, "allowClientBlastCodec", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientBlastCodec ?? (this.allowClientBlastCodec = this.groupPolicyFactory.Create(ClientRegistry, "allowClientBlastCodec", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1432,7 +1432,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientH264
         {
-            get { return (this.allowClientH264 ?? (this.allowClientH264 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientH264", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientH264 ?? (this.allowClientH264 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientH264", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1440,7 +1440,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientH264YUV444
         {
-            get { return (this.allowClientH264YUV444 ?? (this.allowClientH264YUV444 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientH264YUV444", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientH264YUV444 ?? (this.allowClientH264YUV444 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientH264YUV444", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1448,7 +1448,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientHEVC
         {
-            get { return (this.allowClientHEVC ?? (this.allowClientHEVC = this.groupPolicyFactory.Create(ClientRegistry, "allowClientHEVC", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientHEVC ?? (this.allowClientHEVC = this.groupPolicyFactory.Create(ClientRegistry, "allowClientHEVC", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1456,7 +1456,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientHEVCYUV444
         {
-            get { return (this.allowClientHEVCYUV444 ?? (this.allowClientHEVCYUV444 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientHEVCYUV444", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientHEVCYUV444 ?? (this.allowClientHEVCYUV444 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientHEVCYUV444", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1464,7 +1464,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientHDR
         {
-            get { return (this.allowClientHDR ?? (this.allowClientHDR = this.groupPolicyFactory.Create(ClientRegistry, "allowClientHDR", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientHDR ?? (this.allowClientHDR = this.groupPolicyFactory.Create(ClientRegistry, "allowClientHDR", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1472,7 +1472,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? AllowClientAV1
         {
-            get { return (this.allowClientAV1 ?? (this.allowClientAV1 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientAV1", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.allowClientAV1 ?? (this.allowClientAV1 = this.groupPolicyFactory.Create(ClientRegistry, "allowClientAV1", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1480,7 +1480,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? EnableWindowOptimizations
         {
-            get { return (this.enableWindowOptimizations ?? (this.enableWindowOptimizations = this.groupPolicyFactory.Create(ClientRegistry, "enableWindowOptimizations", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.enableWindowOptimizations ?? (this.enableWindowOptimizations = this.groupPolicyFactory.Create(ClientRegistry, "enableWindowOptimizations", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1490,7 +1490,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.decodeCapsProbingMode ?? (this.decodeCapsProbingMode = this.groupPolicyFactory.Create(ClientRegistry, "DecodeCapsProbingMode", RegScope.Machine))).GetValue();
+                return (this.decodeCapsProbingMode ?? (this.decodeCapsProbingMode = this.groupPolicyFactory.Create(ClientRegistry, "DecodeCapsProbingMode", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1503,7 +1503,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The value is stored in kilobytes and read from the Local scope, unlike most
                 // settings here, which use Machine.
-                uint? decoderCacheSize = (this.decoderImageCacheSize ?? (this.decoderImageCacheSize = this.groupPolicyFactory.Create(ClientRegistry, "DecoderImageCacheSizeKB", RegScope.Local))).GetValue<uint>();
+                uint? decoderCacheSize = (this.decoderImageCacheSize ?? (this.decoderImageCacheSize = this.groupPolicyFactory.Create(ClientRegistry, "DecoderImageCacheSizeKB", RegScope.HKLM))).GetValue<uint>();
                 // When unset, falls back to 0x3e800 KB. 0x3e800 = 256000 KB, and 256000 / 1024 =
                 // 250 MB. Any set value, including 0, is returned unchanged.
                 if (decoderCacheSize == null)
@@ -1523,7 +1523,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.udpVersion ?? (this.udpVersion = this.groupPolicyFactory.Create(ClientRegistry, "UDPVersion", RegScope.Machine))).GetValue<uint>();
+                return (this.udpVersion ?? (this.udpVersion = this.groupPolicyFactory.Create(ClientRegistry, "UDPVersion", RegScope.ALL))).GetValue<uint>();
             }
         }
 
@@ -1534,7 +1534,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.clientEnableMMR ?? (this.clientEnableMMR = this.groupPolicyFactory.Create(ClientRegistry, "EnableMMR", RegScope.Machine))).GetValue<bool>();
+                return (this.clientEnableMMR ?? (this.clientEnableMMR = this.groupPolicyFactory.Create(ClientRegistry, "EnableMMR", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1545,7 +1545,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enableWebRTCRedirection ?? (this.enableWebRTCRedirection = this.groupPolicyFactory.Create(ClientRegistry, "EnableWebRTCRedirection", RegScope.Machine))).GetValue<bool>();
+                return (this.enableWebRTCRedirection ?? (this.enableWebRTCRedirection = this.groupPolicyFactory.Create(ClientRegistry, "EnableWebRTCRedirection", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1556,7 +1556,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.unauthenticatedAccessEnabled ?? (this.unauthenticatedAccessEnabled = this.groupPolicyFactory.Create(ClientRegistry, "UnauthenticatedAccessEnabled", RegScope.Machine))).GetValue<bool>();
+                return (this.unauthenticatedAccessEnabled ?? (this.unauthenticatedAccessEnabled = this.groupPolicyFactory.Create(ClientRegistry, "UnauthenticatedAccessEnabled", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1567,7 +1567,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.unauthenticatedAccessAccount ?? (this.unauthenticatedAccessAccount = this.groupPolicyFactory.Create(ClientRegistry, "UnauthenticatedAccessAccount", RegScope.Machine))).GetValue();
+                return (this.unauthenticatedAccessAccount ?? (this.unauthenticatedAccessAccount = this.groupPolicyFactory.Create(ClientRegistry, "UnauthenticatedAccessAccount", RegScope.ALL))).GetValue();
             }
         }
 
@@ -1580,7 +1580,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The authentication label settings are read from the User scope, so they can
                 // differ between Windows users on one machine.
-                return (this.usernameLabel ?? (this.usernameLabel = this.groupPolicyFactory.Create(AuthLabelRegistry, "UsernameLabel", RegScope.User))).GetValue();
+                return (this.usernameLabel ?? (this.usernameLabel = this.groupPolicyFactory.Create(AuthLabelRegistry, "UsernameLabel", RegScope.HKCU))).GetValue();
             }
         }
 
@@ -1591,7 +1591,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.passcodeLabel ?? (this.passcodeLabel = this.groupPolicyFactory.Create(AuthLabelRegistry, "UserPasscodeLabel", RegScope.User))).GetValue();
+                return (this.passcodeLabel ?? (this.passcodeLabel = this.groupPolicyFactory.Create(AuthLabelRegistry, "UserPasscodeLabel", RegScope.HKCU))).GetValue();
             }
         }
 
@@ -1602,7 +1602,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.authHeader ?? (this.authHeader = this.groupPolicyFactory.Create(AuthLabelRegistry, "AuthHeader", RegScope.User))).GetValue();
+                return (this.authHeader ?? (this.authHeader = this.groupPolicyFactory.Create(AuthLabelRegistry, "AuthHeader", RegScope.HKCU))).GetValue();
             }
         }
 
@@ -1616,7 +1616,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The registry string is parsed case-insensitively against
                 // ApplicationReconnectBehavior member names.
-                string reconnectBehavior = (this.appReconnectBehavior ?? (this.appReconnectBehavior = this.groupPolicyFactory.Create(ClientRegistry, "AppSessionReconnectBehavior", RegScope.Machine))).GetValue();
+                string reconnectBehavior = (this.appReconnectBehavior ?? (this.appReconnectBehavior = this.groupPolicyFactory.Create(ClientRegistry, "AppSessionReconnectBehavior", RegScope.ALL))).GetValue();
                 // Enum.Parse throws for text that names no member, so a bad registry value
                 // surfaces as an exception to the caller rather than null. Only an absent value
                 // returns null.
@@ -1633,7 +1633,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Same case-insensitive parse as AppReconnectBehavior. An unrecognized string
                 // throws instead of returning null.
-                string behavior = (this.allSessionsDisconnectedBehavior ?? (this.allSessionsDisconnectedBehavior = this.groupPolicyFactory.Create(ClientRegistry, "AllSessionsDisconnectedBehavior", RegScope.Machine))).GetValue();
+                string behavior = (this.allSessionsDisconnectedBehavior ?? (this.allSessionsDisconnectedBehavior = this.groupPolicyFactory.Create(ClientRegistry, "AllSessionsDisconnectedBehavior", RegScope.ALL))).GetValue();
                 return behavior == null ? null : (AllSessionsDisconnectedBehavior?)Enum.Parse(typeof(AllSessionsDisconnectedBehavior), behavior, true);
             }
         }
@@ -1646,7 +1646,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The registry value name is "MachinePrincipal", read from the Local scope.
-                return (this.clientMachinePrincipal ?? (this.clientMachinePrincipal = this.groupPolicyFactory.Create(ClientRegistry, "MachinePrincipal", RegScope.Local))).GetValue();
+                return (this.clientMachinePrincipal ?? (this.clientMachinePrincipal = this.groupPolicyFactory.Create(ClientRegistry, "MachinePrincipal", RegScope.HKLM))).GetValue();
             }
         }
 
@@ -1657,7 +1657,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.usbConnectOnStartup ?? (this.usbConnectOnStartup = this.groupPolicyFactory.Create(ClientRegistry, "ConnectUSBOnStartup", RegScope.Machine))).GetValue<bool>();
+                return (this.usbConnectOnStartup ?? (this.usbConnectOnStartup = this.groupPolicyFactory.Create(ClientRegistry, "ConnectUSBOnStartup", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1668,7 +1668,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.usbConnectOnInsert ?? (this.usbConnectOnInsert = this.groupPolicyFactory.Create(ClientRegistry, "ConnectUSBOnInsert", RegScope.Machine))).GetValue<bool>();
+                return (this.usbConnectOnInsert ?? (this.usbConnectOnInsert = this.groupPolicyFactory.Create(ClientRegistry, "ConnectUSBOnInsert", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -1681,7 +1681,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Read from the Local scope, where installation records whether USB redirection is
                 // present.
-                return (this.usbRedirInstalled ?? (this.usbRedirInstalled = this.groupPolicyFactory.Create(ClientRegistry, "USBInstalled", RegScope.Local))).GetValue<bool>();
+                return (this.usbRedirInstalled ?? (this.usbRedirInstalled = this.groupPolicyFactory.Create(ClientRegistry, "USBInstalled", RegScope.HKLM))).GetValue<bool>();
             }
         }
 
@@ -1691,7 +1691,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         public bool? DisableVIP
         {
             // Lives under the PrintRedir key, the only setting read from there.
-            get { return (this.disableVIP ?? (this.disableVIP = this.groupPolicyFactory.Create(VIPRegistry, "DisableClientPrinterRedir", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.disableVIP ?? (this.disableVIP = this.groupPolicyFactory.Create(VIPRegistry, "DisableClientPrinterRedir", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1699,7 +1699,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? DisableSDR
         {
-            get { return (this.disableSDR ?? (this.disableSDR = this.groupPolicyFactory.Create(ClientRegistry, "DisableSDR", RegScope.Local))).GetValue<bool>(); }
+            get { return (this.disableSDR ?? (this.disableSDR = this.groupPolicyFactory.Create(ClientRegistry, "DisableSDR", RegScope.HKLM))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1709,7 +1709,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             // All RDP settings below are read from the User scope under the "RDP Settings" key, so
             // they can vary between Windows users.
-            get { return (this.rdpColorDepth ?? (this.rdpColorDepth = this.groupPolicyFactory.Create(RdpSettingsRegistry, "ColorDepth", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpColorDepth ?? (this.rdpColorDepth = this.groupPolicyFactory.Create(RdpSettingsRegistry, "ColorDepth", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1717,7 +1717,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpAudioRedirectionMode
         {
-            get { return (this.rdpAudioRedirectionMode ?? (this.rdpAudioRedirectionMode = this.groupPolicyFactory.Create(RdpSettingsRegistry, "AudioRedirectionMode", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpAudioRedirectionMode ?? (this.rdpAudioRedirectionMode = this.groupPolicyFactory.Create(RdpSettingsRegistry, "AudioRedirectionMode", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1725,7 +1725,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpKeyboardHookMode
         {
-            get { return (this.rdpKeyboardHookMode ?? (this.rdpKeyboardHookMode = this.groupPolicyFactory.Create(RdpSettingsRegistry, "KeyboardHookMode", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpKeyboardHookMode ?? (this.rdpKeyboardHookMode = this.groupPolicyFactory.Create(RdpSettingsRegistry, "KeyboardHookMode", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1733,7 +1733,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpBitmapCacheSize
         {
-            get { return (this.rdpBitmapCacheSize ?? (this.rdpBitmapCacheSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapCacheSize", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpBitmapCacheSize ?? (this.rdpBitmapCacheSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapCacheSize", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1741,7 +1741,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpBitmapVirtualCacheSize
         {
-            get { return (this.rdpBitmapVirtualCacheSize ?? (this.rdpBitmapVirtualCacheSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCacheSize", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpBitmapVirtualCacheSize ?? (this.rdpBitmapVirtualCacheSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCacheSize", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1749,7 +1749,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpBitmapVirtualCache16BppSize
         {
-            get { return (this.rdpBitmapVirtualCache16BppSize ?? (this.rdpBitmapVirtualCache16BppSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCache16BppSize", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpBitmapVirtualCache16BppSize ?? (this.rdpBitmapVirtualCache16BppSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCache16BppSize", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1757,7 +1757,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpBitmapVirtualCache24BppSize
         {
-            get { return (this.rdpBitmapVirtualCache24BppSize ?? (this.rdpBitmapVirtualCache24BppSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCache24BppSize", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpBitmapVirtualCache24BppSize ?? (this.rdpBitmapVirtualCache24BppSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCache24BppSize", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1765,7 +1765,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpBitmapVirtualCache32BppSize
         {
-            get { return (this.rdpBitmapVirtualCache32BppSize ?? (this.rdpBitmapVirtualCache32BppSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCache32BppSize", RegScope.User))).GetValue<int>(); }
+            get { return (this.rdpBitmapVirtualCache32BppSize ?? (this.rdpBitmapVirtualCache32BppSize = this.groupPolicyFactory.Create(RdpSettingsRegistry, "BitmapVirtualCache32BppSize", RegScope.HKCU))).GetValue<int>(); }
         }
 
         /// <summary>
@@ -1773,7 +1773,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpDisableWallpaper
         {
-            get { return (this.rdpDisableWallpaper ?? (this.rdpDisableWallpaper = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableWallpaper", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpDisableWallpaper ?? (this.rdpDisableWallpaper = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableWallpaper", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1781,7 +1781,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpDisableFullWindowDrag
         {
-            get { return (this.rdpDisableFullWindowDrag ?? (this.rdpDisableFullWindowDrag = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableFullWindowDrag", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpDisableFullWindowDrag ?? (this.rdpDisableFullWindowDrag = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableFullWindowDrag", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1789,7 +1789,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpDisableMenuAnimations
         {
-            get { return (this.rdpDisableMenuAnimations ?? (this.rdpDisableMenuAnimations = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableMenuAnimations", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpDisableMenuAnimations ?? (this.rdpDisableMenuAnimations = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableMenuAnimations", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1797,7 +1797,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpDisableTheming
         {
-            get { return (this.rdpDisableTheming ?? (this.rdpDisableTheming = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableTheming", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpDisableTheming ?? (this.rdpDisableTheming = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableTheming", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1805,7 +1805,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpEnableEnhancedGraphics
         {
-            get { return (this.rdpEnableEnhancedGraphics ?? (this.rdpEnableEnhancedGraphics = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableEnhancedGraphics", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpEnableEnhancedGraphics ?? (this.rdpEnableEnhancedGraphics = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableEnhancedGraphics", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1813,7 +1813,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpDisableCursorShadow
         {
-            get { return (this.rdpDisableCursorShadow ?? (this.rdpDisableCursorShadow = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableCursorShadow", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpDisableCursorShadow ?? (this.rdpDisableCursorShadow = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DisableCursorShadow", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1821,7 +1821,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpRedirectDrives
         {
-            get { return (this.rdpRedirectDrives ?? (this.rdpRedirectDrives = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectDrives", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpRedirectDrives ?? (this.rdpRedirectDrives = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectDrives", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1829,7 +1829,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpAudioRedirectionEnable
         {
-            get { return (this.rdpAudioRedirectionEnable ?? (this.rdpAudioRedirectionEnable = this.groupPolicyFactory.Create(RdpSettingsRegistry, "AudioRedirectionEnable", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpAudioRedirectionEnable ?? (this.rdpAudioRedirectionEnable = this.groupPolicyFactory.Create(RdpSettingsRegistry, "AudioRedirectionEnable", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1837,7 +1837,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpRedirectPrinters
         {
-            get { return (this.rdpRedirectPrinters ?? (this.rdpRedirectPrinters = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectPrinters", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpRedirectPrinters ?? (this.rdpRedirectPrinters = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectPrinters", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1845,7 +1845,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpRedirectPorts
         {
-            get { return (this.rdpRedirectPorts ?? (this.rdpRedirectPorts = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectPorts", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpRedirectPorts ?? (this.rdpRedirectPorts = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectPorts", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1853,7 +1853,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpRedirectSmartCards
         {
-            get { return (this.rdpRedirectSmartCards ?? (this.rdpRedirectSmartCards = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectSmartCards", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpRedirectSmartCards ?? (this.rdpRedirectSmartCards = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectSmartCards", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1861,7 +1861,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpRedirectClipboard
         {
-            get { return (this.rdpRedirectClipboard ?? (this.rdpRedirectClipboard = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectClipboard", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpRedirectClipboard ?? (this.rdpRedirectClipboard = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectClipboard", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1869,7 +1869,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpEnableCompression
         {
-            get { return (this.rdpEnableCompression ?? (this.rdpEnableCompression = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableCompression", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpEnableCompression ?? (this.rdpEnableCompression = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableCompression", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1877,7 +1877,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpShadowBitmap
         {
-            get { return (this.rdpShadowBitmap ?? (this.rdpShadowBitmap = this.groupPolicyFactory.Create(RdpSettingsRegistry, "ShadowBitmap", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpShadowBitmap ?? (this.rdpShadowBitmap = this.groupPolicyFactory.Create(RdpSettingsRegistry, "ShadowBitmap", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1885,7 +1885,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpCachePersistenceActive
         {
-            get { return (this.rdpCachePersistenceActive ?? (this.rdpCachePersistenceActive = this.groupPolicyFactory.Create(RdpSettingsRegistry, "CachePersistenceActive", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpCachePersistenceActive ?? (this.rdpCachePersistenceActive = this.groupPolicyFactory.Create(RdpSettingsRegistry, "CachePersistenceActive", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1893,7 +1893,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpRedirectPlugAndPlayDevices
         {
-            get { return (this.rdpRedirectPlugAndPlayDevices ?? (this.rdpRedirectPlugAndPlayDevices = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectPlugAndPlayDevices", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpRedirectPlugAndPlayDevices ?? (this.rdpRedirectPlugAndPlayDevices = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectPlugAndPlayDevices", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1901,7 +1901,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpFontSmoothing
         {
-            get { return (this.rdpFontSmoothing ?? (this.rdpFontSmoothing = this.groupPolicyFactory.Create(RdpSettingsRegistry, "FontSmoothing", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpFontSmoothing ?? (this.rdpFontSmoothing = this.groupPolicyFactory.Create(RdpSettingsRegistry, "FontSmoothing", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1909,7 +1909,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpDesktopComposition
         {
-            get { return (this.rdpDesktopComposition ?? (this.rdpDesktopComposition = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DesktopComposition", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpDesktopComposition ?? (this.rdpDesktopComposition = this.groupPolicyFactory.Create(RdpSettingsRegistry, "DesktopComposition", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1917,7 +1917,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpEnableAutoReconnect
         {
-            get { return (this.rdpEnableAutoReconnect ?? (this.rdpEnableAutoReconnect = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableAutoReconnect", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpEnableAutoReconnect ?? (this.rdpEnableAutoReconnect = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableAutoReconnect", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1927,7 +1927,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.rdpRedirectAudioCapture ?? (this.rdpRedirectAudioCapture = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectAudioCapture", RegScope.User))).GetValue<bool>();
+                return (this.rdpRedirectAudioCapture ?? (this.rdpRedirectAudioCapture = this.groupPolicyFactory.Create(RdpSettingsRegistry, "RedirectAudioCapture", RegScope.HKCU))).GetValue<bool>();
             }
         }
 
@@ -1936,7 +1936,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? RdpEnableCredSspSupport
         {
-            get { return (this.rdpEnableCredSspSupport ?? (this.rdpEnableCredSspSupport = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableCredSspSupport", RegScope.User))).GetValue<bool>(); }
+            get { return (this.rdpEnableCredSspSupport ?? (this.rdpEnableCredSspSupport = this.groupPolicyFactory.Create(RdpSettingsRegistry, "EnableCredSspSupport", RegScope.HKCU))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1946,7 +1946,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         public bool? DontDisplayLastUserName
         {
             // Read from the Windows system policy key rather than the client key.
-            get { return (this.dontDisplayLastUserName ?? (this.dontDisplayLastUserName = this.groupPolicyFactory.Create(WindowsPolicyRegistry, "DontDisplayLastUserName", RegScope.Local))).GetValue<bool>(); }
+            get { return (this.dontDisplayLastUserName ?? (this.dontDisplayLastUserName = this.groupPolicyFactory.Create(WindowsPolicyRegistry, "DontDisplayLastUserName", RegScope.HKLM))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -1954,7 +1954,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public string BENITServerConnectionMode
         {
-            get { return (this.benitServerConnectionMode ?? (this.benitServerConnectionMode = this.groupPolicyFactory.Create(ClientRegistry, "BENITServerConnectionMode", RegScope.Machine))).GetValue(); }
+            get { return (this.benitServerConnectionMode ?? (this.benitServerConnectionMode = this.groupPolicyFactory.Create(ClientRegistry, "BENITServerConnectionMode", RegScope.ALL))).GetValue(); }
         }
 
         /// <summary>
@@ -1964,7 +1964,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             // The registry value name is "TunnelProxyBypass", read from the Local scope. The raw
             // string is returned without parsing.
-            get { return (this.tunnelProxyBypassList ?? (this.tunnelProxyBypassList = this.groupPolicyFactory.Create(ClientRegistry, "TunnelProxyBypass", RegScope.Local))).GetValue(); }
+            get { return (this.tunnelProxyBypassList ?? (this.tunnelProxyBypassList = this.groupPolicyFactory.Create(ClientRegistry, "TunnelProxyBypass", RegScope.HKLM))).GetValue(); }
         }
 
         /// <summary>
@@ -1977,7 +1977,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // A value outside 0..50 ms, or an unset value, becomes 0, which is treated as
                 // "feature disabled".
-                var mouseMoveMaxLatencyMsec = (this.mouseMoveMaxLatencyMsec ?? (this.mouseMoveMaxLatencyMsec = this.groupPolicyFactory.Create(ClientRegistry, "MouseMoveMaxLatencyMsec", RegScope.Local))).GetValue<uint>();
+                var mouseMoveMaxLatencyMsec = (this.mouseMoveMaxLatencyMsec ?? (this.mouseMoveMaxLatencyMsec = this.groupPolicyFactory.Create(ClientRegistry, "MouseMoveMaxLatencyMsec", RegScope.HKLM))).GetValue<uint>();
 
                 if (!mouseMoveMaxLatencyMsec.HasValue)
                     return 0; // default value (feature disabled)
@@ -2002,7 +2002,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.allowSplitMKSWindow ?? (this.allowSplitMKSWindow = this.groupPolicyFactory.Create(ClientRegistry, "AllowSplitMKSWindow", RegScope.Machine))).GetValue<bool>();
+                return (this.allowSplitMKSWindow ?? (this.allowSplitMKSWindow = this.groupPolicyFactory.Create(ClientRegistry, "AllowSplitMKSWindow", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2015,7 +2015,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Read as a multi-string value. An empty list, null or duplicate entries are
                 // passed through exactly as GetMultiStringValue returns them.
-                return (this.deniedMacAddressList ?? (this.deniedMacAddressList = this.groupPolicyFactory.Create(ClientRegistry, "DeniedMacAddressList", RegScope.Machine))).GetMultiStringValue();
+                return (this.deniedMacAddressList ?? (this.deniedMacAddressList = this.groupPolicyFactory.Create(ClientRegistry, "DeniedMacAddressList", RegScope.ALL))).GetMultiStringValue();
             }
         }
 
@@ -2028,7 +2028,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The result is always in 1..20. An unset value or any value outside the range
                 // falls back to the default of 1. For example, 0 → 1, 5 → 5, 21 → 1.
-                uint? value = (this.benitTcpConnectCount ?? (this.benitTcpConnectCount = this.groupPolicyFactory.Create(ClientRegistry, "BENITTcpConnectCount", RegScope.Machine))).GetValue<uint>();
+                uint? value = (this.benitTcpConnectCount ?? (this.benitTcpConnectCount = this.groupPolicyFactory.Create(ClientRegistry, "BENITTcpConnectCount", RegScope.ALL))).GetValue<uint>();
                 // An unset value takes the default before the range check, so the default itself
                 // must stay within MIN..MAX.
                 uint benitTcpConnectCount = value ?? BENIT_DEFAULT_TCP_CONNECT_COUNT;
@@ -2053,7 +2053,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The result is always in 0..20. An unset or too-large value gives the default of
                 // 0. For example, 7 → 7, 30 → 0.
-                uint? value = (this.benitUdpSendCount ?? (this.benitUdpSendCount = this.groupPolicyFactory.Create(ClientRegistry, "BENITUdpSendCount", RegScope.Machine))).GetValue<uint>();
+                uint? value = (this.benitUdpSendCount ?? (this.benitUdpSendCount = this.groupPolicyFactory.Create(ClientRegistry, "BENITUdpSendCount", RegScope.ALL))).GetValue<uint>();
                 uint benitUdpSendCount = value ?? BENIT_DEFAULT_UDP_SEND_COUNT;
 
                 // The "< MIN" test can never be true because MIN is 0 for an unsigned value. Only
@@ -2074,7 +2074,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.allowDataSharing ?? (this.allowDataSharing = this.groupPolicyFactory.Create(ClientRegistry, "AllowDataSharing", RegScope.Machine))).GetValue<bool>();
+                return (this.allowDataSharing ?? (this.allowDataSharing = this.groupPolicyFactory.Create(ClientRegistry, "AllowDataSharing", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2085,7 +2085,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.clientInfoSkipMachineDN ?? (this.clientInfoSkipMachineDN = this.groupPolicyFactory.Create(ClientRegistry, "ClientInfoSkipMachineDN", RegScope.Machine))).GetValue<bool>();
+                return (this.clientInfoSkipMachineDN ?? (this.clientInfoSkipMachineDN = this.groupPolicyFactory.Create(ClientRegistry, "ClientInfoSkipMachineDN", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2096,7 +2096,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.enforceECDH ?? (this.enforceECDH = this.groupPolicyFactory.Create(ClientRegistry, "EnforceECDH", RegScope.Machine))).GetValue<bool>();
+                return (this.enforceECDH ?? (this.enforceECDH = this.groupPolicyFactory.Create(ClientRegistry, "EnforceECDH", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2108,8 +2108,8 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The result is never null despite the bool? type. It is false only when
-                // "DisablePcoipBuffering" appears in the disabled-features list.
-                return !IsFeatureDisabled(Features.DisablePcoipBuffering);
+                // "DisableBufferWithoutAudio" appears in the disabled-features list.
+                return !IsFeatureDisabled(Features.DisableBufferWithoutAudio);
             }
         }
 
@@ -2122,7 +2122,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Reads with a fallback of true, so an unset value is treated as enabled. A new
                 // policy object is created on every access because nothing is cached.
-                return this.groupPolicyFactory.Create(ClientRegistry, "EnableUsbVirtualChannelOnClient", RegScope.Machine).GetValue<bool>(true);
+                return this.groupPolicyFactory.Create(ClientRegistry, "EnableUsbVirtualChannelOnClient", RegScope.ALL).GetValue<bool>(true);
             }
         }
 
@@ -2134,7 +2134,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // Created on every access rather than cached.
-                return this.groupPolicyFactory.Create(SecurityRegistry, "ForcePrivateMode", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(SecurityRegistry, "ForcePrivateMode", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -2147,7 +2147,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                string disabledFeatures = (this.disabledFeatures ?? (this.disabledFeatures = this.groupPolicyFactory.Create(ClientRegistry, "DisabledFeatures", RegScope.Machine))).GetValue();
+                string disabledFeatures = (this.disabledFeatures ?? (this.disabledFeatures = this.groupPolicyFactory.Create(ClientRegistry, "DisabledFeatures", RegScope.ALL))).GetValue();
 
                 if (disabledFeatures == null)
                 {
@@ -2176,7 +2176,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? SingleAutoConnect
         {
-            get { return (this.singleAutoConnect ?? (this.singleAutoConnect = this.groupPolicyFactory.Create(ClientRegistry, "SingleAutoConnect", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.singleAutoConnect ?? (this.singleAutoConnect = this.groupPolicyFactory.Create(ClientRegistry, "SingleAutoConnect", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -2184,7 +2184,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public string VirtualChannelDLLs
         {
-            get { return (this.virtualChannelDLLs ?? (this.virtualChannelDLLs = this.groupPolicyFactory.Create(ClientRegistry, "VirtualChannelDLLs", RegScope.Machine))).GetValue(); }
+            get { return (this.virtualChannelDLLs ?? (this.virtualChannelDLLs = this.groupPolicyFactory.Create(ClientRegistry, "VirtualChannelDLLs", RegScope.ALL))).GetValue(); }
         }
 
         /// <summary>
@@ -2194,7 +2194,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideRestartDesktopDesktopContext ?? (this.hideRestartDesktopDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideRestartDesktopDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideRestartDesktopDesktopContext ?? (this.hideRestartDesktopDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideRestartDesktopDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2205,7 +2205,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideResetDesktopDesktopContext ?? (this.hideResetDesktopDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideResetDesktopDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideResetDesktopDesktopContext ?? (this.hideResetDesktopDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideResetDesktopDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2216,7 +2216,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideDisplayDesktopContext ?? (this.hideDisplayDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideDisplayDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideDisplayDesktopContext ?? (this.hideDisplayDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideDisplayDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2227,7 +2227,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideSettingsDesktopContext ?? (this.hideSettingsDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideSettingsDesktopContext ?? (this.hideSettingsDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2238,7 +2238,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideCreateShortcutToDesktopDesktopContext ?? (this.hideCreateShortcutToDesktopDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideCreateShortcutToDesktopDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideCreateShortcutToDesktopDesktopContext ?? (this.hideCreateShortcutToDesktopDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideCreateShortcutToDesktopDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2249,7 +2249,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideAddToStartMenuDesktopContext ?? (this.hideAddToStartMenuDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideAddToStartMenuDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideAddToStartMenuDesktopContext ?? (this.hideAddToStartMenuDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideAddToStartMenuDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2260,7 +2260,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideMarkAsFavoriteDesktopContext ?? (this.hideMarkAsFavoriteDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideMarkAsFavoriteDesktopContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideMarkAsFavoriteDesktopContext ?? (this.hideMarkAsFavoriteDesktopContext = this.groupPolicyFactory.Create(ClientRegistry, "HideMarkAsFavoriteDesktopContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2271,7 +2271,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideSettingsAppContext ?? (this.hideSettingsAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsAppContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideSettingsAppContext ?? (this.hideSettingsAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsAppContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2282,7 +2282,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideCreateShortcutToDesktopAppContext ?? (this.hideCreateShortcutToDesktopAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideCreateShortcutToDesktopAppContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideCreateShortcutToDesktopAppContext ?? (this.hideCreateShortcutToDesktopAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideCreateShortcutToDesktopAppContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2293,7 +2293,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideAddToStartMenuAppContext ?? (this.hideAddToStartMenuAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideAddToStartMenuAppContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideAddToStartMenuAppContext ?? (this.hideAddToStartMenuAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideAddToStartMenuAppContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2304,7 +2304,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideMarkAsFavoriteAppContext ?? (this.hideMarkAsFavoriteAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideMarkAsFavoriteAppContext", RegScope.Machine))).GetValue<bool>();
+                return (this.hideMarkAsFavoriteAppContext ?? (this.hideMarkAsFavoriteAppContext = this.groupPolicyFactory.Create(ClientRegistry, "HideMarkAsFavoriteAppContext", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2317,7 +2317,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The registry value name is plural ("HideFavoritesToolbar") while the field and
                 // property names are singular.
-                return (this.hideFavoriteToolbar ?? (this.hideFavoriteToolbar = this.groupPolicyFactory.Create(ClientRegistry, "HideFavoritesToolbar", RegScope.Machine))).GetValue<bool>();
+                return (this.hideFavoriteToolbar ?? (this.hideFavoriteToolbar = this.groupPolicyFactory.Create(ClientRegistry, "HideFavoritesToolbar", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2328,7 +2328,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideSettingsToolbar ?? (this.hideSettingsToolbar = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsToolbar", RegScope.Machine))).GetValue<bool>();
+                return (this.hideSettingsToolbar ?? (this.hideSettingsToolbar = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsToolbar", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2339,7 +2339,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideSettingsNotificationMenu ?? (this.hideSettingsNotificationMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsNotificationMenu", RegScope.Machine))).GetValue<bool>();
+                return (this.hideSettingsNotificationMenu ?? (this.hideSettingsNotificationMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsNotificationMenu", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2350,7 +2350,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideHelpDesktopMenu ?? (this.hideHelpDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideHelpDesktopMenu", RegScope.Machine))).GetValue<bool>();
+                return (this.hideHelpDesktopMenu ?? (this.hideHelpDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideHelpDesktopMenu", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2361,7 +2361,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideSettingsDesktopMenu ?? (this.hideSettingsDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsDesktopMenu", RegScope.Machine))).GetValue<bool>();
+                return (this.hideSettingsDesktopMenu ?? (this.hideSettingsDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideSettingsDesktopMenu", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2372,7 +2372,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideResetDesktopDesktopMenu ?? (this.hideResetDesktopDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideResetDesktopDesktopMenu", RegScope.Machine))).GetValue<bool>();
+                return (this.hideResetDesktopDesktopMenu ?? (this.hideResetDesktopDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideResetDesktopDesktopMenu", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2383,7 +2383,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.hideRestartDesktopDesktopMenu ?? (this.hideRestartDesktopDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideRestartDesktopDesktopMenu", RegScope.Machine))).GetValue<bool>();
+                return (this.hideRestartDesktopDesktopMenu ?? (this.hideRestartDesktopDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideRestartDesktopDesktopMenu", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2395,7 +2395,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The registry value name uses "USB" in upper case.
-                return (this.hideConnectUsbDeviceDesktopMenu ?? (this.hideConnectUsbDeviceDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideConnectUSBDeviceDesktopMenu", RegScope.Machine))).GetValue<bool>();
+                return (this.hideConnectUsbDeviceDesktopMenu ?? (this.hideConnectUsbDeviceDesktopMenu = this.groupPolicyFactory.Create(ClientRegistry, "HideConnectUSBDeviceDesktopMenu", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2406,7 +2406,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.showBluetoothIcon ?? (this.showBluetoothIcon = this.groupPolicyFactory.Create(ClientRegistry, "ShowBluetoothIcon", RegScope.Machine))).GetValue<bool>();
+                return (this.showBluetoothIcon ?? (this.showBluetoothIcon = this.groupPolicyFactory.Create(ClientRegistry, "ShowBluetoothIcon", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2428,7 +2428,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public bool? NonInteractiveEnabled
         {
-            get { return (this.nonInteractiveEnabled ?? (this.nonInteractiveEnabled = this.groupPolicyFactory.Create(ClientRegistry, "NonInteractive", RegScope.Machine))).GetValue<bool>(); }
+            get { return (this.nonInteractiveEnabled ?? (this.nonInteractiveEnabled = this.groupPolicyFactory.Create(ClientRegistry, "NonInteractive", RegScope.ALL))).GetValue<bool>(); }
         }
 
         /// <summary>
@@ -2440,7 +2440,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The result is always in 0..60000 ms. An unset or too-large value gives 2000 ms.
                 // For example, 5000 → 5000 and 70000 → 2000.
-                var blastCloseTimeoutMsec = (this.blastCloseTimeoutMsec ?? (this.blastCloseTimeoutMsec = this.groupPolicyFactory.Create(ClientRegistry, "BlastCloseTimeoutMsec", RegScope.Machine))).GetValue<uint>();
+                var blastCloseTimeoutMsec = (this.blastCloseTimeoutMsec ?? (this.blastCloseTimeoutMsec = this.groupPolicyFactory.Create(ClientRegistry, "BlastCloseTimeoutMsec", RegScope.ALL))).GetValue<uint>();
 
                 if (!blastCloseTimeoutMsec.HasValue)
                     return DEFAULT_BLAST_CLOSE_TIMEOUT_MSEC;
@@ -2465,7 +2465,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // Created on every access rather than cached.
-                return this.groupPolicyFactory.Create(ClientRegistry, "BlockMultipleInstances", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(ClientRegistry, "BlockMultipleInstances", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -2477,7 +2477,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // Created on every access rather than cached.
-                return this.groupPolicyFactory.Create(ClientRegistry, "EnableHWAcceleration", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(ClientRegistry, "EnableHWAcceleration", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -2489,7 +2489,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // Created on every access rather than cached.
-                return this.groupPolicyFactory.Create(ClientRegistry, "EnableRichVisualExperience", RegScope.Machine).GetValue<bool>();
+                return this.groupPolicyFactory.Create(ClientRegistry, "EnableRichVisualExperience", RegScope.ALL).GetValue<bool>();
             }
         }
 
@@ -2504,7 +2504,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // Reads the shell's TabletMode value from the User scope. "== true" collapses both
                 // null and false to false, so an unset value means desktop mode.
-                return this.groupPolicyFactory.Create(@"Microsoft\Windows\CurrentVersion\ImmersiveShell", "TabletMode", RegScope.User).GetValue<bool>() == true;
+                return this.groupPolicyFactory.Create(@"Microsoft\Windows\CurrentVersion\ImmersiveShell", "TabletMode", RegScope.HKCU).GetValue<bool>() == true;
             }
         }
 
@@ -2515,7 +2515,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.runCodeAsSystem ?? (this.runCodeAsSystem = this.groupPolicyFactory.Create(ClientRegistry, "RunCodeAsSystem", RegScope.Machine))).GetValue<bool>();
+                return (this.runCodeAsSystem ?? (this.runCodeAsSystem = this.groupPolicyFactory.Create(ClientRegistry, "RunCodeAsSystem", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2528,7 +2528,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 // The value is read with a fallback argument of 0, and .Value is taken directly,
                 // so this relies on GetValue<uint>(0) never returning null.
-                return (this.proxyFailoverPingTimeoutSec ?? (this.proxyFailoverPingTimeoutSec = this.groupPolicyFactory.Create(ClientRegistry, "ProxyFailoverPingTimeoutSec", RegScope.Machine))).GetValue<uint>(0).Value;
+                return (this.proxyFailoverPingTimeoutSec ?? (this.proxyFailoverPingTimeoutSec = this.groupPolicyFactory.Create(ClientRegistry, "ProxyFailoverPingTimeoutSec", RegScope.ALL))).GetValue<uint>(0).Value;
             }
         }
 
@@ -2539,7 +2539,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                return (this.disableClientIdleTimeOutMessage ?? (this.disableClientIdleTimeOutMessage = this.groupPolicyFactory.Create(ClientRegistry, "DisableClientIdleTimeOutMessage", RegScope.Machine))).GetValue<bool>();
+                return (this.disableClientIdleTimeOutMessage ?? (this.disableClientIdleTimeOutMessage = this.groupPolicyFactory.Create(ClientRegistry, "DisableClientIdleTimeOutMessage", RegScope.ALL))).GetValue<bool>();
             }
         }
 
@@ -2551,7 +2551,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // Read from the User scope, unlike the other Security settings, which use Machine.
-                return (this.enablePasswordReveal ?? (this.enablePasswordReveal = this.groupPolicyFactory.Create(SecurityRegistry, "EnablePasswordReveal", RegScope.User))).GetValue<bool>();
+                return (this.enablePasswordReveal ?? (this.enablePasswordReveal = this.groupPolicyFactory.Create(SecurityRegistry, "EnablePasswordReveal", RegScope.HKCU))).GetValue<bool>();
             }
         }
 

@@ -47,10 +47,10 @@ namespace EvteTo.Elbelix.Client.Preferences
         private readonly IRegistryService regService;
 
         /// <summary>
-        /// The default scope searches both CurrentUser (Policy) and LocalMachine (System)
+        /// The default scope searches both CurrentUser (HKCU) and LocalMachine (HKLM)
         /// locations.
         /// </summary>
-        public GroupPolicy(IRegistryService regService, string keyName, string valueName, RegScope scope = RegScope.Policy | RegScope.System)
+        public GroupPolicy(IRegistryService regService, string keyName, string valueName, RegScope scope = RegScope.HKCU | RegScope.HKLM)
         {
             KeyName = keyName;
             ValueName = valueName;
@@ -77,7 +77,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // under two Registry Key paths. A failure on two registry paths
                 // constitutes a failure of that hive.
 
-                if (Scope.HasFlag(RegScope.Policy) && hive == RegistryHive.CurrentUser)
+                if (Scope.HasFlag(RegScope.HKCU) && hive == RegistryHive.CurrentUser)
                 {
                     // The 32-bit view is tried only after the default view misses, and only where
                     // checkBothRegViews is set, which is the Software locations in a 64-bit
@@ -89,9 +89,9 @@ namespace EvteTo.Elbelix.Client.Preferences
                     }
                 }
 
-                // With the default scope of Policy | System both hives are searched; with only one
+                // With the default scope of HKCU | HKLM both hives are searched; with only one
                 // flag the other hive's entries are skipped entirely.
-                if (Scope.HasFlag(RegScope.System) && hive == RegistryHive.LocalMachine)
+                if (Scope.HasFlag(RegScope.HKLM) && hive == RegistryHive.LocalMachine)
                 {
                     if (regService.GetKeyValue(hive, regkey, RegistryView.Default, ValueName, out value) ||
                        (checkBothRegViews && regService.GetKeyValue(hive, regkey, RegistryView.Registry32, ValueName, out value)))
@@ -218,7 +218,7 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // under two Registry Key paths. A failure on two registry paths
                 // constitutes a failure of that hive.
 
-                if (Scope.HasFlag(RegScope.Policy) && hive == RegistryHive.CurrentUser)
+                if (Scope.HasFlag(RegScope.HKCU) && hive == RegistryHive.CurrentUser)
                 {
                     if (regService.GetKeyValues(hive, regkey, RegistryView.Default, out List<T> values) ||
                        (checkBothRegViews && regService.GetKeyValues(hive, regkey, RegistryView.Registry32, out values)))
@@ -227,9 +227,9 @@ namespace EvteTo.Elbelix.Client.Preferences
                     }
                 }
 
-                // The System flag admits only LocalMachine locations, matching the filter in
+                // The HKLM flag admits only LocalMachine locations, matching the filter in
                 // GetRegistryValue so both lookups search the same places in the same order.
-                if (Scope.HasFlag(RegScope.System) && hive == RegistryHive.LocalMachine)
+                if (Scope.HasFlag(RegScope.HKLM) && hive == RegistryHive.LocalMachine)
                 {
                     if (regService.GetKeyValues(hive, regkey, RegistryView.Default, out List<T> values) ||
                        (checkBothRegViews && regService.GetKeyValues(hive, regkey, RegistryView.Registry32, out values)))

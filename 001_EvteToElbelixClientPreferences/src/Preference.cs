@@ -61,7 +61,7 @@ namespace EvteTo.Elbelix.Client.Preferences
 
         public ApplicationReconnectBehavior AppReconnectBehavior
         {
-            get => LastReconnectBehavior.GetAttributeValue("ReconnectBehavior", ApplicationReconnectBehavior.Inherit);
+            get => LastReconnectBehavior.GetAttributeValue("ReconnectBehavior", ApplicationReconnectBehavior.Ask);
 
             set => SaveAsync(p => p.LastReconnectBehavior.SetAttributeValue("ReconnectBehavior", value));
         }
@@ -184,7 +184,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         }
         public CertificateVerifyMode CertificateVerification
         {
-            get => Security.GetAttributeValue("certCheckMode", CertificateVerifyMode.Warning);
+            get => Security.GetAttributeValue("certCheckMode", CertificateVerifyMode.Warn);
             // The enum is written as an integer so it reads back through the same attribute.
             set => SaveAsync(p => p.Security.SetAttributeValue("certCheckMode", (int)value));
         }

@@ -26,6 +26,12 @@ namespace EvteTo.Elbelix.Client.Preferences
         private Semaphore? accessLock;
         private string filePath;
 
+        /// <summary>
+        /// Makes the named lock that every PreferenceFile of one file name shares. Named
+        /// semaphores exist on Windows only, so a test on another system puts its own lock here.
+        /// </summary>
+        internal static Func<string, Semaphore> CreateAccessLock = name => new Semaphore(1, 1, name);
+
         public PreferenceFile(string filePath, Microsoft.Extensions.Logging.ILogger logger)
         {
             this.logger = logger;
@@ -33,7 +39,7 @@ namespace EvteTo.Elbelix.Client.Preferences
 
             // The semaphore name is built from the file name only. Every PreferenceFile for a file
             // with that name in this session therefore shares one count of 1.
-            accessLock = new Semaphore(1, 1, "Local\v" + "mware-view.prefs." + Path.GetFileName(filePath));
+            accessLock = CreateAccessLock("Local\v" + "mware-view.prefs." + Path.GetFileName(filePath));
             // This wait has no timeout and blocks until the current holder disposes. The instance
             // keeps the semaphore for its whole lifetime and gives it back in Dispose.
             accessLock.WaitOne(); // acquire the semaphore

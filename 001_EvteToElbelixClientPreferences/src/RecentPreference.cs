@@ -144,6 +144,15 @@ namespace EvteTo.Elbelix.Client.Preferences
         private XElement LastMonitor => Preference.RequireElement("LastMonitor");
         private XElement LastDisplaySize => Preference.RequireElement("LastDisplaySize");
 
+        /// <summary>
+        /// A desktop keeps one multi-session choice on its own element, so id names the desktop
+        /// itself; null until a choice is stored.
+        /// </summary>
+        public bool? GetMultiSessionEnabled(string id) =>
+            Preference.Attribute("multiSession") == null ? null : Preference.GetAttributeValue<bool>("multiSession");
+
+        public void SetMultiSessionEnabled(string id, bool enabled) => Preference.SetAttributeValue("multiSession", enabled);
+
         public HashSet<Tuple<int, int>> AutoConnectUsbDevicesOnStartup
         {
             get => UsbAutoConnectPreference.GetUsbAutoConnectDeviceList(Preference, "ConnectUSBDevicesOnStartup");
@@ -241,15 +250,42 @@ namespace EvteTo.Elbelix.Client.Preferences
 
         public int LastMonitorIndex
         {
-            // A farm has no stored monitor, so -1 is always returned.
+            // A farm has no stored monitor, so -1 is always returned and nothing is stored.
             get => -1;
+            set { }
         }
 
         public DesktopLayout DesktopLayout
         {
             // Farms always report full screen.
-            get => DesktopLayout.FullScreen;
+            get => DesktopLayout.Fullscreen;
+            set { }
         }
+
+        /// <summary>
+        /// The display settings are kept on the farm element under the same names as a desktop's.
+        /// </summary>
+        private DesktopPreference Display => new DesktopPreference(Preference);
+
+        public bool AllowDisplayScaling { get => Display.AllowDisplayScaling; set => Display.AllowDisplayScaling = value; }
+
+        public bool IsLocalIMEEnabled { get => Display.IsLocalIMEEnabled; set => Display.IsLocalIMEEnabled = value; }
+
+        public int ResolutionWidth { get => Display.ResolutionWidth; set => Display.ResolutionWidth = value; }
+
+        public int ResolutionHeight { get => Display.ResolutionHeight; set => Display.ResolutionHeight = value; }
+
+        public int RemoteSystemDPI { get => Display.RemoteSystemDPI; set => Display.RemoteSystemDPI = value; }
+
+        public int AutoSyncToggleKeysMode { get => Display.AutoSyncToggleKeysMode; set => Display.AutoSyncToggleKeysMode = value; }
+
+        public RemoteProtocol? Protocol { get => Display.Protocol; set => Display.Protocol = value; }
+
+        public List<int> SelectedMonitors { get => Display.SelectedMonitors; set => Display.SelectedMonitors = value; }
+
+        public int CustomWidth { get => Display.CustomWidth; set => Display.CustomWidth = value; }
+
+        public int CustomHeight { get => Display.CustomHeight; set => Display.CustomHeight = value; }
 
         public HashSet<Tuple<int, int>> AutoConnectUsbDevicesOnStartup
         {

@@ -13,17 +13,17 @@ namespace EvteTo.Elbelix.Client.Extensions
         {
             switch (@this)
             {
-                case PeerCertificateErrorCode.ServerCertificateError:
+                case PeerCertificateErrorCode.ServerCertError:
                     return localizer.GetString("ServerCertErrorMessage.Text");
-                case PeerCertificateErrorCode.UnableToVerify:
+                case PeerCertificateErrorCode.WarnButProceed:
                     return string.Format(localizer.GetString("CertWarnButProceed.Text"), localizer.GetString("ApplicationName"));
-                case PeerCertificateErrorCode.ThumbprintMismatch:
+                case PeerCertificateErrorCode.ServerCertMismatch:
                     return string.Format(localizer.GetString("ServerCertMismatch.Text"), localizer.GetString("ApplicationName"));
-                case PeerCertificateErrorCode.TunnelSelfSigned:
+                case PeerCertificateErrorCode.TunnelCertMismatch:
                     return localizer.GetString("TunnelCertMismatch.Text");
-                case PeerCertificateErrorCode.TenantUnableToVerify:
+                case PeerCertificateErrorCode.TunnelThumbPrintIsEmpty:
                     return localizer.GetString("EmptyTunnelThumbPrintError.Text");
-                case PeerCertificateErrorCode.TenantPeerEmptyThumbPrint:
+                case PeerCertificateErrorCode.EmptyTunnelThumbPrintConfirm:
                     return string.Format(localizer.GetString("EmptyTunnelThumbPrintConfirm.Text"), localizer.GetString("ApplicationName"));
                 default:
                     return "";

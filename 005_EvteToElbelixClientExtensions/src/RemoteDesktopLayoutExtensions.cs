@@ -8,7 +8,7 @@ namespace EvteTo.Elbelix.Client.Extensions
     {
         /// <summary>
         /// Accepts the four named layouts, ignoring case, or a size like "1280x720". The custom
-        /// size is set only for Customized and is null otherwise.
+        /// size is set only for Windowed and is null otherwise.
         /// </summary>
         public static DesktopLayout? ValueToDesktopLayout(
             this string value,
@@ -25,16 +25,16 @@ namespace EvteTo.Elbelix.Client.Extensions
             switch (value.ToUpper())
             {
                 case "WINDOWLARGE":
-                    return DesktopLayout.LaptopScreen;
+                    return DesktopLayout.WindowLarge;
 
                 case "WINDOWSMALL":
-                    return DesktopLayout.MediumSize;
+                    return DesktopLayout.WindowSmall;
 
                 case "FULLSCREEN":
-                    return DesktopLayout.FullScreen;
+                    return DesktopLayout.Fullscreen;
 
                 case "MULTIMONITOR":
-                    return DesktopLayout.AllMonitors;
+                    return DesktopLayout.MultiMonitor;
 
                 default:
                     // Needs exactly one "x". Each side is parsed with the current culture and may
@@ -53,7 +53,7 @@ namespace EvteTo.Elbelix.Client.Extensions
                         {
                             customWidth = width;
                             customHeight = height;
-                            return DesktopLayout.Customized;
+                            return DesktopLayout.Windowed;
                         }
                     }
                     break;

@@ -24,10 +24,10 @@ namespace EvteTo.Elbelix.Client.Extensions
                     return RemoteProtocol.Blast;
 
                 case "PCOIP":
-                    return RemoteProtocol.PcoIp;
+                    return RemoteProtocol.PCoIP;
 
                 case "RDP":
-                    return RemoteProtocol.Rdp;
+                    return RemoteProtocol.RDP;
                 default:
                     return null;
             }
@@ -61,7 +61,7 @@ namespace EvteTo.Elbelix.Client.Extensions
 
         /// <summary>
         /// Order: policy cert mode, then policy SSL proxy flag, then preference cert mode, then
-        /// preference SSL proxy flag. An allowed proxy maps to Warn, otherwise Full.
+        /// preference SSL proxy flag. An allowed proxy maps to Thumbprint_or_PKI, otherwise Thumbprint_and_PKI.
         /// </summary>
         public static ProtocolConnectionCertCheckMode GetProtocolCertMode(IPreference preference, IGroupPolicies groupPolicies)
         {
@@ -69,14 +69,14 @@ namespace EvteTo.Elbelix.Client.Extensions
                 return groupPolicies.ProtocolCertCheckMode.Value;
             else if (groupPolicies.AllowSSLProxy.HasValue)
                 return groupPolicies.AllowSSLProxy.Value
-                    ? ProtocolConnectionCertCheckMode.Warn
-                    : ProtocolConnectionCertCheckMode.Full;
+                    ? ProtocolConnectionCertCheckMode.Thumbprint_or_PKI
+                    : ProtocolConnectionCertCheckMode.Thumbprint_and_PKI;
             else if (preference.ProtocolCertCheckMode.HasValue)
                 return preference.ProtocolCertCheckMode.Value;
             else
                 return preference.SSLProxyAllowed
-                    ? ProtocolConnectionCertCheckMode.Warn
-                    : ProtocolConnectionCertCheckMode.Full;
+                    ? ProtocolConnectionCertCheckMode.Thumbprint_or_PKI
+                    : ProtocolConnectionCertCheckMode.Thumbprint_and_PKI;
         }
     }
 }

@@ -6,8 +6,8 @@ namespace EvteTo.Elbelix.Client.Extensions;
 public static class StorageDriveStateExtensions
 {
     /// <summary>
-    /// States without a message, such as Connected and Disconnected, give null, so callers show no
-    /// text for them. DriveUnsupported uses the key "StorageDriveState.Unsupported".
+    /// States without a message, such as Shared and Unshared, give null, so callers show no
+    /// text for them. Unsupported uses the key "StorageDriveState.Unsupported".
     /// </summary>
     public static string? GetDescription(this StorageDriveState state, IStringLocalizer localizer) =>
         state switch
@@ -17,7 +17,7 @@ public static class StorageDriveStateExtensions
             StorageDriveState.UsedByAnotherSession => localizer["StorageDriveState.UsedByAnotherSession"],
             StorageDriveState.UsedByAnotherProcess => localizer["StorageDriveState.UsedByAnotherProcess"],
             StorageDriveState.UsedByFolderRedirection => localizer["StorageDriveState.UsedByFolderRedirection"],
-            StorageDriveState.DriveUnsupported => localizer["StorageDriveState.Unsupported"],
+            StorageDriveState.Unsupported => localizer["StorageDriveState.Unsupported"],
             StorageDriveState.AccessDenied => localizer["StorageDriveState.AccessDenied"],
             _ => null
         };
@@ -27,7 +27,7 @@ public static class StorageDriveStateExtensions
     /// Connected or into it.
     /// </summary>
     public static bool IsConnected(this StorageDriveState state) =>
-        state is StorageDriveState.Connected or
+        state is StorageDriveState.Shared or
         StorageDriveState.Sharing or
         StorageDriveState.Unsharing;
 
@@ -36,8 +36,8 @@ public static class StorageDriveStateExtensions
     /// states are excluded.
     /// </summary>
     public static bool IsAvailable(this StorageDriveState state) =>
-        state is StorageDriveState.Connected or
-            StorageDriveState.Disconnected or
+        state is StorageDriveState.Shared or
+            StorageDriveState.Unshared or
             StorageDriveState.Sharing or
             StorageDriveState.Unsharing;
 

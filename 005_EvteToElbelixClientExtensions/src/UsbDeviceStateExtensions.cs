@@ -41,7 +41,7 @@ namespace EvteTo.Elbelix.Client.Extensions
         /// transition.
         /// </summary>
         public static bool IsConnected(this UsbDeviceState state) =>
-            state == UsbDeviceState.Connected ||
+            state == UsbDeviceState.Shared ||
             state == UsbDeviceState.Sharing ||
             state == UsbDeviceState.Unsharing;
 
@@ -50,8 +50,8 @@ namespace EvteTo.Elbelix.Client.Extensions
         /// states excluded here.
         /// </summary>
         public static bool IsAvailable(this UsbDeviceState state) =>
-            state == UsbDeviceState.Connected ||
-            state == UsbDeviceState.Disconnected ||
+            state == UsbDeviceState.Shared ||
+            state == UsbDeviceState.Unshared ||
             state == UsbDeviceState.Sharing ||
             state == UsbDeviceState.Unsharing;
 

@@ -85,7 +85,7 @@ namespace EvteTo.Elbelix.Client.Extensions
             return false;
         }
 
-        public static void NormalizeUser(string user, string domain, out string userNorm, out string domainNorm)
+        public static void NormalizeUser(this string user, string domain, out string userNorm, out string domainNorm)
         {
             // Empty or null user passes both inputs through unchanged.
             if (string.IsNullOrEmpty(user))

@@ -113,7 +113,7 @@ namespace EvteTo.Elbelix.Client.Parametric
             // returns.
             using var console = result.IsStartup ? new ConsoleHelper(logger) : null;
 
-            result.ParametricType = ParametricType.Local;
+            result.ParametricType = ParametricType.CLI;
 
             formalArgList ??= BuildFormalArgList();
             for (int i = 0; i < args.Length; i++)
@@ -155,14 +155,14 @@ namespace EvteTo.Elbelix.Client.Parametric
                 }
 
                 // A File option that names a missing, empty or unreadable file ends with
-                // InvalidParameterValue.
-                result.ExitCode = ExitCode.InvalidParameterValue;
+                // InvalidArguments.
+                result.ExitCode = ExitCode.InvalidArguments;
                 return;
             }
 
             // Options are logged before credentials are cleared, so the print routine itself must
             // keep secrets out of the log.
-            options.PrintOptions(logger, ParametricType.Local);
+            options.PrintOptions(logger, ParametricType.CLI);
 
             // Because the password and smart card PIN may appear in the command line, remove them if it is not allowed.
             if (groupPolicies.AllowCmdLineCredentials == false)
@@ -195,7 +195,7 @@ namespace EvteTo.Elbelix.Client.Parametric
             // still reach the console.
             if (pr?.Errors.Count > 0)
             {
-                result.ExitCode = ExitCode.InvalidParameterValue;
+                result.ExitCode = ExitCode.InvalidArguments;
                 pr.Errors.ToList().Select(e => e.Message).ToList()
                     .ForEach(msg => logger.For().Error("Option parsing failed: {ErrorMsg}", msg));
             }
@@ -206,11 +206,11 @@ namespace EvteTo.Elbelix.Client.Parametric
             if (!handled)
             {
                 // When no handler ran, such as for help or a parse error, a missing exit code
-                // becomes Success and an error code set earlier is kept.
+                // becomes OK and an error code set earlier is kept.
                 if (result.ExitCode == null)
                 {
                     logger.For().Info("The client will exit as no further action can be performed.");
-                    result.ExitCode = ExitCode.Success;
+                    result.ExitCode = ExitCode.OK;
                 }
             }
         }

@@ -223,7 +223,7 @@ namespace EvteTo.Elbelix.Client.Parametric
             int? height = null;
             // Only a Window layout with both width and height parsed, e.g. "800x600", gives a
             // size. "fullscreen" or a Window layout without numbers gives null.
-            if (options?.DesktopLayout?.ValueToDesktopLayout(out width, out height) == EvteTo.Elbelix.Client.Contracts.DesktopLayout.Window)
+            if (options?.DesktopLayout?.ValueToDesktopLayout(out width, out height) == EvteTo.Elbelix.Client.Contracts.DesktopLayout.Windowed)
             {
                if (width.HasValue && height.HasValue)
                {

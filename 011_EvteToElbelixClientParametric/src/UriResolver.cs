@@ -50,18 +50,18 @@ internal class UriResolver : IParametricResolver
 
     public void Resolve(string[] args, ParametricPreference result)
     {
-        result.ParametricType = ParametricType.DetailedProtocol;
+        result.ParametricType = ParametricType.URI;
         // User info is taken out before parsing so the user name comes back apart from the host; a
-        // link that still fails to parse ends with OptionParsingFailed and never reaches the
+        // link that still fails to parse ends with InvalidURIFormat and never reaches the
         // pipeline.
         if (!Uri.TryCreate(UriExtensions.CanonicalizeUserInfo(args[0], out string userInfo), UriKind.RelativeOrAbsolute, out Uri? uri))
         {
-            result.ExitCode = ExitCode.OptionParsingFailed;
+            result.ExitCode = ExitCode.InvalidURIFormat;
             logger.For().Error("Option parsing failed for uri {args}", args);
             return;
         }
 
-        result.ParametricType = ParametricType.DetailedProtocol;
+        result.ParametricType = ParametricType.URI;
         result.SetOptions(ParseOptions(uri, userInfo));
         // The pipeline's exit code is stored even when null, which lets startup go on.
         result.ExitCode = this.parametricPipeline.Invoke(result);
@@ -133,7 +133,7 @@ internal class UriResolver : IParametricResolver
             }
         }
 
-        ret.PrintOptions(logger, ParametricType.DetailedProtocol);
+        ret.PrintOptions(logger, ParametricType.URI);
         return ret;
     }
 }

@@ -9,10 +9,10 @@ namespace EvteTo.Elbelix.Client.Preferences.Factories
         private readonly IRegistryService regService;
 
         /// <summary>
-        /// The scope defaults to both the Local and Machine flags. Every policy this factory
+        /// The scope defaults to ALL, both hives. Every policy this factory
         /// creates shares the one injected registry service.
         /// </summary>
-        public IGroupPolicy Create(string keyName, string valueName, RegScope scope = RegScope.Local | RegScope.Machine)
+        public IGroupPolicy Create(string keyName, string valueName, RegScope scope = RegScope.ALL)
         {
             return new GroupPolicy(regService, keyName, valueName, scope);
         }

@@ -63,7 +63,7 @@ internal class AppManagementHandler : ParametricHandler<ParametricPreference>
                 var message = "Could not perform InstallShortcutsThenQuit operation without logon details specified.";
                 logger.For().Error(message);
                 Console.WriteLine(message);
-                return ExitCode.InvalidCredentialFormat;
+                return ExitCode.NotAuth;
             }
         }
 

@@ -52,10 +52,10 @@ internal class EntitlementActionHandler : ParametricHandler<ParametricPreference
             if (action is EntitlementUnlockRequest unlockReq && serverService.Current?.IsLoggedIn != true)
             {
                 logger.LogError("Illegal operation to unlock entitlement while server is logged out.");
-                return ExitCode.EntitlementUnlockOperationNotAllowed;
+                return ExitCode.IllegalOperation;
             }
 
-            if (options.ParametricType == ParametricType.DetailedProtocol)
+            if (options.ParametricType == ParametricType.URI)
             {
                 serverService.RequestEntitlementAction(new GetAuthStatusRequest());
             }
@@ -113,7 +113,7 @@ internal class EntitlementActionHandler : ParametricHandler<ParametricPreference
         {
             Entitlement = entitlement,
             ParametricPreference = options,
-            CanHandleMultiVMs = !groupPolicies.IsFeatureDisabled(Features.VDIAndPublishedAppSessions)
+            CanHandleMultiVMs = !groupPolicies.IsFeatureDisabled(Features.CmdLineHandlingMultiVMS)
         };
     }
 

@@ -44,17 +44,17 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             if (serverUri == null)
             {
                 OutputError(logger, "Could not start client in Kiosk mode without valid server URL specified.");
-                return ExitCode.ParameterError;
+                return ExitCode.InvalidArguments;
             }
 
             // Conflicts with Group Policy setting
             if (!string.IsNullOrEmpty(groupPolicies.DesktopName)
-                || groupPolicies.DesktopLayout != null && groupPolicies.DesktopLayout != DesktopLayout.Window)
+                || groupPolicies.DesktopLayout != null && groupPolicies.DesktopLayout != DesktopLayout.Windowed)
             {
                 OutputError(logger, "The desktop or desktopLayout configured in group policy conflicts with Kiosk mode.");
-                // When the request came from a link, the conflict is reported as an insecure link
-                // rather than a policy conflict.
-                return options.ParametricType == ParametricType.Uri ? ExitCode.UriParameterInsecure : ExitCode.GroupPolicyConflict;
+                // When the request came from a link, the conflict is reported as a link policy
+                // conflict rather than a command-line one.
+                return options.ParametricType == ParametricType.URI ? ExitCode.URIGPOConflict : ExitCode.CLIGPOConflict;
             }
 
             string userName = groupPolicies.UserName ?? options?.UserName;
@@ -67,7 +67,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             else if (!userName.IsValidKioskUsername())
             {
                 OutputError(logger, "Could not start client in Kiosk mode with invalid username.");
-                return ExitCode.NonInteractiveModeMissingLogonUsername;
+                return ExitCode.NotAuth;
             }
 
             // Ignore when desktop entitlement specified without any desktop
@@ -78,7 +78,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             }
 
             // Kiosk mode always runs windowed, whatever layout was requested.
-            options.DesktopLayout = DesktopLayout.Window;
+            options.DesktopLayout = DesktopLayout.Windowed;
 
             // Set default true
             if (groupPolicies.AutoConnectUsbOnStartup == null && options != null

@@ -4,7 +4,7 @@ using EvteTo.Elbelix.Client.Contracts;
 namespace EvteTo.Elbelix.Client.Parametric.Handlers
 {
     /// <summary>
-    /// Prints each monitor's bounds and ends the run with Success.
+    /// Prints each monitor's bounds and ends the run with OK.
     /// </summary>
     internal class ListMonitorsHandler : ParametricHandler<ParametricPreference>
     {
@@ -30,7 +30,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                     $"({monitor.Bounds.Left}, {monitor.Bounds.Top}, {monitor.Bounds.Right}, {monitor.Bounds.Bottom})");
             }
 
-            return ExitCode.Success;
+            return ExitCode.OK;
         }
     }
 }

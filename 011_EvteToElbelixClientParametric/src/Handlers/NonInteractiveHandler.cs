@@ -35,7 +35,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             if (serverUri == null)
             {
                 OutputError(logger, "Could not start client in nonInteractive mode without valid server URL specified.");
-                return ExitCode.ParameterError;
+                return ExitCode.InvalidArguments;
             }
 
             // When supporting multiple authentication methods, at least one credential is provided.
@@ -75,7 +75,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             if (!hasCredentials)
             {
                 OutputError(logger, "Could not start client in nonInteractive mode without logon details specified.");
-                return ExitCode.NonInteractiveModeMissingLogonUsername;
+                return ExitCode.NotAuth;
             }
 
             logger.For().Debug("Request connection to {serverURL} in nonInteractive mode.", serverUri);

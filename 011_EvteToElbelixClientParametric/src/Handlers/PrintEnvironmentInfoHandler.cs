@@ -5,7 +5,7 @@ using EvteTo.Elbelix.Client.Contracts;
 namespace EvteTo.Elbelix.Client.Parametric.Handlers
 {
     /// <summary>
-    /// Prints machine details to the console and ends the run with Success.
+    /// Prints machine details to the console and ends the run with OK.
     /// </summary>
     internal class PrintEnvironmentInfoHandler : ParametricHandler<ParametricPreference>
     {
@@ -40,7 +40,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             Console.WriteLine("Machine Name:\t" + clientService.HostName);
             Console.WriteLine("Machine Domain:\t" + clientService.Domain);
 
-            return ExitCode.Success;
+            return ExitCode.OK;
         }
     }
 

@@ -45,7 +45,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                     // Error text for the user, naming both the required and the requested server.
                     options.Error = localizer["ServerRestricted.Format", groupPolicyServerUri, optionsServerUri];
 
-                    return options.ParametricType == ParametricType.Uri ? ExitCode.UriParameterInsecure : ExitCode.GroupPolicyConflict;
+                    return options.ParametricType == ParametricType.URI ? ExitCode.URIGPOConflict : ExitCode.CLIGPOConflict;
                 }
 
                 logger.For().Debug("Forced to connect to server '{ServerURL}' by group policy setting.", groupPolicies.ServerURL);

@@ -40,7 +40,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                 eventAggregator.GetEvent<ShutdownEvent>().Publish();
             }
 
-            return ExitCode.Success;
+            return ExitCode.OK;
         }
     }
 }

@@ -3,7 +3,7 @@ using EvteTo.Elbelix.Client.Contracts;
 namespace EvteTo.Elbelix.Client.Parametric.Handlers
 {
     /// <summary>
-    /// Uninstalls and ends the run with Success when the option is set.
+    /// Uninstalls and ends the run with OK when the option is set.
     /// </summary>
     internal class UninstallHandler : ParametricHandler<ParametricPreference>
     {
@@ -23,7 +23,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
 
             serverService.Uninstall();
 
-            return ExitCode.Success;
+            return ExitCode.OK;
         }
     }
 }

@@ -38,19 +38,19 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                 useExisting = groupPolicies.UserAffinity.Value;
             }
 
-            if (options.ParametricType != ParametricType.Uri && !useExisting)
+            if (options.ParametricType != ParametricType.URI && !useExisting)
             {
                 return null;
             }
 
             // A link may launch a desktop in the running instance only when reuse is also enabled.
-            var canLaunchDesktop = useExisting && options.ParametricType == ParametricType.Uri;
+            var canLaunchDesktop = useExisting && options.ParametricType == ParametricType.URI;
             var serverConnection = GetServerConnection(options);
             // If there is no server URL or sending fails, null lets this process go on handling
             // the request itself.
             if (serverConnection != null && processIdentity.SendMessage(options.StartArgs, serverConnection, canLaunchDesktop))
             {
-                return ExitCode.Success;
+                return ExitCode.OK;
             }
 
             return null;
@@ -65,7 +65,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
 
             var serverConnection = new ServerConnection()
             {
-                IsFromURI = (options.ParametricType == ParametricType.Uri),
+                IsFromURI = (options.ParametricType == ParametricType.URI),
                 ServerAddress = options.ServerURL.BuildHttpsUri(),
                 Mid = options.Mid,
                 UserName = options.UserName,

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using EvteTo.Elbelix.Client.Contracts.Network;
-using EvteTo.Elbelix.Client.Contracts.Model;
 using System.Security;
-using EvteTo.Elbelix.Client.Contracts.Utilities;
 
 namespace EvteTo.Elbelix.Client.Contracts.Preferences
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security;
 using System.Xml.Linq;
 
-using EvteTo.Elbelix.Client.Contracts.Model;
 
 namespace EvteTo.Elbelix.Client.Contracts.Preferences
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-using EvteTo.Elbelix.Client.Contracts.Model;
 
 namespace EvteTo.Elbelix.Client.Contracts.Preferences
 {

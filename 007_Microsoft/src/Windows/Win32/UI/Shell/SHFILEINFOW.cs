@@ -6,10 +6,10 @@
  * members all work directly over that storage. Text read back stops at the first null or at the
  * buffer end, and text assigned in is copied with the rest left zero.
  */
-namespace Windows.Win32.UI.Shell;
-
 using System;
 using System.Runtime.InteropServices;
+
+namespace Windows.Win32.UI.Shell;
 
 public struct SHFILEINFOW
 {

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Preferences;
+using EvteTo.Elbelix.Client.Preferences.Factories;
+using Xunit;
+
+namespace EvteTo.Elbelix.Client.Tests
+{
+    public class PreferenceTests : IDisposable
+    {
+        private readonly string dir = Directory.CreateTempSubdirectory("prefs").FullName;
+        private string FilePath => Path.Combine(dir, "prefs.txt");
+
+        static PreferenceTests()
+        {
+            // Named semaphores are Windows-only, and one process needs no lock across processes:
+            // an unnamed semaphore stands in, and the lock file still orders the reads and writes.
+            PreferenceFile.CreateAccessLock = name => new Semaphore(1, 1);
+        }
+
+        public void Dispose() => Directory.Delete(dir, true);
+
+        private Preference Open() => new Preference(FilePath, new GroupPolicies(new GroupPolicyFactory(new FakeRegistry())));
+
+        [Fact]
+        public void ServersRecentEntriesAndSettingsReadBackFromFile_WithFakeNamedSemaphore()
+        {
+            var preference = Open();
+            var server = preference.LoadServer(new Uri("https://broker.example:8443"));
+            server.LastUsername = "alice";
+            var desktop = server.GetDesktop("desktop-1");
+            desktop.DesktopLayout = DesktopLayout.WindowSmall;
+            desktop.SelectedMonitors = [0, 2];
+            desktop.Protocol = RemoteProtocol.Blast;
+            server.GetFarm("farm-1").SetMultiSessionEnabled("app-1", true);
+            preference.SaveServer(server);
+            preference.SaveServer(preference.LoadServer(new Uri("https://second.example")));
+
+            var writes = new PendingWrites();
+            SynchronizationContext.SetSynchronizationContext(writes);
+            preference.CertificateVerification = CertificateVerifyMode.Insecure;
+            preference.AppSelectedMonitors = [1];
+            preference.AppReconnectBehavior = ApplicationReconnectBehavior.Never;
+            Assert.True(writes.WaitForIdle());
+
+            var reread = Open();
+            Assert.Equal(["second.example", "broker.example"], reread.Servers.Select(s => s.Uri.Host));
+            var readServer = reread.FindServer(new Uri("https://broker.example:8443"));
+            Assert.Equal("alice", readServer.LastUsername);
+            var readDesktop = readServer.Desktops.Single();
+            Assert.Equal("desktop-1", readDesktop.Id);
+            Assert.Equal(DesktopLayout.WindowSmall, readDesktop.DesktopLayout);
+            Assert.Equal([0, 2], readDesktop.SelectedMonitors);
+            Assert.Equal(RemoteProtocol.Blast, readDesktop.Protocol);
+            Assert.True(readServer.GetFarm("farm-1").GetMultiSessionEnabled("app-1"));
+            Assert.Null(readServer.GetFarm("farm-1").GetMultiSessionEnabled("app-2"));
+            Assert.Equal(CertificateVerifyMode.Insecure, reread.CertificateVerification);
+            Assert.Equal([1], reread.AppSelectedMonitors);
+            Assert.Equal(ApplicationReconnectBehavior.Never, reread.AppReconnectBehavior);
+
+            preference.RemoveServer(new Uri("https://second.example"));
+            Assert.Equal(["broker.example"], Open().Servers.Select(s => s.Uri.Host));
+        }
+
+        [Fact]
+        public void UnreadableFileReadsAsEmptyAndDefaultsApply_WithFakeNamedSemaphore()
+        {
+            File.WriteAllText(FilePath, "<Root><RecentServer serverName=");
+            var preference = Open();
+
+            Assert.Empty(preference.Servers);
+            Assert.Equal(CertificateVerifyMode.Warn, preference.CertificateVerification);
+            Assert.Equal(ApplicationReconnectBehavior.Ask, preference.AppReconnectBehavior);
+
+            preference.SaveServer(preference.LoadServer(new Uri("https://broker.example")));
+            Assert.Equal(["broker.example"], Open().Servers.Select(s => s.Uri.Host));
+        }
+    }
+}
