@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Microsoft.Win32;
 using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Extensions;
 using EvteTo.Elbelix.Client.Preferences;
 using EvteTo.Elbelix.Client.Preferences.Factories;
 using Xunit;
@@ -63,6 +65,29 @@ namespace EvteTo.Elbelix.Client.Tests
 
             preference.RemoveServer(new Uri("https://second.example"));
             Assert.Equal(["broker.example"], Open().Servers.Select(s => s.Uri.Host));
+        }
+
+        [Fact]
+        public void ProtocolCertModeTakesPolicyBeforePreference_WithFakeNamedSemaphoreAndRegistry()
+        {
+            var registry = new FakeRegistry();
+            GroupPolicies Policies() => new GroupPolicies(new GroupPolicyFactory(registry));
+            var writes = new PendingWrites();
+            SynchronizationContext.SetSynchronizationContext(writes);
+            var preference = new Preference(FilePath, Policies());
+
+            Assert.Equal(ProtocolConnectionCertCheckMode.Thumbprint_and_PKI, RemoteProtocolExtensions.GetProtocolCertMode(preference, Policies()));
+            preference.SSLProxyAllowed = true;
+            Assert.Equal(ProtocolConnectionCertCheckMode.Thumbprint_or_PKI, RemoteProtocolExtensions.GetProtocolCertMode(preference, Policies()));
+            preference.ProtocolCertCheckMode = ProtocolConnectionCertCheckMode.PKI;
+            Assert.Equal(ProtocolConnectionCertCheckMode.PKI, RemoteProtocolExtensions.GetProtocolCertMode(preference, Policies()));
+
+            const string security = @"software\Policies\EvteTo, Inc.\EvteTo VDM\Client\Security";
+            registry.Set(RegistryHive.LocalMachine, security, "AllowConnectionViaAnSslProxy", 0);
+            Assert.Equal(ProtocolConnectionCertCheckMode.Thumbprint_and_PKI, RemoteProtocolExtensions.GetProtocolCertMode(preference, Policies()));
+            registry.Set(RegistryHive.LocalMachine, security, "ProtocolConnectionCertCheckMode", 1);
+            Assert.Equal(ProtocolConnectionCertCheckMode.Thumbprint_or_PKI, RemoteProtocolExtensions.GetProtocolCertMode(preference, Policies()));
+            Assert.True(writes.WaitForIdle());
         }
 
         [Fact]

@@ -1,0 +1,29 @@
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Extensions;
+using Xunit;
+
+namespace EvteTo.Elbelix.Client.Tests
+{
+    public class ExtensionsTests
+    {
+        [Fact]
+        public void LayoutAndProtocolTextParseToContractMembers()
+        {
+            Assert.Equal(DesktopLayout.WindowLarge, "windowLarge".ValueToDesktopLayout(out _, out _));
+            Assert.Equal(DesktopLayout.WindowSmall, "WINDOWSMALL".ValueToDesktopLayout(out _, out _));
+            Assert.Equal(DesktopLayout.Fullscreen, "FullScreen".ValueToDesktopLayout(out _, out _));
+            Assert.Equal(DesktopLayout.MultiMonitor, "multimonitor".ValueToDesktopLayout(out var noWidth, out _));
+            Assert.Null(noWidth);
+
+            Assert.Equal(DesktopLayout.Windowed, "1280x720".ValueToDesktopLayout(out var width, out var height));
+            Assert.Equal((1280, 720), (width, height));
+            Assert.Null("0x720".ValueToDesktopLayout(out _, out _));
+            Assert.Null("1280x720x2".ValueToDesktopLayout(out _, out _));
+
+            Assert.Equal(RemoteProtocol.PCoIP, "pcoip".ValueToRemoteProtocol());
+            Assert.Equal(RemoteProtocol.RDP, "Rdp".ValueToRemoteProtocol());
+            Assert.Equal(RemoteProtocol.Blast, "BLAST".ValueToRemoteProtocol());
+            Assert.Null("vnc".ValueToRemoteProtocol());
+        }
+    }
+}
