@@ -396,8 +396,8 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // Reads from the Local scope, while the neighbouring security settings use
-                // Machine.
+                // Reads from the HKLM scope, while the neighbouring security settings use
+                // ALL.
                 return (this.enableFIPSMode ?? (this.enableFIPSMode = this.groupPolicyFactory.Create(SecurityRegistry, "EnableFIPSMode", RegScope.HKLM))).GetValue<bool>();
             }
         }
@@ -751,7 +751,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             get
             {
                 // The registry value name is "MRBroker", not "DefaultServer", and it is read from
-                // the Local scope.
+                // the HKLM scope.
                 return (this.defaultServer ?? (this.defaultServer = this.groupPolicyFactory.Create(ClientRegistry, "MRBroker", RegScope.HKLM))).GetValue();
             }
         }
@@ -1371,7 +1371,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // Stored as REG_SZ in the Local scope. The text is returned as-is, without
+                // Stored as REG_SZ in the HKLM scope. The text is returned as-is, without
                 // checking it against the four documented values.
                 return (this.ipProtocolUsage ?? (this.ipProtocolUsage = this.groupPolicyFactory.Create(ClientRegistry, "IpProtocolUsage", RegScope.HKLM))).GetValue();
             }
@@ -1501,8 +1501,8 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // The value is stored in kilobytes and read from the Local scope, unlike most
-                // settings here, which use Machine.
+                // The value is stored in kilobytes and read from the HKLM scope, unlike most
+                // settings here, which use ALL.
                 uint? decoderCacheSize = (this.decoderImageCacheSize ?? (this.decoderImageCacheSize = this.groupPolicyFactory.Create(ClientRegistry, "DecoderImageCacheSizeKB", RegScope.HKLM))).GetValue<uint>();
                 // When unset, falls back to 0x3e800 KB. 0x3e800 = 256000 KB, and 256000 / 1024 =
                 // 250 MB. Any set value, including 0, is returned unchanged.
@@ -1578,7 +1578,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // The authentication label settings are read from the User scope, so they can
+                // The authentication label settings are read from the HKCU scope, so they can
                 // differ between Windows users on one machine.
                 return (this.usernameLabel ?? (this.usernameLabel = this.groupPolicyFactory.Create(AuthLabelRegistry, "UsernameLabel", RegScope.HKCU))).GetValue();
             }
@@ -1645,7 +1645,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // The registry value name is "MachinePrincipal", read from the Local scope.
+                // The registry value name is "MachinePrincipal", read from the HKLM scope.
                 return (this.clientMachinePrincipal ?? (this.clientMachinePrincipal = this.groupPolicyFactory.Create(ClientRegistry, "MachinePrincipal", RegScope.HKLM))).GetValue();
             }
         }
@@ -1679,7 +1679,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // Read from the Local scope, where installation records whether USB redirection is
+                // Read from the HKLM scope, where installation records whether USB redirection is
                 // present.
                 return (this.usbRedirInstalled ?? (this.usbRedirInstalled = this.groupPolicyFactory.Create(ClientRegistry, "USBInstalled", RegScope.HKLM))).GetValue<bool>();
             }
@@ -1707,7 +1707,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public int? RdpColorDepth
         {
-            // All RDP settings below are read from the User scope under the "RDP Settings" key, so
+            // All RDP settings below are read from the HKCU scope under the "RDP Settings" key, so
             // they can vary between Windows users.
             get { return (this.rdpColorDepth ?? (this.rdpColorDepth = this.groupPolicyFactory.Create(RdpSettingsRegistry, "ColorDepth", RegScope.HKCU))).GetValue<int>(); }
         }
@@ -1962,7 +1962,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public string TunnelProxyBypassList
         {
-            // The registry value name is "TunnelProxyBypass", read from the Local scope. The raw
+            // The registry value name is "TunnelProxyBypass", read from the HKLM scope. The raw
             // string is returned without parsing.
             get { return (this.tunnelProxyBypassList ?? (this.tunnelProxyBypassList = this.groupPolicyFactory.Create(ClientRegistry, "TunnelProxyBypass", RegScope.HKLM))).GetValue(); }
         }
@@ -2502,7 +2502,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             // Not cached, so each access reflects the current registry value as the mode changes.
             get
             {
-                // Reads the shell's TabletMode value from the User scope. "== true" collapses both
+                // Reads the shell's TabletMode value from the HKCU scope. "== true" collapses both
                 // null and false to false, so an unset value means desktop mode.
                 return this.groupPolicyFactory.Create(@"Microsoft\Windows\CurrentVersion\ImmersiveShell", "TabletMode", RegScope.HKCU).GetValue<bool>() == true;
             }
@@ -2550,7 +2550,7 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                // Read from the User scope, unlike the other Security settings, which use Machine.
+                // Read from the HKCU scope, unlike the other Security settings, which use ALL.
                 return (this.enablePasswordReveal ?? (this.enablePasswordReveal = this.groupPolicyFactory.Create(SecurityRegistry, "EnablePasswordReveal", RegScope.HKCU))).GetValue<bool>();
             }
         }
