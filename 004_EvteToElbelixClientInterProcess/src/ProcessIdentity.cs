@@ -203,10 +203,10 @@ namespace EvteTo.Elbelix.Client.InterProcess
                     return true;
                 }
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is TimeoutException)
             {
-                // An IOException (including connect timeout) deletes the marker file so later
-                // lookups skip that instance; other exceptions keep it.
+                // An IOException or a connect timeout (TimeoutException) deletes the marker file so
+                // later lookups skip that instance; other exceptions keep it.
                 try
                 {
                     fileService.Delete(pidFile);

@@ -1,5 +1,9 @@
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.Extensions;
+using EvteTo.Elbelix.Client.Infra.Services;
+using Prism.Ioc;
+using Prism.Unity;
+using Unity;
 using Xunit;
 
 namespace EvteTo.Elbelix.Client.Tests
@@ -24,6 +28,15 @@ namespace EvteTo.Elbelix.Client.Tests
             Assert.Equal(RemoteProtocol.RDP, "Rdp".ValueToRemoteProtocol());
             Assert.Equal(RemoteProtocol.Blast, "BLAST".ValueToRemoteProtocol());
             Assert.Null("vnc".ValueToRemoteProtocol());
+        }
+
+        [Fact]
+        public void TryResolveGivesNullForAnUnregisteredType()
+        {
+            var container = new UnityContainerExtension(new UnityContainer());
+            container.RegisterInstance<IFileService>(new FileService());
+            Assert.IsType<FileService>(container.TryResolve<IFileService>());
+            Assert.Null(container.TryResolve<IRegistryService>());
         }
     }
 }
