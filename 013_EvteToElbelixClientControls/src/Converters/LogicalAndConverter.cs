@@ -1,9 +1,10 @@
 using System;
 using System.Globalization;
+using System.Windows.Data;
 
 namespace EvteTo.Elbelix.Client.Controls.Converters
 {
-    public class LogicalAndConverter
+    public class LogicalAndConverter : IMultiValueConverter
     {
         /// <summary>
         /// Any value that is not a bool gives false, so null or an unset binding value counts as
@@ -33,6 +34,11 @@ namespace EvteTo.Elbelix.Client.Controls.Converters
             }
 
             return true;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System;
 using System.Collections.Generic;
-using EvteTo.Elbelix.Client.Controls.Interfaces;
 using System.Collections;
 
 namespace EvteTo.Elbelix.Client.Controls.Extensions {
@@ -406,26 +405,19 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions {
 
             // IsOpen becomes true on Opening, before the flyout is shown, and false only on
             // Closed.
+            // The handlers are methods, so removing them detaches what was attached.
             if (GetIsOpenNotification(d)) {
-                flyout.Opening += (_, _) =>
-                {
-                    SetIsOpen(d, true);
-                };
-                flyout.Closed += (_, _) =>
-                {
-                    SetIsOpen(d, false);
-                };
+                flyout.Opening += OnFlyoutOpening;
+                flyout.Closed += OnFlyoutClosed;
             } else {
-                flyout.Opening -= (_, _) =>
-                {
-                    SetIsOpen(d, true);
-                };
-                flyout.Closed -= (_, _) =>
-                {
-                    SetIsOpen(d, false);
-                };
+                flyout.Opening -= OnFlyoutOpening;
+                flyout.Closed -= OnFlyoutClosed;
             }
         }
+
+        private static void OnFlyoutOpening(object sender, object e) => SetIsOpen((DependencyObject)sender, true);
+
+        private static void OnFlyoutClosed(object sender, object e) => SetIsOpen((DependencyObject)sender, false);
 
         private static void OnOpeningCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             // Only a ModernWpf CommandBarFlyout is handled. Any other target ignores the command.
@@ -433,19 +425,13 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions {
                 return;
             }
 
-            if (e.OldValue is System.Windows.Input.ICommand command) {
-                flyout.Opening -= (_, _) =>
-                {
-                    command.Execute(d);
-                };
-            }
-
-            if (e.NewValue is System.Windows.Input.ICommand command2) {
-                flyout.Opening += (_, _) =>
-                {
-                    command2.Execute(d);
-                };
+            // One handler runs whichever command is set now, so a replaced command stops firing.
+            flyout.Opening -= ExecuteOpeningCommand;
+            if (e.NewValue is System.Windows.Input.ICommand) {
+                flyout.Opening += ExecuteOpeningCommand;
             }
         }
+
+        private static void ExecuteOpeningCommand(object sender, object e) => GetOpeningCommand((DependencyObject)sender)?.Execute(sender);
     }
 }

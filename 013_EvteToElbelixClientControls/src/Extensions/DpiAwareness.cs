@@ -342,11 +342,12 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
         public static DpiScale GetMonitorDpiFromPoint(this Point point, MonitorUtils.DefaultTo defaultTo = MonitorUtils.DefaultTo.Nearest)
         {
             // Coordinates are truncated to integers before the monitor lookup.
-            var monitor = PInvoke.MonitorFromPoint(new POINT { x = (int)point.X, y = (int)point.Y }, defaultTo);
-            // A result of 0 is S_OK; on any other result the scale falls back to 1.0.
+            var monitor = PInvoke.MonitorFromPoint(new POINT { x = (int)point.X, y = (int)point.Y }, (Windows.Win32.Graphics.Gdi.MONITOR_FROM_FLAGS)defaultTo);
+            // A result of 0 is S_OK; on any other result the scale falls back to 1.0. 96 dpi is
+            // scale 1.0.
             var result = PInvoke.GetDpiForMonitor(monitor, MONITOR_DPI_TYPE.MDT_EFFECTIVE_DPI, out var dpiX, out var dpiY);
             if (result == 0)
-                return new DpiScale(dpiX, dpiY);
+                return new DpiScale(dpiX / 96.0, dpiY / 96.0);
             else
                 return new DpiScale(1, 1);
         }

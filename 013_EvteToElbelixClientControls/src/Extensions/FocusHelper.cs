@@ -1,4 +1,3 @@
-using EvteTo.Elbelix.Client.Controls.Interfaces;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

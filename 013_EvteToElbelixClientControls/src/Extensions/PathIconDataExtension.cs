@@ -4,7 +4,6 @@ using System.Windows.Media;
 
 using Prism.Ioc;
 
-using EvteTo.Elbelix.Client.Controls.Interfaces;
 
 namespace EvteTo.Elbelix.Client.Controls.Extensions;
 

@@ -5,7 +5,6 @@ using ModernWpf.Controls;
 
 using Prism.Ioc;
 
-using EvteTo.Elbelix.Client.Controls.Interfaces;
 
 namespace EvteTo.Elbelix.Client.Controls.Extensions;
 

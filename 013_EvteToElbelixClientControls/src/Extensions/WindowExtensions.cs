@@ -8,7 +8,6 @@ using Windows.Win32;
 using Windows.Win32.Foundation;
 using Windows.Win32.Graphics.Dwm;
 using Windows.Win32.UI.WindowsAndMessaging;
-using EvteTo.Elbelix.Client.Controls.Interop;
 using EvteTo.Elbelix.Client.Extensions;
 using Media = System.Windows.Media;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using EvteTo.Elbelix.Client.Controls.Extensions;
-using EvteTo.Elbelix.Client.Controls.Interfaces;
 
 namespace EvteTo.Elbelix.Client.Controls.Mvvm {
     /// <summary>

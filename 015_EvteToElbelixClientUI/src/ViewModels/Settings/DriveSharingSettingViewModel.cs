@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
-using GongSolutions.WPF.DragDrop;
+using GongSolutions.Wpf.DragDrop;
 using Microsoft.Extensions.Logging;
 using Prism.Commands;
 using Prism.Regions;

@@ -54,3 +54,21 @@ public readonly struct HBITMAP : IEquatable<HBITMAP>
     public override bool Equals(object obj) => obj is HBITMAP other && Equals(other);
     public override int GetHashCode() => Value.GetHashCode();
 }
+
+/// <summary>
+/// Region handle; zero stands for "no region" where a call accepts it, as RedrawWindow does.
+/// </summary>
+[DebuggerDisplay("{Value}")]
+public readonly struct HRGN : IEquatable<HRGN>
+{
+    public readonly IntPtr Value;
+    public HRGN(IntPtr value) => Value = value;
+    public static HRGN Null => default;
+    public static implicit operator IntPtr(HRGN value) => value.Value;
+    public static explicit operator HRGN(IntPtr value) => new HRGN(value);
+    public static bool operator ==(HRGN left, HRGN right) => left.Value == right.Value;
+    public static bool operator !=(HRGN left, HRGN right) => !(left == right);
+    public bool Equals(HRGN other) => Value == other.Value;
+    public override bool Equals(object obj) => obj is HRGN other && Equals(other);
+    public override int GetHashCode() => Value.GetHashCode();
+}
