@@ -305,7 +305,7 @@ namespace EvteTo.Elbelix.Client.Models
             server.AuthenticationRequired.Handler += (auth) =>
             {
                 // Save valid state
-                if (server.GetCertificateState() == ElbelixCertificateState.VALID)
+                if (server.GetCertificateState() == ElbelixCertificateState.Trusted)
                 {
                     serverPreference.IsValidCertificate = true;
                     preference.SaveServer(serverPreference);

@@ -137,7 +137,7 @@ namespace EvteTo.Elbelix.Client.Models
         /// <summary>
         /// True only for the OFFERED value; every other support state reads as false.
         /// </summary>
-        public bool IsRelativeMouseSupported => session.IsRelativeMouseSupported == ElbelixRelativeMouseSupport.HORIZ_RELATIVE_MOUSE_OFFERED;
+        public bool IsRelativeMouseSupported => session.IsRelativeMouseSupported == ElbelixRelativeMouseSupport.Supported;
 
         public bool RelativeMouseEnabled
         {
@@ -272,7 +272,7 @@ namespace EvteTo.Elbelix.Client.Models
         {
             var result = new ElbelixWebrtcSharingResult();
             // Only the permission is set here; the token is sent as null.
-            result.permission = allowed ? ElbelixWebrtcSharingPerm.HORIZ_WEBRTC_SHARING_ALLOWED : ElbelixWebrtcSharingPerm.HORIZ_WEBRTC_SHARING_DENIED;
+            result.permission = allowed ? ElbelixWebrtcSharingPerm.Allow : ElbelixWebrtcSharingPerm.Deny;
             result.token = null;
 
             session?.SetWebrtcSharingPerm(result);
@@ -300,7 +300,7 @@ namespace EvteTo.Elbelix.Client.Models
         {
             // The RDP settings below apply only to the RDP protocol; other protocols leave the
             // context untouched.
-            if(session.Protocol != ElbelixProtocol.PROTOCOL_RDP)
+            if(session.Protocol != ElbelixProtocol.RDP)
             {
                 return;
             }

@@ -8,7 +8,7 @@ namespace EvteTo.Elbelix.Client.SDK
     /// Wraps a native launch item handle. BrokerUrl and DSpecToken accept values and discard them;
     /// only IsFavorite and ClearRedirectUrls reach the native item.
     /// </summary>
-    internal class ElbelixEntitlement
+    internal partial class ElbelixEntitlement
         : IElbelixEntitlement, IDisposable
     {
         readonly NativeEntitlementHandle mLaunchItem;

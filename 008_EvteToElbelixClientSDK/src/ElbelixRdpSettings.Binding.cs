@@ -12,7 +12,7 @@ namespace EvteTo.Elbelix.Client.SDK;
 /// structure directly, so a value set here is seen by the session at once and nothing is cached on
 /// the managed side.
 /// </summary>
-public class ElbelixRdpSettings : IDisposable
+public partial class ElbelixRdpSettings : IDisposable
 {
     /// <summary>
     /// Owned by this object and released in Dispose(true). No property may be used after Dispose,

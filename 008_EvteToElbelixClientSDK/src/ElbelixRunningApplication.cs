@@ -72,7 +72,7 @@ namespace EvteTo.Elbelix.Client.SDK {
     }
   }
 
-  class ElbelixRunningApplication : IElbelixRunningApplication, IDisposable {
+  partial class ElbelixRunningApplication : IElbelixRunningApplication, IDisposable {
     readonly RunningApplicationHandle mRunningApp;
 
     public void ReleaseApplication() {

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace EvteTo.Elbelix.Client.SDK
 {
   [System.Reflection.DefaultMemberAttribute("Item")]
-  public class ElbelixShortcuts : Dictionary<string, List<string>>
+  public partial class ElbelixShortcuts : Dictionary<string, List<string>>
   {
     internal ElbelixShortcuts()
     {

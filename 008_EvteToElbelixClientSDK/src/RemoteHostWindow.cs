@@ -28,7 +28,7 @@ namespace EvteTo.Elbelix.Client.SDK {
       mWndClass = new WindowClass();
     }
 
-    public NativeWindow() {
+    public unsafe NativeWindow() {
       mWndProc = new NativeWndProc(WndProc);
     }
 

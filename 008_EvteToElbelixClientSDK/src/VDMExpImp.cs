@@ -109,7 +109,7 @@ namespace EvteTo.Elbelix.Client.SDK
     /// Exposes getters only, and nothing shown assigns the fields, so the values stay false and
     /// null unless they are set elsewhere.
     /// </summary>
-    internal class ElbelixInstallationInfo : IElbelixInstallationInfo
+    internal partial class ElbelixInstallationInfo : IElbelixInstallationInfo
     {
         private bool mUpToDate = new bool();
         private string mId;

@@ -9,10 +9,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return option switch
             {
-                ElbelixAudioOutDeviceSelectOption.AutoSelect => AudioOutDeviceSelectOption.AutoSelect,
-                ElbelixAudioOutDeviceSelectOption.PlayOnly => AudioOutDeviceSelectOption.PlayOnly,
-                ElbelixAudioOutDeviceSelectOption.PlayAndRecord => AudioOutDeviceSelectOption.PlayAndRecord,
-                _ => AudioOutDeviceSelectOption.AutoSelect
+                ElbelixAudioOutDeviceSelectOption.Default => AudioOutDeviceSelectOption.Default,
+                ElbelixAudioOutDeviceSelectOption.All => AudioOutDeviceSelectOption.All,
+                ElbelixAudioOutDeviceSelectOption.Custom => AudioOutDeviceSelectOption.Custom,
+                _ => AudioOutDeviceSelectOption.Default
             };
         }
 
@@ -21,10 +21,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return option switch
             {
-                AudioOutDeviceSelectOption.AutoSelect => ElbelixAudioOutDeviceSelectOption.AutoSelect,
-                AudioOutDeviceSelectOption.PlayOnly => ElbelixAudioOutDeviceSelectOption.PlayOnly,
-                AudioOutDeviceSelectOption.PlayAndRecord => ElbelixAudioOutDeviceSelectOption.PlayAndRecord,
-                _ => ElbelixAudioOutDeviceSelectOption.AutoSelect
+                AudioOutDeviceSelectOption.Default => ElbelixAudioOutDeviceSelectOption.Default,
+                AudioOutDeviceSelectOption.All => ElbelixAudioOutDeviceSelectOption.All,
+                AudioOutDeviceSelectOption.Custom => ElbelixAudioOutDeviceSelectOption.Custom,
+                _ => ElbelixAudioOutDeviceSelectOption.Default
             };
         }
     }

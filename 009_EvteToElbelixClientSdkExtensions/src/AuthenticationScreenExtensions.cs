@@ -28,7 +28,7 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             }
             else if (screen.Name == "PeerCertificate" && excludedAuthNames?.Contains(screen.Name) != true)
             {
-                if (screen.Server.ServerTrustState == CertificateState.Invalid)
+                if (screen.Server.ServerTrustState == CertificateState.Untrusted)
                 {
                     if (screen.Server?.ServerPreference.IsValidCertificate == true)
                     {

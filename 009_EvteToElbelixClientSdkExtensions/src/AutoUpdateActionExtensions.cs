@@ -9,15 +9,15 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return action switch
             {
-                ElbelixAutoUpdateAction.None =>
-                    AutoUpdateAction.None,
-                ElbelixAutoUpdateAction.Latest =>
-                    AutoUpdateAction.Latest,
-                ElbelixAutoUpdateAction.Previous =>
-                    AutoUpdateAction.Previous,
-                ElbelixAutoUpdateAction.Unknown =>
-                    AutoUpdateAction.Unknown,
-                _ => AutoUpdateAction.None
+                ElbelixAutoUpdateAction.Downloading =>
+                    AutoUpdateAction.Downloading,
+                ElbelixAutoUpdateAction.Verifying =>
+                    AutoUpdateAction.Verifying,
+                ElbelixAutoUpdateAction.Extracting =>
+                    AutoUpdateAction.Extracting,
+                ElbelixAutoUpdateAction.Installing =>
+                    AutoUpdateAction.Installing,
+                _ => AutoUpdateAction.Downloading
             };
         }
     }

@@ -9,10 +9,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return elbelixCertificateState switch
             {
-                ElbelixCertificateState.Valid => CertificateState.Valid,
-                ElbelixCertificateState.Invalid => CertificateState.Invalid,
-                ElbelixCertificateState.OverridenByUser => CertificateState.OverridenByUser,
-                _ => CertificateState.Valid
+                ElbelixCertificateState.Trusted => CertificateState.Trusted,
+                ElbelixCertificateState.Untrusted => CertificateState.Untrusted,
+                ElbelixCertificateState.Intermediate => CertificateState.Intermediate,
+                _ => CertificateState.Trusted
             };
         }
 
@@ -20,10 +20,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return certificateState switch
             {
-                CertificateState.Valid => ElbelixCertificateState.Valid,
-                CertificateState.Invalid => ElbelixCertificateState.Invalid,
-                CertificateState.OverridenByUser => ElbelixCertificateState.OverridenByUser,
-                _ => ElbelixCertificateState.Valid
+                CertificateState.Trusted => ElbelixCertificateState.Trusted,
+                CertificateState.Untrusted => ElbelixCertificateState.Untrusted,
+                CertificateState.Intermediate => ElbelixCertificateState.Intermediate,
+                _ => ElbelixCertificateState.Trusted
             };
         }
     }

@@ -10,10 +10,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return certificateMode switch
             {
-                ElbelixCertificateMode.NeverConnect => CertificateVerifyMode.NoSecureConnection,
-                ElbelixCertificateMode.WarnUser => CertificateVerifyMode.WarnUser,
-                ElbelixCertificateMode.NeverConnectUntrustedServer => CertificateVerifyMode.FullSecurity,
-                _ => CertificateVerifyMode.WarnUser
+                ElbelixCertificateMode.Insecure => CertificateVerifyMode.Insecure,
+                ElbelixCertificateMode.Warn => CertificateVerifyMode.Warn,
+                ElbelixCertificateMode.Secure => CertificateVerifyMode.Valid,
+                _ => CertificateVerifyMode.Warn
             };
         }
 
@@ -21,10 +21,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return verifyMode switch
             {
-                CertificateVerifyMode.NoSecureConnection => ElbelixCertificateMode.NeverConnect,
-                CertificateVerifyMode.WarnUser => ElbelixCertificateMode.WarnUser,
-                CertificateVerifyMode.FullSecurity => ElbelixCertificateMode.NeverConnectUntrustedServer,
-                _ => ElbelixCertificateMode.WarnUser
+                CertificateVerifyMode.Insecure => ElbelixCertificateMode.Insecure,
+                CertificateVerifyMode.Warn => ElbelixCertificateMode.Warn,
+                CertificateVerifyMode.Valid => ElbelixCertificateMode.Secure,
+                _ => ElbelixCertificateMode.Warn
             };
         }
 
@@ -33,12 +33,12 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return verifyMode switch
             {
-                ProtocolConnectionCertCheckMode.Undefined => ElbelixProtocolCertificateMode.Undefined,
-                ProtocolConnectionCertCheckMode.NeverConnect => ElbelixProtocolCertificateMode.NeverConnect,
-                ProtocolConnectionCertCheckMode.WarnUser => ElbelixProtocolCertificateMode.WarnUser,
-                ProtocolConnectionCertCheckMode.NeverConnectUntrustedServer =>
-                    ElbelixProtocolCertificateMode.NeverConnectUntrustedServer,
-                _ => ElbelixProtocolCertificateMode.Undefined
+                ProtocolConnectionCertCheckMode.Thumbprint => ElbelixProtocolCertificateMode.Thumbprint,
+                ProtocolConnectionCertCheckMode.Thumbprint_or_PKI => ElbelixProtocolCertificateMode.Thumbprint_or_PKI,
+                ProtocolConnectionCertCheckMode.Thumbprint_and_PKI => ElbelixProtocolCertificateMode.Thumbprint_and_PKI,
+                ProtocolConnectionCertCheckMode.PKI =>
+                    ElbelixProtocolCertificateMode.PKI,
+                _ => ElbelixProtocolCertificateMode.Thumbprint_or_PKI
             };
         }
     }

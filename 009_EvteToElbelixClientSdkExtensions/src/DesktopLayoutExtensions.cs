@@ -9,12 +9,12 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return layout switch
             {
-                ElbelixDesktopLayout.AllMonitors => DesktopLayout.AllMonitors,
+                ElbelixDesktopLayout.MultiMonitor => DesktopLayout.MultiMonitor,
                 ElbelixDesktopLayout.Windowed => DesktopLayout.Windowed,
-                ElbelixDesktopLayout.FullScreen => DesktopLayout.FullScreen,
-                ElbelixDesktopLayout.FullScreenAllMonitors => DesktopLayout.FullScreenAllMonitors,
-                ElbelixDesktopLayout.FullScreenMultiMonitor => DesktopLayout.FullScreenMultiMonitor,
-                _ => DesktopLayout.AllMonitors
+                ElbelixDesktopLayout.Fullscreen => DesktopLayout.Fullscreen,
+                ElbelixDesktopLayout.WindowLarge => DesktopLayout.WindowLarge,
+                ElbelixDesktopLayout.WindowSmall => DesktopLayout.WindowSmall,
+                _ => DesktopLayout.MultiMonitor
             };
         }
 
@@ -22,12 +22,12 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return layout switch
             {
-                DesktopLayout.AllMonitors => ElbelixDesktopLayout.AllMonitors,
+                DesktopLayout.MultiMonitor => ElbelixDesktopLayout.MultiMonitor,
                 DesktopLayout.Windowed => ElbelixDesktopLayout.Windowed,
-                DesktopLayout.FullScreen => ElbelixDesktopLayout.FullScreen,
-                DesktopLayout.FullScreenAllMonitors => ElbelixDesktopLayout.FullScreenAllMonitors,
-                DesktopLayout.FullScreenMultiMonitor => ElbelixDesktopLayout.FullScreenMultiMonitor,
-                _ => ElbelixDesktopLayout.AllMonitors
+                DesktopLayout.Fullscreen => ElbelixDesktopLayout.Fullscreen,
+                DesktopLayout.WindowLarge => ElbelixDesktopLayout.WindowLarge,
+                DesktopLayout.WindowSmall => ElbelixDesktopLayout.WindowSmall,
+                _ => ElbelixDesktopLayout.MultiMonitor
             };
         }
 

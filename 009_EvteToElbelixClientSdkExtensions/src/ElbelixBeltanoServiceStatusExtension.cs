@@ -9,15 +9,15 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return status switch
             {
-                ElbelixBeltanoServiceStatus.DISABLED => BeltanoServiceStatus.Disabled,
-                ElbelixBeltanoServiceStatus.HTTPINITIAL => BeltanoServiceStatus.HttpInitial,
-                ElbelixBeltanoServiceStatus.HTTPHANDSHAKE => BeltanoServiceStatus.HttpHandshake,
-                ElbelixBeltanoServiceStatus.HTTPPROCESS => BeltanoServiceStatus.HttpProcess,
-                ElbelixBeltanoServiceStatus.HTTPEND => BeltanoServiceStatus.HttpEnd,
-                ElbelixBeltanoServiceStatus.USBEVENT => BeltanoServiceStatus.UsbEvent,
-                ElbelixBeltanoServiceStatus.RUNNING => BeltanoServiceStatus.Running,
-                ElbelixBeltanoServiceStatus.STOPPED => BeltanoServiceStatus.Stopped,
-                _ => BeltanoServiceStatus.Disabled
+                ElbelixBeltanoServiceStatus.Error => BeltanoServiceStatus.Error,
+                ElbelixBeltanoServiceStatus.StartPending => BeltanoServiceStatus.StartPending,
+                ElbelixBeltanoServiceStatus.StopPending => BeltanoServiceStatus.StopPending,
+                ElbelixBeltanoServiceStatus.ContinuePending => BeltanoServiceStatus.ContinuePending,
+                ElbelixBeltanoServiceStatus.PausePending => BeltanoServiceStatus.PausePending,
+                ElbelixBeltanoServiceStatus.Paused => BeltanoServiceStatus.Paused,
+                ElbelixBeltanoServiceStatus.Running => BeltanoServiceStatus.Running,
+                ElbelixBeltanoServiceStatus.Stopped => BeltanoServiceStatus.Stopped,
+                _ => BeltanoServiceStatus.Stopped
             };
         }
     }

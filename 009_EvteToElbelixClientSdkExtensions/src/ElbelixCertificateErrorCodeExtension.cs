@@ -10,11 +10,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return elbelixCertErrorCode switch
             {
-                ElbelixCertificateErrorCode.None => PeerCertificateErrorCode.UntrustedRoot,
-                ElbelixCertificateErrorCode.InvalidName => PeerCertificateErrorCode.InvalidName,
-                ElbelixCertificateErrorCode.NotYetValid => PeerCertificateErrorCode.NotYetValid,
-                ElbelixCertificateErrorCode.Expired => PeerCertificateErrorCode.Expired,
-                ElbelixCertificateErrorCode.Unknown => PeerCertificateErrorCode.Unknown,
+                ElbelixCertificateErrorCode.FataError => PeerCertificateErrorCode.ServerCertError,
+                ElbelixCertificateErrorCode.SelfSigned => PeerCertificateErrorCode.WarnButProceed,
+                ElbelixCertificateErrorCode.TunnelCertMismatch => PeerCertificateErrorCode.TunnelCertMismatch,
+                ElbelixCertificateErrorCode.TunnelThumbPrintIsEmpty => PeerCertificateErrorCode.TunnelThumbPrintIsEmpty,
                 _ => PeerCertificateErrorCode.None
             };
         }

@@ -10,7 +10,7 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             return state switch
             {
                 ElbelixEntitlementConnectionState.Unknown => EntitlementConnectionState.Unknown,
-                ElbelixEntitlementConnectionState.Logoff => EntitlementConnectionState.Logoff,
+                ElbelixEntitlementConnectionState.Disconnected => EntitlementConnectionState.Disconnected,
                 ElbelixEntitlementConnectionState.Connected => EntitlementConnectionState.Connected,
                 _ => EntitlementConnectionState.Unknown
             };

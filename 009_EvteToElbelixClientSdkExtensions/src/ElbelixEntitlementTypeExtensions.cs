@@ -9,7 +9,6 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return type switch
             {
-                ElbelixEntitlementType.Unknown => EntitlementType.Unknown,
                 ElbelixEntitlementType.Desktop => EntitlementType.Desktop,
                 ElbelixEntitlementType.Application => EntitlementType.Application,
                 _ => EntitlementType.Unknown

@@ -10,9 +10,9 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return source switch
             {
-                ElbelixSource.ConnectionServer => EntitlementSource.ConnectionServer,
-                ElbelixSource.Cloud => EntitlementSource.Cloud,
-                _ => EntitlementSource.ConnectionServer
+                ElbelixSource.Default => EntitlementSource.Default,
+                ElbelixSource.W365 => EntitlementSource.W365,
+                _ => EntitlementSource.Default
             };
         }
     }

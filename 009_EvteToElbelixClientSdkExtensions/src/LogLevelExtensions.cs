@@ -9,13 +9,13 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return loglevel switch
             {
-                ElbelixLogLevel.None => LogLevel.Trace,
-                ElbelixLogLevel.Verbose => LogLevel.Trace,
+                ElbelixLogLevel.Verb => LogLevel.Trace,
+                ElbelixLogLevel.Trace => LogLevel.Trace,
                 ElbelixLogLevel.Debug => LogLevel.Debug,
-                ElbelixLogLevel.Information => LogLevel.Information,
-                ElbelixLogLevel.Warning => LogLevel.Warning,
+                ElbelixLogLevel.Info => LogLevel.Information,
+                ElbelixLogLevel.Warn => LogLevel.Warning,
                 ElbelixLogLevel.Error => LogLevel.Error,
-                ElbelixLogLevel.Critical => LogLevel.Critical,
+                ElbelixLogLevel.Fatal => LogLevel.Critical,
                 _ => LogLevel.Information
             };
         }
@@ -24,13 +24,13 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return logLevel switch
             {
-                LogLevel.Trace => ElbelixLogLevel.Verbose,
+                LogLevel.Trace => ElbelixLogLevel.Verb,
                 LogLevel.Debug => ElbelixLogLevel.Debug,
-                LogLevel.Information => ElbelixLogLevel.Information,
-                LogLevel.Warning => ElbelixLogLevel.Warning,
+                LogLevel.Information => ElbelixLogLevel.Info,
+                LogLevel.Warning => ElbelixLogLevel.Warn,
                 LogLevel.Error => ElbelixLogLevel.Error,
-                LogLevel.Critical => ElbelixLogLevel.Critical,
-                _ => ElbelixLogLevel.Information
+                LogLevel.Critical => ElbelixLogLevel.Fatal,
+                _ => ElbelixLogLevel.Info
             };
         }
     }

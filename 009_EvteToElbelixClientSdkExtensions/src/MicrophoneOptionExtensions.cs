@@ -10,10 +10,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return option switch
             {
-                ElbelixMicrophoneDeviceOption.Redirect => RtavMicrophoneOption.Redirect,
-                ElbelixMicrophoneDeviceOption.LocalBasic => RtavMicrophoneOption.LocalBasic,
-                ElbelixMicrophoneDeviceOption.LocalEnhanced => RtavMicrophoneOption.LocalEnhanced,
-                _ => RtavMicrophoneOption.Redirect
+                ElbelixMicrophoneDeviceOption.All => RtavMicrophoneOption.All,
+                ElbelixMicrophoneDeviceOption.Default => RtavMicrophoneOption.Default,
+                ElbelixMicrophoneDeviceOption.Preferred => RtavMicrophoneOption.Preferred,
+                _ => RtavMicrophoneOption.All
             };
         }
 
@@ -22,10 +22,10 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             return option switch
             {
-                RtavMicrophoneOption.Redirect => ElbelixMicrophoneDeviceOption.Redirect,
-                RtavMicrophoneOption.LocalBasic => ElbelixMicrophoneDeviceOption.LocalBasic,
-                RtavMicrophoneOption.LocalEnhanced => ElbelixMicrophoneDeviceOption.LocalEnhanced,
-                _ => ElbelixMicrophoneDeviceOption.Redirect
+                RtavMicrophoneOption.All => ElbelixMicrophoneDeviceOption.All,
+                RtavMicrophoneOption.Default => ElbelixMicrophoneDeviceOption.Default,
+                RtavMicrophoneOption.Preferred => ElbelixMicrophoneDeviceOption.Preferred,
+                _ => ElbelixMicrophoneDeviceOption.All
             };
         }
     }

@@ -10,8 +10,8 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             return protocol switch
             {
                 ElbelixProtocol.Blast => RemoteProtocol.Blast,
-                ElbelixProtocol.Pcoip => RemoteProtocol.PCoIP,
-                ElbelixProtocol.Rdp => RemoteProtocol.Microsoft_RDP,
+                ElbelixProtocol.PCoIP => RemoteProtocol.PCoIP,
+                ElbelixProtocol.RDP => RemoteProtocol.RDP,
                 _ => RemoteProtocol.Unknown
             };
         }
@@ -21,8 +21,8 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             return protocol switch
             {
                 RemoteProtocol.Blast => ElbelixProtocol.Blast,
-                RemoteProtocol.PCoIP => ElbelixProtocol.Pcoip,
-                RemoteProtocol.Microsoft_RDP => ElbelixProtocol.Rdp,
+                RemoteProtocol.PCoIP => ElbelixProtocol.PCoIP,
+                RemoteProtocol.RDP => ElbelixProtocol.RDP,
                 _ => ElbelixProtocol.Blast
             };
         }

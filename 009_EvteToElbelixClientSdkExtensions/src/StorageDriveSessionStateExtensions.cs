@@ -7,7 +7,7 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
     {
         /// <summary>
         /// Converts the primitive storage drive session state to the managed storage drive session state.
-        /// Defaults to a managed storage drive session state of StorageDriveSessionState.StorageDriveSessionStateFailed
+        /// Defaults to a managed storage drive session state of StorageDriveSessionState.Initializing
         /// for unrecognised values.
         /// </summary>
         /// <param name="storageDriveSessionState">The primitive storage drive session state to convert.</param>
@@ -18,26 +18,26 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             // does not matter because every case returns.
             switch (storageDriveSessionState)
             {
-                case SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_DISCONNECTED:
-                    return Contracts.StorageDriveSessionState.StorageDriveSessionStateDisconnected;
-                case SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_NOT_AVAILABLE:
-                    return Contracts.StorageDriveSessionState.StorageDriveSessionStateNotAvailable;
-                case SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_CONNECTED:
-                    return Contracts.StorageDriveSessionState.StorageDriveSessionStateConnected;
-                // The failed case and the default return the same value, so a raw FAILED and an
+                case SDK.ElbelixStorageDriveSessionState.Disabled:
+                    return Contracts.StorageDriveSessionState.Disabled;
+                case SDK.ElbelixStorageDriveSessionState.NotAvailable:
+                    return Contracts.StorageDriveSessionState.NotAvailable;
+                case SDK.ElbelixStorageDriveSessionState.Ready:
+                    return Contracts.StorageDriveSessionState.Ready;
+                // The initializing case and the default return the same value, so a raw Initializing and an
                 // unrecognised number cannot be told apart after conversion.
-                case SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_FAILED:
-                    return Contracts.StorageDriveSessionState.StorageDriveSessionStateFailed;
+                case SDK.ElbelixStorageDriveSessionState.Initializing:
+                    return Contracts.StorageDriveSessionState.Initializing;
                 // Reached for any integer cast into the enum that is not one of the four named
                 // values, including values the SDK may add later.
                 default:
-                    return Contracts.StorageDriveSessionState.StorageDriveSessionStateFailed;
+                    return Contracts.StorageDriveSessionState.Initializing;
             }
         }
 
         /// <summary>
         /// Converts the managed storage drive session state to the primitive storage drive session state.
-        /// Defaults to a primitive storage drive session state of SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_FAILED
+        /// Defaults to a primitive storage drive session state of SDK.ElbelixStorageDriveSessionState.Initializing
         /// for unrecognised values.
         /// </summary>
         /// <param name="storageDriveSessionState">The managed storage drive session state to convert.</param>
@@ -46,21 +46,21 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         {
             // Mirror of ToStorageDriveSessionState for the four named values, so a round trip
             // returns the starting value; an unrecognised value does not round-trip and comes back
-            // as failed.
+            // as initializing.
             switch (storageDriveSessionState)
             {
-                case Contracts.StorageDriveSessionState.StorageDriveSessionStateDisconnected:
-                    return SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_DISCONNECTED;
-                case Contracts.StorageDriveSessionState.StorageDriveSessionStateNotAvailable:
-                    return SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_NOT_AVAILABLE;
-                case Contracts.StorageDriveSessionState.StorageDriveSessionStateConnected:
-                    return SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_CONNECTED;
-                case Contracts.StorageDriveSessionState.StorageDriveSessionStateFailed:
-                    return SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_FAILED;
+                case Contracts.StorageDriveSessionState.Disabled:
+                    return SDK.ElbelixStorageDriveSessionState.Disabled;
+                case Contracts.StorageDriveSessionState.NotAvailable:
+                    return SDK.ElbelixStorageDriveSessionState.NotAvailable;
+                case Contracts.StorageDriveSessionState.Ready:
+                    return SDK.ElbelixStorageDriveSessionState.Ready;
+                case Contracts.StorageDriveSessionState.Initializing:
+                    return SDK.ElbelixStorageDriveSessionState.Initializing;
                 // Any integer cast into the managed enum outside the named values ends up as the
-                // SDK failed state rather than throwing.
+                // SDK initializing state rather than throwing.
                 default:
-                    return SDK.ElbelixStorageDriveSessionState.ELBELIX_STORAGE_DRIVE_SESSION_STATE_FAILED;
+                    return SDK.ElbelixStorageDriveSessionState.Initializing;
             }
         }
     }

@@ -7,7 +7,7 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
     {
         /// <summary>
         /// Converts the primitive storage drive state to the managed storage drive state.
-        /// Defaults to a managed storage drive state of StorageDriveState.StorageDriveStateConnecting
+        /// Defaults to a managed storage drive state of StorageDriveState.Sharing
         /// for unrecognised values.
         /// </summary>
         /// <param name="storageDriveState">The primitive storage drive state to convert.</param>
@@ -15,41 +15,39 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
         public static Contracts.StorageDriveState ToStorageDriveState(this SDK.ElbelixStorageDriveState storageDriveState)
         {
             // Nine named states map one-to-one by name; a new SDK state added without a case here
-            // silently becomes connecting.
+            // silently becomes sharing.
             switch (storageDriveState)
             {
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_NOT_CONNECTED:
-                    return Contracts.StorageDriveState.StorageDriveStateNotConnected;
-                // Connecting is also the fallback, so an unknown raw value looks like a drive that
-                // is still being connected.
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_CONNECTING:
-                    return Contracts.StorageDriveState.StorageDriveStateConnecting;
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_CONNECTED:
-                    return Contracts.StorageDriveState.StorageDriveStateConnected;
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_NOT_AVAILABLE:
-                    return Contracts.StorageDriveState.StorageDriveStateNotAvailable;
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_DISCONNECTING:
-                    return Contracts.StorageDriveState.StorageDriveStateDisconnecting;
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_DISCONNECTED:
-                    return Contracts.StorageDriveState.StorageDriveStateDisconnected;
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_FAILED:
-                    return Contracts.StorageDriveState.StorageDriveStateFailed;
-                // The unmounting and unmounted states have their own managed values and are not
-                // merged into disconnecting or disconnected.
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_UNMOUNTING:
-                    return Contracts.StorageDriveState.StorageDriveStateUnmounting;
-                case SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_UNMOUNTED:
-                    return Contracts.StorageDriveState.StorageDriveStateUnmounted;
-                // Unlike the session converters, the fallback here is a transitional state, not
-                // failed.
+                case SDK.ElbelixStorageDriveState.Unshared:
+                    return Contracts.StorageDriveState.Unshared;
+                // Sharing is also the fallback, so an unknown raw value looks like a drive that is
+                // still being shared.
+                case SDK.ElbelixStorageDriveState.Sharing:
+                    return Contracts.StorageDriveState.Sharing;
+                case SDK.ElbelixStorageDriveState.Shared:
+                    return Contracts.StorageDriveState.Shared;
+                case SDK.ElbelixStorageDriveState.UsedByAnotherSession:
+                    return Contracts.StorageDriveState.UsedByAnotherSession;
+                case SDK.ElbelixStorageDriveState.Unsharing:
+                    return Contracts.StorageDriveState.Unsharing;
+                case SDK.ElbelixStorageDriveState.UsedByAnotherProcess:
+                    return Contracts.StorageDriveState.UsedByAnotherProcess;
+                case SDK.ElbelixStorageDriveState.AccessDenied:
+                    return Contracts.StorageDriveState.AccessDenied;
+                case SDK.ElbelixStorageDriveState.UsedByFolderRedirection:
+                    return Contracts.StorageDriveState.UsedByFolderRedirection;
+                case SDK.ElbelixStorageDriveState.Unsupported:
+                    return Contracts.StorageDriveState.Unsupported;
+                // Unlike the session converters, the fallback here is a sharing state, not
+                // an initializing one.
                 default:
-                    return Contracts.StorageDriveState.StorageDriveStateConnecting;
+                    return Contracts.StorageDriveState.Sharing;
             }
         }
 
         /// <summary>
         /// Converts the managed storage drive state to the primitive storage drive state.
-        /// Defaults to a primitive storage drive state of ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_CONNECTING
+        /// Defaults to a primitive storage drive state of ElbelixStorageDriveState.Sharing
         /// for unrecognised values.
         /// </summary>
         /// <param name="storageDriveState">The managed storage drive state to convert.</param>
@@ -60,28 +58,28 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             // when a state is added to either enum.
             switch (storageDriveState)
             {
-                case Contracts.StorageDriveState.StorageDriveStateNotConnected:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_NOT_CONNECTED;
-                case Contracts.StorageDriveState.StorageDriveStateConnecting:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_CONNECTING;
-                case Contracts.StorageDriveState.StorageDriveStateConnected:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_CONNECTED;
-                case Contracts.StorageDriveState.StorageDriveStateNotAvailable:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_NOT_AVAILABLE;
-                case Contracts.StorageDriveState.StorageDriveStateDisconnecting:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_DISCONNECTING;
-                case Contracts.StorageDriveState.StorageDriveStateDisconnected:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_DISCONNECTED;
-                case Contracts.StorageDriveState.StorageDriveStateFailed:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_FAILED;
-                case Contracts.StorageDriveState.StorageDriveStateUnmounting:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_UNMOUNTING;
-                case Contracts.StorageDriveState.StorageDriveStateUnmounted:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_UNMOUNTED;
-                // An unrecognised managed value is sent to the SDK as connecting, matching the
+                case Contracts.StorageDriveState.Unshared:
+                    return SDK.ElbelixStorageDriveState.Unshared;
+                case Contracts.StorageDriveState.Sharing:
+                    return SDK.ElbelixStorageDriveState.Sharing;
+                case Contracts.StorageDriveState.Shared:
+                    return SDK.ElbelixStorageDriveState.Shared;
+                case Contracts.StorageDriveState.UsedByAnotherSession:
+                    return SDK.ElbelixStorageDriveState.UsedByAnotherSession;
+                case Contracts.StorageDriveState.Unsharing:
+                    return SDK.ElbelixStorageDriveState.Unsharing;
+                case Contracts.StorageDriveState.UsedByAnotherProcess:
+                    return SDK.ElbelixStorageDriveState.UsedByAnotherProcess;
+                case Contracts.StorageDriveState.AccessDenied:
+                    return SDK.ElbelixStorageDriveState.AccessDenied;
+                case Contracts.StorageDriveState.UsedByFolderRedirection:
+                    return SDK.ElbelixStorageDriveState.UsedByFolderRedirection;
+                case Contracts.StorageDriveState.Unsupported:
+                    return SDK.ElbelixStorageDriveState.Unsupported;
+                // An unrecognised managed value is sent to the SDK as sharing, matching the
                 // fallback in the other direction.
                 default:
-                    return SDK.ElbelixStorageDriveState.ELBELIX_STORAGE_DRIVE_STATE_CONNECTING;
+                    return SDK.ElbelixStorageDriveState.Sharing;
             }
         }
     }

@@ -7,77 +7,69 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
     {
         /// <summary>
         /// Converts the primitive USB device state to the managed USB device state.
-        /// Defaults to a managed USB device state of UsbDeviceState.UsbDeviceNotConnected
+        /// Defaults to a managed USB device state of UsbDeviceState.Unshared
         /// for unrecognised values.
         /// </summary>
         /// <param name="usbDeviceState">The primitive usb device state to convert.</param>
         /// <returns>The managed USB device state.</returns>
         public static Contracts.UsbDeviceState ToUsbDeviceState(this SDK.ElbelixUsbDeviceState usbDeviceState)
         {
-            // Eight named SDK states map one-to-one by name; any other value falls through to not
-            // connected.
+            // Seven named SDK states map one-to-one by name; any other value falls through to
+            // unshared.
             switch (usbDeviceState)
             {
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_CONNECTED:
-                    return Contracts.UsbDeviceState.UsbDeviceNotConnected;
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_CONNECTING:
-                    return Contracts.UsbDeviceState.UsbDeviceConnecting;
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_CONNECTED:
-                    return Contracts.UsbDeviceState.UsbDeviceConnected;
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_DISCONNECTING:
-                    return Contracts.UsbDeviceState.UsbDeviceDisconnecting;
-                // Not shared is its own managed state and is kept separate from not available and
-                // not connected.
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_SHARED:
-                    return Contracts.UsbDeviceState.UsbDeviceNotShared;
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_AVAILABLE:
-                    return Contracts.UsbDeviceState.UsbDeviceNotAvailable;
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_FAILED:
-                    return Contracts.UsbDeviceState.UsbDeviceFailed;
-                // Starting redirection is the last named case; a state added to the SDK after it
-                // needs a case here or it reads as not connected.
-                case SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_STARTING_REDIRECTION:
-                    return Contracts.UsbDeviceState.UsbDeviceStartingRedirection;
-                // Not connected is both a named mapping and the fallback, so an unknown raw value
-                // cannot be told apart from a real not-connected state.
+                case SDK.ElbelixUsbDeviceState.Unshared:
+                    return Contracts.UsbDeviceState.Unshared;
+                case SDK.ElbelixUsbDeviceState.Sharing:
+                    return Contracts.UsbDeviceState.Sharing;
+                case SDK.ElbelixUsbDeviceState.Shared:
+                    return Contracts.UsbDeviceState.Shared;
+                case SDK.ElbelixUsbDeviceState.Unsharing:
+                    return Contracts.UsbDeviceState.Unsharing;
+                case SDK.ElbelixUsbDeviceState.UsedByFolderRedirection:
+                    return Contracts.UsbDeviceState.UsedByFolderRedirection;
+                case SDK.ElbelixUsbDeviceState.UsedByAnotherSession:
+                    return Contracts.UsbDeviceState.UsedByAnotherSession;
+                case SDK.ElbelixUsbDeviceState.UsedByAnotherProcess:
+                    return Contracts.UsbDeviceState.UsedByAnotherProcess;
+                // Unshared is both a named mapping and the fallback, so an unknown raw value
+                // cannot be told apart from a real unshared state.
                 default:
-                    return Contracts.UsbDeviceState.UsbDeviceNotConnected;
+                    return Contracts.UsbDeviceState.Unshared;
             }
         }
 
         /// <summary>
         /// Converts the managed USB device state to the primitive USB device state.
-        /// Defaults to a primitive USB device state of ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_CONNECTED
+        /// Defaults to a primitive USB device state of ElbelixUsbDeviceState.Unshared
         /// for unrecognised values.
         /// </summary>
         /// <param name="usbDeviceState">The managed usb device state to convert.</param>
         /// <returns>The primitive USB device state.</returns>
         public static SDK.ElbelixUsbDeviceState ToElbelixUsbDeviceState(this Contracts.UsbDeviceState usbDeviceState)
         {
-            // Mirror of ToUsbDeviceState for all eight named values, so a named state survives a
-            // round trip unchanged.
+            // Mirror of ToUsbDeviceState for the seven SDK values, so those survive a round trip
+            // unchanged; UsedByStorageDriveRedirection has no SDK value and takes the default.
             switch (usbDeviceState)
             {
-                case Contracts.UsbDeviceState.UsbDeviceNotConnected:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_CONNECTED;
-                case Contracts.UsbDeviceState.UsbDeviceConnecting:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_CONNECTING;
-                case Contracts.UsbDeviceState.UsbDeviceConnected:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_CONNECTED;
-                case Contracts.UsbDeviceState.UsbDeviceDisconnecting:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_DISCONNECTING;
-                case Contracts.UsbDeviceState.UsbDeviceNotShared:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_SHARED;
-                case Contracts.UsbDeviceState.UsbDeviceNotAvailable:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_AVAILABLE;
-                case Contracts.UsbDeviceState.UsbDeviceFailed:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_FAILED;
-                case Contracts.UsbDeviceState.UsbDeviceStartingRedirection:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_STARTING_REDIRECTION;
-                // An unrecognised managed value reaches the SDK as not connected rather than
-                // raising an error.
+                case Contracts.UsbDeviceState.Unshared:
+                    return SDK.ElbelixUsbDeviceState.Unshared;
+                case Contracts.UsbDeviceState.Sharing:
+                    return SDK.ElbelixUsbDeviceState.Sharing;
+                case Contracts.UsbDeviceState.Shared:
+                    return SDK.ElbelixUsbDeviceState.Shared;
+                case Contracts.UsbDeviceState.Unsharing:
+                    return SDK.ElbelixUsbDeviceState.Unsharing;
+                case Contracts.UsbDeviceState.UsedByFolderRedirection:
+                    return SDK.ElbelixUsbDeviceState.UsedByFolderRedirection;
+                case Contracts.UsbDeviceState.UsedByAnotherSession:
+                    return SDK.ElbelixUsbDeviceState.UsedByAnotherSession;
+                case Contracts.UsbDeviceState.UsedByAnotherProcess:
+                    return SDK.ElbelixUsbDeviceState.UsedByAnotherProcess;
+                // An unrecognised managed value reaches the SDK as unshared rather than raising an
+                // error.
                 default:
-                    return SDK.ElbelixUsbDeviceState.ELBELIX_USB_DEVICE_NOT_CONNECTED;
+                    return SDK.ElbelixUsbDeviceState.Unshared;
             }
         }
     }

@@ -7,7 +7,7 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
     {
         /// <summary>
         /// Converts the primitive USB session state to the managed USB session state.
-        /// Defaults to a managed USB session state of UsbSessionState.UsbSessionStateFailed
+        /// Defaults to a managed USB session state of UsbSessionState.Initializing
         /// for unrecognised values.
         /// </summary>
         /// <param name="usbSessionState">The primitive usb session state to convert.</param>
@@ -18,24 +18,24 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             // out-of-range values.
             switch (usbSessionState)
             {
-                case SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_DISCONNECTED:
-                    return Contracts.UsbSessionState.UsbSessionStateDisconnected;
-                case SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_NOT_AVAILABLE:
-                    return Contracts.UsbSessionState.UsbSessionStateNotAvailable;
-                case SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_CONNECTED:
-                    return Contracts.UsbSessionState.UsbSessionStateConnected;
-                // Failed and the default share a result, so unknown raw values are reported as a
-                // failed USB session.
-                case SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_FAILED:
-                    return Contracts.UsbSessionState.UsbSessionStateFailed;
+                case SDK.ElbelixUsbSessionState.Disabled:
+                    return Contracts.UsbSessionState.Disabled;
+                case SDK.ElbelixUsbSessionState.NotAvailable:
+                    return Contracts.UsbSessionState.NotAvailable;
+                case SDK.ElbelixUsbSessionState.Ready:
+                    return Contracts.UsbSessionState.Ready;
+                // Initializing and the default share a result, so unknown raw values are reported as a
+                // USB session that is still initializing.
+                case SDK.ElbelixUsbSessionState.Initializing:
+                    return Contracts.UsbSessionState.Initializing;
                 default:
-                    return Contracts.UsbSessionState.UsbSessionStateFailed;
+                    return Contracts.UsbSessionState.Initializing;
             }
         }
 
         /// <summary>
         /// Converts the managed USB session state to the primitive USB session state.
-        /// Defaults to a primitive USB session state of ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_FAILED
+        /// Defaults to a primitive USB session state of ElbelixUsbSessionState.Initializing
         /// for unrecognised values.
         /// </summary>
         /// <param name="usbSessionState">The managed usb session state to convert.</param>
@@ -46,17 +46,17 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
             // when either enum gains a state.
             switch (usbSessionState)
             {
-                case Contracts.UsbSessionState.UsbSessionStateDisconnected:
-                    return SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_DISCONNECTED;
-                case Contracts.UsbSessionState.UsbSessionStateNotAvailable:
-                    return SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_NOT_AVAILABLE;
-                case Contracts.UsbSessionState.UsbSessionStateConnected:
-                    return SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_CONNECTED;
-                case Contracts.UsbSessionState.UsbSessionStateFailed:
-                    return SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_FAILED;
-                // Any managed value outside the named four is passed to the SDK as failed.
+                case Contracts.UsbSessionState.Disabled:
+                    return SDK.ElbelixUsbSessionState.Disabled;
+                case Contracts.UsbSessionState.NotAvailable:
+                    return SDK.ElbelixUsbSessionState.NotAvailable;
+                case Contracts.UsbSessionState.Ready:
+                    return SDK.ElbelixUsbSessionState.Ready;
+                case Contracts.UsbSessionState.Initializing:
+                    return SDK.ElbelixUsbSessionState.Initializing;
+                // Any managed value outside the named four is passed to the SDK as initializing.
                 default:
-                    return SDK.ElbelixUsbSessionState.ELBELIX_USB_SESSION_STATE_FAILED;
+                    return SDK.ElbelixUsbSessionState.Initializing;
             }
         }
     }

@@ -20,6 +20,8 @@ namespace EvteTo.Elbelix.Client.SDK
       ReverseGssapi,
       TransportCredentials,
       Anonymous,
-      AnonymousClientPuzzle
+      AnonymousClientPuzzle,
+      OAuthCode,
+      OAuthRefreshToken
    }
 }

@@ -5,6 +5,7 @@ namespace EvteTo.Elbelix.Client.SDK
       Downloading,
       Verifying,
       Extracting,
-      Installing
+      Installing,
+      UnknownAction
    }
 }

@@ -270,6 +270,7 @@ namespace EvteTo.Elbelix.Client.SDK {
             get {
                 return ((byte*)Module1.agp())[484] != 0;
             }
+            set { ((byte*)Module1.agp())[484] = (byte)(value ? 1 : 0); }
         }
 
         public unsafe bool AllowClientH264YUV444 {
@@ -277,6 +278,7 @@ namespace EvteTo.Elbelix.Client.SDK {
             get {
                 return ((byte*)Module1.agp())[492] != 0;
             }
+            set { ((byte*)Module1.agp())[492] = (byte)(value ? 1 : 0); }
         }
 
         public unsafe bool AllowClientHEVC {
@@ -284,6 +286,7 @@ namespace EvteTo.Elbelix.Client.SDK {
             get {
                 return ((byte*)Module1.agp())[500] != 0;
             }
+            set { ((byte*)Module1.agp())[500] = (byte)(value ? 1 : 0); }
         }
 
         public unsafe bool AllowClientHDR {
@@ -291,6 +294,7 @@ namespace EvteTo.Elbelix.Client.SDK {
             get {
                 return ((byte*)Module1.agp())[508] != 0;
             }
+            set { ((byte*)Module1.agp())[508] = (byte)(value ? 1 : 0); }
         }
 
         public unsafe bool BlastAllowProxy {
@@ -298,6 +302,7 @@ namespace EvteTo.Elbelix.Client.SDK {
             get {
                 return ((byte*)Module1.agp())[444] != 0;
             }
+            set { ((byte*)Module1.agp())[444] = (byte)(value ? 1 : 0); }
         }
         
         public unsafe string[] ServersTrustedForCreds {
@@ -306,7 +311,7 @@ namespace EvteTo.Elbelix.Client.SDK {
                 // The two 32-bit values at the start of the list are subtracted, and the
                 // difference is divided by the 24-byte element size. For example, values 1000 and
                 // 1072 give (1072 − 1000) / 24 = 3 strings.
-                int count = (*(int*)((byte*)list + 4) - *(int*)list) / 24;
+                int count = (int)((*(long*)((byte*)list + 8) - *(long*)list) / 24);
                 if (count > 0) {
                     string[] array = new string[count];
                     int index = 0;
@@ -314,7 +319,7 @@ namespace EvteTo.Elbelix.Client.SDK {
                     do {
                         // Each element's address is the first value plus a running offset that
                         // grows by 24, so element 2 is read at first value + 48.
-                        std.NativeStringBuffer* item = (std.NativeStringBuffer*)(*(int*)list + offset);
+                        std.NativeStringBuffer* item = (std.NativeStringBuffer*)(*(long*)list + offset);
                         sbyte* text = (sbyte*)item;
                         // Each element uses the same inline-or-pointer test as the single string
                         // properties.
@@ -464,6 +469,7 @@ namespace EvteTo.Elbelix.Client.SDK {
             get {
                 return ((byte*)Module1.agp())[816] != 0;
             }
+            set { ((byte*)Module1.agp())[816] = (byte)(value ? 1 : 0); }
         }
 
         public unsafe uint MouseMoveMaxLatencyMsec {

@@ -1227,7 +1227,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
             // The prompt appears only when the mode is undecided and prompts are neither
             // suppressed nor already shown in this process. The flag is static, so one answer
             // covers all windows; otherwise the stored preference is applied.
-            if (mode == ElbelixFolderRedirectionMode.Undecided && !SuppressSharingPrompt && !DriveSharingPrompted && !preference.SharingPromptSuppressed)
+            if (mode == ElbelixFolderRedirectionMode.Normal && !SuppressSharingPrompt && !DriveSharingPrompted && !preference.SharingPromptSuppressed)
             {
                 var dialog = Container.Resolve<DriveSharingPromptDialogViewModel>();
                 RemoteWindow.ShowDialog<DriveSharingPromptDialogView>(dialog);
@@ -1511,11 +1511,11 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
         {
             if (preference.WebrctSuppressSharingPrompt)
             {
-                response.WebrtcSharingPermission = preference.WebrtcSharingAllowed ? ElbelixWebrtcSharingPerm.Granted : ElbelixWebrtcSharingPerm.Denied;
+                response.WebrtcSharingPermission = preference.WebrtcSharingAllowed ? ElbelixWebrtcSharingPerm.Allow : ElbelixWebrtcSharingPerm.Deny;
             }
             else
             {
-                response.WebrtcSharingPermission = ElbelixWebrtcSharingPerm.Undecided;
+                response.WebrtcSharingPermission = ElbelixWebrtcSharingPerm.Undefined;
             }
 
             logger.For().Info("Permit webrtc sharing: {Perm}.", response.WebrtcSharingPermission);

@@ -20,7 +20,7 @@ namespace EvteTo.Elbelix.Client.Models.Factories
                 case ElbelixAuthType.WindowsPassword:
                     screen = new WindowsPasswordScreen(server, auth);
                     break;
-                case ElbelixAuthType.WindowsPassword_PwdExpiring:
+                case ElbelixAuthType.WindowsPasswordExpired:
                     screen = new WindowsPasswordChangeScreen(server, auth);
                     break;
                 case ElbelixAuthType.SecurIdPasscode:
@@ -47,10 +47,10 @@ namespace EvteTo.Elbelix.Client.Models.Factories
                     break;
                 // Both smart card types use the same screen class and differ only by the key
                 // passed in.
-                case ElbelixAuthType.SmartCard:
+                case ElbelixAuthType.CertAuth:
                     screen = new SmartCardScreen(server, auth, "SmartCardAuth");
                     break;
-                case ElbelixAuthType.SmartCard_CertReAuth:
+                case ElbelixAuthType.X509Certificate:
                     screen = new SmartCardScreen(server, auth, "SmartCardReAuth");
                     break;
                 // Each supported type maps to exactly one screen built from the server and the

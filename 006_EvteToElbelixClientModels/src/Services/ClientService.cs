@@ -283,7 +283,7 @@ namespace EvteTo.Elbelix.Client.Models.Services
         /// </summary>
         public void SetupLogger()
         {
-            var logLevel = logConfig.VerbeAll ? ElbelixLogLevel.Verbose : logConfig.LogLevel.ToSdkLogLevel();
+            var logLevel = logConfig.VerbeAll ? ElbelixLogLevel.Verb : logConfig.LogLevel.ToSdkLogLevel();
             // A null or non-positive MaxDebugLogs becomes 0.
             int logCount = logConfig.MaxDebugLogs > 0 ? logConfig.MaxDebugLogs.Value : 0;
             sdkLogger.Init(logLevel, logCount, new ElbelixLoggerDelegate(

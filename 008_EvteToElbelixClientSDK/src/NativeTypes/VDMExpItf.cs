@@ -1103,7 +1103,7 @@ namespace EvteTo.Elbelix.Client.SDK
     /// <summary>
     ///  This class is used to handle the log info coming from SDK library.
     /// </summary>
-    internal class ElbelixLoggerInt : IElbelixLogger, IDisposable
+    internal partial class ElbelixLoggerInt : IElbelixLogger, IDisposable
     {
         /// <summary>
         /// The native logger calls this with Cdecl and two byte strings. The strings belong to the
@@ -1380,7 +1380,7 @@ namespace EvteTo.Elbelix.Client.SDK
         }
     }
 
-    internal class ElbelixRemoteContext : IElbelixRemoteContext, IDisposable
+    internal partial class ElbelixRemoteContext : IElbelixRemoteContext, IDisposable
     {
         private readonly RemoteContextHandle mRemoteContext = new RemoteContextHandle();
         private IElbelixSession mElbelixSession;

@@ -8,7 +8,7 @@ namespace PrintPreview
 {
     class Program : Form
     {
-        static private VIPPrintPreviewDialog mPrintPreviewDialog;
+        static private VMBrownPrintPreviewDlg mPrintPreviewDialog;
         static private Dictionary<string, string> mKvOptArgs = new Dictionary<string, string>();
 
         static string mFileName;
@@ -28,7 +28,7 @@ namespace PrintPreview
                     Environment.Exit(1);
                 }
 
-                string filename = programData + "\\EvteTo\\VDM\\logs\\" + GetLogFileName(filenameSuffix);
+                string filename = System.IO.Path.Combine(programData, "EvteTo", "VDM", "logs", GetLogFileName(filenameSuffix));
                 Logger.Instance.Initialize(filename);
                 Logger.Info("Log start");
             }
@@ -52,6 +52,7 @@ namespace PrintPreview
             return filename;
         }
 
+        [STAThread]
         static void Main(string[] args)
         {
 
@@ -66,7 +67,7 @@ namespace PrintPreview
                 mFileName = args[0];
                 mPrinterName = args[1];
 
-                mPrintPreviewDialog = new VIPPrintPreviewDialog();
+                mPrintPreviewDialog = new VMBrownPrintPreviewDlg();
                 if (!mPrintPreviewDialog.Initialize(mPrinterName, mFileName))
                 {
                     throw new Exception("Failed to initialize dialog");

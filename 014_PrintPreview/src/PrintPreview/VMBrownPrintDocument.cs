@@ -147,7 +147,7 @@ namespace PrintPreview
 
         public string GetStoredDataFileName()
         {
-            string path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\EvteTo\\VDM\\VIP\\PreviewFiles\\" + mFileName;
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EvteTo", "VDM", "VIP", "PreviewFiles", mFileName);
             return path;
         }
 
@@ -267,7 +267,7 @@ namespace PrintPreview
             }
             else
             {
-                IntPtr hdevmode = PrinterSettings.GetHdevmode();
+                IntPtr hdevmode = Hdevmode.Get(PrinterSettings);
                 IntPtr pDevmode = PrintUtil.GlobalLock(hdevmode);
 
                 byte[] arrayDevmode = PrintUtil.GetDevmodeData(mPrinterName, pDevmode);
@@ -302,7 +302,7 @@ namespace PrintPreview
                 dm = (DEVMODE)System.Runtime.InteropServices.Marshal.PtrToStructure(devmode, typeof(DEVMODE));
                 PrintUtil.DumpDevmode(dm, "Set Per Page devmode");
 
-                e.PageSettings.SetHdevmode(devmode);
+                Hdevmode.Set(e.PageSettings, devmode);
                 if(dm.dmPaperSize == 256 && 
                     (dm.dmFields & DEVMODE.DM_PAPERWIDTH) != 0 && (dm.dmFields & DEVMODE.DM_PAPERLENGTH) != 0)
                 {
@@ -389,7 +389,8 @@ namespace PrintPreview
 
         protected override void OnBeginPrint(PrintEventArgs e)
         {
-            mPrintAction = e.PrintAction;
+            // Mono reports a preview as PrintToFile; the preview controller tells it on every runtime
+            mPrintAction = PrintController.IsPreview ? PrintAction.PrintToPreview : e.PrintAction;
             mSetJobOwner = true;
             
             if (mPrintAction == PrintAction.PrintToPreview) // Preview
@@ -435,7 +436,7 @@ namespace PrintPreview
         {
             // Set page settings
             // Pritner settings
-            IntPtr hdevmode = PrinterSettings.GetHdevmode();
+            IntPtr hdevmode = Hdevmode.Get(PrinterSettings);
             IntPtr pDevmode = PrintUtil.GlobalLock(hdevmode);
             byte[] arrayDevmode = PrintUtil.GetDevmodeData(mPrinterName, pDevmode);
             if (arrayDevmode == null)
@@ -481,7 +482,7 @@ namespace PrintPreview
                 dm = (DEVMODE)System.Runtime.InteropServices.Marshal.PtrToStructure(pArrayDevmode, typeof(DEVMODE));
                 PrintUtil.DumpDevmode(dm, "Set Per Printer devmode");
 
-                PrinterSettings.SetHdevmode(pArrayDevmode);
+                Hdevmode.Set(PrinterSettings, pArrayDevmode);
             }
             catch (Exception ex)
             {
@@ -575,7 +576,15 @@ namespace PrintPreview
                         //set job owner
                         if (mPrintAction != PrintAction.PrintToPreview)
                         {
-                            SetPrintJobOwner();
+                            try
+                            {
+                                SetPrintJobOwner();
+                            }
+                            catch (Exception ex)
+                            {
+                                // System.Printing (absent under Mono) fails to load before SetPrintJobOwner's own catch
+                                Logger.Error("Failed to set print job owner " + ex);
+                            }
                             IntPtr hDC = e.Graphics.GetHdc();
                             RenderPageData(hDC, (int)mPageHdr.type, tmpBuf, tmpBuf.Length, IntPtr.Zero);
                             e.Graphics.ReleaseHdc(hDC);
@@ -864,7 +873,7 @@ namespace PrintPreview
 
             if (ciMode.ToString() == "1")
             {
-                string logDir = Environment.GetEnvironmentVariable("ProgramData") + "\\EvteTo\\VDM\\Logs\\";
+                string logDir = Path.Combine(Environment.GetEnvironmentVariable("ProgramData") ?? "", "EvteTo", "VDM", "Logs") + Path.DirectorySeparatorChar;
                 string fullLogDir = Path.GetFullPath(logDir);
                 string dumpPath = Path.GetFullPath(logDir + PrintDocName + ".json");
                 if (!dumpPath.StartsWith(fullLogDir, StringComparison.OrdinalIgnoreCase))

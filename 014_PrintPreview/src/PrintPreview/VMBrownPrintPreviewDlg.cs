@@ -49,11 +49,28 @@ namespace PrintPreview
 
       private void RestructureItems()
       {
-         // Reads the base dialog's non-public toolStrip1 field by reflection; if that field is
-         // absent, GetValue is called on null and throws.
-         ToolStrip toolStrip = (ToolStrip)typeof(System.Windows.Forms.PrintPreviewDialog)
-                                          .GetField("toolStrip1", BindingFlags.NonPublic | BindingFlags.Instance)
-                                          .GetValue(this);
+         // Reads the base dialog's non-public toolStrip1 field by reflection. Mono's dialog has no
+         // such field (its buttons sit on a ToolBar): there a strip of this dialog's own, put on that
+         // ToolBar after its buttons, takes the Page Setup button.
+         FieldInfo toolStripField = typeof(System.Windows.Forms.PrintPreviewDialog)
+                                          .GetField("toolStrip1", BindingFlags.NonPublic | BindingFlags.Instance);
+         ToolStrip toolStrip = toolStripField != null ? (ToolStrip)toolStripField.GetValue(this) : new ToolStrip();
+         foreach (Control toolBar in this.Controls)
+         {
+            if (toolStripField == null && toolBar is ToolBar)
+            {
+               int right = 0;
+               foreach (Control item in toolBar.Controls)
+               {
+                  // the bar's buttons end at its last undocked control, the Close button
+                  right = item.Dock == DockStyle.None ? Math.Max(right, item.Right) : right;
+               }
+               toolStrip.Dock = DockStyle.None;
+               toolStrip.GripStyle = ToolStripGripStyle.Hidden;
+               toolStrip.Location = new Point(right + 4, 0);
+               toolBar.Controls.Add(toolStrip);
+            }
+         }
 
          int close_index = -1;
 
@@ -108,8 +125,9 @@ namespace PrintPreview
          btnPageSetup.Size = new System.Drawing.Size(23, 23);
          btnPageSetup.Text = "Page Setup";
          btnPageSetup.Click += new System.EventHandler(OnClickPageSetup);
-         // Index 1 places the button right after whatever item is first on the toolbar.
-         toolStrip.Items.Insert(1, btnPageSetup);
+         // Index 1 places the button right after whatever item is first on the toolbar; on a strip
+         // of its own it is the only item.
+         toolStrip.Items.Insert(Math.Min(1, toolStrip.Items.Count), btnPageSetup);
 
          // Icon.FromHandle does not own the handle, so a clone is kept and the handle from
          // GetHicon is destroyed afterwards.
@@ -124,7 +142,7 @@ namespace PrintPreview
       {
          // GetHdevmode returns a global memory handle that the caller must free; it is locked to
          // get the current settings as input for the driver call.
-         IntPtr devmodePtr = mPrintDocument.PrinterSettings.GetHdevmode();
+         IntPtr devmodePtr = Hdevmode.Get(mPrintDocument.PrinterSettings);
          IntPtr devmode = PrintUtil.GlobalLock(devmodePtr);
          IntPtr hprinter = IntPtr.Zero;
          IntPtr pdevmodePtr;
@@ -153,7 +171,7 @@ namespace PrintPreview
          if (resultStatus == 1)
          {
             mPrintDocument.SetDevmodePtr(pdevmodePtr);
-            mPrintDocument.PrinterSettings.SetHdevmode(pdevmodePtr);
+            Hdevmode.Set(mPrintDocument.PrinterSettings, pdevmodePtr);
 
             // Re-renders the preview pages with the new settings.
             this.PrintPreviewControl.InvalidatePreview();

@@ -247,7 +247,7 @@ public class SecurIdPasscodeAuthViewModel : BindableBase, INavigationAware
         }
         Passcode = null;
         // The RSA logo shows only for the RSA passcode type; other passcode types hide it.
-        IsRsaLogoVisible = screen.GetValue<ElbelixPasscodeAuthType>("@SecurIdPasscodeAuthType") == ElbelixPasscodeAuthType.RSA;
+        IsRsaLogoVisible = screen.GetValue<ElbelixPasscodeAuthType>("@SecurIdPasscodeAuthType") == ElbelixPasscodeAuthType.RSA_SECURID;
 
         // Labels are set after Error and Username so all values come from the same screen.
         SetAuthHeadAndLabels();
