@@ -53,6 +53,13 @@ namespace EvteTo.Elbelix.Client.SDK
 
     public sealed partial class StorageDriveHandle
     {
+        [SpecialName]
+        unsafe public StorageDriveHandle op_Assign(NativeTypes.SizedBlock16AR* ptr)
+        {
+            Reset((long)ptr);
+            return this;
+        }
+
         unsafe void Reset(long ptr)
         {
             if (mPtr != (NativeTypes.SizedBlock16AR*)ptr)

@@ -85,12 +85,12 @@ namespace EvteTo.Elbelix.Client.SDK
         // Gets or sets the value of whether to auto connect to local attached USB devices on startup
         // Auto-connect on insert will be enabled if this is enabled
         // Please refer user manuals for more
-        bool AutoConnectUSBOnStartup { [return: MarshalAs(UnmanagedType.U1)] get; [param: MarshalAs(UnmanagedType.U1)] set; }
+        bool AutoConnectUsbOnStartup { [return: MarshalAs(UnmanagedType.U1)] get; [param: MarshalAs(UnmanagedType.U1)] set; }
 
         // Gets or sets the value of whether or not to automatically connect to devices when they are attached
         // Auto-connect on startup will be enabled if this is enabled
         // Please refer user manuals for more
-        bool AutoConnectUSBOnInsert { [return: MarshalAs(UnmanagedType.U1)] get; [param: MarshalAs(UnmanagedType.U1)] set; }
+        bool AutoConnectUsbOnInsert { [return: MarshalAs(UnmanagedType.U1)] get; [param: MarshalAs(UnmanagedType.U1)] set; }
 
         // Gets/Sets whether the display (i.e. screen, not window) scaling option is enabled
         // This option is removed from client 2006
@@ -306,6 +306,66 @@ namespace EvteTo.Elbelix.Client.SDK
 
         // Enum all available USB devices to redirect.
         // The collection returned by this API contains: 1. All local and connected remote USB devices in Windows redirection plugin, 2. All remote USB devices in EvteToTools redirection plugin.
-        List<IElbelixUsbDevice> EnumUsbDevices();
+        List<IElbelixUsbDevice> EnumerateUsbDevices();
+
+        // Sets which USB devices (vendor id, product id) are auto-connected at startup.
+        void SetAutoConnectUsbDevicesOnStartup(HashSet<Tuple<int, int>> vidpidList);
+
+        // Sets which USB devices (vendor id, product id) are auto-connected when plugged in.
+        void SetAutoConnectUsbDevicesOnInsert(HashSet<Tuple<int, int>> vidpidList);
+
+        // Enum the client drives that can be redirected into the session.
+        List<IElbelixStorageDrive> EnumerateStorageDrives();
+
+        // Gets the state of storage drive redirection in the session.
+        ElbelixStorageDriveSessionState StorageDriveSessionState { get; }
+
+        // Gets the value of whether the session is a collaboration session.
+        bool IsCollaboration { [return: MarshalAs(UnmanagedType.U1)] get; }
+
+        // Gets the size of the view the session was connected with.
+        ElbelixSize InitialViewSize { get; }
+
+        // Gets the value of whether the session is activated (see SetActivated).
+        bool IsActivated { [return: MarshalAs(UnmanagedType.U1)] get; }
+
+        // Gets the value of whether screen capture is enabled in the session.
+        bool ScreenCaptureEnabled { [return: MarshalAs(UnmanagedType.U1)] get; }
+
+        // Gets the seconds the sign-in window of an RDSH application stays up (ShowAppSignInWindow).
+        int AppSignInWindowTimeout { get; }
+
+        // Enables or disables the session.
+        void SetSessionEnabled([MarshalAs(UnmanagedType.U1)] bool enabled);
+
+        // Enables or disables WebRTC redirection in the session.
+        void SetEnableWebRTCRedirection([MarshalAs(UnmanagedType.U1)] bool enabled);
+
+        // Sends a screen capture request to the session.
+        void SendScreenCapture();
+
+        // Creates the remote context (display settings and windows) of the session.
+        IElbelixRemoteContext CreateRemoteContext();
+
+        // Elbelix session event: session is connecting.
+        ElbelixEventT<IElbelixSession> Connecting { get; }
+
+        // Elbelix session event: session is loading.
+        ElbelixEventT<IElbelixSession> Loading { get; }
+
+        // Elbelix session event: the grab state changed; the parameter is whether it is grabbed.
+        ElbelixEventT<bool> GrabStateChanged { get; }
+
+        // Elbelix session event: the screen capture function is ready.
+        ElbelixEventT<bool> ScreenCaptureFunctionReady { get; }
+
+        // Elbelix session event: the network quality display is enabled or disabled.
+        ElbelixEventT<bool> NetworkQualitySettingEnableDisplayUpdate { get; }
+
+        // Elbelix session event: the network quality update interval changed.
+        ElbelixEventT<uint> NetworkQualitySettingIntervalUpdate { get; }
+
+        // Elbelix session event: the network quality changed.
+        ElbelixEventT<IElbelixNetworkQualityState> NetworkQualityUpdated { get; }
     }
 }

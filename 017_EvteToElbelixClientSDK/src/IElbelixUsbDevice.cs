@@ -7,7 +7,7 @@ namespace EvteTo.Elbelix.Client.SDK
     // Please refer user manuals in every API description.
 
     // USB device redirection related interface.
-    // Use IElbelixSession.EnumUsbDevices to get USB devices.
+    // Use IElbelixSession.EnumerateUsbDevices to get USB devices.
     // For Windows USB redirection: Use Connect/Disconnect to redirect the device to current Elbelix session.
     // For EvteToTools USB redirection: You can only use Name to get device name, and Id to get the device ID. Following USB APIs are invalid for EvteToTools USB redirection.
     public interface IElbelixUsbDevice
@@ -17,6 +17,12 @@ namespace EvteTo.Elbelix.Client.SDK
 
         // Gets the USB device ID, which is unique.
         long Id { get; }
+
+        // Gets the vendor ID of the USB device.
+        int Vid { get; }
+
+        // Gets the product ID of the USB device.
+        int Pid { get; }
 
         // Gets the USB device state, please refer the user manual about USB redirection.
         // If the device is remote or for EvteTo Tools USB redirection, this property will always return Remote state.

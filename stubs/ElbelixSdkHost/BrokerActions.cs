@@ -1,10 +1,14 @@
 /*
  * Stand-in for the native client library: the broker actions the SDK's server wrapper asks for
  * (sign-in submissions, entitlement lookup, launch and desktop operations). Written from the SDK's
- * callers only. Each action here records the request on the server object and raises at most the
- * event the request itself implies; checking credentials against the broker's data and running the
- * launched session are the broker's part (HostBroker in the other host files).
+ * callers only. A submission answers the server's current auth step: the broker checks it against
+ * its data file (HostBroker.cs) and raises Authenticating, then the next step (or LoggedIn), or
+ * AuthenticationFailed with a message and the same step again. A launch of one of the user's
+ * entitlements raises Launching, SessionCreated and SessionConnected and keeps a session record on
+ * the server until the session is logged off, reset or restarted, or the server logs out
+ * (SessionEnded); any other item raises LaunchFailed.
  */
+using System;
 using System.Collections.Generic;
 using EvteTo.Elbelix.Client.SDK;
 
@@ -48,25 +52,64 @@ namespace EvteTo.Elbelix.Client.SDK
             return item;
         }
 
-        // ---- launch ---------------------------------------------------------------------------
+        // ---- launch and sessions ---------------------------------------------------------------
 
-        /// <summary>Accepted for a listed item of a signed-in server; raises Launching with the item.</summary>
+        /// <summary>
+        /// For a signed-in server: an item the user is entitled to raises Launching with the item,
+        /// then SessionCreated with a new session record and SessionConnected; any other raises LaunchFailed.
+        /// </summary>
         public static bool Launch(HostObject server, HostObject item)
         {
             if (item == null || !server.Get<bool>("LoggedIn"))
                 return false;
-            server.Set("LaunchRequested", item.Get<string>("Id"));
+            string id = item.Get<string>("Id");
+            server.Set("LaunchRequested", id);
+            BrokerUser user = server.Get<BrokerUser>("User");
+            if (user == null || !user.Entitlements.Contains(id))
+            {
+                server.Set("LaunchingFailed", true);
+                NativeMethods.RaiseServerEvent(server, HzEvent.EventLaunchFailed, $"Unable to launch {item.Get<string>("Name")}: the user is not entitled to it.");
+                return false;
+            }
             server.Set("PendingLaunch", true);
-            NativeTypes.SizedBlock16AN* block = HostTable.NewBlock<NativeTypes.SizedBlock16AN>(item);
-            try
-            {
-                NativeMethods.RaiseServerEvent(server, HzEvent.EventLaunching, block, (ulong)sizeof(NativeTypes.SizedBlock16AN));
-            }
-            finally
-            {
-                HostTable.ReleaseBlock(block);
-            }
+            WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AN>(server, HzEvent.EventLaunching, item);
+            // The record's own block keeps the session while the server lists it.
+            HostObject session = HostTable.Create("Session", server);
+            session.Set("Record", (IntPtr)HostTable.NewBlock<NativeTypes.SizedBlock16AQ>(session));
+            int number = server.Get<int>("SessionCount") + 1;
+            server.Set("SessionCount", number);
+            session.Set("Id", $"{id}/session-{number}");
+            session.Set("ItemId", id);
+            session.Set("Name", item.Get<string>("Name"));
+            session.Set("Type", item.Get<string>("Type"));
+            session.Set("Protocol", (HzProtocol)item.Get("DefaultProtocol", (int)HzProtocol.Blast));
+            item.Set("SessionId", session.Get<string>("Id"));
+            var sessions = server.Get("Sessions", new List<HostObject>());
+            sessions.Add(session);
+            server.Set("Sessions", sessions);
+            server.Set("PendingLaunch", false);
+            WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionCreated, session);
+            NativeMethods.RaiseServerEvent(server, HzEvent.EventSessionConnected);
             return true;
+        }
+
+        /// <summary>A session logged off, reset or restarted from inside: its record ends.</summary>
+        public static void EndSession(HostObject session)
+        {
+            if (session?.Owner is HostObject server)
+                EndSessions(server, candidate => candidate == session);
+        }
+
+        /// <summary>Ends the server's session records that match: each raises SessionEnded with its session.</summary>
+        internal static void EndSessions(HostObject server, Predicate<HostObject> match)
+        {
+            List<HostObject> sessions = server.Get("Sessions", new List<HostObject>());
+            foreach (HostObject session in sessions.FindAll(match))
+            {
+                sessions.Remove(session);
+                WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionEnded, session);
+                HostTable.ReleaseBlock((void*)session.Get<IntPtr>("Record"));
+            }
         }
 
         public static bool PreLaunch(HostObject server, HostObject item)
@@ -77,24 +120,28 @@ namespace EvteTo.Elbelix.Client.SDK
             return true;
         }
 
-        // ---- desktop operations: accepted for a listed item of a signed-in server ----------------
+        // ---- desktop operations: accepted for a listed item of a signed-in server; all but
+        // LogoffDesktopAndReconnect end the item's sessions -------------------------------------------
 
-        public static bool LogoffDesktop(HostObject server, string idOrName) => Record(server, "LogoffDesktop", idOrName);
-        public static bool LogoffDesktopAndReconnect(HostObject server, string idOrName) => Record(server, "LogoffDesktopAndReconnect", idOrName);
-        public static bool ResetDesktop(HostObject server, string idOrName) => Record(server, "ResetDesktop", idOrName);
-        public static bool RestartDesktop(HostObject server, string idOrName) => Record(server, "RestartDesktop", idOrName);
-        public static bool ResetAppSession(HostObject server, string idOrName) => Record(server, "ResetAppSession", idOrName);
+        public static bool LogoffDesktop(HostObject server, string idOrName) => Record(server, "LogoffDesktop", idOrName, true);
+        public static bool LogoffDesktopAndReconnect(HostObject server, string idOrName) => Record(server, "LogoffDesktopAndReconnect", idOrName, false);
+        public static bool ResetDesktop(HostObject server, string idOrName) => Record(server, "ResetDesktop", idOrName, true);
+        public static bool RestartDesktop(HostObject server, string idOrName) => Record(server, "RestartDesktop", idOrName, true);
+        public static bool ResetAppSession(HostObject server, string idOrName) => Record(server, "ResetAppSession", idOrName, true);
 
-        private static bool Record(HostObject server, string action, string idOrName)
+        private static bool Record(HostObject server, string action, string idOrName, bool endSessions)
         {
             HostObject item = LookupEntitlement(server, idOrName);
             if (item == null || !server.Get<bool>("LoggedIn"))
                 return false;
-            server.Set(action + "Requested", item.Get<string>("Id"));
+            string id = item.Get<string>("Id");
+            server.Set(action + "Requested", id);
+            if (endSessions)
+                EndSessions(server, session => session.Get<string>("ItemId") == id);
             return true;
         }
 
-        // ---- sign-in submissions: recorded (never the secret) and reported as Authenticating ------
+        // ---- sign-in submissions: checked against the broker's data (never recorded: the secret) ----
 
         public static bool UnlockDesktop(HostObject server, string session, string ticket, string secret)
         {
@@ -102,25 +149,90 @@ namespace EvteTo.Elbelix.Client.SDK
             return session != null && secret != null;
         }
 
-        public static bool SubmitAnonymousLogin(HostObject server, string user) => Submit(server, "Anonymous", user);
-        public static bool SubmitKioskWindowsPassword(HostObject server, string user, string password, string domain) => Submit(server, "KioskWindowsPassword", user, domain);
-        public static bool SubmitWindowsPassword(HostObject server, string user, string password, string domain) => Submit(server, "WindowsPassword", user, domain);
-        public static bool SubmitWindowsPasswordChange(HostObject server, string user, string oldPassword, string newPassword, string confirmPassword) => Submit(server, "WindowsPasswordChange", user);
-        public static bool SubmitSecurIdPasscode(HostObject server, string user, string passcode) => Submit(server, "SecurIdPasscode", user);
-        public static bool SubmitSecurIdNextTokencode(HostObject server, string tokencode) => Submit(server, "SecurIdNextTokencode", null);
-        public static bool SubmitSecurIdPinChange(HostObject server, string newPin, string confirmPin) => Submit(server, "SecurIdPinChange", null);
-        public static bool SubmitSmartCardAuth(HostObject server, string pin, string usernameHint) => Submit(server, "SmartCard", usernameHint);
-        public static bool RequestAuthUrl(HostObject server, string redirectUrl, string tenantDomain) => Submit(server, "OAuthUrlRequest", null, tenantDomain);
-        public static bool SubmitOAuthCode(HostObject server, string code, string tenantDomain, string redirectUri, int version) => Submit(server, "OAuthCode", null, tenantDomain);
-        public static bool SubmitOAuthRefreshToken(HostObject server, string token, string tenantDomain) => Submit(server, "OAuthRefreshToken", null, tenantDomain);
+        private const string BadPassword = "Unknown user name or bad password.";
 
-        private static bool Submit(HostObject server, string authType, string user, string domain = null)
+        public static bool SubmitAnonymousLogin(HostObject server, string user) => Submit(server, user, data => null, ElbelixAuthType.Anonymous);
+        public static bool SubmitKioskWindowsPassword(HostObject server, string user, string password, string domain) => SubmitWindowsPassword(server, user, password, domain);
+
+        public static bool SubmitWindowsPassword(HostObject server, string user, string password, string domain) => Submit(server, user, data =>
         {
-            server.Set("SubmittedAuthType", authType);
-            server.Set("SubmittedUser", user);
-            server.Set("SubmittedDomain", domain);
+            BrokerUser match = FindUser(data, user, domain);
+            return match == null || match.Password != password ? BadPassword : SignIn(server, match);
+        }, ElbelixAuthType.WindowsPassword);
+
+        /// <summary>An expired password: the user's old one, and the new one twice.</summary>
+        public static bool SubmitWindowsPasswordChange(HostObject server, string user, string oldPassword, string newPassword, string confirmPassword) => Submit(server, user, data =>
+        {
+            BrokerUser match = FindUser(data, user, null);
+            if (match == null || match.Password != oldPassword)
+                return BadPassword;
+            if (string.IsNullOrEmpty(newPassword) || newPassword != confirmPassword)
+                return "The new passwords are empty or do not match.";
+            match.Password = newPassword;
+            return SignIn(server, match);
+        }, ElbelixAuthType.WindowsPasswordExpired);
+
+        public static bool SubmitSecurIdPasscode(HostObject server, string user, string passcode) => Submit(server, user, data =>
+        {
+            BrokerUser match = FindUser(data, user, null);
+            return match == null || match.Passcode == null || match.Passcode != passcode ? "Access denied: the user name or passcode is not valid." : SignIn(server, match);
+        }, ElbelixAuthType.SecurIdPasscode);
+
+        public static bool SubmitSecurIdNextTokencode(HostObject server, string tokencode) =>
+            Submit(server, null, data => string.IsNullOrEmpty(tokencode) ? "Enter the next tokencode." : null, ElbelixAuthType.SecurIdNextTokencode);
+
+        public static bool SubmitSecurIdPinChange(HostObject server, string newPin, string confirmPin) =>
+            Submit(server, null, data => string.IsNullOrEmpty(newPin) || newPin != confirmPin ? "The new PINs are empty or do not match." : null, ElbelixAuthType.SecurIdPinChange);
+
+        /// <summary>No smart card reader is attached to this host.</summary>
+        public static bool SubmitSmartCardAuth(HostObject server, string pin, string usernameHint) =>
+            Submit(server, usernameHint, data => "No smart card was found.", ElbelixAuthType.CertAuth, ElbelixAuthType.X509Certificate);
+
+        /// <summary>The broker's data names no identity provider: an OAuth step always fails.</summary>
+        public static bool RequestAuthUrl(HostObject server, string redirectUrl, string tenantDomain) =>
+            Submit(server, null, data => NoIdentityProvider, ElbelixAuthType.OAuthCode);
+
+        public static bool SubmitOAuthCode(HostObject server, string code, string tenantDomain, string redirectUri, int version) =>
+            Submit(server, null, data => NoIdentityProvider, ElbelixAuthType.OAuthCode);
+
+        public static bool SubmitOAuthRefreshToken(HostObject server, string token, string tenantDomain) =>
+            Submit(server, null, data => NoIdentityProvider, ElbelixAuthType.OAuthCode, ElbelixAuthType.OAuthRefreshToken);
+
+        private const string NoIdentityProvider = "No identity provider is configured for this server.";
+
+        /// <summary>The listed user of this name (and domain, when one is given); null if none.</summary>
+        private static BrokerUser FindUser(BrokerData data, string user, string domain) => data.Users.Find(candidate =>
+            string.Equals(candidate.Name, user, StringComparison.OrdinalIgnoreCase)
+            && (string.IsNullOrEmpty(domain) || string.Equals(candidate.Domain, domain, StringComparison.OrdinalIgnoreCase)));
+
+        /// <summary>Makes user the server's signed-in user; null, as a successful check returns.</summary>
+        private static string SignIn(HostObject server, BrokerUser user)
+        {
+            server.Set("User", user);
+            server.Set("SignedInUser", string.IsNullOrEmpty(user.Domain) ? user.Name : user.Domain + "\\" + user.Name);
+            server.Set("SignedInUserName", user.Name);
+            server.Set("LastDomain", user.Domain);
+            return null;
+        }
+
+        /// <summary>
+        /// Answers the current auth step, which must be one of steps: Authenticating, then check
+        /// (null when good, else the failure's message) decides between the next step and
+        /// AuthenticationFailed followed by the same step with that message.
+        /// </summary>
+        private static bool Submit(HostObject server, string user, Func<BrokerData, string> check, params ElbelixAuthType[] steps)
+        {
+            if (!server.Get<bool>("Connected") || server.Get<bool>("LoggedIn") || Array.IndexOf(steps, CurrentStep(server)) < 0)
+                return false;
+            if (user != null)
+                server.Set("LastUser", user);
             NativeMethods.RaiseServerEvent(server, HzEvent.EventAuthenticating);
-            return true;
+            int index = server.Get<int>("AuthStep");
+            string error = check(server.Get<BrokerData>("Broker"));
+            if (error == null)
+                return RequireAuthStep(server, index + 1, null);
+            NativeMethods.RaiseServerEvent(server, HzEvent.EventAuthenticationFailed, error);
+            return RequireAuthStep(server, index, error);
         }
     }
 }

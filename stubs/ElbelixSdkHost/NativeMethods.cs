@@ -228,11 +228,11 @@ namespace EvteTo.Elbelix.Client.SDK
         public static void Session_RequestGrab(Session* session, uint delayMS) => S(session).Set("Grabbed", true);
         public static void Session_RequestUngrab(Session* session) => S(session).Set("Grabbed", false);
 
-        // ---- sessions: actions recorded ----------------------------------------------------
+        // ---- sessions: actions recorded; logoff, reset and restart end the broker's record ----
 
-        public static void Session_Logoff(Session* session) => S(session).Set("LogoffRequested", true);
-        public static void Session_Reset(Session* session) => S(session).Set("ResetRequested", true);
-        public static void Session_Restart(Session* session) => S(session).Set("RestartRequested", true);
+        public static void Session_Logoff(Session* session) => HostBroker.EndSession(S(session));
+        public static void Session_Reset(Session* session) => HostBroker.EndSession(S(session));
+        public static void Session_Restart(Session* session) => HostBroker.EndSession(S(session));
         public static void Session_SendCAD(Session* session) => S(session).Set("CADSent", S(session).Get<int>("CADSent") + 1);
         public static void Session_SendScreenCapture(Session* session) => S(session).Set("ScreenCaptures", S(session).Get<int>("ScreenCaptures") + 1);
         public static void Session_CancelFileCopyPaste(Session* session) => S(session).Set("FileCopyPasteCanceled", true);

@@ -271,6 +271,15 @@ namespace EvteTo.Elbelix.Client.SDK
         public static bool Session_IsDisplayScalingAllowed(Session* session) => HostTable.Get(session).Get<bool>("AllowDisplayScaling");
         public static void Session_SetDisplayScalingAllowed(Session* session, bool value) => HostTable.Get(session).Set("AllowDisplayScaling", value);
         public static bool Session_IsShadow(Session* session) => HostTable.Get(session).Get<bool>("Shadow");
+        public static bool Session_IsActivated(Session* session) => HostTable.Get(session).Get<bool>("Activated");
+        public static bool Session_IsScreenCaptureEnabled(Session* session) => HostTable.Get(session).Get<bool>("ScreenCaptureEnabled");
+        public static int Session_GetAppSignInWindowTimeout(Session* session) => HostTable.Get(session).Get<int>("AppSignInWindowTimeout");
+        public static void Session_SetEnableWebRTCRedirection(Session* session, bool value) => HostTable.Get(session).Set("WebRTCRedirection", value);
+        public static void Session_SetAutoConnectUsbDevicesOnStartup(Session* session, int[] vendorIds, int[] productIds) => HostTable.Get(session).Set("AutoConnectUsbDevicesOnStartup", (vendorIds, productIds));
+        public static void Session_SetAutoConnectUsbDevicesOnInsert(Session* session, int[] vendorIds, int[] productIds) => HostTable.Get(session).Set("AutoConnectUsbDevicesOnInsert", (vendorIds, productIds));
+
+        /// <summary>The size given to Session_Connect.</summary>
+        public static void Session_GetInitialViewSize(Session* session, int* width, int* height) { (int Width, int Height) size = HostTable.Get(session).Get("ViewSize", (0, 0)); *width = size.Width; *height = size.Height; }
 
         public static void Session_GetRemoteResolution(Session* session, int* width, int* height)
         {
@@ -283,6 +292,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public static void Session_SetMonitors(Session* session, int[] monitors) => HostTable.Get(session).Set("Monitors", monitors);
 
         public static NativeTypes.SizedBlock16AO** Session_GetRunningApplications(Session* session, int* count) => WrapperHostData.Blocks<NativeTypes.SizedBlock16AO>(HostTable.Get(session), "RunningApplications", HostTable.Get(session).Get<List<HostObject>>("RunningApplications"), count);
+        public static NativeTypes.SizedBlock16AR** Session_EnumStorageDrives(Session* session, int* count) => WrapperHostData.Blocks<NativeTypes.SizedBlock16AR>(HostTable.Get(session), "StorageDrives", HostTable.Get(session).Get<List<HostObject>>("StorageDrives"), count);
         public static NativeTypes.SizedBlock16AS** Session_EnumUsbDevices(Session* session, int* count) => WrapperHostData.Blocks<NativeTypes.SizedBlock16AS>(HostTable.Get(session), "UsbDevices", HostTable.Get(session).Get<List<HostObject>>("UsbDevices"), count);
 
         /// <summary>The session's RDP settings, one block per session that lives with it.</summary>
@@ -296,6 +306,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             HostObject obj = HostTable.Get(session);
             obj.Set("ParentWindow", (IntPtr)parent);
+            obj.Set("ViewSize", (width, height));
             if (!obj.Values.ContainsKey("InitialDisplaySize"))
                 obj.Set("InitialDisplaySize", (width, height));
             obj.Set("ConnectRequested", true);
@@ -475,6 +486,8 @@ namespace EvteTo.Elbelix.Client.SDK
 
         public static sbyte* UsbDevice_GetName(UsbDevice* device) { HostObject obj = HostTable.Get(device); return obj.Utf8(obj.Get<string>("Name")); }
         public static long UsbDevice_GetId(UsbDevice* device) => HostTable.Get(device).Get<long>("Id");
+        public static int UsbDevice_GetVid(UsbDevice* device) => HostTable.Get(device).Get<int>("Vid");
+        public static int UsbDevice_GetPid(UsbDevice* device) => HostTable.Get(device).Get<int>("Pid");
 
         /// <summary>Shares the device with the given session.</summary>
         public static bool UsbDevice_ConnectTo(UsbDevice* device, Session* session)

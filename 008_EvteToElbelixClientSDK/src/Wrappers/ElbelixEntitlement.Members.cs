@@ -564,7 +564,7 @@ namespace EvteTo.Elbelix.Client.SDK
             return result;
         }
 
-        private static void SplitVidPid(HashSet<Tuple<int, int>> vidpidList, out int[] vendorIds, out int[] productIds)
+        internal static void SplitVidPid(HashSet<Tuple<int, int>> vidpidList, out int[] vendorIds, out int[] productIds)
         {
             int count = vidpidList == null ? 0 : vidpidList.Count;
             vendorIds = new int[count];

@@ -124,7 +124,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
         }
 
-        public virtual unsafe bool AutoConnectUSBOnStartup
+        public virtual unsafe bool AutoConnectUsbOnStartup
         {
             [return: MarshalAs(UnmanagedType.U1)]
             get
@@ -141,7 +141,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
         }
 
-        public virtual unsafe bool AutoConnectUSBOnInsert
+        public virtual unsafe bool AutoConnectUsbOnInsert
         {
             [return: MarshalAs(UnmanagedType.U1)]
             get
@@ -302,7 +302,7 @@ namespace EvteTo.Elbelix.Client.SDK
         /// <summary>
         /// Each device wraps its own block to the native USB device.
         /// </summary>
-        public unsafe virtual List<IElbelixUsbDevice> EnumUsbDevices()
+        public unsafe virtual List<IElbelixUsbDevice> EnumerateUsbDevices()
         {
             int count;
             NativeTypes.SizedBlock16AS** devices = Interop.Session_EnumUsbDevices(mSession.op_MemberSelection(), &count);
@@ -311,6 +311,86 @@ namespace EvteTo.Elbelix.Client.SDK
                 result.Add(new ElbelixUsbDevice(devices[i]));
             GC.KeepAlive(this);
             return result;
+        }
+
+        public unsafe virtual void SetAutoConnectUsbDevicesOnStartup(HashSet<Tuple<int, int>> vidpidList)
+        {
+            int[] vendorIds, productIds;
+            ElbelixEntitlement.SplitVidPid(vidpidList, out vendorIds, out productIds);
+            Interop.Session_SetAutoConnectUsbDevicesOnStartup(mSession.op_MemberSelection(), vendorIds, productIds);
+            GC.KeepAlive(this);
+        }
+
+        public unsafe virtual void SetAutoConnectUsbDevicesOnInsert(HashSet<Tuple<int, int>> vidpidList)
+        {
+            int[] vendorIds, productIds;
+            ElbelixEntitlement.SplitVidPid(vidpidList, out vendorIds, out productIds);
+            Interop.Session_SetAutoConnectUsbDevicesOnInsert(mSession.op_MemberSelection(), vendorIds, productIds);
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Each drive wraps its own block to the native storage drive.
+        /// </summary>
+        public unsafe virtual List<IElbelixStorageDrive> EnumerateStorageDrives()
+        {
+            int count;
+            NativeTypes.SizedBlock16AR** drives = Interop.Session_EnumStorageDrives(mSession.op_MemberSelection(), &count);
+            List<IElbelixStorageDrive> result = new List<IElbelixStorageDrive>(count);
+            for (int i = 0; i < count; i++)
+                result.Add(new ElbelixStorageDrive(new StorageDriveHandle().op_Assign(Module1.Block_Copy(drives[i]))));
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        public virtual unsafe ElbelixSize InitialViewSize
+        {
+            get
+            {
+                int width, height;
+                Interop.Session_GetInitialViewSize(mSession.op_MemberSelection(), &width, &height);
+                ElbelixSize result = new ElbelixSize(width, height);
+                GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        public virtual unsafe bool IsActivated
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get
+            {
+                bool result = Interop.Session_IsActivated(mSession.op_MemberSelection());
+                GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        public virtual unsafe bool ScreenCaptureEnabled
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get
+            {
+                bool result = Interop.Session_IsScreenCaptureEnabled(mSession.op_MemberSelection());
+                GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        public virtual unsafe int AppSignInWindowTimeout
+        {
+            get
+            {
+                int result = Interop.Session_GetAppSignInWindowTimeout(mSession.op_MemberSelection());
+                GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        public unsafe virtual void SetEnableWebRTCRedirection([MarshalAs(UnmanagedType.U1)] bool enabled)
+        {
+            Interop.Session_SetEnableWebRTCRedirection(mSession.op_MemberSelection(), enabled);
+            GC.KeepAlive(this);
         }
 
         /// <summary>

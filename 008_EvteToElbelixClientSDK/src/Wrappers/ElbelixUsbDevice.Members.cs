@@ -29,6 +29,28 @@ namespace EvteTo.Elbelix.Client.SDK {
       }
     }
 
+    public virtual unsafe int Vid {
+      get {
+        var vid = Interop.UsbDevice_GetVid(mUsbDevice.op_MemberSelection());
+
+        //KeepAlive is used to suppress a warning.
+        GC.KeepAlive(this);
+
+        return vid;
+      }
+    }
+
+    public virtual unsafe int Pid {
+      get {
+        var pid = Interop.UsbDevice_GetPid(mUsbDevice.op_MemberSelection());
+
+        //KeepAlive is used to suppress a warning.
+        GC.KeepAlive(this);
+
+        return pid;
+      }
+    }
+
     /// <summary>
     /// Redirects the device to the given session; a session not made by this SDK cannot be named
     /// to the native layer, so it is refused.
