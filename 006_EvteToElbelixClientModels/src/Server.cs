@@ -167,7 +167,7 @@ namespace EvteTo.Elbelix.Client.Models
             }
             logger.LogInformation("Current connection is Unattended? {Unattended}", this.ServerConnection.Unattended);
 
-            if (ParametricPreference?.ParametricType == ParametricType.VDPService)
+            if (ParametricPreference?.ParametricType == ParametricType.API)
             {
                 if (ParametricPreference.ElbelixId != null)
                 {
@@ -197,7 +197,7 @@ namespace EvteTo.Elbelix.Client.Models
             logger.For().Info("AzureActiveDirectoryLogin: {0}", ElbelixServer.AzureActiveDirectoryLogin);
             ElbelixServer.SamlArtifact = ParametricPreference?.SAMLart?.ToPlainString();
 
-            if (parametricPreference?.ParametricType == ParametricType.VDPService)
+            if (parametricPreference?.ParametricType == ParametricType.API)
             {
                 // For VDPService launches, login-as-current-user needs both the last recorded
                 // per-server choice and the global preference. The LoggedIn handler does not
@@ -335,10 +335,6 @@ namespace EvteTo.Elbelix.Client.Models
                     }
                     else
                     {
-                        // The stored token is cleared before the argument is evaluated, so
-                        // ServerPreference.LastRefreshToken in the expression below is always null
-                        // here. Only the parametric refresh token can actually be submitted.
-                        ServerPreference.LastRefreshToken = null;
                         // When ForcePrivateMode is set, no refresh token is passed. The domain
                         // falls back in this order: policy, then parametric preference, then the
                         // last saved domain.
@@ -346,6 +342,7 @@ namespace EvteTo.Elbelix.Client.Models
                             groupPolicies.ForcePrivateMode != true ?
                                 (ParametricPreference?.RefreshToken ?? ServerPreference.LastRefreshToken) : null,
                             groupPolicies.DomainName ?? ParametricPreference?.DomainName ?? ServerPreference.LastDomain);
+                        ServerPreference.LastRefreshToken = null;
                     }
                 }
                 else
@@ -363,7 +360,7 @@ namespace EvteTo.Elbelix.Client.Models
             {
                 // A shadow (collaboration) session requested through VDPService is registered
                 // before ClearSensitiveInfo, which runs next, wipes the parametric data.
-                if (this.ParametricPreference?.ParametricType == ParametricType.VDPService &&
+                if (this.ParametricPreference?.ParametricType == ParametricType.API &&
                     (this.ParametricPreference?.IsShadowSession ?? false) &&
                     !string.IsNullOrEmpty(this.ParametricPreference?.Entitlement))
                 {
@@ -387,7 +384,7 @@ namespace EvteTo.Elbelix.Client.Models
                 {
                     serverPreference.LastRSAUser = ServerConnection.RsaUserName;
                 }
-                if(ParametricPreference?.ParametricType != ParametricType.VDPService)
+                if(ParametricPreference?.ParametricType != ParametricType.API)
                 {
                     serverPreference.LastLoginAsCurrentUser = elbelixServer.LastLoginAsCurrentUser;
                 }
@@ -656,7 +653,7 @@ namespace EvteTo.Elbelix.Client.Models
                 if (session.IsDesktop)
                 {
                     var toggleKeySetting = groupPolicies.AutoSyncToggleKeys == true
-                        ? ToggleKey.NumScroll | ToggleKey.Caps
+                        ? ToggleKey.All
                         : (ToggleKey)session.Preference.AutoSyncToggleKeysMode;
                     session.SetAutoSyncToggleKeysMode(toggleKeySetting);
                 }
@@ -694,7 +691,7 @@ namespace EvteTo.Elbelix.Client.Models
                     }
                     else
                     {
-                        serverService.LaunchFailed(this);
+                        serverService.LaunchFailed(this, null);
                     }
                 }
             };
@@ -1078,7 +1075,7 @@ namespace EvteTo.Elbelix.Client.Models
         /// anonymous connections.
         /// </summary>
         public bool IsPreLaunchAllowed =>
-            !(ParametricPreference?.ParametricType == ParametricType.VDPService ||
+            !(ParametricPreference?.ParametricType == ParametricType.API ||
             ParametricPreference?.Unattended == true ||
             ParametricPreference?.NonInteractive == true ||
             ParametricPreference?.InstallShortcutsThenQuit == true ||
@@ -1199,7 +1196,7 @@ namespace EvteTo.Elbelix.Client.Models
                     ((entitlement.DefaultProtocol == RemoteProtocol.Unknown) ? RemoteProtocol.Blast : entitlement.DefaultProtocol);
 
                 // Apps always use the full layout, sized to the monitors selected for apps.
-                entitlement.DesktopLayout = DesktopLayout.Full;
+                entitlement.DesktopLayout = DesktopLayout.MultiMonitor;
                 entitlement.DesktopSize = monitorService
                     .CalcDisplaySize(preference.AppSelectedMonitors).ToDesktopSize();
                 entitlement.Monitors = monitorService.ValidateMonitors(preference.AppSelectedMonitors);
@@ -1224,7 +1221,7 @@ namespace EvteTo.Elbelix.Client.Models
                 // A per-device USB list is passed only when the feature is allowed and no policy,
                 // parameter or saved setting already auto-connects every device. Otherwise null
                 // clears it.
-                if (groupPolicies.IsFeatureDisabled(Features.AllowUsbAutoConnectSettingInAppView) ||
+                if (groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList) ||
                     (groupPolicies.AutoConnectUsbOnStartup != null || parametricPreference?.AutoConnectUsbOnStartup != null ||
                         farmPreference.AutoConnectUsbOnStartup))
                 {
@@ -1235,7 +1232,7 @@ namespace EvteTo.Elbelix.Client.Models
                     entitlement.SetAutoConnectUsbDevicesOnStartup(farmPreference.AutoConnectUsbDevicesOnStartup);
                 }
 
-                if (groupPolicies.IsFeatureDisabled(Features.AllowUsbAutoConnectSettingInAppView) ||
+                if (groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList) ||
                     (groupPolicies.AutoConnectUsbOnInsert != null || parametricPreference?.AutoConnectUsbOnInsert != null ||
                         farmPreference.AutoConnectUsbOnInsert))
                 {
@@ -1252,9 +1249,9 @@ namespace EvteTo.Elbelix.Client.Models
                 var layout = groupPolicies.DesktopLayout ?? parametricPreference?.DesktopLayout ?? desktopPreference.DesktopLayout;
                 // A collaboration desktop cannot use the plain full layout, so it is promoted to
                 // full-screen multi-monitor.
-                if (entitlement.IsCollaboration && layout == DesktopLayout.Full)
+                if (entitlement.IsCollaboration && layout == DesktopLayout.MultiMonitor)
                 {
-                    layout = DesktopLayout.FullScreenMultiMonitor;
+                    layout = DesktopLayout.Fullscreen;
                 }
                 var selectedMonitors = parametricPreference?.Monitors ?? desktopPreference.SelectedMonitors;
 
@@ -1267,7 +1264,7 @@ namespace EvteTo.Elbelix.Client.Models
                 entitlement.AutoConnectUsbOnInsert = groupPolicies.AutoConnectUsbOnInsert ??
                     parametricPreference?.AutoConnectUsbOnInsert ?? desktopPreference.AutoConnectUsbOnInsert;
                 
-                if (groupPolicies.IsFeatureDisabled(Features.AllowUsbAutoConnectSettingInAppView) ||
+                if (groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList) ||
                     (groupPolicies.AutoConnectUsbOnStartup != null || parametricPreference?.AutoConnectUsbOnStartup != null ||
                         desktopPreference.AutoConnectUsbOnStartup))
                 {
@@ -1278,7 +1275,7 @@ namespace EvteTo.Elbelix.Client.Models
                     entitlement.SetAutoConnectUsbDevicesOnStartup(desktopPreference.AutoConnectUsbDevicesOnStartup);
                 }
 
-                if (groupPolicies.IsFeatureDisabled(Features.AllowUsbAutoConnectSettingInAppView) ||
+                if (groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList) ||
                     (groupPolicies.AutoConnectUsbOnInsert != null || parametricPreference?.AutoConnectUsbOnInsert != null ||
                         desktopPreference.AutoConnectUsbOnInsert))
                 {
@@ -1391,16 +1388,16 @@ namespace EvteTo.Elbelix.Client.Models
             DesktopSize desktopSize,
             IList<int> selectedMonitors)
         {
-            // An unmatched layout, such as Full, spans the selected monitors.
+            // An unmatched layout, such as MultiMonitor, spans the selected monitors.
             return desktopLayout switch
             {
-                DesktopLayout.SmallWindow => monitorService
+                DesktopLayout.WindowSmall => monitorService
                     .GetSmallDisplaySize(monitorIndex),
-                DesktopLayout.LargeWindow => monitorService
+                DesktopLayout.WindowLarge => monitorService
                     .GetLargeDisplaySize(monitorIndex),
                 DesktopLayout.Windowed => monitorService
                     .GetWindowedDisplaySize(monitorIndex, desktopSize),
-                DesktopLayout.FullScreenMultiMonitor => monitorService
+                DesktopLayout.Fullscreen => monitorService
                     .AtOrPrimary(monitorIndex).Bounds.ToDesktopSize(),
                 _ => monitorService.CalcDisplaySize(selectedMonitors).ToDesktopSize(),
             };

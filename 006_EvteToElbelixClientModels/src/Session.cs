@@ -419,22 +419,22 @@ namespace EvteTo.Elbelix.Client.Models
             // The error code is not passed on; consumers learn only which copy kind failed.
             session.FileCopyPasteError.Handler += (errorCode) =>
             {
-                this.remoteConnection?.OnFileCopyError(FileCopyType.FILE_COPY);
+                this.remoteConnection?.OnFileCopyError(FileCopyType.Clipboard);
             };
 
             session.FileCopyPasteProgress.Handler += (progress) =>
             {
-                this.remoteConnection?.OnFileCopyProgress(FileCopyType.FILE_COPY, progress);
+                this.remoteConnection?.OnFileCopyProgress(FileCopyType.Clipboard, progress);
             };
 
             session.FileDragDropError.Handler += (errorCode) =>
             {
-                this.remoteConnection?.OnFileCopyError(FileCopyType.FILE_DRAGDROP);
+                this.remoteConnection?.OnFileCopyError(FileCopyType.DnD);
             };
 
             session.FileDragDropProgress.Handler += (progress) =>
             {
-                this.remoteConnection?.OnFileCopyProgress(FileCopyType.FILE_DRAGDROP, progress);
+                this.remoteConnection?.OnFileCopyProgress(FileCopyType.DnD, progress);
             };
 
             session.FolderRedirectionReady.Handler += (mode) =>
@@ -519,8 +519,8 @@ namespace EvteTo.Elbelix.Client.Models
                 return;
             }
 
-            // Applications always use FULLALL with zero custom size.
-            remoteConnection?.OnDisplayLayoutChanged(DesktopLayout.FULLALL, 0, 0, null);
+            // Applications always use MultiMonitor with zero custom size.
+            remoteConnection?.OnDisplayLayoutChanged(DesktopLayout.MultiMonitor, 0, 0, null);
             session.DisplayChanged();
         }
 

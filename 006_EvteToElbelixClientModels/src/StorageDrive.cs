@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.SDK;
 using EvteTo.Elbelix.Client.SdkExtensions;
@@ -17,6 +18,8 @@ namespace EvteTo.Elbelix.Client.Models
         /// </summary>
         private IElbelixStorageDrive storageDrive;
         private bool disposed;
+        private readonly Dictionary<EventHandler, ElbelixEventHandler<IElbelixStorageDrive>> connectedHandlers = new();
+        private readonly Dictionary<EventHandler, ElbelixEventHandler<IElbelixStorageDrive>> disconnectedHandlers = new();
 
         /// <summary>
         /// Called when storage drive disk device has IO for a registered client user to access a disk device.
@@ -27,15 +30,14 @@ namespace EvteTo.Elbelix.Client.Models
             {
                 // Each add wraps the handler in a new lambda and sets this wrapper, not the SDK
                 // drive, as sender, with null event args.
-                storageDrive.Connected.Handler +=
+                storageDrive.Connected.Handler += connectedHandlers[value] =
                     (IElbelixStorageDrive storageDrive) => { value.Invoke(this, null); };
             }
             remove
             {
-                // This builds a new lambda that is not the one added, so whether removal detaches
-                // anything depends on how the SDK handler compares delegates.
-                storageDrive.Connected.Handler -=
-                    (IElbelixStorageDrive storageDrive) => { value.Invoke(this, null); };
+                // The lambda added for this handler is the one detached.
+                connectedHandlers.Remove(value, out var handler);
+                storageDrive.Connected.Handler -= handler;
             }
         }
 
@@ -48,15 +50,14 @@ namespace EvteTo.Elbelix.Client.Models
             {
                 // Same wrapping as Connected: the sender is this wrapper and the event args are
                 // null.
-                storageDrive.Disconnected.Handler +=
+                storageDrive.Disconnected.Handler += disconnectedHandlers[value] =
                     (IElbelixStorageDrive storageDrive) => { value.Invoke(this, null); };
             }
             remove
             {
-                // As with Connected, the removed lambda is a fresh instance, not the one that was
-                // added.
-                storageDrive.Disconnected.Handler -=
-                    (IElbelixStorageDrive storageDrive) => { value.Invoke(this, null); };
+                // As with Connected, the lambda added for this handler is the one detached.
+                disconnectedHandlers.Remove(value, out var handler);
+                storageDrive.Disconnected.Handler -= handler;
             }
         }
 

@@ -194,5 +194,8 @@ namespace EvteTo.Elbelix.Client.Contracts {
       Folders = 10,
       HideSecondaryServer = 11,
       UsbAutoConnectCustomList = 12,
+      AgkSupport = 13,
+      CodeDownloadV2 = 14,
+      FEATURE_ADVANCE_ADD_SERVER = 15,
    }
 }

@@ -12,6 +12,9 @@ namespace EvteTo.Elbelix.Client.Contracts
         TurningOff,
         OnButRestartNeeded,
         TurningOffAndRestartNeeded,
-        Error
+        Error,
+        IncorrectOnState,
+        IncorrectOffState,
+        OnButSelfProtectUnsupported
     }
 }

@@ -11,7 +11,7 @@ namespace EvteTo.Elbelix.Client.SDK
     /// <summary>
     /// EvteTo Elbelix connection, typically representing a Elbelix Connection server.
     /// </summary>
-    public class ElbelixConnection : IDisposable
+    public partial class ElbelixConnection : IDisposable
     {
         private readonly ConnectionHandle mCdk;
 

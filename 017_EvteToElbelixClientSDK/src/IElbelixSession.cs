@@ -335,6 +335,11 @@ namespace EvteTo.Elbelix.Client.SDK
         // Gets the seconds the sign-in window of an RDSH application stays up (ShowAppSignInWindow).
         int AppSignInWindowTimeout { get; }
 
+        /// <summary>
+        /// Why the session was last disconnected, for example taken by another connection.
+        /// </summary>
+        ElbelixSessionDisconnectedReason DisconnectedReason { get; }
+
         // Enables or disables the session.
         void SetSessionEnabled([MarshalAs(UnmanagedType.U1)] bool enabled);
 

@@ -136,8 +136,15 @@ namespace EvteTo.Elbelix.Client.SDK
     /// <summary>The client's connection to the library (ElbelixConnection).</summary>
     public sealed class ConnectionHandle : IDisposable
     {
+        /// <summary>
+        /// Goes on with the held-back connection; null once it is gone. The stand-in broker holds
+        /// no connection back, so nothing sets it yet.
+        /// </summary>
+        internal System.Func<bool> Proceed;
+
         public void Dispose()
         {
+            Proceed = null;
         }
     }
 

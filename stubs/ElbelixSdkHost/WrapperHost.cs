@@ -16,6 +16,9 @@ namespace EvteTo.Elbelix.Client.SDK
 {
     internal static unsafe partial class NativeMethods
     {
+        /// <summary>Goes on with a connection that a certificate error held back.</summary>
+        public static bool Connection_Proceed(ConnectionHandle connection) => connection?.Proceed?.Invoke() ?? false;
+
         // ---- server settings: stored on the server object -------------------------------------
 
         public static sbyte* GetUrl(Server* server) { HostObject obj = HostTable.Get(server); return obj.Utf8(obj.Get<string>("Url")); }
@@ -274,6 +277,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public static bool Session_IsActivated(Session* session) => HostTable.Get(session).Get<bool>("Activated");
         public static bool Session_IsScreenCaptureEnabled(Session* session) => HostTable.Get(session).Get<bool>("ScreenCaptureEnabled");
         public static int Session_GetAppSignInWindowTimeout(Session* session) => HostTable.Get(session).Get<int>("AppSignInWindowTimeout");
+        public static int Session_GetDisconnectedReason(Session* session) => HostTable.Get(session).Get<int>("DisconnectedReason");
         public static void Session_SetEnableWebRTCRedirection(Session* session, bool value) => HostTable.Get(session).Set("WebRTCRedirection", value);
         public static void Session_SetAutoConnectUsbDevicesOnStartup(Session* session, int[] vendorIds, int[] productIds) => HostTable.Get(session).Set("AutoConnectUsbDevicesOnStartup", (vendorIds, productIds));
         public static void Session_SetAutoConnectUsbDevicesOnInsert(Session* session, int[] vendorIds, int[] productIds) => HostTable.Get(session).Set("AutoConnectUsbDevicesOnInsert", (vendorIds, productIds));

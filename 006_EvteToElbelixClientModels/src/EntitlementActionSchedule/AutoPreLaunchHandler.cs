@@ -33,7 +33,7 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
                 pendingItems = server.GetEntitlements().Where(
                     item => item.IsApplicationSession
                     && item.CanPreLaunch
-                    && item.ConnectionState != EntitlementConnectionState.CONNECTED ).ToList();
+                    && item.ConnectionState != EntitlementConnectionState.Connected ).ToList();
 
                 logger.LogInformation( $"AutoPreLaunchHandler: Will pre-launch { pendingItems.Count } application sessions." );
             }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Microsoft.Extensions.Logging;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.Infra;

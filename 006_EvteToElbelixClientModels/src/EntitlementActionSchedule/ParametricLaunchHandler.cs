@@ -47,7 +47,7 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
         /// <returns>True if able to launch</returns>
         protected override bool Handle()
         {
-            Logger.LogDebug("ParametricLaunchHandler.Handle");
+            logger.LogDebug("ParametricLaunchHandler.Handle");
 
             // Only one request is consumed per call, so several queued requests need several
             // Handle passes.
@@ -60,11 +60,11 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
                     return false;
                 }
 
-                Logger.LogDebug($"ParametricLaunchHandler Handle launch for '{launchRequest.Entitlement}'");
+                logger.LogDebug($"ParametricLaunchHandler Handle launch for '{launchRequest.Entitlement}'");
 
                 // True is still returned when Execute fails, because the request was consumed; the
                 // not-found event lets the UI report the failure instead.
-                if (!launchRequest.Execute(this.Server))
+                if (!launchRequest.Execute(this.server))
                 {
                     this.eventAggregator.GetEvent<EntitlementNotFoundEvent>().Publish();
                 }
@@ -86,9 +86,9 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
                 // launch and this is not re-authentication, every earlier request is dropped and
                 // that one survives to run after reconnecting.
                 if (this.launchRequests.ToArray().Last() is EntitlementLaunchRequest { } launchRequest && isReAuthentication is false &&
-                    launchRequest.ParametricPreference?.ParametricType is ParametricType.URIServerStart)
+                    launchRequest.ParametricPreference?.ParametricType is ParametricType.URI)
                 {
-                    Logger.LogInformation($"URI request to launch '{launchRequest.Entitlement}' will be kept.");
+                    logger.LogInformation($"URI request to launch '{launchRequest.Entitlement}' will be kept.");
 
                     // Clear then Enqueue is not atomic, so a request enqueued concurrently between
                     // them would also be kept.
@@ -118,11 +118,11 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
             // is dropped, not deferred.
             if (this.groupPolicies.DesktopName != null)
             {
-                Logger.LogDebug("ParametricLaunchHandler denies any launch request because GPO has locked desktop '{DesktopName}'.", this.groupPolicies.DesktopName);
+                logger.LogDebug("ParametricLaunchHandler denies any launch request because GPO has locked desktop '{DesktopName}'.", this.groupPolicies.DesktopName);
                 return;
             }
 
-            Logger.LogDebug("ParametricLaunchHandler Request launch for '{Entitlement}'", request.Entitlement);
+            logger.LogDebug("ParametricLaunchHandler Request launch for '{Entitlement}'", request.Entitlement);
 
             this.launchRequests.Enqueue(request);
         }

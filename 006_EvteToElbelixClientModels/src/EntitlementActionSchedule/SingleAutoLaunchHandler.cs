@@ -29,9 +29,9 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
         /// </summary>
         protected override void Prepare()
         {
-            if (!this.Server.SingleAutoConnectEnabled)
+            if (!this.server.SingleAutoConnectEnabled)
             {
-                Logger.LogDebug("SingleAutoLaunchHandler SingleAutoConnect is not enabled.");
+                logger.LogDebug("SingleAutoLaunchHandler SingleAutoConnect is not enabled.");
                 return;
             }
 
@@ -41,17 +41,17 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
             {
                 // Application sessions are excluded, so a server with one desktop plus any
                 // application sessions still counts as single.
-                var entitlements = this.Server.GetEntitlements().Where(item => item.IsApplicationSession is false).ToList();
+                var entitlements = this.server.GetEntitlements().Where(item => item.IsApplicationSession is false).ToList();
                 // Exactly one resource is required; zero or two or more leave the request null and
                 // Handle finishes without launching.
                 if (entitlements?.Count == 1)
                 {
                     var entitlement = entitlements[0].Name;
-                    Logger.LogDebug($"SingleAutoLaunchHandler Request launch for '{entitlement}'.");
-                    this.launchRequest = new EntitlementLaunchRequest(this.ServerService)
+                    logger.LogDebug($"SingleAutoLaunchHandler Request launch for '{entitlement}'.");
+                    this.launchRequest = new EntitlementLaunchRequest(this.serverService)
                     {
                         Entitlement = entitlement,
-                        ParametricPreference = this.Server.ParametricPreference,
+                        ParametricPreference = this.server.ParametricPreference,
                     };
                 }
             }
@@ -70,14 +70,13 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
                 return false;
             }
 
-            Logger.LogDebug($"SingleAutoLaunchHandler Handle launch for '{this.launchRequest.Entitlement}'.");
-            // The Execute result is ignored and false is always returned, unlike the other
-            // handlers, which publish a not-found event.
-            this.launchRequest.Execute(this.Server);
+            logger.LogDebug($"SingleAutoLaunchHandler Handle launch for '{this.launchRequest.Entitlement}'.");
+            // The Execute result is ignored, as in the other auto-launch handlers.
+            this.launchRequest.Execute(this.server);
             this.launchRequest = null;
             IsDone = true;
 
-            return false;
+            return true;
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
         /// <returns>True if able to launch</returns>
         protected override bool Handle()
         {
-            Logger.LogDebug("UserManualLaunchHandler.Handle");
+            logger.LogDebug("UserManualLaunchHandler.Handle");
 
             // One request per Handle call; remaining requests wait for later passes.
             if (this.entitlementActions.TryDequeue(out var launchRequest))
@@ -54,11 +54,11 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
                     return false;
                 }
 
-                Logger.LogDebug($"UserManualLaunchHandler Handle launch for '{launchRequest.Entitlement}'");
+                logger.LogDebug($"UserManualLaunchHandler Handle launch for '{launchRequest.Entitlement}'");
 
                 // A failed execution still returns true since the request was used; the not-found
                 // event informs the user.
-                if (!launchRequest.Execute(this.Server))
+                if (!launchRequest.Execute(this.server))
                 {
                     this.eventAggregator.GetEvent<EntitlementNotFoundEvent>().Publish();
                 }
@@ -88,11 +88,11 @@ namespace EvteTo.Elbelix.Client.Models.EntitlementActionSchedule
             // A group policy locked desktop name rejects all manual launches outright.
             if (this.groupPolicies.DesktopName != null)
             {
-                Logger.LogDebug("UserManualLaunchHandler denies any launch request because GPO has locked desktop '{DesktopName}'.", this.groupPolicies.DesktopName);
+                logger.LogDebug("UserManualLaunchHandler denies any launch request because GPO has locked desktop '{DesktopName}'.", this.groupPolicies.DesktopName);
                 return;
             }
 
-            Logger.LogDebug("UserManualLaunchHandler Request launch for '{Entitlement}'", request.Entitlement);
+            logger.LogDebug("UserManualLaunchHandler Request launch for '{Entitlement}'", request.Entitlement);
 
             this.entitlementActions.Enqueue(request);
         }

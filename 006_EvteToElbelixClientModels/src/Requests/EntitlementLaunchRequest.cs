@@ -45,8 +45,8 @@ namespace EvteTo.Elbelix.Client.Models.Requests
             if ( !string.IsNullOrEmpty( ParametricPreference?.TitanVersion ) )
             {
                 var type = ParametricPreference?.AppProtocol != null
-                    ? EntitlementType.APP
-                    : EntitlementType.DESKTOP;
+                    ? EntitlementType.Application
+                    : EntitlementType.Desktop;
                 entitlement = server.RequireEntitlement( Entitlement, ParametricPreference?.DisplayName, type );
             }
             else

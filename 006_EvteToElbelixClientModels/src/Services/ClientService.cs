@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.SDK;
 using EvteTo.Elbelix.Client.Contracts.Preferences;
@@ -258,7 +260,7 @@ namespace EvteTo.Elbelix.Client.Models.Services
                     sdkClient.CipherSuites = "TLS_AES_256_GCM_SHA384:TLS_AES_128_GCM_SHA256";
                 }
                 // In FIPS mode, complete verification is the only option.
-                verifyMode = CertificateVerifyMode.CompleteVerification;
+                verifyMode = CertificateVerifyMode.Valid;
             }
             else
             {
@@ -271,9 +273,9 @@ namespace EvteTo.Elbelix.Client.Models.Services
                 }
             }
             sdkClient.CertificateMode = verifyMode.ToSdkCertificateMode();
-            if (verifyMode != EvteTo.Elbelix.Client.Contracts.CertificateVerifyMode.NoSecurity)
+            if (verifyMode != EvteTo.Elbelix.Client.Contracts.CertificateVerifyMode.Insecure)
             {
-                var protocolMode = preference.GetProtocolCertMode(groupPolicies);
+                var protocolMode = EvteTo.Elbelix.Client.Extensions.RemoteProtocolExtensions.GetProtocolCertMode(preference, groupPolicies);
                 sdkClient.ProtocolCertificateMode = protocolMode.ToSdkProtocolCertMode();
             }
         }
@@ -343,7 +345,7 @@ namespace EvteTo.Elbelix.Client.Models.Services
             sdkClient.EnforceECDH = groupPolicies.EnforceECDH == true;
 
             // Do not permit code download if SHSD.
-            sdkClient.CodeDownloadSupported = !(groupPolicies.IsFeatureDisabled(Features.SHSD));
+            sdkClient.CodeDownloadSupported = !(groupPolicies.IsFeatureDisabled(Features.CodeDownload));
 
             sdkClient.ComplianceCheckSupported = !(groupPolicies.IsFeatureDisabled(Features.ComplianceCheck));
 
@@ -465,7 +467,7 @@ namespace EvteTo.Elbelix.Client.Models.Services
         public bool HardwareSupportsAV1 => sdkClient.HardwareSupportsAV1;
 
         public CertificateVerifyMode CertificateMode { set => sdkClient.CertificateMode = value.ToSdkCertificateMode(); }
-        public Contracts.ProtocolConnectionCertCheckMode ProtocolCertificateMode { set => sdkClient.ProtocolCertificateMode = value.ToSdkProtocolCertMode(); }
+        public ProtocolConnectionCertCheckMode ProtocolCertificateMode { set => sdkClient.ProtocolCertificateMode = value.ToSdkProtocolCertMode(); }
 
         public bool EnableFIPSMode => sdkClient.EnableFIPSMode;
 

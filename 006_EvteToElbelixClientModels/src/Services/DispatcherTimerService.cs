@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Threading;
 using EvteTo.Elbelix.Client.Contracts;
 

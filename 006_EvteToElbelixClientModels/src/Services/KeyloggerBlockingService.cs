@@ -1,3 +1,4 @@
+using System;
 using EvteTo.Elbelix.Client.Contracts;
 
 namespace EvteTo.Elbelix.Client.Models.Services;
@@ -108,7 +109,7 @@ public class KeyloggerBlockingService : IKeyloggerBlockingService
         KeyloggerBlockingState state;
         if (!this.clientService.BeltanoSupported)
         {
-            state = KeyloggerBlockingState.NotSupported;
+            state = KeyloggerBlockingState.Unsupported;
         }
         else
         {
@@ -122,7 +123,7 @@ public class KeyloggerBlockingService : IKeyloggerBlockingService
             {
                 switch (status)
                 {
-                    case BeltanoServiceStatus.Starting:
+                    case BeltanoServiceStatus.StartPending:
                         state = KeyloggerBlockingState.TurningOn;
                         break;
                     case BeltanoServiceStatus.Running:
@@ -137,16 +138,16 @@ public class KeyloggerBlockingService : IKeyloggerBlockingService
             {
                 switch (status)
                 {
-                    case BeltanoServiceStatus.NotStarted:
+                    case BeltanoServiceStatus.Stopped:
                         state = KeyloggerBlockingState.Off;
                         break;
-                    case BeltanoServiceStatus.GracefulStop:
+                    case BeltanoServiceStatus.StopPending:
                         state = KeyloggerBlockingState.TurningOff;
                         break;
                     default:
-                        // A disabled service in any status other than NotStarted or GracefulStop
-                        // is reported as IncorrectOnState.
-                        state = KeyloggerBlockingState.IncorrectOnState;
+                        // A disabled service in any status other than Stopped or StopPending
+                        // is reported as IncorrectOffState.
+                        state = KeyloggerBlockingState.IncorrectOffState;
                         break;
                 }
             }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.ObjectModel;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.SDK;
@@ -53,11 +54,11 @@ public class PrinterService : IPrinterService
     {
         get
         {
-            return SDK.ElbelixClient.Current().PrinterRedirOption;
+            return (PrinterRedirectionOption)SDK.ElbelixClient.Current().PrinterRedirOption;
         }
         set
         {
-            SDK.ElbelixClient.Current().PrinterRedirOption = value;
+            SDK.ElbelixClient.Current().PrinterRedirOption = (ElbelixPrinterRedirOption)value;
         }
     }
 }

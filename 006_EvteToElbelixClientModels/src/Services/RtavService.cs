@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Extensions.Localization;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.SDK;
@@ -107,7 +108,7 @@ public class RtavService : IRtavService
                 {
                     case RtavMicrophoneOption.All:
                         return AllMicrophoneDevice;
-                    case RtavMicrophoneOption.DefaultDevice:
+                    case RtavMicrophoneOption.Default:
                         return DefaultMicrophoneDevice;
                     default:
                         return null;
@@ -142,7 +143,7 @@ public class RtavService : IRtavService
         // Placeholders have a null Id and are created once, so the getters return the same
         // instances each time.
         this.allMicrophone = new RtavDeviceInfo(null, localizer["AudioOutDeviceAll.Text"], RtavMicrophoneOption.All);
-        this.defaultMicrophone = new RtavDeviceInfo(null, localizer["AudioOutDeviceDefault.Text"], RtavMicrophoneOption.DefaultDevice);
+        this.defaultMicrophone = new RtavDeviceInfo(null, localizer["AudioOutDeviceDefault.Text"], RtavMicrophoneOption.Default);
 
         // Both "no installed" labels share one format string, filled with the localized
         // device-type word.

@@ -113,9 +113,9 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       if (groupPolicies.DisableSharing == true || groupPolicies.DisableFileRedirection == true) {
         // Remove desktop entries in local desktop environment
         foreach (IServer server in GetAll()) {
-          // The returned tasks are discarded, so Startup doesn't wait for the unregistration to
+          // The SDK unregisters asynchronously, so Startup doesn't wait for the unregistration to
           // finish.
-          _ = server.UnregisterAppAssociationsAsync();
+          server.UnregisterAppAssociationsAsync();
         }
       }
     }
@@ -208,7 +208,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
     public bool RequestConnect(IServerAction connectRequest) {
       var server = connectRequest.Server;
       var parametricPreference = connectRequest.ParametricPreference;
-      logger.For().Info("Request connection to {server} by {parametricType}", server.Uri, parametricPreference?.ParametricType ?? ParametricType.UriScheme);
+      logger.For().Info("Request connection to {server} by {parametricType}", server.Uri, parametricPreference?.ParametricType ?? ParametricType.URI);
 
       if (!isReady) {
         logger.For().Debug("Enqueue the connection to pending actions due to the service is not ready yet.");
@@ -316,8 +316,8 @@ namespace EvteTo.Elbelix.Client.Models.Services {
 
     /// <inheritdoc />
     public void DeleteServer(IServer server) {
-      _ = server.UnregisterAppAssociationsAsync();
-      _ = server.UninstallShortcutsAsync();
+      server.UnregisterAppAssociationsAsync();
+      server.UninstallShortcutsAsync();
       preference.RemoveServer(server.Uri);
       Release(server);
       eventAggregator.GetEvent<ServersChangedEvent>().Publish();
@@ -413,7 +413,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Debug("The server {uri} is going to logout from {logoutUrl}.", server.Uri, logoutUrl);
       // Blocks the caller until the URL has been opened. An unparsable logout URL is skipped
       // silently.
-      _ = Task.Run(() => {
+      Task.Run(() => {
         var uri = logoutUrl.BuildUri();
         if (uri == null) {
           return;
@@ -514,7 +514,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("General error: " + error);
       eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_GENERAL,
+        Kind = ErrorTypes.NotSpecified,
         Message = error,
       });
     }
@@ -538,7 +538,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
           // Only sessions that are not forever sessions are disconnected. Forever sessions survive
           // the broker timeout.
           if (!session.IsForeverSession) {
-            _ = session.Disconnect();
+            session.Disconnect();
           }
         }
 
@@ -583,18 +583,18 @@ namespace EvteTo.Elbelix.Client.Models.Services {
         // Configure the server based on the group policy of session disconnected behavior
         if (groupPolicies.AllSessionsDisconnectedBehavior != null) {
           logger.For().Debug("All sessions are disconnected, client behaves per allSessionsDisconnectedBehavior setting:{setting}.", groupPolicies.AllSessionsDisconnectedBehavior.ToString());
-          if (groupPolicies.AllSessionsDisconnectedBehavior == AllSessionsDisconnectedBehavior.CLOSE_FOREGROUND) { // session not runnning, / cancel running
+          if (groupPolicies.AllSessionsDisconnectedBehavior == AllSessionsDisconnectedBehavior.Logoff) { // session not runnning, / cancel running
             // Has no effect while IsBackgroundEnforced is true, so the delayed disconnect below
             // can still run on a path that doesn't return early.
             IsBackground = false;
             ShowClient();
             server.Disconnect();
             return;
-          } else if (groupPolicies.AllSessionsDisconnectedBehavior == AllSessionsDisconnectedBehavior.NOT_DISCONNECT_FOREGROUND) { // session kept running
+          } else if (groupPolicies.AllSessionsDisconnectedBehavior == AllSessionsDisconnectedBehavior.Keep) { // session kept running
             IsBackground = false;
             ShowClient(); // Disconnect the server in client interface
             return;
-          } else if (groupPolicies.AllSessionsDisconnectedBehavior == AllSessionsDisconnectedBehavior.NOT_DISCONNECT) {
+          } else if (groupPolicies.AllSessionsDisconnectedBehavior == AllSessionsDisconnectedBehavior.Quit) {
             IsBackground = true; // session kept running disconnected
           }
         }
@@ -606,7 +606,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       // alone.
       if (IsBackground) {
         // Service weakness: DisconnectedFromSession event always happen before LoggedOut, but the later event may be invoked with delay.
-        Task.Delay(2000).ContinueWith((task, args) => {
+        Task.Delay(2000).ContinueWith(task => {
           app.RunOnUIThread(() => {
             // Delay to cater the case of desktop relaunch
             if (server == Current) {
@@ -622,9 +622,9 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("BrokerErrorNotEntitled: " + error);
       eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_NOT_ENTITLED,
+        Kind = ErrorTypes.NotEntitled,
         Message = error,
-        ExitCode = ExitCode.EXIT_NOTENTITLED,
+        ExitCode = ExitCode.LaunchItemNotFound,
       });
     }
 
@@ -640,7 +640,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("BrokerErrorKillSession: " + error);
       eventAggregator.GetEvent<ServerGeneralWarningEvent>().Publish(new ServerGeneralWarningEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_KILL_SESSION,
+        Kind = ErrorTypes.KillSession,
         Message = error,
       });
     }
@@ -650,7 +650,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("BrokerErrorConfiguration: " + error);
       eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_BROKER_CONFIG,
+        Kind = ErrorTypes.Configuration,
         Message = error
       });
     }
@@ -660,7 +660,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("BrokerErrorNotAuthenticated: " + error);
       eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_NOT_AUTHENTICATED,
+        Kind = ErrorTypes.NotAuthenticated,
         Message = error,
       });
     }
@@ -670,7 +670,7 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("{Warning}", message);
       eventAggregator.GetEvent<ServerGeneralWarningEvent>().Publish(new ServerGeneralWarningEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_GENERAL,
+        Kind = ErrorTypes.NotSpecified,
         Message = message,
       });
     }
@@ -705,9 +705,9 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       } else {
         eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
           Server = server,
-          Kind = ErrorTypes.TYPE_TUNNEL_CONNECTION,
+          Kind = ErrorTypes.Tunnel,
           Message = error,
-          ExitCode = ExitCode.EXIT_TUNNELERROR
+          ExitCode = ExitCode.TunnelFailure
         });
       }
     }
@@ -720,9 +720,9 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       });
       eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_TUNNEL_CONNECTION,
+        Kind = ErrorTypes.Tunnel,
         Message = error,
-        ExitCode = ExitCode.EXIT_CERTVERIFY
+        ExitCode = ExitCode.CertificateError
       });
     }
 
@@ -731,9 +731,9 @@ namespace EvteTo.Elbelix.Client.Models.Services {
       logger.For().Error("Encountered tunnel error: " + error);
       eventAggregator.GetEvent<ServerGeneralErrorEvent>().Publish(new ServerGeneralErrorEventArgs {
         Server = server,
-        Kind = ErrorTypes.TYPE_TUNNEL_CONNECTION,
+        Kind = ErrorTypes.Tunnel,
         Message = error,
-        ExitCode = ExitCode.EXIT_TUNNELERROR
+        ExitCode = ExitCode.TunnelFailure
       });
     }
 

@@ -3,6 +3,7 @@
  * callback receives, so handlers may keep it after the callback returns.
  */
 using System.Collections.Generic;
+using System.Security;
 using evteto.elbelix.client;
 using evteto.elbelix.client.@internal;
 
@@ -14,7 +15,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public string launchItemId;
         public ElbelixDesktopLayout launchLayout;
         public ElbelixProtocol launchProtocol;
-        public string samlArtifact;
+        public SecureString samlArtifact;
 
         internal unsafe ElbelixLaunchRequest(HzLaunchRequest* request)
         {

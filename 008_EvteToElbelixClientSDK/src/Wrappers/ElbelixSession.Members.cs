@@ -387,6 +387,16 @@ namespace EvteTo.Elbelix.Client.SDK
             }
         }
 
+        public virtual unsafe ElbelixSessionDisconnectedReason DisconnectedReason
+        {
+            get
+            {
+                var result = (ElbelixSessionDisconnectedReason)Interop.Session_GetDisconnectedReason(mSession.op_MemberSelection());
+                GC.KeepAlive(this);
+                return result;
+            }
+        }
+
         public unsafe virtual void SetEnableWebRTCRedirection([MarshalAs(UnmanagedType.U1)] bool enabled)
         {
             Interop.Session_SetEnableWebRTCRedirection(mSession.op_MemberSelection(), enabled);
