@@ -29,9 +29,10 @@ namespace EvteTo.Elbelix.Client.SDK
             token = new TokenHandle();
         }
 
-        // No native registration is made for sessions (ElbelixSession handles no session events).
-        private void byt()
+        private unsafe void byt()
         {
+            if (token != null && token.Object != System.IntPtr.Zero)
+                NativeMethods.Session_SetEventCallback((evteto.elbelix.client.@internal.Session*)token.Object, null, null).Dispose();
         }
     }
 

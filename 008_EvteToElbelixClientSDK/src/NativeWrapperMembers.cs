@@ -34,6 +34,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public unsafe ElbelixSession(NativeTypes.SizedBlock16AQ* session)
         {
             mSession = new NativeSessionHandle().op_Assign(Module1.Block_Copy(session));
+            mEventCallback = new SessionEventCallback(OnEventCallback);
+            mEventCallback.set_Token(NativeMethods.Session_SetEventCallback(mSession.op_MemberSelection(), mEventCallback.op_Implicit(), null));
         }
 
         private void bxn()

@@ -9,6 +9,7 @@
  * (SessionEnded); any other item raises LaunchFailed.
  */
 using System;
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using EvteTo.Elbelix.Client.SDK;
 
@@ -90,6 +91,7 @@ namespace EvteTo.Elbelix.Client.SDK
             server.Set("PendingLaunch", false);
             WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionCreated, session);
             NativeMethods.RaiseServerEvent(server, HzEvent.EventSessionConnected);
+            NativeMethods.PostSessionEvent(session, HzEvent.EventSessionConnected);
             return true;
         }
 
@@ -107,6 +109,15 @@ namespace EvteTo.Elbelix.Client.SDK
             foreach (HostObject session in sessions.FindAll(match))
             {
                 sessions.Remove(session);
+                IntPtr reason = Marshal.StringToCoTaskMemUTF8("The session was logged off.");
+                try
+                {
+                    NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)reason);
+                }
+                finally
+                {
+                    Marshal.FreeCoTaskMem(reason);
+                }
                 WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionEnded, session);
                 HostTable.ReleaseBlock((void*)session.Get<IntPtr>("Record"));
             }

@@ -73,6 +73,48 @@ namespace EvteTo.Elbelix.Client.SDK
             }
         }
 
+        public static TokenHandle Session_SetEventCallback(Session* session, void* callback, void* clientData)
+        {
+            HostObject obj = HostTable.Get(session);
+            obj?.Set("EventCallback", (IntPtr)callback);
+            obj?.Set("EventClientData", (IntPtr)clientData);
+            // Session events come from the remote display, later than the call that started them:
+            // they are posted to the synchronization context of the thread that registered.
+            obj?.Set("EventContext", System.Threading.SynchronizationContext.Current);
+            return new TokenHandle { Object = obj == null || callback == null ? IntPtr.Zero : (IntPtr)session };
+        }
+
+        /// <summary>
+        /// Raises a session event after the current call has returned: on the synchronization
+        /// context the session's callback was registered on, or else on the thread pool.
+        /// </summary>
+        internal static void PostSessionEvent(HostObject session, HzEvent @event)
+        {
+            var context = session.Get<System.Threading.SynchronizationContext>("EventContext");
+            if (context != null)
+                context.Post(_ => RaiseSessionEvent(session, @event), null);
+            else
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => RaiseSessionEvent(session, @event));
+        }
+
+        /// <summary>Calls the session's registered callback, as RaiseServerEvent does for servers.</summary>
+        internal static int RaiseSessionEvent(HostObject session, HzEvent @event, void* arg = null, ulong argSize = 0)
+        {
+            IntPtr function = session.Get<IntPtr>("EventCallback");
+            if (function == IntPtr.Zero)
+                return 0;
+            var callback = Marshal.GetDelegateForFunctionPointer<ElbelixSession.EventCallbackDelegate>(function);
+            NativeTypes.SizedBlock16AQ* block = HostTable.NewBlock<NativeTypes.SizedBlock16AQ>(session);
+            try
+            {
+                return callback(block, @event, arg, argSize, (void*)session.Get<IntPtr>("EventClientData"));
+            }
+            finally
+            {
+                HostTable.ReleaseBlock(block);
+            }
+        }
+
         // ---- connection -------------------------------------------------------------------
 
         public static bool Connect(Server* server) => HostBroker.Connect(HostTable.Get(server));

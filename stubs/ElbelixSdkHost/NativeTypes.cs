@@ -73,6 +73,11 @@ namespace evteto.elbelix.client
         EventFileInstallInfoAllReady = 85, EventFileInstallDone = 86, EventFileInstallAllDone = 87,
         EventNetworkValidationFailed = 90,
         PartnerAppShutDownClient = 100,            // client event (ElbelixClient), arg = one byte bool
+        // session events (ElbelixSession's callback); EventSessionConnected above also goes to the session
+        EventSessionVisibilityChanged = 101, EventSessionReconnecting = 102, EventSessionReconnected = 103,
+        EventSessionDisconnected = 104, EventFileCopyPasteProgress = 105, EventFileCopyPasteError = 106,
+        EventFileDragDropProgress = 107, EventFileDragDropError = 108, EventFolderRedirectionReady = 109,
+        EventGeolocationRedirectionRequested = 110, EventHookedHotKeyPressed = 111,
     }
 
     public enum HzCdsEvent

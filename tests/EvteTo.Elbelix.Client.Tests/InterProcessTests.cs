@@ -4,12 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
-using System.Windows;
-using System.Windows.Media;
-using Microsoft.Extensions.Logging;
-using Microsoft.Extensions.Logging.Abstractions;
 using EvteTo.Elbelix.Client.Contracts;
-using EvteTo.Elbelix.Client.Contracts.Preferences;
 using EvteTo.Elbelix.Client.Infra.Services;
 using EvteTo.Elbelix.Client.InterProcess;
 using Xunit;
@@ -147,35 +142,6 @@ namespace EvteTo.Elbelix.Client.Tests
                 "get_ServerConnection" => connection,
                 _ => throw new NotSupportedException(method.Name),
             };
-        }
-
-        /// <summary>The application is a WPF host: this fake gives only the process id, directory and loggers.</summary>
-        private class FakeApp(int processId, string dir) : IApplication
-        {
-            public Application Current => null;
-            public Window MainWindow => null;
-            public ImageSource Icon => null;
-            public int ProcessId => processId;
-            public ILogger GetLogger(string name) => NullLogger.Instance;
-            public ILogger GetLogger<T>() => NullLogger.Instance;
-            public LogLevel MinimumLevel { get; set; }
-            public string LogFile => null;
-            public string LanguageName => null;
-            public string UserModelId => null;
-            public ParametricType ParametricType => default;
-            public bool IsLaunchMinimized => false;
-            public bool InstallShortcutsThenQuit => false;
-            public bool Unattended => false;
-            public bool NonInteractive => false;
-            public string AppDataDir => dir;
-            public string LocalAppDataDir => dir;
-            public IGroupPolicies Policies => null;
-            public IPreference Preference => null;
-            public bool Startup(string[] args) => throw new NotSupportedException();
-            public bool Run(string[] args = null) => throw new NotSupportedException();
-            public void Shutdown(ExitCode? code = null) => throw new NotSupportedException();
-            public void RunOnUIThread(Action action, bool runAsync = false) => throw new NotSupportedException();
-            public void SetParametricLaunchedByAPI(bool launchedByAPI) => throw new NotSupportedException();
         }
     }
 }

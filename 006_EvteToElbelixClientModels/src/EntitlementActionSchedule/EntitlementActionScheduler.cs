@@ -59,6 +59,7 @@ public class EntitlementActionScheduler : IEntitlementActionScheduler, IDisposab
         desktopAutoLaunchHandler = new DesktopAutoLaunchHandler(logger, server, serverService);
         autoResumptionLaunchHandler = new AutoResumptionLaunchHandler(logger, server, serverService);
         autoPreLaunchHandler = new AutoPreLaunchHandler(logger, server, serverService);
+        getAuthStatusHandler?.Dispose();
         getAuthStatusHandler = new GetAuthStatusHandler(logger, server, eventAggregator);
         // Passed as keepSubscriberReferenceAlive, so each subscription holds its handler strongly
         // until its token is disposed in Stop.

@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Events;
+using EvteTo.Elbelix.Client.Models.Requests;
+using Microsoft.Win32;
+using Prism.Events;
+using Xunit;
+
+namespace EvteTo.Elbelix.Client.Tests
+{
+    /// <summary>
+    /// Connecting, signing in, launching and logging out through the 006 models as the program joins
+    /// them (ModelsHost), on the SDK stand-in's broker (broker.json: broker.example.test asks for a
+    /// Windows password; alice may launch the Office Desktop and Notepad).
+    /// </summary>
+    public class ModelsTests : IDisposable
+    {
+        private const string Broker = "https://broker.example.test";
+        private const string BadPassword = "Unknown user name or bad password.";
+
+        private readonly ModelsHost host = new ModelsHost();
+        private readonly List<IAuthenticationScreen> screens;
+
+        public ModelsTests()
+        {
+            // Startup readies the service (until then RequestConnect only queues).
+            host.ServerService.Startup();
+            screens = host.Watch<ServerAuthenticateEvent, IAuthenticationScreen>(s => s.Name + (s.Error == null ? "" : $" ({s.Error})"));
+            host.Watch<ServerConnectingEvent, IServer>(s => s.Uri.Host);
+            host.Watch<ServerConnectedEvent, IServer>(s => s.Uri.Host);
+            host.Watch<ServerAuthenticatingEvent, ServerAuthenticatingEventArgs>(a => a.Server.Uri.Host);
+            host.Watch<ServerAuthenticationFailedEvent, ServerAuthenticationFailedEventArgs>(a => a.Error);
+            host.Watch<ServerLoggedInEvent, IServer>(s => s.Uri.Host);
+            host.Watch<EntitlementLoadedEvent, IServer>(s => string.Join(", ", s.GetEntitlements().Select(e => e.Name)));
+            host.Watch<GetAuthStatusDoneEvent, IServer>(s => s.Uri.Host);
+            host.Watch<SessionLaunchingEvent, SessionLaunchingEventArgs>(a => a.Entitlement.Name);
+            host.Watch<SessionCreatedEvent, IServer>(s => string.Join(", ", s.Sessions.Select(x => x.Name)));
+            host.Watch<ShowServerHomeEvent, IServer>(s => s.Uri.Host);
+            host.Watch<ServerLoggingOutEvent, IServer>(s => s.Uri.Host);
+            host.Watch<ServerLoggedOutEvent, IServer>(s => s?.Uri.Host);
+        }
+
+        public void Dispose() => host.Dispose();
+
+        /// <summary>The UI's Connect command: the server from the service, then a connect request.</summary>
+        private IServer Connect(string url = Broker)
+        {
+            var server = host.ServerService.Resolve(new Uri(url));
+            Assert.True(host.ServerService.RequestConnect(new ServerConnectRequest(server, host.ServerService)));
+            return server;
+        }
+
+        /// <summary>The password screen's submit (015 WindowsPasswordAuthViewModel).</summary>
+        private bool Submit(string user, string password) =>
+            screens.Last().Server.SubmitWindowsPassword(user, ModelsHost.Secret(password), "EXAMPLE");
+
+        private IServer SignIn()
+        {
+            var server = Connect();
+            Assert.True(Submit("alice", "alice-password"));
+            Assert.True(server.IsLoggedIn);
+            host.Log.Clear();
+            return server;
+        }
+
+        [Fact]
+        public void ConnectingAServerFromTheDataFileAsksForItsWindowsPasswordScreen()
+        {
+            var server = Connect(Broker + "/");
+
+            Assert.Equal(new[]
+            {
+                "ServerConnecting: broker.example.test",
+                "ServerConnected: broker.example.test",
+                "ServerAuthenticate: WindowsPassword",
+            }, host.Log);
+            Assert.Same(server, screens.Single().Server);
+            Assert.Same(server, host.ServerService.Current);
+            Assert.Equal(server.Uri, server.ServerConnection.ServerAddress);
+        }
+
+        [Fact]
+        public void PasswordSubmittedThroughTheScreenLogsInAndLoadsTheUsersEntitlements()
+        {
+            var server = Connect();
+            host.Log.Clear();
+
+            Assert.True(Submit("alice", "alice-password"));
+
+            Assert.Equal(new[]
+            {
+                "ServerAuthenticating: broker.example.test",
+                "ServerLoggedIn: broker.example.test",
+                "EntitlementLoaded: Office Desktop, Notepad",
+            }, host.Log);
+            // The login is remembered for the next time.
+            Assert.Equal("alice", server.ServerPreference.LastUsername);
+            Assert.Equal("EXAMPLE", server.ServerPreference.LastDomain);
+        }
+
+        [Fact]
+        public void WrongPasswordPublishesAuthenticationFailedAndTheScreenAgainWithTheError()
+        {
+            var server = Connect();
+            host.Log.Clear();
+
+            Assert.True(Submit("alice", "bob-password"));
+
+            Assert.Equal(new[]
+            {
+                "ServerAuthenticating: broker.example.test",
+                "ServerAuthenticationFailed: " + BadPassword,
+                $"ServerAuthenticate: WindowsPassword ({BadPassword})",
+            }, host.Log);
+            Assert.False(server.IsLoggedIn);
+        }
+
+        [Fact]
+        public void LaunchRequestGoesThroughTheSchedulerToAConnectedSession()
+        {
+            var server = SignIn();
+            var connected = new System.Threading.ManualResetEventSlim();
+            host.Events.GetEvent<SessionConnectedEvent>().Subscribe(s => connected.Set(), ThreadOption.PublisherThread, true);
+
+            // The UI's launch (015 EntitlementItem): the request, then EntitlementRequestEvent.
+            server.RequestEntitlementAction(new EntitlementLaunchRequest(host.ServerService) { Entitlement = "desktop-office" });
+            host.Events.GetEvent<EntitlementRequestEvent>().Publish(server);
+
+            // The session connects when the remote display says so, after the launch call returned.
+            Assert.True(connected.Wait(10000));
+            Assert.Equal(new[]
+            {
+                "SessionLaunching: Office Desktop",
+                "SessionCreated: Office Desktop",
+                "ShowServerHome: broker.example.test",
+            }, host.Log);
+            var session = Assert.Single(server.Sessions);
+            Assert.True(session.IsDesktop);
+            Assert.Same(session, Assert.Single(host.RemoteConnections));
+        }
+
+        [Fact]
+        public void LoggingOutPublishesServerLoggedOut()
+        {
+            var server = SignIn();
+
+            // The UI's log-off (015 ServerLogOffConfirmViewModel).
+            Assert.True(server.Disconnect(false));
+
+            Assert.Equal(new[]
+            {
+                "ServerLoggingOut: broker.example.test",
+                "ServerLoggedOut: broker.example.test",
+            }, host.Log);
+            Assert.Null(host.ServerService.Current);
+            Assert.False(server.IsLoggedIn);
+        }
+
+        [Fact]
+        public void SchedulerRunsRefreshThenAuthStatusThenLaunch_WhateverOrderTheyWereRequestedIn()
+        {
+            var server = SignIn();
+
+            server.RequestEntitlementAction(new EntitlementLaunchRequest(host.ServerService) { Entitlement = "app-notepad" });
+            server.RequestEntitlementAction(new GetAuthStatusRequest());
+            server.RequestEntitlementAction(new EntitlementRefreshRequest(true));
+            host.Events.GetEvent<EntitlementRequestEvent>().Publish(server);
+
+            Assert.Equal(new[]
+            {
+                "EntitlementLoaded: Office Desktop, Notepad",
+                "GetAuthStatusDone: broker.example.test",
+                "SessionLaunching: Notepad",
+                "SessionCreated: Notepad",
+                "ShowServerHome: broker.example.test",
+            }, host.Log);
+        }
+        [Fact]
+        public void ConnectRequestForAnotherServerLogsOutTheCurrentOneFirst_ThenConnectsTheQueuedOne()
+        {
+            SignIn();
+            // The UI's answer to ServerDisconnectRequestEvent: the user confirms the log-off
+            // (015 ServerLogOffConfirmViewModel).
+            host.Events.GetEvent<ServerDisconnectRequestEvent>().Subscribe(args => args.Server.Disconnect(false), ThreadOption.PublisherThread, keepSubscriberReferenceAlive: true);
+
+            var second = Connect("https://secure.example.test");
+
+            // LoggedOut replays the queued request instead of showing the logged-out screen.
+            Assert.Equal(new[]
+            {
+                "ServerLoggingOut: broker.example.test",
+                "ServerConnecting: secure.example.test",
+                "ServerConnected: secure.example.test",
+                "ServerAuthenticate: Disclaimer",
+            }, host.Log);
+            Assert.Same(second, host.ServerService.Current);
+        }
+
+        [Fact]
+        public void ConnectRequestWithALaunchForTheSignedInServerLaunchesWithoutReconnecting()
+        {
+            var server = SignIn();
+
+            Assert.True(host.ServerService.RequestConnect(new ServerConnectRequest(host.ServerService.Resolve(new Uri(Broker)), host.ServerService)
+            {
+                EntitlementAction = new EntitlementLaunchRequest(host.ServerService) { Entitlement = "Notepad" },
+            }));
+
+            Assert.Equal(new[]
+            {
+                "SessionLaunching: Notepad",
+                "SessionCreated: Notepad",
+                "ShowServerHome: broker.example.test",
+            }, host.Log);
+            Assert.True(Assert.Single(server.Sessions).IsApplication);
+        }
+
+        [Fact]
+        public void SingleAutoConnectLaunchesTheUsersOnlyDesktopAtLogin_AndDropsOtherPendingLaunches()
+        {
+            host.Registry.Set(RegistryHive.LocalMachine, @"software\Policies\EvteTo, Inc.\EvteTo VDM\Client", "SingleAutoConnect", 1);
+            // A launch queued with the connect request (bob's only entitlement is the desktop).
+            var server = host.ServerService.Resolve(new Uri(Broker));
+            Assert.True(host.ServerService.RequestConnect(new ServerConnectRequest(server, host.ServerService)
+            {
+                EntitlementAction = new EntitlementLaunchRequest(host.ServerService) { Entitlement = "desktop-office" },
+            }));
+            host.Log.Clear();
+
+            Assert.True(Submit("bob", "bob-password"));
+
+            Assert.Equal(new[]
+            {
+                "ServerAuthenticating: broker.example.test",
+                "ServerLoggedIn: broker.example.test",
+                "EntitlementLoaded: Office Desktop",
+                "SessionLaunching: Office Desktop",
+                "SessionCreated: Office Desktop",
+                "ShowServerHome: broker.example.test",
+            }, host.Log);
+            Assert.Single(server.Sessions);
+        }
+
+        [Fact]
+        public void AfterReconnectingOneAuthStatusAnswerAsksTheSchedulerOnce()
+        {
+            var server = SignIn();
+            Assert.True(server.Disconnect(false));
+            Connect();
+            Assert.True(Submit("alice", "alice-password"));
+            int asks = 0;
+            host.Events.GetEvent<EntitlementRequestEvent>().Subscribe(_ => asks++, ThreadOption.PublisherThread, keepSubscriberReferenceAlive: true);
+
+            server.RequestEntitlementAction(new GetAuthStatusRequest());
+            server.ProcessEntitlementRequest();
+
+            Assert.Equal(1, asks);
+        }
+
+        [Fact]
+        public void WithTheServerUrlPolicyLoggingOutQuitsTheClient()
+        {
+            host.Registry.Set(RegistryHive.LocalMachine, @"software\Policies\EvteTo, Inc.\EvteTo VDM\Client", "ServerURL", "broker.example.test");
+            int quits = 0;
+            host.Events.GetEvent<ClientQuitEvent>().Subscribe(() => quits++, ThreadOption.PublisherThread, keepSubscriberReferenceAlive: true);
+            var server = SignIn();
+
+            Assert.True(server.Disconnect(false));
+
+            // A locked server has no server home page to go back to.
+            Assert.Equal(1, quits);
+            Assert.Equal(new[] { "ServerLoggingOut: broker.example.test" }, host.Log);
+        }
+    }
+}
