@@ -15,9 +15,9 @@ namespace EvteTo.Elbelix.Client.Extensions
             foreach (var formalOption in formalOptions)
             {
                 // The formal option is inserted without escaping, so any regex characters in it
-                // act as pattern syntax. Only the start is anchored, so a longer option with a
-                // matching prefix also matches.
-                var regex = new Regex("^(-{1,2}|/)" + formalOption, RegexOptions.IgnoreCase);
+                // act as pattern syntax. The name must end the token or be followed by ':' or '=',
+                // so a longer option that starts with it is left to its own name.
+                var regex = new Regex("^(-{1,2}|/)" + formalOption + "(?=$|[:=])", RegexOptions.IgnoreCase);
                 if (regex.IsMatch(option))
                 {
                     return regex.Replace(option, "-" + formalOption);

@@ -36,6 +36,9 @@ namespace EvteTo.Elbelix.Client.Extensions
                 case "MULTIMONITOR":
                     return DesktopLayout.MultiMonitor;
 
+                case "WINDOWED":
+                    return DesktopLayout.Windowed;
+
                 default:
                     // Needs exactly one "x". Each side is parsed with the current culture and may
                     // include group separators and whitespace, so "1,280 x 720" parses where a

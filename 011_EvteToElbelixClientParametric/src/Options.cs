@@ -91,7 +91,7 @@ namespace EvteTo.Elbelix.Client.Parametric
       public string DesktopProtocol { get; set; }
 
       /// <summary>
-      /// Kept as raw text. An "800x600" value gives DesktopLayout.Window with a size through
+      /// Kept as raw text. An "800x600" value gives DesktopLayout.Windowed with a size through
       /// ParametricPreference.DesktopSize.
       /// </summary>
       [CliOption("desktopLayout",
@@ -359,7 +359,7 @@ namespace EvteTo.Elbelix.Client.Parametric
                else if (customPrintDefine.IsSensitiveData)
                {
                   logger.For().Info("{OptionName} = {SensitiveData}", property.Name,
-                                    property.GetValue(this).ToString().MaskMiddle());
+                                    property.GetValue(this).ToString().MaskMiddle(4, "****"));
                }
                else
                {

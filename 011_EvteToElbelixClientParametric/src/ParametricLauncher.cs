@@ -11,6 +11,7 @@ namespace EvteTo.Elbelix.Client.Parametric
    {
       private readonly IUnityContainer container;
       private readonly ILogger logger;
+      private IParametricPreference preference;
 
       /// <summary>
       /// Registrations are added only if missing, so a container that already maps these names
@@ -35,8 +36,19 @@ namespace EvteTo.Elbelix.Client.Parametric
          var preference = new ParametricPreference(args, isStartup);
          CreateResolver(args).Resolve(args, preference);
          preference.StartArgs = null;
+         this.preference = preference;
          return preference;
       }
+
+      public IParametricPreference Invoke(string[] args) => Invoke(args, false);
+
+      public bool IsFromURI => preference?.ParametricType == ParametricType.URI;
+
+      public bool IsFromCLI => preference?.ParametricType == ParametricType.CLI;
+
+      public bool IsLaunchMinimized => preference?.LaunchMinimized == true;
+
+      public bool IsUnattended => preference?.Unattended == true;
 
       private IParametricResolver CreateResolver(string[] args)
       {

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Localization;
@@ -11,7 +14,7 @@ using EvteTo.Elbelix.Client.NativeMethods;
 namespace EvteTo.Elbelix.Client.Parametric;
 
 /// <summary>
-/// Reads a launch link given as the first argument and hands the parsed options to the pipeline.
+/// Reads a launch link given as the last argument and hands the parsed options to the pipeline.
 /// </summary>
 internal class UriResolver : IParametricResolver
 {
@@ -54,7 +57,7 @@ internal class UriResolver : IParametricResolver
         // User info is taken out before parsing so the user name comes back apart from the host; a
         // link that still fails to parse ends with InvalidURIFormat and never reaches the
         // pipeline.
-        if (!Uri.TryCreate(UriExtensions.CanonicalizeUserInfo(args[0], out string userInfo), UriKind.RelativeOrAbsolute, out Uri? uri))
+        if (!Uri.TryCreate(UriExtensions.CanonicalizeUserInfo(args[^1], out string userInfo), UriKind.RelativeOrAbsolute, out Uri? uri))
         {
             result.ExitCode = ExitCode.InvalidURIFormat;
             logger.For().Error("Option parsing failed for uri {args}", args);
@@ -128,6 +131,7 @@ internal class UriResolver : IParametricResolver
                 else if (kv.Key.CompareNoCase("ticket") == 0) ret.Ticket = kv.Value;
                 else if (kv.Key.CompareNoCase("displayName") == 0) ret.DisplayName = kv.Value;
                 else if (kv.Key.CompareNoCase("titan") == 0) ret.TitanVersion = kv.Value;
+                else if (kv.Key.CompareNoCase("titanBroker") == 0) ret.TitanBroker = kv.Value;
                 else if (kv.Key.CompareNoCase("ota") == 0) ret.Ota = kv.Value;
                 else if (kv.Key.CompareNoCase("launchContext") == 0) ret.LaunchContext = kv.Value;
             }

@@ -5,5 +5,10 @@ namespace EvteTo.Elbelix.Client.Contracts {
    /// </summary>
    public interface IParametricLauncher {
       IParametricPreference Invoke(string[] args, bool isStartupArgs);
+      IParametricPreference Invoke(string[] args);
+      bool IsFromURI { get; }
+      bool IsFromCLI { get; }
+      bool IsLaunchMinimized { get; }
+      bool IsUnattended { get; }
    }
 }

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Extensions.Logging;
 using EvteTo.Elbelix.Client.Contracts.Preferences;
 using EvteTo.Elbelix.Client.Contracts;

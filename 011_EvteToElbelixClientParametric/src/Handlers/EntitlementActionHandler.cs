@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Extensions.Logging;
 using Prism.Events;
 using EvteTo.Elbelix.Client.Contracts;
