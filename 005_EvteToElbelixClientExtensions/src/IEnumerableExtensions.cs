@@ -18,4 +18,12 @@ public static class IEnumerableExtensions
     {
         return @this ?? Enumerable.Empty<object>();
     }
+
+    public static void AddRange<T>(this ICollection<T> @this, IEnumerable<T> items)
+    {
+        foreach (var item in items)
+        {
+            @this.Add(item);
+        }
+    }
 }

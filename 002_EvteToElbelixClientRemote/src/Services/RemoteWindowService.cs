@@ -16,6 +16,7 @@ using EvteTo.Elbelix.Client.Controls.Mvvm;
 using EvteTo.Elbelix.Client.Infra;
 using EvteTo.Elbelix.Client.Remote.Views;
 using EvteTo.Elbelix.Client.SDK;
+using EvteTo.Elbelix.Client.UI.Contracts;
 using Windows.Win32;
 
 namespace EvteTo.Elbelix.Client.Remote.Services

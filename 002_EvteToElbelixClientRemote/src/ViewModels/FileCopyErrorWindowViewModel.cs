@@ -15,9 +15,9 @@ public class FileCopyErrorWindowViewModel : BindableBase, IServiceClient
     public IWindowService FileCopyErrorWindow => this.Container.Resolve<IWindowService>();
 
     /// <summary>
-    /// Any type other than CopyPaste is reported with the drag-and-drop message.
+    /// Any type other than Clipboard is reported with the drag-and-drop message.
     /// </summary>
-    public string Error => type == FileCopyType.CopyPaste
+    public string Error => type == FileCopyType.Clipboard
         ? localizer.GetString("FileCopyError.Text")
         : localizer.GetString("DragAndDropError.Text");
 

@@ -3,6 +3,7 @@ using Prism.Commands;
 using Prism.Mvvm;
 using System;
 using EvteTo.Elbelix.Client.Controls.Mvvm;
+using EvteTo.Elbelix.Client.Infra;
 using EvteTo.Elbelix.Client.Models.Contracts;
 using EvteTo.Elbelix.Client.Remote.Services;
 

@@ -219,12 +219,12 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
             // to pinned.
             RemoteWindow.InitialPinState = IsApplication || (groupPolicies.PinTheShade ?? true);
 
-            // Fixed-size and resizable layouts size the window from the session's initial view
+            // The small and large window layouts size the window from the session's initial view
             // size, which is already in device units. Other layouts start at 75% of the last
             // monitor, centred, as the windowed bounds to return to.
             var layout = Session.DesktopLayout;
             Rect windowBounds;
-            if (layout == DesktopLayout.FixedSize || layout == DesktopLayout.Resizable)
+            if (layout == DesktopLayout.WindowSmall || layout == DesktopLayout.WindowLarge)
             {
                 windowBounds = CalcWindowedBounds(Session.InitialViewSize.ToSize(), GetLastMonitor(), logicalSizeForRemote: false);
             }
@@ -314,15 +314,15 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
                 SetLastMonitor(monitor);
             }
 
-            // Stays empty for layouts other than fixed-size and resizable, and then empty bounds
+            // Stays empty for layouts other than the small and large window ones, and then empty bounds
             // are passed on, which those layouts do not use.
             var cs = Size.Empty;
             switch (layout)
             {
-                case DesktopLayout.FixedSize:
+                case DesktopLayout.WindowSmall:
                     cs = new Size(DesktopSize.Smallest.Width, DesktopSize.Smallest.Height);
                     break;
-                case DesktopLayout.Resizable:
+                case DesktopLayout.WindowLarge:
                     cs = new Size(width, height);
                     break;
             }
@@ -457,7 +457,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
 
                 logger.For().Debug("The app sign-in window size: {Size}, scale: {Scale}.", remoteSize, monitor.Scale);
                 var windowBounds = CalcWindowedBounds(remoteSize, monitor, false, withToolbar: false);
-                UpdateDesktopLayout(DesktopLayout.Resizable, windowBounds);
+                UpdateDesktopLayout(DesktopLayout.WindowLarge, windowBounds);
                 RemoteWindow.Visibility = Visibility.Visible;
                 // After the timeout, the session is disconnected unless OnConnected has cancelled
                 // appSignInToken first. For example, 60 seconds gives a 60000 ms delay.
@@ -485,7 +485,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
                 RemoteWindow.Visibility = Visibility.Hidden;
                 RemoteWindow.CanResize = true;
 
-                UpdateDesktopLayout(DesktopLayout.FitToClient, Rect.Empty);
+                UpdateDesktopLayout(DesktopLayout.MultiMonitor, Rect.Empty);
             }
         }
         #endregion Multimon Handling
@@ -513,9 +513,9 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
         {
             logger.For().Debug("The remote window is going to enter fullscreen.");
             // Multimon is used when the user has picked monitors or the original layout is
-            // fit-to-client, so this can override the IsMultimon value that UpdateDesktopLayout
+            // multi-monitor, so this can override the IsMultimon value that UpdateDesktopLayout
             // set just before.
-            IsMultimon = SelectedScreens.Any() || (originLayout == DesktopLayout.FitToClient);
+            IsMultimon = SelectedScreens.Any() || (originLayout == DesktopLayout.MultiMonitor);
             IsFullscreen = true;
 
             // Only multimon passes a monitor list; null means full screen on a single monitor.
@@ -592,7 +592,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
             {
                 RemoteWindow.Restore();
             }
-            if (layout == DesktopLayout.FixedSize || layout == DesktopLayout.Resizable )
+            if (layout == DesktopLayout.WindowSmall || layout == DesktopLayout.WindowLarge )
             {
                 if (IsFullscreen)
                 {
@@ -614,7 +614,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
                     RemoteWindow.SetWindowPos(windowBounds);
                 }
             }
-            else if (layout == DesktopLayout.Maximized)
+            else if (layout == DesktopLayout.Windowed)
             {
                 if (IsFullscreen)
                 {
@@ -626,7 +626,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
                     RemoteWindow.WindowState = WindowState.Maximized;
                 }
             }
-            else if (layout == DesktopLayout.FullScreenSingle_Shadebar)
+            else if (layout == DesktopLayout.Fullscreen)
             {
                 IsMultimon = false;
                 EnterFullscreen();
@@ -709,7 +709,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
 
         /// <summary>
         /// Adds up the frame that surrounds the remote area. The title bar and toolbar add height
-        /// only. The resize border adds twice its width elbelixtally, but only its height plus 1
+        /// only. The resize border adds twice its width horizontally, but only its height plus 1
         /// vertically, and both are scaled by the monitor scale.
         /// </summary>
         private Size CalcWindowFrameSize(IMonitor monitor, bool withTitleBar, bool withResizeBorder, bool withToolbar)
@@ -1267,7 +1267,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
                     // Only one progress window exists at a time; the field is cleared only when
                     // the window reports that it has closed, so later updates reuse it.
                     fileCopyProgress = Container.Resolve<FileCopyProgressWindowViewModel>((typeof(FileCopyType), type));
-                    RemoteWindow.ShowDialog<FileCopyProgressWindow>(fileCopyProgress, progressClosed: () =>
+                    RemoteWindow.ShowDialog<FileCopyProgressWindow>(fileCopyProgress, callback: () =>
                     {
                         logger.For().Debug("Progress window for {FileCopyType} is closed.", type);
                         fileCopyProgress = null;
@@ -1293,7 +1293,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
         public void CancelFileCopy(FileCopyType type)
         {
             logger.For().Info("File copy for {FileCopyType} is canceled.", type);
-            if (type == FileCopyType.CopyPaste)
+            if (type == FileCopyType.Clipboard)
                 Session.CancelFileCopyPaste();
             else
                 Session.CancelFileDragDrop();

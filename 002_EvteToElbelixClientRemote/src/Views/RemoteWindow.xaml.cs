@@ -31,7 +31,7 @@ namespace EvteTo.Elbelix.Client.Remote.Views
 
             this.ElbelixRemoteHost = new ElbelixRemoteHost(hzRemoteContext)
             {
-                ElbelixtalAlignment = ElbelixtalAlignment.Stretch,
+                HorizontalAlignment = HorizontalAlignment.Stretch,
                 VerticalAlignment = VerticalAlignment.Stretch,
             };
         }

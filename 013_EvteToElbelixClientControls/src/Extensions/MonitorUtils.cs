@@ -26,7 +26,7 @@ public static class MonitorUtils
         Nearest = 0x00000002     // MONITOR_DEFAULTTONEAREST
     };
 
-    public static MONITORINFO MonitorInfoFromWindow(HWND hWnd, DefaultTo defaultTo = DefaultTo.Nearest)
+    public static MONITORINFO MonitorInfoFromWindow(this HWND hWnd, DefaultTo defaultTo = DefaultTo.Nearest)
     {
         HMONITOR monitor = PInvoke.MonitorFromWindow(hWnd, (Windows.Win32.Graphics.Gdi.MONITOR_FROM_FLAGS)defaultTo);
 
@@ -36,7 +36,7 @@ public static class MonitorUtils
     /// <summary>
     /// Coordinates are truncated to whole pixels.
     /// </summary>
-    public static MONITORINFO? MonitorInfoFromPoint(System.Windows.Point point, DefaultTo defaultTo = DefaultTo.Nearest)
+    public static MONITORINFO? MonitorInfoFromPoint(this System.Windows.Point point, DefaultTo defaultTo = DefaultTo.Nearest)
     {
 
         HMONITOR monitor = PInvoke.MonitorFromPoint(new POINT { x = (int)point.X, y = (int)point.Y }, (Windows.Win32.Graphics.Gdi.MONITOR_FROM_FLAGS)defaultTo);

@@ -9,6 +9,7 @@ using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.Controls;
 using EvteTo.Elbelix.Client.Extensions;
 using EvteTo.Elbelix.Client.Infra;
+using EvteTo.Elbelix.Client.Models.Contracts;
 using EvteTo.Elbelix.Client.Remote;
 using EvteTo.Elbelix.Client.UI.Contracts;
 using EvteTo.Elbelix.Client.UI.Views.Settings;
@@ -101,6 +102,9 @@ namespace EvteTo.Elbelix.Client.UI.Views {
             container.RegisterDialog<AboutView>();
             container.RegisterDialog<FileInstallationView>();
             container.RegisterDialog<ServerSettingsView>();
+
+            // A session opens its remote window through this factory
+            container.RegisterSingleton<ISessionConnectionFactory, SessionConnectionFactory>();
 
             // Navigation related views
             container.RegisterForNavigation<RefreshingView>();

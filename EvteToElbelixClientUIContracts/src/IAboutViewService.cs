@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IAboutViewService
+    {
+        IDialogWindowEx ShowDialog();
+
+        void NavigateToPage();
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using ModernWpf.Controls;
+
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IContentDialogService
+    {
+        ContentDialog CreateReadableContentDialog(string title, object content);
+
+        Task<ContentDialogResult> ShowAsync(object dialog, Window owner);
+
+        Task<ContentDialogResult> ShowAsync(object dialog, Window owner, bool useErrorSound, bool showInTaskbar);
+
+        Task<ContentDialogResult> ShowAsync(object dialog, Window owner, object host, bool useErrorSound = false, bool showInTaskbar = false);
+
+        void Hide(object owner, Action callback = null);
+    }
+}

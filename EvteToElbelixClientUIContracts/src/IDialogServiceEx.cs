@@ -1,0 +1,12 @@
+using System;
+using Prism.Services.Dialogs;
+
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IDialogServiceEx : IDialogService
+    {
+        IDialogWindowEx ShowModaless(string name, IDialogParameters parameters, Action<IDialogResult> callback);
+
+        IDialogWindowEx ShowModaless(string name, IDialogParameters parameters, Action<IDialogResult> callback, string windowName);
+    }
+}

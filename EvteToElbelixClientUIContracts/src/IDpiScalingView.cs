@@ -1,0 +1,7 @@
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IDpiScalingView
+    {
+        int Scaling { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IJumpListService
+    {
+        Task SetUpAsync();
+    }
+}

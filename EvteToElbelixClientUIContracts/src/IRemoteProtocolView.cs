@@ -1,0 +1,9 @@
+using EvteTo.Elbelix.Client.Contracts;
+
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IRemoteProtocolView
+    {
+        RemoteProtocol Protocol { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IResolutionView
+    {
+        int Width { get; }
+
+        int Height { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface ISessionView
+    {
+        void OnActivated();
+
+        void OnDeactivated();
+    }
+}

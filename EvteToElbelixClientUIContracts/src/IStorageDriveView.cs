@@ -1,0 +1,6 @@
+namespace EvteTo.Elbelix.Client.UI.Contracts
+{
+    public interface IStorageDriveView
+    {
+    }
+}
