@@ -9,7 +9,6 @@
  * (SessionEnded); any other item raises LaunchFailed.
  */
 using System;
-using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using EvteTo.Elbelix.Client.SDK;
 
@@ -109,15 +108,7 @@ namespace EvteTo.Elbelix.Client.SDK
             foreach (HostObject session in sessions.FindAll(match))
             {
                 sessions.Remove(session);
-                IntPtr reason = Marshal.StringToCoTaskMemUTF8("The session was logged off.");
-                try
-                {
-                    NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)reason);
-                }
-                finally
-                {
-                    Marshal.FreeCoTaskMem(reason);
-                }
+                NativeMethods.WithUtf8("The session was logged off.", (reason, size) => NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)reason, size));
                 WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionEnded, session);
                 HostTable.ReleaseBlock((void*)session.Get<IntPtr>("Record"));
             }

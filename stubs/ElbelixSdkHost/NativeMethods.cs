@@ -28,12 +28,14 @@ namespace EvteTo.Elbelix.Client.SDK
         /// Registers callback (cdecl, ElbelixServer.EventCallbackDelegate) as the server's event
         /// callback, replacing any other; null unregisters. Returns the registration's token.
         /// </summary>
-        public static TokenHandle Server_SetEventCallback(Server* server, void* callback, void* clientData)
+        public static TokenHandle Server_SetEventCallback(Server* server, void* callback, void* clientData) =>
+            SetEventCallback(HostTable.Get(server), server, callback, clientData);
+
+        private static TokenHandle SetEventCallback(HostObject obj, void* native, void* callback, void* clientData)
         {
-            HostObject obj = HostTable.Get(server);
             obj?.Set("EventCallback", (IntPtr)callback);
             obj?.Set("EventClientData", (IntPtr)clientData);
-            return new TokenHandle { Object = obj == null || callback == null ? IntPtr.Zero : (IntPtr)server };
+            return new TokenHandle { Object = obj == null || callback == null ? IntPtr.Zero : (IntPtr)native };
         }
 
         /// <summary>
@@ -60,12 +62,16 @@ namespace EvteTo.Elbelix.Client.SDK
         }
 
         /// <summary>Raises an event whose payload is a UTF-8 string.</summary>
-        internal static int RaiseServerEvent(HostObject server, HzEvent @event, string text)
+        internal static int RaiseServerEvent(HostObject server, HzEvent @event, string text) =>
+            WithUtf8(text, (p, size) => RaiseServerEvent(server, @event, (void*)p, size));
+
+        /// <summary>Hands raise a NUL-terminated UTF-8 copy of text and its size, for the call only.</summary>
+        internal static int WithUtf8(string text, Func<IntPtr, ulong, int> raise)
         {
             IntPtr p = Marshal.StringToCoTaskMemUTF8(text ?? string.Empty);
             try
             {
-                return RaiseServerEvent(server, @event, (void*)p, (ulong)System.Text.Encoding.UTF8.GetByteCount(text ?? string.Empty) + 1);
+                return raise(p, (ulong)System.Text.Encoding.UTF8.GetByteCount(text ?? string.Empty) + 1);
             }
             finally
             {
@@ -76,12 +82,10 @@ namespace EvteTo.Elbelix.Client.SDK
         public static TokenHandle Session_SetEventCallback(Session* session, void* callback, void* clientData)
         {
             HostObject obj = HostTable.Get(session);
-            obj?.Set("EventCallback", (IntPtr)callback);
-            obj?.Set("EventClientData", (IntPtr)clientData);
             // Session events come from the remote display, later than the call that started them:
             // they are posted to the synchronization context of the thread that registered.
             obj?.Set("EventContext", System.Threading.SynchronizationContext.Current);
-            return new TokenHandle { Object = obj == null || callback == null ? IntPtr.Zero : (IntPtr)session };
+            return SetEventCallback(obj, session, callback, clientData);
         }
 
         /// <summary>

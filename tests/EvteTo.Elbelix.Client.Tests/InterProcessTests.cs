@@ -42,19 +42,26 @@ namespace EvteTo.Elbelix.Client.Tests
         {
             var received = new BlockingCollection<string[]>();
             var identity = NewIdentity();
-            // StartAsync runs an async void loop, and xunit waits for async void work begun on the
-            // test's context before the test ends, so it starts with no context.
+            Assert.True(StartWithoutContext(identity, received.Add));
+            return (identity, received);
+        }
+
+        /// <summary>
+        /// StartAsync runs an async void loop, and xunit waits for async void work begun on the
+        /// test's context before the test ends, so it starts with no context.
+        /// </summary>
+        internal static bool StartWithoutContext(ProcessIdentity identity, Action<string[]> receivedMessage)
+        {
             var context = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(null);
             try
             {
-                Assert.True(identity.StartAsync(received.Add));
+                return identity.StartAsync(receivedMessage);
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(context);
             }
-            return (identity, received);
         }
 
         private static string[] Next(BlockingCollection<string[]> received) =>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Microsoft.Win32;
 using Prism.Events;
 using Prism.Ioc;
@@ -136,17 +135,7 @@ namespace EvteTo.Elbelix.Client.Tests
             var uri = new Uri("https://broker.example.test/");
             var running = new ProcessIdentity(new FakeApp(Environment.ProcessId + 1000000, host.Container.Resolve<IApplication>().LocalAppDataDir), new EvteTo.Elbelix.Client.Infra.Services.FileService());
             var received = new BlockingCollection<string[]>();
-            // As in InterProcessTests: the pipe loop starts with no synchronization context.
-            var context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                Assert.True(running.StartAsync(received.Add));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            Assert.True(InterProcessTests.StartWithoutContext(running, received.Add));
             try
             {
                 Assert.True(running.SetServerConnectionInfo(InterProcessTests.FakeServer.Create(uri, new ServerConnection { ServerAddress = uri, UserName = "alice", DomainName = "EXAMPLE" })));
