@@ -172,6 +172,9 @@ namespace EvteTo.Elbelix.Client.Contracts {
       CertificateError = 21,
       UnhandledException = 22,
       IllegalOperation = 23,
+      AnotherClientInstanceRunning = 24,
+      ProtocolHandlerAppAlreadyRunning = 25,
+      NotInCompliance = 26,
       /// <summary>
       /// Others is set apart at 99, which leaves room for new specific codes below it.
       /// </summary>

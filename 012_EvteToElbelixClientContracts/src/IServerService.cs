@@ -25,7 +25,7 @@ namespace EvteTo.Elbelix.Client.Contracts
         /// Returns whether shutdown went ahead; when forcibly is false the implementation may
         /// decline.
         /// </summary>
-        bool Shutdown(bool forcibly);
+        bool Shutdown(bool forcibly = true);
 
         IList<IServer> GetAll();
         IServer Resolve(Uri uri);

@@ -24,5 +24,6 @@ namespace EvteTo.Elbelix.Client.Contracts
         EmptyTunnelThumbPrintConfirm, // After warning the thumbprint check failure on secure gateway certificate
                                       // because the thumbprint string is empty, user made a confirmation to
                                       // connect the server.
+        AccessToThumbprintStoreFailed, // The store of accepted thumbprints could not be read or written.
     }
 }

@@ -1,5 +1,6 @@
 using Microsoft.Win32;
 using Prism.Ioc;
+using Prism.Services.Dialogs;
 using System;
 using System.Runtime;
 using System.Runtime.CompilerServices;
@@ -12,10 +13,11 @@ using EvteTo.Elbelix.Client.Extensions;
 using EvteTo.Elbelix.Client.Infra;
 using EvteTo.Elbelix.Client.Preferences;
 using EvteTo.Elbelix.Client.UI.Contracts;
+using EvteTo.Elbelix.Client.UI.Views;
 
 namespace EvteTo.Elbelix.Client.UI;
 
-public class App : Prism.Unity.PrismApplication
+public partial class App : Prism.Unity.PrismApplication
 {
    private MainApplication app;
 
@@ -77,6 +79,7 @@ public class App : Prism.Unity.PrismApplication
 
    protected override void RegisterTypes(IContainerRegistry containerRegistry)
    {
-
+      // Prism's dialogs (About, server settings) are hosted in this window.
+      containerRegistry.Register<IDialogWindow, ControlDialog>();
    }
 }

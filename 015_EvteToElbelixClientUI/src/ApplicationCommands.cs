@@ -47,7 +47,7 @@ internal class ApplicationCommands : IApplicationCommands
       {
          // Failures opening the link are logged rather than propagated, so a bad URL never crashes
          // the UI command.
-         helpLink.OpenUri(format: true);
+         helpLink.OpenUri(unescape: true);
       }
       catch (Exception ex)
       {

@@ -550,7 +550,7 @@ namespace EvteTo.Elbelix.Client.UI
 				// gets its own code so the caller can tell the two cases apart.
 				if (NonInteractive || Unattended)
 				{
-					AppExitCode = ParametricType == ParametricType.Protocol ? ExitCode.ProtocolHandlerAppAlreadyRunning : ExitCode.AnotherClientInstanceRunning;
+					AppExitCode = ParametricType == ParametricType.URI ? ExitCode.ProtocolHandlerAppAlreadyRunning : ExitCode.AnotherClientInstanceRunning;
 				}
 
 				return false;
@@ -607,7 +607,7 @@ namespace EvteTo.Elbelix.Client.UI
 		{
 			logger.For().Exception(e, source);
 			logConfig.BackupLogFile();
-			Shutdown(ExitCode.UncaughtException);
+			Shutdown(ExitCode.UnhandledException);
 		}
 	}
 }

@@ -12,6 +12,8 @@ namespace EvteTo.Elbelix.Client.UI.Contracts
 
         void Shutdown();
 
+        void OnExit();
+
         void OnClientQuit();
 
         void OnClientShow();

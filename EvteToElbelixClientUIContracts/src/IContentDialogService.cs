@@ -9,11 +9,11 @@ namespace EvteTo.Elbelix.Client.UI.Contracts
     {
         ContentDialog CreateReadableContentDialog(string title, object content);
 
-        Task<ContentDialogResult> ShowAsync(object dialog, Window owner);
+        Task<ContentDialogResult> ShowAsync(ContentDialog dialog, Window owner);
 
-        Task<ContentDialogResult> ShowAsync(object dialog, Window owner, bool useErrorSound, bool showInTaskbar);
+        Task<ContentDialogResult> ShowAsync(ContentDialog dialog, Window owner, bool useErrorSound, bool showInTaskbar);
 
-        Task<ContentDialogResult> ShowAsync(object dialog, Window owner, object host, bool useErrorSound = false, bool showInTaskbar = false);
+        Task<ContentDialogResult> ShowAsync(ContentDialog dialog, Window owner, object host, bool useErrorSound = false, bool showInTaskbar = false);
 
         void Hide(object owner, Action callback = null);
     }

@@ -4,6 +4,8 @@ namespace EvteTo.Elbelix.Client.UI.Contracts
     {
         void ShowIcon(object context);
 
+        void HideIcon();
+
         void SendNotification(string title, string message);
 
         void SendToastNotification(string title, string message);

@@ -292,6 +292,63 @@ namespace EvteTo.Elbelix.Client.SDK
     {
         // ---- client update manager (no update server here: actions end as aborted) ----------
 
+        /// <summary>Makes the update manager for the update service url and locale; the caller owns the returned block.</summary>
+        public static NativeTypes.SizedBlock16AI* UpdateMgr_Create(string url, string locale)
+        {
+            HostObject mgr = HostTable.Create("UpdateMgr");
+            mgr.Set("Url", url);
+            mgr.Set("Locale", locale);
+            return HostTable.NewBlock<NativeTypes.SizedBlock16AI>(mgr);
+        }
+
+        /// <summary>
+        /// Registers callback (cdecl, ElbelixClientUpdater.EventCallbackDelegate) as the update
+        /// manager's event callback, replacing any other; null unregisters. Its events are posted to
+        /// the synchronization context of the registering thread. Returns the registration's token.
+        /// </summary>
+        public static TokenHandle UpdateMgr_SetEventCallback(NativeTypes.CdsUpdateMgr* mgr, void* callback, void* clientData)
+        {
+            HostObject obj = HostTable.Get(mgr);
+            obj?.Set("EventCallback", (IntPtr)callback);
+            obj?.Set("EventClientData", (IntPtr)clientData);
+            obj?.Set("EventContext", System.Threading.SynchronizationContext.Current);
+            return new TokenHandle { Object = obj == null || callback == null ? IntPtr.Zero : (IntPtr)mgr };
+        }
+
+        /// <summary>
+        /// Checks for a new version. There is no update server here: after the call has returned,
+        /// the callback gets CDS_EVENT_NO_NEW_VERSION.
+        /// </summary>
+        public static void UpdateMgr_CheckForUpdates(NativeTypes.CdsUpdateMgr* mgr)
+        {
+            HostObject obj = HostTable.Get(mgr);
+            if (obj == null)
+                return;
+            var context = obj.Get<System.Threading.SynchronizationContext>("EventContext");
+            if (context != null)
+                context.Post(_ => RaiseUpdaterEvent(obj, HzCdsEvent.CDS_EVENT_NO_NEW_VERSION), null);
+            else
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => RaiseUpdaterEvent(obj, HzCdsEvent.CDS_EVENT_NO_NEW_VERSION));
+        }
+
+        /// <summary>Calls the update manager's registered callback, as RaiseServerEvent does for servers.</summary>
+        internal static int RaiseUpdaterEvent(HostObject mgr, HzCdsEvent @event, void* arg = null, ulong argSize = 0)
+        {
+            IntPtr function = mgr.Get<IntPtr>("EventCallback");
+            if (function == IntPtr.Zero || mgr.Native == null)
+                return 0;
+            var callback = Marshal.GetDelegateForFunctionPointer<ElbelixClientUpdater.EventCallbackDelegate>(function);
+            NativeTypes.SizedBlock16AI* block = HostTable.NewBlock<NativeTypes.SizedBlock16AI>(mgr);
+            try
+            {
+                return callback(block, @event, arg, argSize, (void*)mgr.Get<IntPtr>("EventClientData"));
+            }
+            finally
+            {
+                HostTable.ReleaseBlock(block);
+            }
+        }
+
         public static void ang(NativeTypes.CdsUpdateMgr* mgr) => HostTable.Get(mgr)?.Set("Action", "Download");
         public static void anh(NativeTypes.CdsUpdateMgr* mgr) => HostTable.Get(mgr)?.Set("Action", "Install");
         public static void ani(NativeTypes.CdsUpdateMgr* mgr) => HostTable.Get(mgr)?.Set("Action", null);

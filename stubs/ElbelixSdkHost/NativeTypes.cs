@@ -114,6 +114,9 @@ namespace evteto.elbelix.client
     public unsafe struct HzLaunchRetryInfo { public NativeTypes.SizedBlock16AN* Entitlement; public int RetryCount; public int RetryInterval; public sbyte* Message; }
     [StructLayout(LayoutKind.Sequential)]
     public unsafe struct HzLaunchRequest { public sbyte* ServerUrl; public sbyte* EntitlementId; public sbyte* Arguments; }
+    /// <summary>Payload of HzCdsEvent CDS_EVENT_NEW_VERSION_DETECTED (read by ElbelixClientUpdater).</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public unsafe struct HzCdsNewVersion { public sbyte* ProductName; public sbyte* MarketVersion; public sbyte* BuildVersion; public sbyte* BuildNumber; public sbyte* WhatIsNew; public sbyte* LearnMoreLink; }
 }
 
 namespace evteto.elbelix.client.@internal

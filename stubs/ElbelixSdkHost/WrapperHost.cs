@@ -97,19 +97,18 @@ namespace EvteTo.Elbelix.Client.SDK
             return WrapperHostData.Strings(obj, "EntitlementFolders", folders, count);
         }
 
-        /// <summary>Moves the listed items out of folder oldName (if given) into newName (if given).</summary>
+        /// <summary>
+        /// Folder oldName (if given) is taken off every item, then newName (if given) is put on the
+        /// listed items: the folder becomes exactly these items, and no items delete it.
+        /// </summary>
         public static bool UpdateItemFolder(Server* server, string oldName, string newName, string[] ids)
         {
-            if (ids == null)
-                return false;
             foreach (HostObject item in HostBroker.GetEntitlements(HostTable.Get(server)))
             {
-                if (Array.IndexOf(ids, item.Get<string>("Id")) < 0)
-                    continue;
                 var folders = new List<string>(item.Get("Folders", new string[0]));
                 if (oldName != null)
                     folders.Remove(oldName);
-                if (newName != null && !folders.Contains(newName))
+                if (newName != null && ids != null && Array.IndexOf(ids, item.Get<string>("Id")) >= 0 && !folders.Contains(newName))
                     folders.Add(newName);
                 item.Set("Folders", folders.ToArray());
             }

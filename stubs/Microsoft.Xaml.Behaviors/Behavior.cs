@@ -11,7 +11,7 @@ namespace Microsoft.Xaml.Behaviors
     /// context and bindings on its own dependency properties can use the element's DataContext and
     /// ElementName scope.
     /// </summary>
-    public abstract class Behavior : Freezable
+    public abstract class Behavior : Freezable, IAttachedObject
     {
         private readonly Type associatedType;
         private DependencyObject associatedObject;

@@ -8,8 +8,9 @@ using System.Windows;
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// Hosts the Behaviors attached collection, used from XAML as
-    /// <c>&lt;i:Interaction.Behaviors&gt;&lt;local:SomeBehavior/&gt;&lt;/i:Interaction.Behaviors&gt;</c>.
+    /// Hosts the Behaviors and Triggers attached collections, used from XAML as
+    /// <c>&lt;i:Interaction.Behaviors&gt;&lt;local:SomeBehavior/&gt;&lt;/i:Interaction.Behaviors&gt;</c> and
+    /// <c>&lt;i:Interaction.Triggers&gt;&lt;i:EventTrigger EventName="Loaded"&gt;...&lt;/i:EventTrigger&gt;&lt;/i:Interaction.Triggers&gt;</c>.
     /// </summary>
     public static class Interaction
     {
@@ -17,6 +18,10 @@ namespace Microsoft.Xaml.Behaviors
         // and adds to the collection instead of trying to set the property.
         private static readonly DependencyProperty BehaviorsCollectionProperty =
             DependencyProperty.RegisterAttached("BehaviorsCollection", typeof(BehaviorCollection), typeof(Interaction),
+                new FrameworkPropertyMetadata(null));
+
+        private static readonly DependencyProperty TriggersCollectionProperty =
+            DependencyProperty.RegisterAttached("TriggersCollection", typeof(TriggerCollection), typeof(Interaction),
                 new FrameworkPropertyMetadata(null));
 
         /// <summary>
@@ -42,23 +47,56 @@ namespace Microsoft.Xaml.Behaviors
 
             return collection;
         }
+
+        /// <summary>
+        /// Returns the element's trigger collection, creating it on first use. Triggers added to it
+        /// are attached to <paramref name="obj"/>; removed ones are detached.
+        /// </summary>
+        public static TriggerCollection GetTriggers(DependencyObject obj)
+        {
+            if (obj == null)
+            {
+                throw new ArgumentNullException(nameof(obj));
+            }
+
+            var collection = (TriggerCollection)obj.GetValue(TriggersCollectionProperty);
+            if (collection == null)
+            {
+                collection = new TriggerCollection();
+                // As with behaviors, obj becomes the inheritance context of the triggers and their actions.
+                obj.SetValue(TriggersCollectionProperty, collection);
+                collection.Attach(obj);
+            }
+
+            return collection;
+        }
     }
 
     /// <summary>
-    /// The behaviors of one element. Each behavior added is attached to the owning element and each
+    /// Something that a collection attaches to its owning element: a behavior or a trigger.
+    /// </summary>
+    internal interface IAttachedObject
+    {
+        void Attach(DependencyObject dependencyObject);
+
+        void Detach();
+    }
+
+    /// <summary>
+    /// The attached objects of one element. Each one added is attached to the owning element and each
     /// removed one is detached.
     /// </summary>
-    public sealed class BehaviorCollection : FreezableCollection<Behavior>
+    public abstract class AttachableCollection<T> : FreezableCollection<T> where T : DependencyObject
     {
-        private readonly List<Behavior> attached = new List<Behavior>();
+        private readonly List<T> attached = new List<T>();
         private DependencyObject owner;
 
-        public BehaviorCollection()
+        internal AttachableCollection()
         {
             ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
 
-        /// <summary>The element the behaviors are attached to, or null.</summary>
+        /// <summary>The element the objects are attached to, or null.</summary>
         public DependencyObject AssociatedObject => owner;
 
         internal void Attach(DependencyObject element)
@@ -75,9 +113,9 @@ namespace Microsoft.Xaml.Behaviors
 
         internal void Detach()
         {
-            foreach (var behavior in attached)
+            foreach (var item in attached)
             {
-                behavior.Detach();
+                ((IAttachedObject)item).Detach();
             }
 
             attached.Clear();
@@ -97,36 +135,50 @@ namespace Microsoft.Xaml.Behaviors
                 return;
             }
 
-            var current = new List<Behavior>();
-            foreach (var behavior in this)
+            var current = new List<T>();
+            foreach (var item in this)
             {
-                if (behavior != null && !current.Contains(behavior))
+                if (item != null && !current.Contains(item))
                 {
-                    current.Add(behavior);
+                    current.Add(item);
                 }
             }
 
-            foreach (var behavior in attached.ToArray())
+            foreach (var item in attached.ToArray())
             {
-                if (!current.Contains(behavior))
+                if (!current.Contains(item))
                 {
-                    attached.Remove(behavior);
-                    behavior.Detach();
+                    attached.Remove(item);
+                    ((IAttachedObject)item).Detach();
                 }
             }
 
-            foreach (var behavior in current)
+            foreach (var item in current)
             {
-                if (!attached.Contains(behavior))
+                if (!attached.Contains(item))
                 {
-                    attached.Add(behavior);
-                    behavior.Attach(owner);
+                    attached.Add(item);
+                    ((IAttachedObject)item).Attach(owner);
                 }
             }
         }
 
         protected override bool FreezeCore(bool isChecking) => false;
+    }
 
+    /// <summary>
+    /// The behaviors of one element.
+    /// </summary>
+    public sealed class BehaviorCollection : AttachableCollection<Behavior>
+    {
         protected override Freezable CreateInstanceCore() => new BehaviorCollection();
+    }
+
+    /// <summary>
+    /// The triggers of one element.
+    /// </summary>
+    public sealed class TriggerCollection : AttachableCollection<TriggerBase>
+    {
+        protected override Freezable CreateInstanceCore() => new TriggerCollection();
     }
 }

@@ -43,7 +43,6 @@ namespace Prism.Unity
                 MainWindow = shell;
             }
             InitializeModules();
-            shell?.Show();
             OnInitialized();
         }
 
@@ -58,8 +57,13 @@ namespace Prism.Unity
         {
         }
 
+        /// <summary>
+        /// Shows the shell; an application that decides itself when to show its window overrides
+        /// this.
+        /// </summary>
         protected virtual void OnInitialized()
         {
+            MainWindow?.Show();
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Prism.Common;
 using Prism.Ioc;
@@ -96,9 +97,9 @@ namespace Prism.Regions
     }
 
     /// <summary>
-    /// A ContentControl that gets a RegionName becomes a region: it is added to the region manager
-    /// of the nearest element above it that carries one in the RegionManager attached property,
-    /// or else to the application's region manager.
+    /// A ContentControl or a Selector (such as a TabControl) that gets a RegionName becomes a region:
+    /// it is added to the region manager of the nearest element above it that carries one in the
+    /// RegionManager attached property, or else to the application's region manager.
     /// </summary>
     public class RegionManager : IRegionManager
     {
@@ -107,6 +108,10 @@ namespace Prism.Regions
 
         public static readonly DependencyProperty RegionManagerProperty = DependencyProperty.RegisterAttached(
             "RegionManager", typeof(IRegionManager), typeof(RegionManager), new PropertyMetadata(null));
+
+        // Regions whose hosts have not loaded yet. The manager above a host may be set after its
+        // region name, so they look for it again before any manager's regions are used.
+        private static readonly List<(Region Region, Control Host)> unloadedRegions = new List<(Region Region, Control Host)>();
 
         private readonly RegionCollection regions = new RegionCollection();
 
@@ -134,12 +139,20 @@ namespace Prism.Regions
             return (IRegionManager)target.GetValue(RegionManagerProperty);
         }
 
-        public IRegionCollection Regions => regions;
+        public IRegionCollection Regions
+        {
+            get
+            {
+                UpdateRegions();
+                return regions;
+            }
+        }
 
         public IRegionManager CreateRegionManager() => new RegionManager();
 
         public void RequestNavigate(string regionName, string target, NavigationParameters parameters = null)
         {
+            UpdateRegions();
             if (regions.ContainsRegionWithName(regionName))
             {
                 regions[regionName].RequestNavigate(target, parameters);
@@ -148,14 +161,31 @@ namespace Prism.Regions
 
         private static void OnRegionNameChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is not ContentControl host || e.NewValue is not string name)
+            if (d is not (ContentControl or Selector) || e.NewValue is not string name)
             {
                 return;
             }
+            var host = (Control)d;
             var region = new Region(name, host);
             Attach(region, host);
+            unloadedRegions.Add((region, host));
             // Once in the tree, a scoped manager above the host takes the region.
-            host.Loaded += (_, _) => Attach(region, host);
+            host.Loaded += (_, _) =>
+            {
+                unloadedRegions.Remove((region, host));
+                Attach(region, host);
+            };
+        }
+
+        private static void UpdateRegions()
+        {
+            foreach (var (region, host) in unloadedRegions.ToArray())
+            {
+                if (host.CheckAccess())
+                {
+                    Attach(region, host);
+                }
+            }
         }
 
         private static void Attach(Region region, DependencyObject host)
@@ -209,22 +239,28 @@ namespace Prism.Regions
     }
 
     /// <summary>
-    /// A region shows its one active view as the content of its host. Navigation makes the view
+    /// A region shows its one active view as the content of its host; a Selector host holds all the
+    /// region's views as its items and selects the active one, and selecting another item activates
+    /// it. Navigation makes the view
     /// registered under the target name (or reuses one made for that name which agrees to be the
     /// target), tells the old and the new view, and records the old entry in the journal.
     /// </summary>
     internal sealed class Region : IRegion, IRegionNavigationService, IRegionNavigationJournal
     {
-        private readonly ContentControl host;
+        private readonly Control host;
         private readonly List<(object View, string Target)> views = new List<(object View, string Target)>();
         private readonly Stack<(string Target, NavigationParameters Parameters)> backStack = new Stack<(string Target, NavigationParameters Parameters)>();
         private (string Target, NavigationParameters Parameters)? current;
         private object activeView;
 
-        public Region(string name, ContentControl host)
+        public Region(string name, Control host)
         {
             Name = name;
             this.host = host;
+            if (host is Selector selector)
+            {
+                selector.SelectionChanged += OnSelectionChanged;
+            }
         }
 
         public string Name { get; }
@@ -243,7 +279,7 @@ namespace Prism.Regions
         {
             if (!views.Any(v => v.View == view))
             {
-                views.Add((view, view.GetType().Name));
+                AddView(view, view.GetType().Name);
             }
             if (activeView == view)
             {
@@ -254,7 +290,7 @@ namespace Prism.Regions
                 SetActive(activeView, false);
             }
             activeView = view;
-            host.Content = view;
+            Show(view);
             SetActive(view, true);
         }
 
@@ -263,7 +299,7 @@ namespace Prism.Regions
             if (activeView != null && activeView == view)
             {
                 activeView = null;
-                host.Content = null;
+                Show(null);
                 SetActive(view, false);
             }
         }
@@ -289,7 +325,7 @@ namespace Prism.Regions
             if (view == null)
             {
                 view = ContainerLocator.Container.Resolve<object>(target);
-                views.Add((view, target));
+                AddView(view, target);
             }
             if (activeView != null && activeView != view)
             {
@@ -302,6 +338,51 @@ namespace Prism.Regions
             current = (target, parameters);
             Activate(view);
             MvvmHelpers.ViewAndViewModelAction<INavigationAware>(view, n => n.OnNavigatedTo(context));
+        }
+
+        private void AddView(object view, string target)
+        {
+            views.Add((view, target));
+            if (host is Selector selector)
+            {
+                selector.Items.Add(view);
+            }
+        }
+
+        private void Show(object view)
+        {
+            if (host is Selector selector)
+            {
+                selector.SelectedItem = view;
+            }
+            else
+            {
+                ((ContentControl)host).Content = view;
+            }
+        }
+
+        /// <summary>
+        /// The selected item of a Selector host is the active view.
+        /// </summary>
+        private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Selection changes of controls inside the views bubble up here too.
+            if (e.OriginalSource != host)
+            {
+                return;
+            }
+            var selected = ((Selector)host).SelectedItem;
+            if (selected == null)
+            {
+                if (activeView != null)
+                {
+                    Deactivate(activeView);
+                }
+            }
+            else if (views.Any(v => v.View == selected))
+            {
+                Activate(selected);
+            }
         }
 
         private static bool IsNavigationTarget(object view, NavigationContext context)

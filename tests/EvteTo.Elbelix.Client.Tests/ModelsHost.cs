@@ -26,8 +26,8 @@ using EvteTo.Elbelix.Client.SDK;
 namespace EvteTo.Elbelix.Client.Tests
 {
     /// <summary>
-    /// The 006 models joined in a Unity container as the program would join them (its own
-    /// registration in 015 does not exist yet), on the SDK stand-in and its broker.json. Only hosts
+    /// The 006 models joined in a Unity container as 015's MainApplication.RegisterTypes joins
+    /// them (UITests runs that method itself), on the SDK stand-in and its broker.json. Only hosts
     /// are fakes: the registry, the application's window side (its UI thread runs actions inline),
     /// monitors, hotkeys and the remote-session window (002), plus the two 015 pieces the services
     /// take but these paths never call (log config, localizer).

@@ -19,7 +19,7 @@ namespace EvteTo.Elbelix.Client.Tests
 {
     /// <summary>
     /// The command line and the launch link through ParametricLauncher, resolved from the models'
-    /// container as the program would (its 015 registration does not exist yet), with forwarded
+    /// container as 015's RegisterTypes registers it, with forwarded
     /// arguments (isStartup false: at start-up the parent console is attached through Win32). The
     /// server service is not started, so a connect request waits in its queue, where it is read.
     /// </summary>

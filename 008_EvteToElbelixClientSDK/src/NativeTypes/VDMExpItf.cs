@@ -540,6 +540,11 @@ namespace EvteTo.Elbelix.Client.SDK
         /// </value>
         private string mUpdateUrl;
 
+        /// <summary>
+        /// The version the last check detected; null until one is detected.
+        /// </summary>
+        private ElbelixClientNewVersion mNewVersion;
+
         public static ElbelixClientUpdater Current()
         {
             return mCurrent;
@@ -551,6 +556,45 @@ namespace EvteTo.Elbelix.Client.SDK
 
         private void Destroy()
         {
+        }
+
+        /// <summary>
+        /// Creates the native update manager for UpdateUrl and the given locale ("en", "ja",
+        /// "zh_cn", ...) and registers OnEventCallback as its event callback. A second call replaces
+        /// the manager; Exit releases it.
+        /// </summary>
+        public unsafe void Init(string locale)
+        {
+            mEventCallback?.Dispose();
+            mEventCallback = new UpdaterEventCallback(new EventCallbackDelegate(OnEventCallback));
+            mCdsUpdateMgr.op_Assign(Module1.UpdateMgr_Create(mUpdateUrl, locale));
+            mEventCallback.set_Token(Module1.UpdateMgr_SetEventCallback(mCdsUpdateMgr.op_MemberSelection(), mEventCallback.op_Implicit(), null));
+            GC.KeepAlive((object) this);
+        }
+
+        /// <summary>
+        /// Starts a check on the update service. The answer comes later through NewVersionDetected
+        /// or NewVersionNotFound. Returns false, and checks nothing, when no update manager is
+        /// attached (before Init or after Exit).
+        /// </summary>
+        public unsafe bool CheckForUpdates()
+        {
+            if(mCdsUpdateMgr.IsNull())
+                return false;
+            Module1.UpdateMgr_CheckForUpdates(mCdsUpdateMgr.op_MemberSelection());
+            GC.KeepAlive((object) this);
+            return true;
+        }
+
+        /// <summary>
+        /// The detected version as "BuildVersion-BuildNumber" (e.g. "8.1.0-12345"), the form the
+        /// client compares build strings in; null when no version has been detected.
+        /// </summary>
+        public string GetFormattedVersion()
+        {
+            if(mNewVersion == null)
+                return null;
+            return string.IsNullOrEmpty(mNewVersion.BuildNumber) ? mNewVersion.BuildVersion : $"{mNewVersion.BuildVersion}-{mNewVersion.BuildNumber}";
         }
 
         /// <summary>
@@ -704,9 +748,10 @@ namespace EvteTo.Elbelix.Client.SDK
         }
 
         /// <summary>
-        /// Called from native code. Args is read as an int only for the four progress events; every
-        /// other event leaves args unread. The return value is always 0. The error, version, and
-        /// install result events are received here but raise nothing.
+        /// Called from native code. Args is read as an int for the four progress events and as an
+        /// HzCdsNewVersion for a detected version; every other event leaves args unread. The return
+        /// value is always 0. The error and install result events are received here but raise
+        /// nothing.
         /// </summary>
         private unsafe int OnEventCallback(SizedBlock16AI* updateMgr, HzCdsEvent @event, void* args, ulong argSize, void* clientData)
         {
@@ -718,8 +763,14 @@ namespace EvteTo.Elbelix.Client.SDK
                 case HzCdsEvent.CDS_EVENT_ERROR:
                     break;
                 case HzCdsEvent.CDS_EVENT_NEW_VERSION_DETECTED:
+                    HzCdsNewVersion* version = (HzCdsNewVersion*) args;
+                    this.mNewVersion = new ElbelixClientNewVersion(new ManagedString(version->ProductName).UTF8(), new ManagedString(version->MarketVersion).UTF8(),
+                        new ManagedString(version->BuildVersion).UTF8(), new ManagedString(version->BuildNumber).UTF8(),
+                        new ManagedString(version->WhatIsNew).UTF8(), new ManagedString(version->LearnMoreLink).UTF8());
+                    this.NewVersionDetected.Raise(this.mNewVersion);
                     break;
                 case HzCdsEvent.CDS_EVENT_NO_NEW_VERSION:
+                    this.NewVersionNotFound.Raise(true);
                     break;
                 case HzCdsEvent.CDS_EVENT_DOWNLOAD_PROGRESS:
                 case HzCdsEvent.CDS_EVENT_VERIFY_PROGRESS:
@@ -835,6 +886,12 @@ namespace EvteTo.Elbelix.Client.SDK
     {
         private ElbelixClientUpdater.EventCallbackDelegate delegation;
         private readonly TokenHandle token;
+
+        public UpdaterEventCallback(ElbelixClientUpdater.EventCallbackDelegate callback)
+            : this()
+        {
+            delegation = callback;
+        }
 
         private void Destroy()
         {

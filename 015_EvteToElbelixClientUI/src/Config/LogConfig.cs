@@ -80,7 +80,7 @@ namespace EvteTo.Elbelix.Client.UI.Config
          get
          {
             // Only the policy handle is cached; its value is read again on every access.
-            maxDebugLogs ??= groupPolicyFactory.Create(LogRegistry, "MaxDebugLogs", RegScope.Auto);
+            maxDebugLogs ??= groupPolicyFactory.Create(LogRegistry, "MaxDebugLogs", RegScope.ALL);
             return maxDebugLogs.GetValue<int>();
          }
       }
@@ -92,7 +92,7 @@ namespace EvteTo.Elbelix.Client.UI.Config
       {
          get
          {
-            return groupPolicyFactory.Create(LogRegistry, "MaxDaysKept", RegScope.Auto).GetValue<int>();
+            return groupPolicyFactory.Create(LogRegistry, "MaxDaysKept", RegScope.ALL).GetValue<int>();
          }
       }
 
@@ -101,7 +101,7 @@ namespace EvteTo.Elbelix.Client.UI.Config
          get
          {
             return groupPolicyFactory
-                  .Create(LogRegistry, "LogFileDirectory", RegScope.Auto).GetValue();
+                  .Create(LogRegistry, "LogFileDirectory", RegScope.ALL).GetValue();
          }
       }
 
@@ -117,12 +117,12 @@ namespace EvteTo.Elbelix.Client.UI.Config
       {
          get
          {
-            return loggingLevelSwitch.MinimumLevel;
+            return LevelConvert.ToExtensionsLevel(loggingLevelSwitch.MinimumLevel);
          }
 
          set
          {
-            loggingLevelSwitch.MinimumLevel = value;
+            loggingLevelSwitch.MinimumLevel = LevelConvert.ToSerilogLevel(value);
          }
       }
 
@@ -170,7 +170,7 @@ namespace EvteTo.Elbelix.Client.UI.Config
 
          // The switch must exist before CreateLoggerFactory, whose configuration binds to it, and
          // LogFile must already be set for the file sink.
-         loggingLevelSwitch = new LoggingLevelSwitch(LogLevel);
+         loggingLevelSwitch = new LoggingLevelSwitch(LevelConvert.ToSerilogLevel(LogLevel));
          loggerFactory = CreateLoggerFactory(LogLevel);
          Logger = loggerFactory.CreateLogger("client");
          var proc = Process.GetCurrentProcess();
@@ -206,16 +206,16 @@ namespace EvteTo.Elbelix.Client.UI.Config
       /// </summary>
       private LegacyLogLevel GetLegacyLogLevel()
       {
-         var logLevel = (int)groupPolicyFactory.Create(VdmRegistry, "LogLevel", RegScope.All).GetValue<LegacyLogLevel>(LegacyLogLevel.Info);
+         var logLevel = (int)groupPolicyFactory.Create(VdmRegistry, "LogLevel", RegScope.ALL).GetValue<LegacyLogLevel>(LegacyLogLevel.Info);
 
-         var traceEnabled = groupPolicyFactory.Create(VdmRegistry, "TraceEnabled", RegScope.All).GetValue<bool>(false);
+         var traceEnabled = groupPolicyFactory.Create(VdmRegistry, "TraceEnabled", RegScope.ALL).GetValue<bool>(false);
          if (traceEnabled == true)
          {
             logLevel = Math.Min((int)LegacyLogLevel.Trace, logLevel);
          }
          else
          {
-            var debugEnabled = groupPolicyFactory.Create(VdmRegistry, "DebugEnabled", RegScope.All).GetValue<bool>(false);
+            var debugEnabled = groupPolicyFactory.Create(VdmRegistry, "DebugEnabled", RegScope.ALL).GetValue<bool>(false);
             if (debugEnabled == true)
             {
                logLevel = Math.Min((int)LegacyLogLevel.Debug, logLevel);

@@ -8,7 +8,6 @@ namespace EvteTo.Elbelix.Client.UI.Services
     using EvteTo.Elbelix.Client.Contracts;
     using EvteTo.Elbelix.Client.UI.Contracts;
     using EvteTo.Elbelix.Client.Events;
-    using EvteTo.Elbelix.Client.SDK.Primitive.Model;
     using EvteTo.Elbelix.Client.Infra;
     using EvteTo.Elbelix.Client.SdkExtensions;
 
@@ -92,7 +91,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         {
             logger.For().Error("{Error}", args.Error);
 
-            exitCode = ExitCode.LaunchConnectionFailed;
+            exitCode = ExitCode.ServerConnetionFailed;
             serverService.Shutdown(true);
         }
 
@@ -100,7 +99,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         {
             logger.For().Error("{Error}", args.Error);
 
-            exitCode = ExitCode.LaunchProtocolError;
+            exitCode = ExitCode.AuthFailure;
             serverService.Shutdown(true);
         }
 
@@ -112,7 +111,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             {
                 logger.For().Error("{Error}", screen.Error);
 
-                exitCode = ExitCode.LaunchProtocolError;
+                exitCode = ExitCode.AuthFailure;
                 serverService.Shutdown(true);
                 return;
             }
@@ -121,15 +120,15 @@ namespace EvteTo.Elbelix.Client.UI.Services
             {
                 logger.For().Error("{Error}", errorMessage);
 
-                exitCode = ExitCode.LaunchUnauthorized;
+                exitCode = ExitCode.NotAuth;
                 serverService.Shutdown(true);
             }
         }
 
         public override void OnServerCertificateError(ServerCertificateErrorEventArgs args)
         {
-            if (args.PeerCertificateErrorCode == PeerCertificateErrorCode.SelfSigned
-                || args.PeerCertificateErrorCode == PeerCertificateErrorCode.InvalidIdentification)
+            if (args.PeerCertificateErrorCode == PeerCertificateErrorCode.WarnButProceed
+                || args.PeerCertificateErrorCode == PeerCertificateErrorCode.ServerCertMismatch)
             {
                 logger.For().Warn("Self-signed certificate detected in {Url}.", args.Url);
 
@@ -143,7 +142,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
 
             logger.For().Error("Failed to connect to '{Url}' for error '{Error}'", args.Url, args.Error);
 
-            exitCode = ExitCode.LaunchSslError;
+            exitCode = ExitCode.CertificateError;
             serverService.Shutdown(true);
         }
 

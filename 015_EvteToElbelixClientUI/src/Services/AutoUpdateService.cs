@@ -2,9 +2,7 @@ using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using ModernWpf.Controls;
 using Prism.Events;
-using EvteTo.Elbelix.Client.Commons.ViewModels;
 using EvteTo.Elbelix.Client.Contracts;
-using EvteTo.Elbelix.Client.Contracts.GroupPolicies;
 using EvteTo.Elbelix.Client.Contracts.Preferences;
 using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.Extensions;
@@ -182,7 +180,7 @@ public class AutoUpdateService : IAutoUpdateService, IDisposable
 
         // Pops up only for a newer build than the running one, and only on the Stable parametric
         // type.
-        if (NewVersion?.CompareTo(ProductBuild) > 0 && app.ParametricType == ParametricType.Stable)
+        if (NewVersion?.CompareTo(ProductBuild) > 0 && app.ParametricType == ParametricType.User)
         {
             ShowAutoUpdateView();
         }

@@ -40,27 +40,27 @@ public class EntitlementItemService : IEntitlementItemService
         new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer),
         new DesktopLayoutViewModel(DesktopLayout.WindowLarge, localizer),
         new DesktopLayoutViewModel(DesktopLayout.WindowSmall, localizer),
-        new DesktopLayoutViewModel(DesktopLayout.FullScreenAllMonitors, localizer),
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 640, CustomHeight = 480},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 800, CustomHeight = 600},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1024, CustomHeight = 768},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1280, CustomHeight = 720},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1280, CustomHeight = 800},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1280, CustomHeight = 1024},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1600, CustomHeight = 900},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1600, CustomHeight = 1200},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1920, CustomHeight = 1080},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 1920, CustomHeight = 1200},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 2048, CustomHeight = 1536},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 2560, CustomHeight = 1080},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 2560, CustomHeight = 1440},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 3840, CustomHeight = 2160},
-        new DesktopLayoutViewModel(DesktopLayout.Custom, localizer){CustomWidth = 7680, CustomHeight = 4320},
+        new DesktopLayoutViewModel(DesktopLayout.MultiMonitor, localizer),
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 640, CustomHeight = 480},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 800, CustomHeight = 600},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1024, CustomHeight = 768},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1280, CustomHeight = 720},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1280, CustomHeight = 800},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1280, CustomHeight = 1024},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1600, CustomHeight = 900},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1600, CustomHeight = 1200},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1920, CustomHeight = 1080},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 1920, CustomHeight = 1200},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 2048, CustomHeight = 1536},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 2560, CustomHeight = 1080},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 2560, CustomHeight = 1440},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 3840, CustomHeight = 2160},
+        new DesktopLayoutViewModel(DesktopLayout.Windowed, localizer){CustomWidth = 7680, CustomHeight = 4320},
     };
     /// <summary>
     /// Builds a new list on each call; changes to it do not reach the cached full list.
     /// </summary>
-    public IList<IDesktopLayoutView> CustomDesktopLayouts => FullDesktopLayouts.Where(d => d.DesktopLayout == DesktopLayout.Custom).ToList();
+    public IList<IDesktopLayoutView> CustomDesktopLayouts => FullDesktopLayouts.Where(d => d.DesktopLayout == DesktopLayout.Windowed && d.CustomWidth > 0).ToList();
 
     private List<IResolutionView>? resolutions;
     /// <summary>
@@ -137,7 +137,7 @@ public class EntitlementItemService : IEntitlementItemService
     public IDesktopLayoutView GetPreferredDesktopLayout(ISessionPreference preference)
     {
         // A policy layout wins over the user's choice; the custom size then counts as zero, so a
-        // policy of Custom matches no entry and falls back to the first.
+        // policy of Windowed gives the plain Windowed entry, the first.
         var layout = groupPolicies.DesktopLayout ?? preference.DesktopLayout;
         var customWidth = groupPolicies.DesktopLayout == null ? preference.CustomWidth : 0;
         var customHeight = groupPolicies.DesktopLayout == null ? preference.CustomHeight : 0;

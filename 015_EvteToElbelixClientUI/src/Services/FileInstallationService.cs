@@ -194,7 +194,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
                 return;
             }
 
-            if (delayTo == DelayToMethod.DelayNone)
+            if (delayTo == DelayToMethod.NoDelay)
             {
                 // Setting the time to now ends any earlier delay at once, since the check is a
                 // strict less-than against the current time.
@@ -204,7 +204,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
 
             DateTime delayToNext = System.DateTime.UtcNow;
 
-            if (delayTo == DelayToMethod.DelayOneWeek)
+            if (delayTo == DelayToMethod.NextWeek)
             {
                 try
                 {

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using EvteTo.Elbelix.Client.UI.Contracts;
 using EvteTo.Elbelix.Client.UI.Views;
-using static EvteTo.Elbelix.Client.NativeMethods.User32;
 
 namespace EvteTo.Elbelix.Client.UI.Services
 {

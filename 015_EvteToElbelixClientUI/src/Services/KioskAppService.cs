@@ -106,13 +106,13 @@ namespace EvteTo.Elbelix.Client.UI.Services
                 {
                     app.RunOnUIThread(() =>
                     {
-                        app.Shutdown();
+                        app.Shutdown(exitCode);
                     }, true);
                 }, TaskContinuationOptions.OnlyOnRanToCompletion);
 
                 return;
             }
-            app.Shutdown();
+            app.Shutdown(exitCode);
         }
 
         public override void OnServerAuthenticate(IAuthenticationScreen screen)
@@ -124,7 +124,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             if (!isSucceed)
             {
                 logger.For().Error("{Error}", error);
-                exitCode = ExitCode.FailedAuthError;
+                exitCode = ExitCode.AuthFailure;
                 errorTitle = Resources.AuthenticationFailed_Text;
                 errorMessage = error;
                 Shutdown();
@@ -134,7 +134,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnServerAuthenticationFailed(ServerAuthenticationFailedEventArgs args)
         {
             base.OnServerAuthenticationFailed(args);
-            exitCode = ExitCode.FailedAuthError;
+            exitCode = ExitCode.AuthFailure;
             errorTitle = Resources.AuthenticationFailed_Text;
             errorMessage = args.Error;
             Shutdown();
@@ -142,15 +142,14 @@ namespace EvteTo.Elbelix.Client.UI.Services
 
         public override void OnServerCertificateError(ServerCertificateErrorEventArgs args)
         {
-            if (args.PeerCertificateErrorCode == PeerCertificateErrorCode.EmptyCertificateError
-                || args.PeerCertificateErrorCode == PeerCertificateErrorCode.InvalidCertificateError)
+            if (args.PeerCertificateErrorCode == PeerCertificateErrorCode.WarnButProceed)
             {
                 logger.For().Warn("Self-signed certificate detected in '{ServerURL}'.", args.Url);
                 args.Server?.ProceedToConnection(args.SecondaryConnection);
                 return;
             }
             logger.For().Error("Failed to connect to '{ServerURL}' for error '{Error}'", args.Url, args.Error);
-            exitCode = ExitCode.FailedServerVerification;
+            exitCode = ExitCode.CertificateError;
             errorTitle = Resources.CertificateError_Text;
             errorMessage = args.Error;
             Shutdown();
@@ -166,7 +165,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnServerConnectionFailed(ConnectionFailedEventArgs args)
         {
             base.OnServerConnectionFailed(args);
-            exitCode = ExitCode.FailedServerUnreachable;
+            exitCode = ExitCode.ServerConnetionFailed;
             errorTitle = Resources.ConnectionFailed_Text;
             errorMessage = args.Error;
             Shutdown();
@@ -215,7 +214,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
                 logger.For().Info("Don't quit client as there is meaningful forever session running.");
                 return;
             }
-            exitCode = ExitCode.FailedTimedOut;
+            exitCode = ExitCode.Timeout;
             errorTitle = Resources.BrokerSessionTimedout_Title;
             errorMessage = Resources.BrokerSessionTimedout_Text;
             Shutdown();
@@ -258,7 +257,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             base.OnSessionDisconnected(args);
             if (!string.IsNullOrEmpty(args.Error))
             {
-                exitCode = ExitCode.FailedSessionError;
+                exitCode = ExitCode.LaunchFailure;
                 errorTitle = Resources.GeneralError_Title;
                 errorMessage = args.Error;
                 Shutdown();
@@ -268,7 +267,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnSessionLaunchFailed(LaunchFailedEventArgs args)
         {
             base.OnSessionLaunchFailed(args);
-            exitCode = ExitCode.FailedSessionError;
+            exitCode = ExitCode.LaunchFailure;
             errorTitle = Resources.LaunchFailed_Text;
             errorMessage = args.ErrorMessage;
             Shutdown();
@@ -277,7 +276,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnServerEntitlementNotFound()
         {
             base.OnServerEntitlementNotFound();
-            exitCode = ExitCode.FailedNotEntitled;
+            exitCode = ExitCode.LaunchItemNotFound;
             errorTitle = Resources.NotEntitledError_Title;
             errorMessage = Resources.EntitlementNotFound_Text;
             Shutdown();

@@ -103,12 +103,12 @@ internal class MainAppService : BaseApplicationService
                 MainRegionName,
                 nameof(AboutView)))
             {
-                _ = aboutViewService.NavigateToPage();
+                aboutViewService.NavigateToPage();
             }
         }
         else if (aboutDialog?.IsWindow == true)
         {
-            _ = aboutDialog.Activate();
+            aboutDialog.Activate();
         }
         else
         {
@@ -178,16 +178,16 @@ internal class MainAppService : BaseApplicationService
             serverService.IsBackground = false;
             OnClientShow();
 
-            serverSettingsViewService.NavigateToPage(serverService.Current);
+            serverSettingsViewService.NavigateToPage(serverService.Current, SettingType.General, null);
         }
         else if (settingsDialog?.IsWindow == true)
         {
-            _ = settingsDialog.Activate();
+            settingsDialog.Activate();
         }
         else
         {
             settingsDialog = serverSettingsViewService
-                .ShowDialog(serverService.Current);
+                .ShowDialog(serverService.Current, SettingType.General, null);
         }
     });
 
@@ -407,7 +407,7 @@ internal class MainAppService : BaseApplicationService
         serverService.Startup();
 
         // Ready to connect to server.
-        if (app.ParametricType == ParametricType.None)
+        if (app.ParametricType == ParametricType.User)
         {
             RequestAutoConnectToServer();
         }

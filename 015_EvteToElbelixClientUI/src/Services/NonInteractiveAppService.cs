@@ -254,7 +254,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             if (!screen.AutoLogin(groupPolicies, out string error, null, false))
             {
                 logger.For().Error(error);
-                this.exitCode = ExitCode.BAD_USAGE;
+                this.exitCode = ExitCode.NotAuth;
                 this.serverService.Shutdown();
             }
         }
@@ -262,7 +262,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnServerAuthenticationFailed(ServerAuthenticationFailedEventArgs args)
         {
             base.OnServerAuthenticationFailed(args);
-            this.exitCode = ExitCode.BAD_USAGE;
+            this.exitCode = ExitCode.AuthFailure;
             this.serverService.Shutdown();
         }
 
@@ -270,8 +270,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         {
             base.OnServerCertificateError(args);
 
-            if (args.PeerCertificateErrorCode == PeerCertificateErrorCode.LSX_VERIFYPEER_SELF_SIGNED_CERT ||
-                args.PeerCertificateErrorCode == PeerCertificateErrorCode.LSX_VERIFYPEER_SELF_SIGNED_CERT_IN_CHAIN)
+            if (args.PeerCertificateErrorCode == PeerCertificateErrorCode.WarnButProceed)
             {
                 logger.For().Warn("Self-signed certificate detected in {ServerURL}.", args.Url);
                 args.Server?.ProceedToConnection(args.SecondaryConnection);
@@ -279,7 +278,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             else
             {
                 logger.For().Error("Failed to connect to {ServerURL} for error {Error}", args.Url, args.Error);
-                this.exitCode = ExitCode.INVALID_CERTIFICATE;
+                this.exitCode = ExitCode.CertificateError;
                 this.serverService.Shutdown();
             }
         }
@@ -287,14 +286,14 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnServerConnectionFailed(ConnectionFailedEventArgs args)
         {
             base.OnServerConnectionFailed(args);
-            this.exitCode = ExitCode.CONNECTION;
+            this.exitCode = ExitCode.ServerConnetionFailed;
             this.serverService.Shutdown();
         }
 
         public override void OnServerEntitlementNotFound()
         {
             base.OnServerEntitlementNotFound();
-            this.exitCode = ExitCode.DESKTOP_NOT_FOUND;
+            this.exitCode = ExitCode.LaunchItemNotFound;
             this.serverService.Shutdown();
         }
 
@@ -308,7 +307,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnServerIdleTimeout(IServer server)
         {
             base.OnServerIdleTimeout(server);
-            this.exitCode = ExitCode.BROKER_TIMEOUT;
+            this.exitCode = ExitCode.Timeout;
             this.serverService.Shutdown(false);
         }
 
@@ -332,7 +331,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             if (singleAutoConnect != true && string.IsNullOrEmpty(GetAutoLaunchItem()))
             {
                 logger.For().Error("Could not start client in nonInteractive mode without desktop/application specified.");
-                this.exitCode = ExitCode.NO_DESKTOP_SPECIFIED;
+                this.exitCode = ExitCode.InvalidArguments;
                 this.serverService.Shutdown();
             }
         }
@@ -377,7 +376,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             if (!args.Server.HasMeaningfulForeverSession)
             {
                 logger.For().Info("Client quits due to broker session timed out.");
-                this.exitCode = ExitCode.BROKER_TIMEOUT;
+                this.exitCode = ExitCode.Timeout;
                 this.serverService.Shutdown();
             }
             else
@@ -412,7 +411,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             base.OnSessionDisconnected(args);
 
             if (!string.IsNullOrEmpty(args.Error))
-                this.exitCode = ExitCode.BROKER_TIMEOUT;
+                this.exitCode = ExitCode.Timeout;
 
             this.serverService.Shutdown(false);
         }
@@ -420,7 +419,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
         public override void OnSessionLaunchFailed(LaunchFailedEventArgs args)
         {
             base.OnSessionLaunchFailed(args);
-            this.exitCode = ExitCode.LAUNCH_DESKTOP_FAILURE;
+            this.exitCode = ExitCode.LaunchFailure;
             this.serverService.Shutdown(false);
         }
 

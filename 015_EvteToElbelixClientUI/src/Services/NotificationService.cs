@@ -164,7 +164,8 @@ internal class NotificationService : INotificationService
         }
         else if (notifyIcon != null)
         {
-            notifyIcon.ShowBalloonTip(Timeout, title, message, null);
+            notifyIcon.BalloonContent = new { Title = title, Message = message };
+            notifyIcon.ShowCustomBalloonTip(Timeout);
         }
         else
         {

@@ -25,7 +25,7 @@ public class ServiceContainer : IServiceContainer
         return scopedContainer!.Resolve<T>()!;
     }
 
-    public T Resolve<T>(params (Type Type, object Value)[] parameters)
+    public T Resolve<T>(params (Type Type, object Instance)[] parameters)
     {
         return scopedContainer!.Resolve<T>(parameters)!;
     }
@@ -35,7 +35,7 @@ public class ServiceContainer : IServiceContainer
         return scopedContainer!.Resolve<T>(name)!;
     }
 
-    public T Resolve<T>(string name, params (Type Type, object Value)[] parameters)
+    public T Resolve<T>(string name, params (Type Type, object Instance)[] parameters)
     {
         return scopedContainer!.Resolve<T>(name, parameters)!;
     }

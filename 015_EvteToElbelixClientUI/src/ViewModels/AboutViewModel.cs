@@ -1,6 +1,9 @@
 using EvteTo.Elbelix.Client.Controls.Extensions;
 using GongSolutions.Wpf.DragDrop;
 using EvteTo.Elbelix.Client.UI.Properties;
+using System.IO;
+using System.Windows.Media;
+using Microsoft.Win32;
 
 namespace EvteTo.Elbelix.Client.UI.ViewModels;
 
@@ -40,7 +43,7 @@ public class AboutViewModel : SettingsViewModelBase, INavigationAware, IDialogAw
     {
         return new ObservableCollection<SettingItem>
         {
-            new SettingItem(SettingType.AboutElbelixClient)
+            new SettingItem(SettingType.About)
             {
                 Title = Resources.AboutEvteToElbelixClient_Text,
                 Image = applicationResources.Lookup<Geometry>("InfoIcon/2px")

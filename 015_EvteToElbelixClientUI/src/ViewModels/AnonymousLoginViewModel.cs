@@ -28,7 +28,7 @@ public class AnonymousLoginViewModel : BindableBase, INavigationAware
 
     public string ServerUrl => screen?.Server.Uri.ToString();
     public bool IsHideServerInfo => screen?.Server?.IsHideServerInfo == true;
-    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.NotChecked;
+    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
     public string Error
     {

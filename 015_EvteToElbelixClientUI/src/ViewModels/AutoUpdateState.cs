@@ -5,7 +5,6 @@
  */
 using Microsoft.Extensions.Localization;
 using EvteTo.Elbelix.Client.Contracts;
-using EvteTo.Elbelix.Client.Contracts.AutoUpdate;
 using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.Infra;
 using EvteTo.Elbelix.Client.Models.Contracts;
@@ -14,7 +13,6 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Ioc;
 using System.Windows;
-using ElbelixViewerInfo = EvteTo.Elbelix.Client.Models.ElbelixViewerInfo;
 
 namespace EvteTo.Elbelix.Client.UI.ViewModels
 {

@@ -5,6 +5,7 @@ using Prism.Commands;
 using Prism.Mvvm;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.Extensions;
+using ITimer = EvteTo.Elbelix.Client.Contracts.ITimer;
 
 namespace EvteTo.Elbelix.Client.UI.ViewModels
 {

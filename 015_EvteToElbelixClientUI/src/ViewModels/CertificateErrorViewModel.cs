@@ -45,14 +45,14 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         /// Only a hostname mismatch or an unavailable revocation check may be continued past; every
         /// other error just lets the user cancel.
         /// </summary>
-        public bool CanContinue => certErrorCode == PeerCertificateErrorCode.ErrorHostnameMismatch
-                || certErrorCode == PeerCertificateErrorCode.ErrorUnableToCheckRevocation;
+        public bool CanContinue => certErrorCode == PeerCertificateErrorCode.ServerCertMismatch
+                || certErrorCode == PeerCertificateErrorCode.WarnButProceed;
 
         /// <summary>
         /// Continuable errors are recorded as user-accepted and stored, the rest as rejected.
         /// </summary>
         public CertificateState ServerTrustState => CanContinue ?
-            CertificateState.UserAcceptedAndStored : CertificateState.Rejected;
+            CertificateState.Intermediate : CertificateState.Untrusted;
 
         public IAttachableBehavior CertErrorView => certErrorView ?? (certErrorView = new AttachableBehavior<UserControl>());
 
@@ -101,10 +101,9 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             secondaryConnection = args.SecondaryConnection;
             logger.LogInformation($"Connect to server {server.Uri} failed for SSL error: {certErrorCode}, {Error}");
 
-            // For these two errors the detail text is cleared, leaving only the localized
+            // For an untrusted certificate the detail text is cleared, leaving only the localized
             // description.
-            if (certErrorCode == PeerCertificateErrorCode.ErrorRootCANotTrusted
-                    || certErrorCode == PeerCertificateErrorCode.ErrorUnableToGetLocalIssuer)
+            if (certErrorCode == PeerCertificateErrorCode.ServerCertError)
             {
                 Error = string.Empty;
             }

@@ -34,19 +34,19 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         {
             ObservableCollection<SettingItem> items = new ObservableCollection<SettingItem>()
             {
-                new SettingItem(SettingType.DataSharingView)
+                new SettingItem(SettingType.DataSharing)
                 {
                     Title = Resources.DataSharing_Text,
                     Image = applicationResources.Lookup<Geometry>("ShareIcon/2px"),
                     View = "DataSharingView"
                 },
-                new SettingItem(SettingType.SSLSettingView)
+                new SettingItem(SettingType.Security)
                 {
                     Title = Resources.Security_Text,
                     Image = applicationResources.Lookup<Geometry>("LockIcon/2px"),
                     View = "SSLSettingView"
                 },
-                new SettingItem(SettingType.BlastSettingView)
+                new SettingItem(SettingType.Blast)
                 {
                     Title = Resources.Blast_Text,
                     Image = applicationResources.Lookup<Geometry>("BlastIcon/2px"),

@@ -15,7 +15,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
       // This is a ReadOnly property that indicates whether the current screen's Server instance has its IsHideServerInfo property set to true.
       public bool IsHideServerInfo => screen?.Server?.IsHideServerInfo ?? false;
 
-      public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Unknown;
+      public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
       public string DisclaimerText => screen?.GetValue<string>("@disclaimer");
 

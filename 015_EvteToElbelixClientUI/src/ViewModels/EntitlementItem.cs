@@ -97,7 +97,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
 
         private void ShowSettings()
         {
-            serverSettingsViewService.NavigateToPage(server, IsApplication ? SettingType.App : SettingType.Desktop, Id);
+            serverSettingsViewService.NavigateToPage(server, IsApplication ? SettingType.Application : SettingType.Desktop, Id);
         }
 
         private void Logoff()
@@ -229,7 +229,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                         return @"/Assets/application.png";
                     }
                 }
-                else if (Entitlement?.Source == EntitlementSource.Windows365Desktop)
+                else if (Entitlement?.Source == EntitlementSource.W365)
                 {
                     return @"/Assets/windows365.png";
                 }
@@ -256,8 +256,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         public IRemoteProtocolView ProtocolPCoIP => entitlementItemService.PCoIPProtocol;
         public IRemoteProtocolView ProtocolRDP => entitlementItemService.RDPProtocol;
 
-        public bool BlastVisibility => Entitlement.SupportedProtocols.Contains(RemoteProtocol.BLAST);
-        public bool PcoipVisibility => Entitlement.SupportedProtocols.Contains(RemoteProtocol.PCOIP);
+        public bool BlastVisibility => Entitlement.SupportedProtocols.Contains(RemoteProtocol.Blast);
+        public bool PcoipVisibility => Entitlement.SupportedProtocols.Contains(RemoteProtocol.PCoIP);
         public bool RDPVisibility => Entitlement.SupportedProtocols.Contains(RemoteProtocol.RDP);
         public bool CanLogoffVisibility => IsApplication == false;
 
@@ -310,8 +310,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             }
         }
 
-        public bool IsBlastChecked => Protocol == RemoteProtocol.BLAST;
-        public bool IsPCoIPChecked => Protocol == RemoteProtocol.PCOIP;
+        public bool IsBlastChecked => Protocol == RemoteProtocol.Blast;
+        public bool IsPCoIPChecked => Protocol == RemoteProtocol.PCoIP;
         public bool IsRDPChecked => Protocol == RemoteProtocol.RDP;
 
         private DelegateCommand createShortcutCommand;
@@ -371,7 +371,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         /// Applications have no desktop preference, so they short-circuit to false before it is
         /// read.
         /// </summary>
-        public bool IsWindowCustomChecked => !IsApplication && (DesktopPreference.DesktopLayout == DesktopLayout.WindowCustom);
+        public bool IsWindowCustomChecked => !IsApplication && (DesktopPreference.DesktopLayout == DesktopLayout.Windowed && DesktopPreference.CustomWidth > 0);
         public bool IsFavorite
         {
             get
@@ -398,7 +398,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 var desktopLayoutView = entitlementItemService.GetPreferredDesktopLayout(DesktopPreference);
                 // The header shows the layout name only when the preferred layout is a custom
                 // window layout; otherwise it is empty.
-                return desktopLayoutView.DesktopLayout == DesktopLayout.WindowCustom ?
+                return desktopLayoutView.DesktopLayout == DesktopLayout.Windowed && desktopLayoutView.CustomWidth > 0 ?
                     desktopLayoutView.ToString() :
                     "";
             }
@@ -499,10 +499,10 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 // Collaboration sessions never report the large window layout, whether it comes
                 // from the user or policy; it is shown as the plain window layout instead. For
                 // example, a preferred WindowLarge on a collaboration desktop reads back as
-                // Window.
+                // Windowed.
                 if (IsCollaboration && preferred == DesktopLayout.WindowLarge)
                 {
-                    return DesktopLayout.Window;
+                    return DesktopLayout.Windowed;
                 }
                 else
                 {

@@ -19,7 +19,6 @@ using EvteTo.Elbelix.Client.Controls.Extensions;
 using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.UI.Contracts;
 
-using Resources = EvteTo.Elbelix.Client.UI.Localization.Resources;
 using EvteTo.Elbelix.Client.Extensions;
 
 namespace EvteTo.Elbelix.Client.UI.ViewModels
@@ -191,14 +190,14 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
          }
          else
          {
-            this.serverSettingsViewService.NavigateToPage(this.server, SettingType.ServerSettings, null);
+            this.serverSettingsViewService.NavigateToPage(this.server, SettingType.General, null);
          }
       }
 
       public bool IsDoNotShowPromptChecked
       {
-         get => this.preference.AppReconnectBehavior == ApplicationReconnectBehavior.DoNotReconnect;
-         set => this.preference.AppReconnectBehavior = value ? ApplicationReconnectBehavior.DoNotReconnect : ApplicationReconnectBehavior.Reconnect;
+         get => this.preference.AppReconnectBehavior == ApplicationReconnectBehavior.Never;
+         set => this.preference.AppReconnectBehavior = value ? ApplicationReconnectBehavior.Never : ApplicationReconnectBehavior.Ask;
       }
 
       public bool IsShowResumptionPrompt

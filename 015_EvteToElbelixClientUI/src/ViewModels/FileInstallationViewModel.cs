@@ -192,9 +192,9 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
 
         private void DelayInstall(DelayToMethod? delayTo)
         {
-            // Null or None does nothing and leaves the dialog open. Any other choice hands the
+            // Null or NoDelay does nothing and leaves the dialog open. Any other choice hands the
             // delay to the service and then closes the window.
-            if (delayTo.HasValue && delayTo != DelayToMethod.None)
+            if (delayTo.HasValue && delayTo != DelayToMethod.NoDelay)
             {
                 fileInstallationService.DelayInstall(delayTo.Value);
                 attachedView.GetAssociatedObject<Window>().Close();
@@ -273,7 +273,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
 
             // Recomputed from the new rows before they are published, so the tip, the description
             // and the delay button match the list when it appears.
-            IsTermSessionTipVisible = items.Any(item => item.InstallFlag == InstallFileFlag.Plugin && !item.UpToDate);
+            IsTermSessionTipVisible = items.Any(item => item.InstallFlag == InstallFileFlag.SessionPluginFile && !item.UpToDate);
             AllFileUpToDate = !items.Any(item => !item.UpToDate);
 
             if (!AllFileUpToDate)
@@ -337,7 +337,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         /// </summary>
         private void OnFileInstallAllDone(FileInstallAllDoneEventArgs args)
         {
-            IsTermSessionTipVisible = installationItems.Any(item => item.InstallFlag == InstallFileFlag.Plugin && !item.UpToDate);
+            IsTermSessionTipVisible = installationItems.Any(item => item.InstallFlag == InstallFileFlag.SessionPluginFile && !item.UpToDate);
             AllFileUpToDate = !installationItems.Any(item => !item.UpToDate);
             // The description is reset and the error help is shown only when this dialog started
             // the installation. Any file still out of date after the run counts as a failure.

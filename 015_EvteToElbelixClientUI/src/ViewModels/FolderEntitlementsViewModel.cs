@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Windows.Controls;
 using Microsoft.Extensions.Localization;
 using ModernWpf.Controls;
 using Prism.Commands;
@@ -11,6 +12,7 @@ using EvteTo.Elbelix.Client.Controls.Extensions;
 using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.UI.Contracts;
 using EvteTo.Elbelix.Client.UI.Properties;
+using EvteTo.Elbelix.Client.UI.Views;
 
 namespace EvteTo.Elbelix.Client.UI.ViewModels;
 

@@ -44,7 +44,7 @@ internal class LaunchFailedViewModel : BindableBase, INavigationAware
             // Pending entitlement actions are cancelled before the launch connection, which also
             // cancels the session.
             server?.CancelEntitlementActions();
-            server?.CancelLaunchItemConnect(cancelSession: true);
+            server?.CancelLaunchItemConnect(canExitClient: true);
         }));
 
     public DelegateCommand RetryCommand => retryCommand ?? (retryCommand = new DelegateCommand(() =>

@@ -26,7 +26,7 @@ internal class LaunchingViewModel : BindableBase, INavigationAware
     public DelegateCommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand(() =>
         {
             server?.CancelEntitlementActions();
-            server.CancelLaunchItemConnect(cancelSession: true);
+            server.CancelLaunchItemConnect(canExitClient: true);
         }));
 
     public string Title

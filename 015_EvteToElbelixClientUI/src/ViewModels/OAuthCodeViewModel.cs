@@ -28,7 +28,7 @@ public class OAuthCodeViewModel : BindableBase, INavigationAware
     public string ServerUrl => screen?.Server.Uri.ToString();
     public string Error => screen?.Error;
     public bool IsHideServerInfo => screen?.Server.IsHideServerInfo ?? false;
-    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Unknwon;
+    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
     public string SignedInUser => screen?.Server.SignedInUPN;
     public DelegateCommand CancelCommand =>
         cancelCommand ?? (cancelCommand = new DelegateCommand(delegate {

@@ -29,8 +29,8 @@ public class PeerCertificateViewModel : BindableBase, INavigationAware
         {
             // Continue is offered only when the user may accept the certificate anyway: an
             // unaccepted thumbprint or a forbidden result.
-            return certErrorCode == PeerCertificateErrorCode.ThumbprintNotAccepted ||
-                certErrorCode == PeerCertificateErrorCode.Forbidden;
+            return certErrorCode == PeerCertificateErrorCode.WarnButProceed ||
+                certErrorCode == PeerCertificateErrorCode.ServerCertMismatch;
         }
     }
 
@@ -54,7 +54,7 @@ public class PeerCertificateViewModel : BindableBase, INavigationAware
 
     public string Error => screen?.Error;
 
-    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Unknwon;
+    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
     public IAttachableBehavior PeerCertificateView => peerCertificateView ?? (peerCertificateView = new AttachableBehavior<UserControl>());
 
@@ -100,22 +100,22 @@ public class PeerCertificateViewModel : BindableBase, INavigationAware
             bool isValidServer = screen.Server.ServerPreference.IsValidCertificate;
             if (isValidServer)
             {
-                certErrorCode = PeerCertificateErrorCode.CertChainUntrusted;
+                certErrorCode = PeerCertificateErrorCode.ServerCertError;
             }
             else
             {
-                certErrorCode = PeerCertificateErrorCode.ThumbprintNotAccepted;
+                certErrorCode = PeerCertificateErrorCode.WarnButProceed;
             }
         }
-        else if (peerCertificatesErrorCode == PeerCertificateErrorCode.Forbidden)
+        else if (peerCertificatesErrorCode == PeerCertificateErrorCode.ServerCertMismatch)
         {
-            certErrorCode = PeerCertificateErrorCode.Forbidden;
+            certErrorCode = PeerCertificateErrorCode.ServerCertMismatch;
         }
         else
         {
             // Any other code, including store-access failure, maps to Success, so the error text
             // for store failure never shows from this path.
-            certErrorCode = PeerCertificateErrorCode.Success;
+            certErrorCode = PeerCertificateErrorCode.None;
         }
 
         // These properties are computed from screen and certErrorCode, so they must be raised by

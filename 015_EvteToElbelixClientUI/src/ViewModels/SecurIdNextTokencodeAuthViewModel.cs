@@ -23,7 +23,7 @@ public class SecurIdNextTokencodeAuthViewModel : BindableBase, INavigationAware
 
     public bool IsHideServerInfo => screen?.Server?.IsHideServerInfo == true;
 
-    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Unknwon;
+    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
     public SecureString NextToken
     {

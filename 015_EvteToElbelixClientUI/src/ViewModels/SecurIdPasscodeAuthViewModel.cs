@@ -36,7 +36,7 @@ public class SecurIdPasscodeAuthViewModel : BindableBase, INavigationAware
 
     public bool IsHideServerInfo => screen?.Server?.IsHideServerInfo == true;
 
-    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Unknwon;
+    public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
     public string Error
     {

@@ -90,7 +90,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                     return screen.Server.ServerTrustState;
                 }
                 // With no screen yet, the view shows the trusted state instead of a warning.
-                return CertificateState.CaTrusted;
+                return CertificateState.Trusted;
             }
         }
 

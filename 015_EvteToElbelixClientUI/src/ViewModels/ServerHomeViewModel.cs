@@ -17,7 +17,6 @@ using EvteTo.Elbelix.Client.Controls.Extensions;
 using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.Extensions;
 using EvteTo.Elbelix.Client.UI.Contracts;
-using EvteTo.Elbelix.Client.UI.Extensions;
 using EvteTo.Elbelix.Client.UI.Properties;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
@@ -219,7 +218,7 @@ public class ServerHomeViewModel : BindableBase, INavigationAware
                     eventAggregator.GetEvent<EntitlementFolderUpdateEvent>()?.Publish(
                         new EntitlementFolderUpdateEventArgs
                         {
-                            ActionType = EntitlementFolderActions.Deleted
+                            ActionType = EntitlementFolderActions.DeleteFolder
                         });
                     // After a delete the view falls back to "All" both here and in the Deleted
                     // event handler, which also selects the first home item.
@@ -359,7 +358,7 @@ public class ServerHomeViewModel : BindableBase, INavigationAware
     // Top menu: Settings
     private void Settings()
     {
-        serverSettingsViewService.NavigateToPage(server, SettingType.UserBased, null);
+        serverSettingsViewService.NavigateToPage(server, SettingType.General, null);
     }
 
     public DelegateCommand TitanLogoutCommand => titanLogoutCommand ??= new DelegateCommand(TitanLogout);
@@ -420,16 +419,16 @@ public class ServerHomeViewModel : BindableBase, INavigationAware
         {
             switch (args.ActionType)
             {
-                case EntitlementFolderActions.Created:
+                case EntitlementFolderActions.AddFolder:
                     OnAddEntitlementFolderEvent(args.EntitlementFolderName);
                     break;
-                case EntitlementFolderActions.Deleted:
+                case EntitlementFolderActions.DeleteFolder:
                     OnDeleteEntitlementFolderEvent();
                     break;
-                case EntitlementFolderActions.Canceled:
+                case EntitlementFolderActions.CancelFolder:
                     OnCancelEntitlementFolderEvent(args.EntitlementFolderName);
                     break;
-                case EntitlementFolderActions.Edited:
+                case EntitlementFolderActions.EditFolder:
                     OnEditEntitlementFolderEvent();
                     break;
             }

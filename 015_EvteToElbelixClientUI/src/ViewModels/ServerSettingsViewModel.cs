@@ -186,7 +186,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
 
             if (!string.IsNullOrEmpty(server.SignedInUPN))
             {
-                items.Add(CreateItem(Resources.General_Text, "General", "GeneralSettingView", SettingType.GENERAL));
+                items.Add(CreateItem(Resources.General_Text, "General", "GeneralSettingView", SettingType.General));
             }
 
             // The storage page is hidden only when both sharing and SDR are explicitly disabled by
@@ -201,7 +201,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             {
                 // With sharing disabled but SDR allowed, the page stays and shows the drive icon
                 // instead of the share icon.
-                items.Add(CreateItem(Resources.StorageDrive_Text, groupPolicies.DisableSharing ?? false ? "DriveIcon" : "ShareIcon", "StorageSharingSettingView", SettingType.STORAGE));
+                items.Add(CreateItem(Resources.StorageDrive_Text, groupPolicies.DisableSharing ?? false ? "DriveIcon" : "ShareIcon", "StorageSharingSettingView", SettingType.DriveSharing));
             }
 
             if (groupPolicies.UsbRedirInstalled ?? false)
@@ -209,30 +209,30 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 items.Add(CreateItem(Resources.USBDevices_Text, "UsbIcon", "UsbRedirectionSettingView", SettingType.USB));
             }
 
-            items.Add(CreateItem(Resources.Blast_Text, "BlastIcon", "BlastSettingView", SettingType.BLAST));
+            items.Add(CreateItem(Resources.Blast_Text, "BlastIcon", "BlastSettingView", SettingType.Blast));
 
-            items.Add(CreateItem(Resources.Rtav_Title, "VideoCameraIcon", "RtavSettingView", SettingType.RTAV));
+            items.Add(CreateItem(Resources.Rtav_Title, "VideoCameraIcon", "RtavSettingView", SettingType.Rtav));
 
             if (!(groupPolicies.DisableVIP ?? false))
             {
-                items.Add(CreateItem(Resources.Printer_Title, "PrintersIcon", "VIPSettingView", SettingType.PRINT));
+                items.Add(CreateItem(Resources.Printer_Title, "PrintersIcon", "VIPSettingView", SettingType.VIP));
             }
 
             if (server.GetEntitlements().Any((item) => item.IsApplication))
             {
-                items.Add(CreateItem(Resources.ApplicationSetting_Text, "AppsIcon", "ApplicationSettingView", SettingType.APPLICATION));
+                items.Add(CreateItem(Resources.ApplicationSetting_Text, "AppsIcon", "ApplicationSettingView", SettingType.Application));
             }
 
             if (server.GetEntitlements().Any(e => e.CanMultiLaunch))
             {
-                items.Add(CreateItem(Resources.MultiLaunch_Text, "MultiLaunchIcon", "MultiLaunchSettingView", SettingType.MULTILAUNCH));
+                items.Add(CreateItem(Resources.MultiLaunch_Text, "MultiLaunchIcon", "MultiLaunchSettingView", SettingType.MultiLaunch));
             }
 
-            items.Add(CreateItem(Resources.Shortcuts_Text, "ForwardIcon", "ShortcutsSettingView", SettingType.CLIENTSHORTCUT));
+            items.Add(CreateItem(Resources.Shortcuts_Text, "ForwardIcon", "ShortcutsSettingView", SettingType.Shortcuts));
 
-            items.Add(CreateItem(Resources.Geolocation_Title, "LocationIcon", "GeolocationSharingSettingView", SettingType.GEOLOCATION));
+            items.Add(CreateItem(Resources.Geolocation_Title, "LocationIcon", "GeolocationSharingSettingView", SettingType.GeoSharing));
 
-            items.Add(CreateItem(Resources.CallsSharing_Title, "PhoneIcon", "CallsSharingSettingView", SettingType.CALLSSHARING));
+            items.Add(CreateItem(Resources.CallsSharing_Title, "PhoneIcon", "CallsSharingSettingView", SettingType.CallsSharing));
 
             foreach (var item in server.GetEntitlements())
             {
@@ -243,8 +243,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                     // In Ws1 mode a desktop without a live session gets no page.
                     if (!(server.IsWs1Mode && server.LookupSession(item.Id) == null))
                     {
-                        var icon = item.Source == EntitlementSource.Cpa ? "W365Icon" : "DesktopIcon";
-                        items.Add(CreateItem(item.Name, icon, "DesktopSettingView", SettingType.DESKTOP, item.Id, item));
+                        var icon = item.Source == EntitlementSource.W365 ? "W365Icon" : "DesktopIcon";
+                        items.Add(CreateItem(item.Name, icon, "DesktopSettingView", SettingType.Desktop, item.Id, item));
                     }
                 }
             }

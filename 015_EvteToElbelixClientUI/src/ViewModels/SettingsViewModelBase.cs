@@ -81,7 +81,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 }
 
                 // Reached only when nothing was navigated, including when the selection is null.
-                logger.Trace("No region or view specified for {category}", selectedItem?.Category);
+                logger.For().Trace("No region or view specified for {category}", selectedItem?.Category);
             }
         }
 

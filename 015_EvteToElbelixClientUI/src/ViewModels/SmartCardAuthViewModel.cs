@@ -173,7 +173,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                     return screen.Server.ServerTrustState;
                 }
 
-                return CertificateState.CertStateNoTrust;
+                return CertificateState.Untrusted;
             }
         }
 

@@ -21,7 +21,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels;
 public class WindowsPasswordAuthViewModel : BindableBase, INavigationAware
 {
    public Uri ServerUrl => screen?.Server.Uri;
-   public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.None;
+   public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
    public string Error
    {

@@ -59,7 +59,7 @@ public class WindowsPasswordChangeAuthViewModel : BindableBase, INavigationAware
 
    public Uri ServerUrl => screen?.Server.Uri;
    public bool IsHideServerInfo => screen?.Server?.IsHideServerInfo == true;
-   public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.None;
+   public CertificateState ServerTrustState => screen?.Server.ServerTrustState ?? CertificateState.Trusted;
 
    public string Username
    {

@@ -67,7 +67,7 @@ namespace EvteTo.Elbelix.Client.UI.Views {
                 Width = 64,
                 Height = 64,
                 Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Assets/viewclient.png")),
-                ElbelixtalAlignment = ElbelixtalAlignment.Center,
+                HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center,
                 Margin = new Thickness(0, 0, 0, 64)
             };

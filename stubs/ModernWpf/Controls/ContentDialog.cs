@@ -83,6 +83,15 @@ namespace ModernWpf.Controls
         public static readonly DependencyProperty CloseButtonTextProperty = DependencyProperty.Register(
             nameof(CloseButtonText), typeof(string), typeof(ContentDialog), new PropertyMetadata(null, OnButtonPropertyChanged));
 
+        public static readonly DependencyProperty PrimaryButtonCommandProperty = DependencyProperty.Register(
+            nameof(PrimaryButtonCommand), typeof(ICommand), typeof(ContentDialog));
+
+        public static readonly DependencyProperty SecondaryButtonCommandProperty = DependencyProperty.Register(
+            nameof(SecondaryButtonCommand), typeof(ICommand), typeof(ContentDialog));
+
+        public static readonly DependencyProperty CloseButtonCommandProperty = DependencyProperty.Register(
+            nameof(CloseButtonCommand), typeof(ICommand), typeof(ContentDialog));
+
         public static readonly DependencyProperty DefaultButtonProperty = DependencyProperty.Register(
             nameof(DefaultButton), typeof(ContentDialogButton), typeof(ContentDialog),
             new PropertyMetadata(ContentDialogButton.None, OnButtonPropertyChanged));
@@ -133,6 +142,25 @@ namespace ModernWpf.Controls
         {
             get => (string)GetValue(CloseButtonTextProperty);
             set => SetValue(CloseButtonTextProperty, value);
+        }
+
+        /// <summary>Runs when the primary button is clicked, before the dialog closes.</summary>
+        public ICommand PrimaryButtonCommand
+        {
+            get => (ICommand)GetValue(PrimaryButtonCommandProperty);
+            set => SetValue(PrimaryButtonCommandProperty, value);
+        }
+
+        public ICommand SecondaryButtonCommand
+        {
+            get => (ICommand)GetValue(SecondaryButtonCommandProperty);
+            set => SetValue(SecondaryButtonCommandProperty, value);
+        }
+
+        public ICommand CloseButtonCommand
+        {
+            get => (ICommand)GetValue(CloseButtonCommandProperty);
+            set => SetValue(CloseButtonCommandProperty, value);
         }
 
         public ContentDialogButton DefaultButton
@@ -259,11 +287,20 @@ namespace ModernWpf.Controls
             button.IsDefault = DefaultButton == kind;
         }
 
-        private void OnPrimaryButtonClick(object sender, RoutedEventArgs e) => TryClose(ContentDialogResult.Primary);
+        private void OnPrimaryButtonClick(object sender, RoutedEventArgs e) => Click(PrimaryButtonCommand, ContentDialogResult.Primary);
 
-        private void OnSecondaryButtonClick(object sender, RoutedEventArgs e) => TryClose(ContentDialogResult.Secondary);
+        private void OnSecondaryButtonClick(object sender, RoutedEventArgs e) => Click(SecondaryButtonCommand, ContentDialogResult.Secondary);
 
-        private void OnCloseButtonClick(object sender, RoutedEventArgs e) => TryClose(ContentDialogResult.None);
+        private void OnCloseButtonClick(object sender, RoutedEventArgs e) => Click(CloseButtonCommand, ContentDialogResult.None);
+
+        private void Click(ICommand command, ContentDialogResult result)
+        {
+            if (command?.CanExecute(null) == true)
+            {
+                command.Execute(null);
+            }
+            TryClose(result);
+        }
 
         /// <summary>A user-initiated close: a Closing handler may cancel it.</summary>
         private void TryClose(ContentDialogResult result)

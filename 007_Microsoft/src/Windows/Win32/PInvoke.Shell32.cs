@@ -28,6 +28,22 @@ public static unsafe partial class PInvoke
     [DllImport("Shell32", ExactSpelling = true)]
     public static extern nuint SHAppBarMessage(uint dwMessage, APPBARDATA* pData);
 
+    /// <summary>
+    /// With SHGFI_SYSICONINDEX the result is the system image list and psfi->iIcon the index of the
+    /// path's icon in it; zero on failure.
+    /// </summary>
+    [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
+    [DllImport("Shell32", EntryPoint = "SHGetFileInfoW", ExactSpelling = true, CharSet = CharSet.Unicode)]
+    public static extern nuint SHGetFileInfo(char* pszPath, Storage.FileSystem.FILE_FLAGS_AND_ATTRIBUTES dwFileAttributes, [Optional] SHFILEINFOW* psfi, uint cbFileInfo, SHGFI_FLAGS uFlags);
+
+    /// <summary>
+    /// iImageList is one of the SHIL_* sizes (SHIL_JUMBO = 4 is 256x256); riid is usually that of
+    /// IImageList. The caller releases the returned interface.
+    /// </summary>
+    [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
+    [DllImport("Shell32", ExactSpelling = true)]
+    public static extern HRESULT SHGetImageList(int iImageList, Guid* riid, void** ppvObj);
+
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [DllImport("Shell32", EntryPoint = "Shell_NotifyIconW", ExactSpelling = true, CharSet = CharSet.Unicode)]
     public static extern BOOL Shell_NotifyIcon(NOTIFY_ICON_MESSAGE dwMessage, NOTIFYICONDATAW* lpData);
@@ -66,6 +82,24 @@ public static unsafe partial class PInvoke
         fixed (APPBARDATA* pDataLocal = &pData)
         {
             return SHAppBarMessage(dwMessage, pDataLocal);
+        }
+    }
+
+    public static nuint SHGetFileInfo(string pszPath, Storage.FileSystem.FILE_FLAGS_AND_ATTRIBUTES dwFileAttributes, ref SHFILEINFOW psfi, uint cbFileInfo, SHGFI_FLAGS uFlags)
+    {
+        fixed (SHFILEINFOW* psfiLocal = &psfi)
+        fixed (char* pszPathLocal = pszPath)
+        {
+            return SHGetFileInfo(pszPathLocal, dwFileAttributes, psfiLocal, cbFileInfo, uFlags);
+        }
+    }
+
+    public static HRESULT SHGetImageList(int iImageList, in Guid riid, out void* ppvObj)
+    {
+        fixed (void** ppvObjLocal = &ppvObj)
+        fixed (Guid* riidLocal = &riid)
+        {
+            return SHGetImageList(iImageList, riidLocal, ppvObjLocal);
         }
     }
 

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
 using Windows.Win32.Graphics.Gdi;
 using Windows.Win32.UI.HiDpi;
+using Windows.Win32.UI.Input.KeyboardAndMouse;
 using Windows.Win32.UI.WindowsAndMessaging;
 
 namespace Windows.Win32;
@@ -75,6 +76,10 @@ public static unsafe partial class PInvoke
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [DllImport("User32", ExactSpelling = true)]
     public static extern HDC GetDC(HWND hWnd);
+
+    [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
+    [DllImport("User32", ExactSpelling = true)]
+    public static extern HWND GetDesktopWindow();
 
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [DllImport("User32", ExactSpelling = true)]
@@ -159,6 +164,10 @@ public static unsafe partial class PInvoke
     public static extern BOOL RedrawWindow(HWND hWnd, [Optional] RECT* lprcUpdate, HRGN hrgnUpdate, REDRAW_WINDOW_FLAGS flags);
 
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
+    [DllImport("User32", ExactSpelling = true, SetLastError = true)]
+    public static extern BOOL RegisterHotKey([Optional] HWND hWnd, int id, HOT_KEY_MODIFIERS fsModifiers, uint vk);
+
+    [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [DllImport("User32", ExactSpelling = true)]
     public static extern int ReleaseDC(HWND hWnd, HDC hDC);
 
@@ -204,6 +213,10 @@ public static unsafe partial class PInvoke
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [DllImport("User32", ExactSpelling = true)]
     public static extern void SwitchToThisWindow(HWND hwnd, BOOL fUnknown);
+
+    [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
+    [DllImport("User32", ExactSpelling = true, SetLastError = true)]
+    public static extern BOOL UnregisterHotKey([Optional] HWND hWnd, int id);
 
     public static BOOL GetMonitorInfo(HMONITOR hMonitor, ref MONITORINFO lpmi)
     {

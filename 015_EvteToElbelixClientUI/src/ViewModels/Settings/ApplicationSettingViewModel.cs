@@ -143,10 +143,10 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
                 var preferredProtocol = Server.ParametricPreference?.AppProtocol ??
                                         ServerPreference.AppPreferredProtocol ??
                                         Server.GlobalPreferredProtocol;
-                // Win32 is not returned from the parametric preference; the lookup falls back to
+                // Unknown is not returned from the parametric preference; the lookup falls back to
                 // the stored preferences without it. If those are also unset, the enum default is
                 // returned.
-                if (preferredProtocol == RemoteProtocol.Win32)
+                if (preferredProtocol == RemoteProtocol.Unknown)
                 {
                     preferredProtocol = ServerPreference.AppPreferredProtocol ?? Server.GlobalPreferredProtocol;
                 }
@@ -198,7 +198,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         public ApplicationReconnectBehavior AppReconnectBehavior
         {
             // The effective value is computed from the preference together with policy.
-            get => preference.CalculateAppReconnectBehavior(groupPolicies);
+            get => preference.CalculateAppReconnectBehavior(groupPolicies, Server.ParametricPreference);
             set
             {
                 // While policy locks the behaviour, user changes are silently dropped.

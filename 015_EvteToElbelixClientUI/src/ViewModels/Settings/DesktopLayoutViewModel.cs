@@ -26,7 +26,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         public DesktopLayout DesktopLayout => desktopLayout;
 
         /// <summary>
-        /// Width and height only affect the display text when the layout is Custom.
+        /// Width and height only affect the display text of a Windowed layout with a custom size.
         /// </summary>
         public int CustomWidth
         {
@@ -44,7 +44,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         {
             // The localized format receives width then height, for example 1920 and 1080 for a
             // 1920 by 1080 entry.
-            return desktopLayout == DesktopLayout.Custom
+            return desktopLayout == DesktopLayout.Windowed && CustomWidth > 0
                 ? string.Format(localizer["Resolution.Format"], CustomWidth, CustomHeight)
                 : localizer.GetDisplayName(desktopLayout);
         }

@@ -90,9 +90,9 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         public bool DesktopLayoutEnabled => !groupPolicies.DesktopLayout.HasValue;
 
         [NavigatedToSupportedAttribute]
-        public bool IsCustomRemoteSettingsVisible => SelectedDesktopLayout != entitlementService.FullDesktopLayouts.First() && SelectedProtocol.Protocol != RemoteProtocol.Rdp;
+        public bool IsCustomRemoteSettingsVisible => SelectedDesktopLayout != entitlementService.FullDesktopLayouts.First() && SelectedProtocol.Protocol != RemoteProtocol.RDP;
         [NavigatedToSupportedAttribute]
-        public bool IsSelectiveMonitorVisible => SelectedProtocol.Protocol != RemoteProtocol.Rdp && DesktopPreference.DesktopLayout <= 0 && monitorService.AllMonitors.Length > 1;
+        public bool IsSelectiveMonitorVisible => SelectedProtocol.Protocol != RemoteProtocol.RDP && DesktopPreference.DesktopLayout <= 0 && monitorService.AllMonitors.Length > 1;
 
         [NavigatedToSupportedAttribute]
         public string MonitorSelectionErrorMessage 
@@ -211,12 +211,12 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         }
 
         [NavigatedToSupportedAttribute]
-        public bool IsLocalIMEVisible => SelectedProtocol.Protocol != RemoteProtocol.Rdp;
+        public bool IsLocalIMEVisible => SelectedProtocol.Protocol != RemoteProtocol.RDP;
 
         public bool IsAllowDisplayScalingEnabled => !groupPolicies.AllowDisplayScaling.HasValue;
 
         [NavigatedToSupportedAttribute]
-        public bool IsAllowDisplayScalingVisiable => SelectedProtocol.Protocol != RemoteProtocol.Rdp
+        public bool IsAllowDisplayScalingVisiable => SelectedProtocol.Protocol != RemoteProtocol.RDP
                                                      && (SelectedDesktopLayout.DesktopLayout == DesktopLayout.Fullscreen
                                                          || Resolution.Width == 0);
 
@@ -225,18 +225,18 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         {
             // Sync counts as on only when all three lock keys are set; any partial mode reads as
             // off. A policy value overrides the preference.
-            get => groupPolicies.AutoSyncToggleKeys ?? (DesktopPreference.AutoSyncToggleKeysMode == (int)ToggleKey.ToggleNumLock +
-                                                                                                    (int)ToggleKey.ToggleScrollLock +
-                                                                                                    (int)ToggleKey.ToggleCapsLock);
+            get => groupPolicies.AutoSyncToggleKeys ?? (DesktopPreference.AutoSyncToggleKeysMode == (int)ToggleKey.NumLock +
+                                                                                                    (int)ToggleKey.ScrollLock +
+                                                                                                    (int)ToggleKey.CapsLock);
             set
             {
                 // When a policy fixes the value, writes are ignored and nothing reaches the
                 // preference or the session.
                 if (IsAutoSyncToggleKeysEnabled)
                 {
-                    var newValue = value ? ToggleKey.ToggleNumLock | 
-                                           ToggleKey.ToggleScrollLock | 
-                                           ToggleKey.ToggleCapsLock : ToggleKey.SyncNone;
+                    var newValue = value ? ToggleKey.NumLock | 
+                                           ToggleKey.ScrollLock | 
+                                           ToggleKey.CapsLock : ToggleKey.None;
                     DesktopPreference.AutoSyncToggleKeysMode = (int)newValue;
                     ISession session = Server?.LookupSession(Entitlement.Id);
                     if (session != null)
@@ -254,7 +254,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         {
             get
             {
-                if (SelectedProtocol.Protocol == RemoteProtocol.Rdp)
+                if (SelectedProtocol.Protocol == RemoteProtocol.RDP)
                 {
                     return false;
                 }
@@ -269,7 +269,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         }
 
         [NavigatedToSupportedAttribute]
-        public bool IsSyncToggleKeyVisible => SelectedProtocol.Protocol != RemoteProtocol.Rdp;
+        public bool IsSyncToggleKeyVisible => SelectedProtocol.Protocol != RemoteProtocol.RDP;
 
         public bool IsAutoSyncToggleKeysEnabled => groupPolicies.AutoSyncToggleKeys == null;
 
@@ -278,7 +278,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         {
             get
             {
-                if (SelectedProtocol.Protocol == RemoteProtocol.Rdp)
+                if (SelectedProtocol.Protocol == RemoteProtocol.RDP)
                 {
                     return false;
                 }
@@ -481,8 +481,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             {
                 // The page is reused only for the same server and the same entitlement id; a page
                 // that has no entitlement yet accepts any navigation.
-                return Server == navigationContext.Parameters[nameof(Server)] 
-                && Entitlement.Id == (navigationContext.Parameters["Data"] as IEntitlement)?.Id;
+                return Server == navigationContext.Parameters.GetValue<IServer>(nameof(Server)) 
+                && Entitlement.Id == navigationContext.Parameters.GetValue<IEntitlement>("Data")?.Id;
             }
 
             return true;

@@ -9,7 +9,6 @@ using EvteTo.Elbelix.Client.Contracts.Preferences;
 using EvteTo.Elbelix.Client.Controls.Extensions;
 using EvteTo.Elbelix.Client.Controls.Mvvm;
 using EvteTo.Elbelix.Client.Models;
-using EvteTo.Elbelix.Client.UI.Extensions;
 using EvteTo.Elbelix.Client.UI.Properties;
 
 using AudioOutDeviceSelectOption = EvteTo.Elbelix.Client.Contracts.AudioOutDeviceSelectOption;
@@ -322,7 +321,7 @@ public class RtavSettingViewModel : ServerSettingViewModelBase
                     IList<IAudioOutDeviceInfo> selectedDevices = new List<IAudioOutDeviceInfo>();
                     selectedDevices.Add(value);
                     audioOutService.PreferredDeviceList = selectedDevices;
-                    audioOutService.DeviceSelectOption = AudioOutDeviceSelectOption.Select;
+                    audioOutService.DeviceSelectOption = AudioOutDeviceSelectOption.Custom;
                 }
             }
         }

@@ -46,9 +46,9 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
 
         public CertificateVerifyMode CertificateVerification
         {
-            // Under FIPS mode the mode reads as Never; otherwise policy wins over the stored
+            // Under FIPS mode the mode reads as Insecure; otherwise policy wins over the stored
             // preference.
-            get => !IsCertCheckModeVisible ? CertificateVerifyMode.Never : groupPolicies.CertificateVerification ?? preference.CertificateVerification;
+            get => !IsCertCheckModeVisible ? CertificateVerifyMode.Insecure : groupPolicies.CertificateVerification ?? preference.CertificateVerification;
             set
             {
                 // Ignored when policy fixes the mode; the protocol mode's availability depends on
@@ -71,14 +71,14 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         public bool IsFIPSMode => groupPolicies.EnableFIPSMode == true;
 
         /// <summary>
-        /// Locked when verification is FullSecurity or when policy sets either the protocol mode or
+        /// Locked when verification is Valid or when policy sets either the protocol mode or
         /// the SSL proxy option.
         /// </summary>
-        public bool ProtocolCertModeChangeAllowed => CertificateVerification != CertificateVerifyMode.FullSecurity && !groupPolicies.ProtocolCertCheckMode.HasValue && !groupPolicies.AllowSSLProxy.HasValue;
+        public bool ProtocolCertModeChangeAllowed => CertificateVerification != CertificateVerifyMode.Valid && !groupPolicies.ProtocolCertCheckMode.HasValue && !groupPolicies.AllowSSLProxy.HasValue;
 
         public ProtocolConnectionCertCheckMode ProtocolCertCheckMode
         {
-            get => preference.GetProtocolCertMode(groupPolicies);
+            get => RemoteProtocolExtensions.GetProtocolCertMode(preference, groupPolicies);
             set
             {
                 if (ProtocolCertModeChangeAllowed)
@@ -97,7 +97,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
 
         public bool IsKeyloggerBlockingVisible
         {
-            get => keyloggerBlockingState != KeyloggerBlockingState.CannotUse;
+            get => keyloggerBlockingState != KeyloggerBlockingState.Unsupported;
         }
 
         /// <summary>
@@ -105,8 +105,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         /// </summary>
         public bool IsKeyloggerBlockingSwitchOn
         {
-            get => keyloggerBlockingState == KeyloggerBlockingState.TurnedOnByWsh
-                   || keyloggerBlockingState == KeyloggerBlockingState.TurningOnByWsh
+            get => keyloggerBlockingState == KeyloggerBlockingState.On
+                   || keyloggerBlockingState == KeyloggerBlockingState.TurningOn
                    || keyloggerBlockingState == KeyloggerBlockingState.Error;
 
             set
@@ -128,26 +128,26 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         /// </summary>
         public bool IsKeyloggerBlockingSwitchEnabled
         {
-            get => keyloggerBlockingState == KeyloggerBlockingState.TurnedOnByWsh
-                   || keyloggerBlockingState == KeyloggerBlockingState.TurnedOffByWsh
+            get => keyloggerBlockingState == KeyloggerBlockingState.On
+                   || keyloggerBlockingState == KeyloggerBlockingState.Off
                    || keyloggerBlockingState == KeyloggerBlockingState.Error;
         }
 
         public bool IsKeyloggerBlockingProgressBarVisible
         {
-            get => keyloggerBlockingState == KeyloggerBlockingState.TurningOnByWsh
-                   || keyloggerBlockingState == KeyloggerBlockingState.TurningOffByWsh;
+            get => keyloggerBlockingState == KeyloggerBlockingState.TurningOn
+                   || keyloggerBlockingState == KeyloggerBlockingState.TurningOff;
         }
 
         public bool IsKeyloggerBlockingRestartRequired
         {
             get => keyloggerBlockingState == KeyloggerBlockingState.Error
-                   || keyloggerBlockingState == KeyloggerBlockingState.TurnedOnByOther;
+                   || keyloggerBlockingState == KeyloggerBlockingState.OnButSelfProtectUnsupported;
         }
 
         public bool IsKeyloggerBlockingError
         {
-            get => keyloggerBlockingState == KeyloggerBlockingState.Unknown;
+            get => keyloggerBlockingState == KeyloggerBlockingState.IncorrectOnState;
         }
 
         /// <summary>
@@ -178,11 +178,11 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             this.clientService = clientService;
             this.keyloggerBlockingService = keyloggerBlockingService;
 
-            // With FIPS enabled in the client, the stored verification mode is forced to Never at
+            // With FIPS enabled in the client, the stored verification mode is forced to Insecure at
             // construction.
             if (clientService.EnableFIPSMode)
             {
-                this.preference.CertificateVerification = CertificateVerifyMode.Never;
+                this.preference.CertificateVerification = CertificateVerifyMode.Insecure;
             }
 
             this.keyloggerBlockingState = keyloggerBlockingService.State;

@@ -20,7 +20,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             {
                 // While drives are still loading and none have arrived yet, show the not-available
                 // text rather than a loading state that may never resolve into a list.
-                if (session.StorageDriveSessionState == StorageDriveSessionState.LoadingDrives && !storageDrives.Any())
+                if (session.StorageDriveSessionState == StorageDriveSessionState.Initializing && !storageDrives.Any())
                 {
                     return (string) localizer["StorageDriveSessionState.NotAvailable"];
                 }

@@ -46,9 +46,9 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
 
                 RaisePropertyChanged();
 
-                // With USB redirection disabled by policy, only the session-level flag and
-                // preference change; device views stay untouched.
-                if (old != value && !groupPolicies.IsFeatureDisabled(Contracts.Features.UsbRedirection))
+                // With the per-device auto-connect list disabled by policy, only the session-level
+                // flag and preference change; device views stay untouched.
+                if (old != value && !groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList))
                 {
                     foreach (var usbDeviceView in UsbDevices)
                     {
@@ -107,8 +107,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
                 RaisePropertyChanged();
 
                 // Same rule as the startup switch: devices follow only on a real change and when
-                // redirection is not disabled.
-                if (old != value && !groupPolicies.IsFeatureDisabled(Contracts.Features.UsbRedirection))
+                // the per-device list is not disabled.
+                if (old != value && !groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList))
                 {
                     foreach (var usbDeviceView in UsbDevices)
                     {
@@ -133,7 +133,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             get
             {
                 // The UWP SDK should return NotAvailable. Special case just for safety purpose.
-                if (session.UsbSessionState == UsbSessionState.LoadingDevices && !UsbDevices.Any())
+                if (session.UsbSessionState == UsbSessionState.Initializing && !UsbDevices.Any())
                 {
                     return (string) localizer["UsbSessionState.NoDevices"];
                 }

@@ -8,6 +8,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
     using EvteTo.Elbelix.Client.Contracts;
     using EvteTo.Elbelix.Client.Extensions;
     using EvteTo.Elbelix.Client.UI.Contracts;
+    using Contracts = EvteTo.Elbelix.Client.Contracts;
 
     public class UsbDeviceViewModel : BindableBase, IUsbDeviceView
     {
@@ -39,7 +40,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             private set => SetProperty(ref autoConnectDesc, value);
         }
 
-        public bool ShouldHideDesc => groupPolicies.IsFeatureDisabled(Features.AutoConnectUsbDevice)
+        public bool ShouldHideDesc => groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList)
             || (!AutoConnectUsbOnStartup && !AutoConnectUsbOnInsert);
 
         public bool AutoConnectUsbOnStartup
@@ -139,7 +140,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
 
         public bool AutoConnectUsbOnInsertEnabled => !groupPolicies.AutoConnectUsbOnInsert.HasValue;
 
-        public bool ShouldHideSettingButton => groupPolicies.IsFeatureDisabled(Features.AutoConnectUsbDevice)
+        public bool ShouldHideSettingButton => groupPolicies.IsFeatureDisabled(Features.UsbAutoConnectCustomList)
             || (!AutoConnectUsbOnStartupEnabled && !AutoConnectUsbOnInsertEnabled);
 
         public bool IsConnected

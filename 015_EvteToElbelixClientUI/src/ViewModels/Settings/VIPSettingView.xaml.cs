@@ -35,7 +35,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
                 printerList.Clear();
                 foreach (IPrinterDeviceInfo item in printerService.PrinterList)
                 {
-                    item.IsEnabled = option == PrinterRedirectionOption.FilteredLocalPrinter;
+                    item.IsEnabled = option == PrinterRedirectionOption.OnlySelectedPrinters;
                     printerList.Add(item);
                 }
 
@@ -45,7 +45,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
 
         void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (option != PrinterRedirectionOption.FilteredLocalPrinter)
+            if (option != PrinterRedirectionOption.OnlySelectedPrinters)
             {
                 return;
             }

@@ -1,3 +1,5 @@
+using System.Windows;
+using ModernWpf.Controls;
 using EvteTo.Elbelix.Client.UI.ViewModels;
 
 namespace EvteTo.Elbelix.Client.UI.Views.Settings;

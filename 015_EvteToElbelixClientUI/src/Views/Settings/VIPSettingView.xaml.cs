@@ -1,3 +1,5 @@
+using System.Windows.Controls;
+
 namespace EvteTo.Elbelix.Client.UI.Views.Settings;
 
 public partial class VIPSettingView : UserControl

@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using Microsoft.Extensions.Localization;
+using Microsoft.Win32;
+using Prism.Events;
+using Prism.Ioc;
+using Prism.Regions;
+using Prism.Services.Dialogs;
+using Prism.Unity;
+using Unity;
+using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Infra.Services;
+using EvteTo.Elbelix.Client.Preferences;
+using EvteTo.Elbelix.Client.Preferences.Factories;
+using EvteTo.Elbelix.Client.UI;
+using EvteTo.Elbelix.Client.UI.Config;
+using EvteTo.Elbelix.Client.UI.Contracts;
+using Xunit;
+
+namespace EvteTo.Elbelix.Client.Tests
+{
+    /// <summary>
+    /// The client application (015) without its window: MainApplication's constructor makes the
+    /// main window, which can't exist on Linux, so the host fills its fields as the constructor
+    /// does (with a fake registry) and calls its own start-up steps.
+    /// </summary>
+    public class UITests : IDisposable
+    {
+        private const string Client = @"software\Policies\EvteTo, Inc.\EvteTo VDM\Client";
+
+        private readonly string dir = Directory.CreateTempSubdirectory("ui-tests").FullName;
+        private readonly FakeRegistry registry = new FakeRegistry();
+        private readonly QueuedContext uiContext = new QueuedContext();
+
+        static UITests()
+        {
+            // As in PreferenceTests: named semaphores are Windows-only.
+            PreferenceFile.CreateAccessLock = name => new Semaphore(1, 1);
+        }
+
+        public UITests()
+        {
+            registry.Set(RegistryHive.LocalMachine, @"software\Policies\EvteTo, Inc.\EvteTo VDM\Log", "LogFileDirectory", dir);
+        }
+
+        public void Dispose() => Directory.Delete(dir, true);
+
+        /// <summary>A UI thread whose posted work waits in a list.</summary>
+        private class QueuedContext : SynchronizationContext
+        {
+            public List<SendOrPostCallback> Posted { get; } = new();
+
+            public override void Post(SendOrPostCallback d, object state) => Posted.Add(d);
+        }
+
+        private static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+
+        private static object Call(object target, string method, params object[] args) =>
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+
+        private static void SetProperty(object target, string property, object value) =>
+            target.GetType().GetProperty(property).SetValue(target, value);
+
+        /// <summary>
+        /// A MainApplication as its constructor leaves it, with a container as PrismApplication
+        /// makes it; the application resources are marked loaded (they merge into a WPF
+        /// Application, which can't exist here).
+        /// </summary>
+        private MainApplication NewApplication()
+        {
+            var app = (MainApplication)RuntimeHelpers.GetUninitializedObject(typeof(MainApplication));
+            var fileService = new FileService();
+            var systemEnvironment = new SystemEnvironment();
+            var factory = new GroupPolicyFactory(registry);
+            var logConfig = new LogConfig(factory, fileService, systemEnvironment);
+            Set(app, "regService", registry);
+            Set(app, "fileService", fileService);
+            Set(app, "systemEnvironment", systemEnvironment);
+            Set(app, "groupPolicyFactory", factory);
+            Set(app, "policies", new GroupPolicies(factory));
+            Set(app, "logConfig", logConfig);
+            Set(app, "logger", logConfig.CreateLogger(nameof(MainApplication)));
+            Set(app, "appDataDir", dir);
+            Set(app, "uiSyncContext", uiContext);
+            var resources = RuntimeHelpers.GetUninitializedObject(typeof(MainApplication).Assembly.GetType("EvteTo.Elbelix.Client.UI.ApplicationResources"));
+            Set(resources, "initialized", true);
+            Set(app, "appResources", resources);
+
+            var container = new UnityContainerExtension(new UnityContainer());
+            ContainerLocator.SetContainerExtension(container);
+            container.RegisterInstance<IContainerExtension>(container);
+            container.RegisterInstance<IContainerProvider>(container);
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterSingleton<IRegionManager, RegionManager>();
+            container.RegisterSingleton<IDialogService, DialogService>();
+            Set(app, "container", container);
+            return app;
+        }
+
+        private static Type ApplicationService(MainApplication app) =>
+            app.Container.GetContainer().Registrations.Last(r => r.RegisteredType == typeof(IApplicationService)).MappedToType;
+
+        [Fact]
+        public void ApplicationMode_AppManagementThenKioskThenNonInteractiveThenNormal()
+        {
+            var app = NewApplication();
+            Call(app, "RegisterTypes");
+            var modes = new List<string>();
+            foreach (var flag in new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive", null })
+            {
+                // each flag is set on top of the ones after it, so the first one set must win
+                foreach (var name in new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive" })
+                {
+                    SetProperty(app, name, flag != null && Array.IndexOf(new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive" }, name) >= Array.IndexOf(new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive" }, flag));
+                }
+                Call(app, "SetApplicationMode");
+                modes.Add(ApplicationService(app).Name);
+            }
+            Assert.Equal(["AppMgtAppService", "KioskAppService", "NonInteractiveAppService", "MainAppService"], modes);
+        }
+
+        [Fact]
+        public void LaunchLink_Unattended_StartsInKioskMode()
+        {
+            var app = NewApplication();
+            Call(app, "RegisterTypes");
+
+            Assert.True((bool)Call(app, "ProcessCommandLine", new object[] { new[] { "evteto-view.exe", "evteto-view://broker.example.test/?unattended=true" } }));
+            Call(app, "SetApplicationMode");
+
+            Assert.Null(app.AppExitCode);
+            Assert.True(app.Unattended);
+            Assert.Equal("KioskAppService", ApplicationService(app).Name);
+        }
+
+        [Fact]
+        public void LaunchLink_ToAServerThePolicyRestricts_SetsTheExitCodeAndPostsTheErrorDialog()
+        {
+            registry.Set(RegistryHive.LocalMachine, Client, "ServerURL", "allowed.example.test");
+            var app = NewApplication();
+            Call(app, "RegisterTypes");
+
+            Assert.True((bool)Call(app, "ProcessCommandLine", new object[] { new[] { "evteto-view.exe", "evteto-view://broker.example.test/" } }));
+
+            Assert.Equal(ExitCode.URIGPOConflict, app.AppExitCode);
+            Assert.Single(uiContext.Posted);
+        }
+
+        [Fact]
+        public void SingleInstance_SecondIsRefusedOnlyUnderBlockMultipleInstances()
+        {
+            var first = NewApplication();
+            var second = NewApplication();
+            try
+            {
+                Assert.True((bool)Call(first, "CheckSingleInstancePolicy"));
+                Assert.True((bool)Call(second, "CheckSingleInstancePolicy"));
+
+                registry.Set(RegistryHive.LocalMachine, Client, "BlockMultipleInstances", 1);
+                Assert.True((bool)Call(first, "CheckSingleInstancePolicy"));
+                Assert.False((bool)Call(second, "CheckSingleInstancePolicy"));
+                Assert.Null(second.AppExitCode);
+
+                // a mode with no user to tell gets an exit code
+                SetProperty(second, "Unattended", true);
+                Assert.False((bool)Call(second, "CheckSingleInstancePolicy"));
+                Assert.Equal(ExitCode.AnotherClientInstanceRunning, second.AppExitCode);
+            }
+            finally
+            {
+                first.Dispose();
+                second.Dispose();
+            }
+        }
+
+        /// <summary>The compiled XAML (BAML) of a view, or null.</summary>
+        private static Stream Baml(Type view)
+        {
+            var assembly = view.Assembly;
+            using var resources = new ResourceSet(assembly.GetManifestResourceStream(assembly.GetName().Name + ".g.resources"));
+            return resources.GetObject("src/" + view.FullName["EvteTo.Elbelix.Client.UI.".Length..].Replace('.', '/').ToLowerInvariant() + ".baml") as Stream;
+        }
+
+        /// <summary>
+        /// The view models that views wire through ViewModelLocator.AutoWireViewModel, found in
+        /// the views' compiled XAML, as the locator names them.
+        /// </summary>
+        private static IEnumerable<Type> AutoWiredViewModels()
+        {
+            var assembly = typeof(MainApplication).Assembly;
+            foreach (var view in assembly.GetTypes().Where(t => t.Namespace?.StartsWith("EvteTo.Elbelix.Client.UI.Views") == true))
+            {
+                if (Baml(view) is Stream baml && Encoding.UTF8.GetString(new BinaryReader(baml).ReadBytes((int)baml.Length)).Contains("AutoWireViewModel"))
+                {
+                    var name = view.FullName.Replace(".Views.", ".ViewModels.");
+                    yield return assembly.GetType(name + (name.EndsWith("View") ? "Model" : "ViewModel"));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Why the container could not build a type, or null: each constructor parameter (of the
+        /// longest constructor, as Unity picks it) must be registered or be a class it can build.
+        /// Nothing is built, so no Windows host is called.
+        /// </summary>
+        private static string Unbuildable(IUnityContainer container, Type type, HashSet<Type> seen)
+        {
+            // the container gives itself
+            if (!seen.Add(type) || type == typeof(IUnityContainer))
+            {
+                return null;
+            }
+            var lookup = type.IsGenericType && !container.IsRegistered(type) ? type.GetGenericTypeDefinition() : type;
+            var registration = container.Registrations.LastOrDefault(r => r.RegisteredType == lookup && r.Name == null);
+            if (registration != null)
+            {
+                var value = registration.LifetimeManager?.GetValue();
+                if (value != null && value != Unity.Lifetime.LifetimeManager.NoValue)
+                {
+                    return null;
+                }
+                type = registration.MappedToType.IsGenericTypeDefinition ? registration.MappedToType.MakeGenericType(type.GetGenericArguments()) : registration.MappedToType;
+            }
+            if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(Func<>) || type.GetGenericTypeDefinition() == typeof(Lazy<>)))
+            {
+                return Unbuildable(container, type.GetGenericArguments()[0], seen);
+            }
+            if (type.IsInterface || type.IsAbstract || type.IsPrimitive || type == typeof(string))
+            {
+                return $"{type.Name} is not registered";
+            }
+            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
+            return constructor == null ? $"{type.Name} has no public constructor" : constructor.GetParameters()
+                .Where(p => !p.HasDefaultValue)
+                .Select(p => Unbuildable(container, p.ParameterType, seen) is string why ? $"{type.Name}({p.Name}): {why}" : null)
+                .FirstOrDefault(why => why != null);
+        }
+
+        [Fact]
+        public void RegisterTypes_BuildsEveryApplicationModeAndAutoWiredViewModel()
+        {
+            var app = NewApplication();
+            // as Run does: the mode is registered after the types
+            Call(app, "RegisterTypes");
+            Call(app, "SetApplicationMode");
+            var container = app.Container.GetContainer();
+
+            var types = AutoWiredViewModels().ToList();
+            Assert.Contains(types, t => t.Name == "ServersViewModel");
+            types.AddRange(new[] { "MainAppService", "KioskAppService", "NonInteractiveAppService", "AppMgtAppService" }
+                .Select(mode => typeof(MainApplication).Assembly.GetType("EvteTo.Elbelix.Client.UI.Services." + mode)));
+            var failed = types.Select(type => Unbuildable(container, type, new HashSet<Type>())).Where(why => why != null).ToList();
+
+            Assert.True(failed.Count == 0, string.Join("\n", failed));
+        }
+
+        /// <summary>
+        /// The views that the main window registers for navigation and as dialogs: the type
+        /// arguments of the RegisterForNavigation and RegisterDialog calls in its RegisterTypes.
+        /// </summary>
+        private static IEnumerable<Type> RegisteredViews()
+        {
+            var method = typeof(MainApplication).Assembly.GetType("EvteTo.Elbelix.Client.UI.Views.MainWindow").GetMethod("RegisterTypes", BindingFlags.NonPublic | BindingFlags.Instance);
+            var il = method.GetMethodBody().GetILAsByteArray();
+            for (var i = 0; i + 4 < il.Length; i++)
+            {
+                // call (0x28) or callvirt (0x6F) of a generic method instance (a MethodSpec token, 0x2B......)
+                if ((il[i] == 0x28 || il[i] == 0x6F) && il[i + 4] == 0x2B
+                    && method.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)) is MethodInfo { IsGenericMethod: true } call
+                    && call.Name is "RegisterForNavigation" or "RegisterDialog")
+                {
+                    yield return call.GetGenericArguments()[0];
+                }
+            }
+        }
+
+        [Fact]
+        public void MainWindow_EveryRegisteredViewHasItsCompiledXaml()
+        {
+            var views = RegisteredViews().Distinct().ToList();
+
+            Assert.Equal(51, views.Count);
+            Assert.Empty(views.Where(view => Baml(view) == null).Select(view => view.Name));
+        }
+
+        [Fact]
+        public void Localizer_GivesTheResourceText()
+        {
+            var app = NewApplication();
+            Call(app, "RegisterTypes");
+
+            var text = app.Container.Resolve<IStringLocalizer>()["OK.Text"];
+
+            Assert.False(text.ResourceNotFound);
+            Assert.Equal(EvteTo.Elbelix.Client.UI.Properties.Resources.OK_Text, text.Value);
+            Assert.False(string.IsNullOrEmpty(text.Value));
+        }
+    }
+}
