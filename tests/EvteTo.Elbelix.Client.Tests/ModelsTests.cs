@@ -6,6 +6,11 @@ using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.Models.Requests;
 using Microsoft.Win32;
 using Prism.Events;
+using Prism.Ioc;
+using Prism.Regions;
+using EvteTo.Elbelix.Client.UI.Contracts;
+using EvteTo.Elbelix.Client.UI.Services;
+using EvteTo.Elbelix.Client.UI.ViewModels;
 using Xunit;
 
 namespace EvteTo.Elbelix.Client.Tests
@@ -139,6 +144,28 @@ namespace EvteTo.Elbelix.Client.Tests
             var session = Assert.Single(server.Sessions);
             Assert.True(session.IsDesktop);
             Assert.Same(session, Assert.Single(host.RemoteConnections));
+        }
+
+        [Fact]
+        public void FolderPage_SavesTheFolderAsThePickedItemsAndTellsTheServerHome()
+        {
+            var server = SignIn();
+            // the 015 services that the entitlement views take, as 015 registers them
+            host.Container.RegisterSingleton<IEntitlementItemService, EntitlementItemService>();
+            host.Container.RegisterSingleton<IServerSettingsViewService, ServerSettingsViewService>();
+            host.Container.RegisterSingleton<IDialogServiceEx, DialogServiceEx>();
+            var updates = host.Watch<EntitlementFolderUpdateEvent, EntitlementFolderUpdateEventArgs>(e => $"{e.ActionType} {e.EntitlementFolderName}");
+            var page = host.Container.Resolve<CreateOrEditEntitlementFolderViewModel>();
+
+            page.OnNavigatedTo(new NavigationContext(null, new NavigationParameters { { "server", server }, { "newCreated", true } }));
+            Assert.False(page.OkCommand.CanExecute());
+            page.Name = " Work ";
+            page.Entitlements[0].IsSelected = true;
+            page.OkCommand.Execute();
+
+            Assert.Equal("AddFolder Work", updates.Select(e => $"{e.ActionType} {e.EntitlementFolderName}").Single());
+            Assert.Equal(["Work"], server.GetEntitlementFolders());
+            Assert.Equal(["Work"], server.GetEntitlements().First(e => e.Id == page.Entitlements[0].Entitlement.Entitlement.Id).GetEntitlementFolders());
         }
 
         [Fact]
