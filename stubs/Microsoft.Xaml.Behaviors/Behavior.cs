@@ -6,25 +6,20 @@ using System.Windows;
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// Non-generic base of every behavior. It is a Freezable so that, when it sits in the
-    /// Interaction.Behaviors collection of an element, it gets that element as its inheritance
-    /// context and bindings on its own dependency properties can use the element's DataContext and
-    /// ElementName scope.
+    /// What behaviors and triggers share. It is a Freezable so that, when it sits in the
+    /// Interaction.Behaviors or Interaction.Triggers collection of an element, it gets that element
+    /// as its inheritance context and bindings on its own dependency properties can use the
+    /// element's DataContext and ElementName scope. It is attached to one element at a time.
     /// </summary>
-    public abstract class Behavior : Freezable, IAttachedObject
+    public abstract class AttachableObject : Freezable, IAttachedObject
     {
-        private readonly Type associatedType;
         private DependencyObject associatedObject;
 
-        internal Behavior(Type associatedType)
+        internal AttachableObject()
         {
-            this.associatedType = associatedType;
         }
 
-        /// <summary>The element type this behavior can be attached to.</summary>
-        protected Type AssociatedType => associatedType;
-
-        /// <summary>The element this behavior is attached to, or null.</summary>
+        /// <summary>The element this object is attached to, or null.</summary>
         /// <remarks>Readable from any thread, so callers can marshal work to the element's dispatcher.</remarks>
         protected DependencyObject AssociatedObject => associatedObject;
 
@@ -50,12 +45,7 @@ namespace Microsoft.Xaml.Behaviors
                 return;
             }
 
-            if (!associatedType.IsInstanceOfType(dependencyObject))
-            {
-                throw new InvalidOperationException(
-                    $"{GetType().Name} can only be attached to a {associatedType.Name}, not to a {dependencyObject.GetType().Name}.");
-            }
-
+            CheckAttachable(dependencyObject);
             associatedObject = dependencyObject;
             OnAttached();
         }
@@ -75,6 +65,11 @@ namespace Microsoft.Xaml.Behaviors
             associatedObject = null;
         }
 
+        /// <summary>Throws when this object can't be attached to <paramref name="dependencyObject"/>.</summary>
+        internal virtual void CheckAttachable(DependencyObject dependencyObject)
+        {
+        }
+
         /// <summary>Called after AssociatedObject is set.</summary>
         protected virtual void OnAttached()
         {
@@ -85,10 +80,35 @@ namespace Microsoft.Xaml.Behaviors
         {
         }
 
-        /// <summary>Behaviors hold event subscriptions and per-element state, so they never freeze.</summary>
+        /// <summary>Behaviors and triggers hold event subscriptions and per-element state, so they never freeze.</summary>
         protected override bool FreezeCore(bool isChecking) => false;
 
         protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
+    }
+
+    /// <summary>
+    /// Non-generic base of every behavior.
+    /// </summary>
+    public abstract class Behavior : AttachableObject
+    {
+        private readonly Type associatedType;
+
+        internal Behavior(Type associatedType)
+        {
+            this.associatedType = associatedType;
+        }
+
+        /// <summary>The element type this behavior can be attached to.</summary>
+        protected Type AssociatedType => associatedType;
+
+        internal override void CheckAttachable(DependencyObject dependencyObject)
+        {
+            if (!associatedType.IsInstanceOfType(dependencyObject))
+            {
+                throw new InvalidOperationException(
+                    $"{GetType().Name} can only be attached to a {associatedType.Name}, not to a {dependencyObject.GetType().Name}.");
+            }
+        }
     }
 
     /// <summary>

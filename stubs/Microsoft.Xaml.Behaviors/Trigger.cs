@@ -7,21 +7,18 @@ using System.Windows.Markup;
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// Base of every trigger: when it fires, it invokes its actions in order. Like a behavior it is a
-    /// Freezable, so that in the Interaction.Triggers collection of an element it gets that element as
-    /// its inheritance context and passes it on to its actions, whose bindings then use the element's
-    /// DataContext.
+    /// Base of every trigger: when it fires, it invokes its actions in order. In the
+    /// Interaction.Triggers collection of an element it gets that element as its inheritance context
+    /// and passes it on to its actions, whose bindings then use the element's DataContext.
     /// </summary>
     [ContentProperty("Actions")]
-    public abstract class TriggerBase : Freezable, IAttachedObject
+    public abstract class TriggerBase : AttachableObject
     {
         private static readonly DependencyPropertyKey ActionsPropertyKey =
             DependencyProperty.RegisterReadOnly("Actions", typeof(TriggerActionCollection), typeof(TriggerBase),
                 new FrameworkPropertyMetadata(null));
 
         public static readonly DependencyProperty ActionsProperty = ActionsPropertyKey.DependencyProperty;
-
-        private DependencyObject associatedObject;
 
         internal TriggerBase()
         {
@@ -32,60 +29,6 @@ namespace Microsoft.Xaml.Behaviors
         /// <summary>The actions invoked when the trigger fires.</summary>
         public TriggerActionCollection Actions => (TriggerActionCollection)GetValue(ActionsProperty);
 
-        /// <summary>The element this trigger is attached to, or null.</summary>
-        protected DependencyObject AssociatedObject => associatedObject;
-
-        /// <summary>
-        /// Attaches to <paramref name="dependencyObject"/> and runs OnAttached. Attaching to the
-        /// object already held does nothing; attaching to another one detaches from the first.
-        /// Null only detaches.
-        /// </summary>
-        public void Attach(DependencyObject dependencyObject)
-        {
-            if (ReferenceEquals(dependencyObject, associatedObject))
-            {
-                return;
-            }
-
-            if (associatedObject != null)
-            {
-                Detach();
-            }
-
-            if (dependencyObject == null)
-            {
-                return;
-            }
-
-            associatedObject = dependencyObject;
-            OnAttached();
-        }
-
-        /// <summary>
-        /// Runs OnDetaching while AssociatedObject is still set, then clears it. Does nothing when
-        /// not attached.
-        /// </summary>
-        public void Detach()
-        {
-            if (associatedObject == null)
-            {
-                return;
-            }
-
-            OnDetaching();
-            associatedObject = null;
-        }
-
-        /// <summary>Called after AssociatedObject is set.</summary>
-        protected virtual void OnAttached()
-        {
-        }
-
-        /// <summary>Called before AssociatedObject is cleared.</summary>
-        protected virtual void OnDetaching()
-        {
-        }
-
         /// <summary>Invokes each action, in order, with <paramref name="parameter"/>.</summary>
         protected void InvokeActions(object parameter)
         {
@@ -94,11 +37,6 @@ namespace Microsoft.Xaml.Behaviors
                 action.CallInvoke(parameter);
             }
         }
-
-        /// <summary>Triggers hold event subscriptions, so they never freeze.</summary>
-        protected override bool FreezeCore(bool isChecking) => false;
-
-        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
     }
 
     /// <summary>
