@@ -40,7 +40,11 @@ internal abstract class BaseApplicationService : BindableBase, IApplicationServi
 
     protected virtual Window MainWindow => app.MainWindow;
 
-    public virtual bool CanShowMainWindow => MainWindow != null;
+    /// <summary>
+    /// Only the normal mode offers the main window; the other modes run without it or in a window
+    /// of their own.
+    /// </summary>
+    public virtual bool CanShowMainWindow => false;
 
     public abstract void Startup();
 
