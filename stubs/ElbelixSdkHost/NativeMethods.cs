@@ -79,27 +79,36 @@ namespace EvteTo.Elbelix.Client.SDK
             }
         }
 
-        public static TokenHandle Session_SetEventCallback(Session* session, void* callback, void* clientData)
+        // Session events come from the remote display, later than the call that started them:
+        // they are posted to the synchronization context of the thread that registered.
+        public static TokenHandle Session_SetEventCallback(Session* session, void* callback, void* clientData) =>
+            SetPostedEventCallback(HostTable.Get(session), session, callback, clientData);
+
+        /// <summary>
+        /// Registers an event callback whose events are posted (see Post) to the synchronization
+        /// context of the registering thread.
+        /// </summary>
+        internal static TokenHandle SetPostedEventCallback(HostObject obj, void* native, void* callback, void* clientData)
         {
-            HostObject obj = HostTable.Get(session);
-            // Session events come from the remote display, later than the call that started them:
-            // they are posted to the synchronization context of the thread that registered.
             obj?.Set("EventContext", System.Threading.SynchronizationContext.Current);
-            return SetEventCallback(obj, session, callback, clientData);
+            return SetEventCallback(obj, native, callback, clientData);
         }
 
         /// <summary>
-        /// Raises a session event after the current call has returned: on the synchronization
-        /// context the session's callback was registered on, or else on the thread pool.
+        /// Runs raise after the current call has returned: on the synchronization context that the
+        /// object's callback was registered on, or else on the thread pool.
         /// </summary>
-        internal static void PostSessionEvent(HostObject session, HzEvent @event)
+        internal static void Post(HostObject obj, Action raise)
         {
-            var context = session.Get<System.Threading.SynchronizationContext>("EventContext");
+            var context = obj.Get<System.Threading.SynchronizationContext>("EventContext");
             if (context != null)
-                context.Post(_ => RaiseSessionEvent(session, @event), null);
+                context.Post(_ => raise(), null);
             else
-                System.Threading.ThreadPool.QueueUserWorkItem(_ => RaiseSessionEvent(session, @event));
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => raise());
         }
+
+        internal static void PostSessionEvent(HostObject session, HzEvent @event) =>
+            Post(session, () => RaiseSessionEvent(session, @event));
 
         /// <summary>Calls the session's registered callback, as RaiseServerEvent does for servers.</summary>
         internal static int RaiseSessionEvent(HostObject session, HzEvent @event, void* arg = null, ulong argSize = 0)
@@ -306,14 +315,8 @@ namespace EvteTo.Elbelix.Client.SDK
         /// manager's event callback, replacing any other; null unregisters. Its events are posted to
         /// the synchronization context of the registering thread. Returns the registration's token.
         /// </summary>
-        public static TokenHandle UpdateMgr_SetEventCallback(NativeTypes.CdsUpdateMgr* mgr, void* callback, void* clientData)
-        {
-            HostObject obj = HostTable.Get(mgr);
-            obj?.Set("EventCallback", (IntPtr)callback);
-            obj?.Set("EventClientData", (IntPtr)clientData);
-            obj?.Set("EventContext", System.Threading.SynchronizationContext.Current);
-            return new TokenHandle { Object = obj == null || callback == null ? IntPtr.Zero : (IntPtr)mgr };
-        }
+        public static TokenHandle UpdateMgr_SetEventCallback(NativeTypes.CdsUpdateMgr* mgr, void* callback, void* clientData) =>
+            NativeMethods.SetPostedEventCallback(HostTable.Get(mgr), mgr, callback, clientData);
 
         /// <summary>
         /// Checks for a new version. There is no update server here: after the call has returned,
@@ -322,13 +325,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public static void UpdateMgr_CheckForUpdates(NativeTypes.CdsUpdateMgr* mgr)
         {
             HostObject obj = HostTable.Get(mgr);
-            if (obj == null)
-                return;
-            var context = obj.Get<System.Threading.SynchronizationContext>("EventContext");
-            if (context != null)
-                context.Post(_ => RaiseUpdaterEvent(obj, HzCdsEvent.CDS_EVENT_NO_NEW_VERSION), null);
-            else
-                System.Threading.ThreadPool.QueueUserWorkItem(_ => RaiseUpdaterEvent(obj, HzCdsEvent.CDS_EVENT_NO_NEW_VERSION));
+            if (obj != null)
+                NativeMethods.Post(obj, () => RaiseUpdaterEvent(obj, HzCdsEvent.CDS_EVENT_NO_NEW_VERSION));
         }
 
         /// <summary>Calls the update manager's registered callback, as RaiseServerEvent does for servers.</summary>
