@@ -114,12 +114,13 @@ namespace EvteTo.Elbelix.Client.Tests
             var app = NewApplication();
             Call(app, "RegisterTypes");
             var modes = new List<string>();
-            foreach (var flag in new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive", null })
+            string[] flags = ["InstallShortcutsThenQuit", "Unattended", "NonInteractive"];
+            for (var first = 0; first <= flags.Length; first++)
             {
-                // each flag is set on top of the ones after it, so the first one set must win
-                foreach (var name in new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive" })
+                // the flags from the first one on are all set, so the first one must win
+                for (var i = 0; i < flags.Length; i++)
                 {
-                    SetProperty(app, name, flag != null && Array.IndexOf(new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive" }, name) >= Array.IndexOf(new[] { "InstallShortcutsThenQuit", "Unattended", "NonInteractive" }, flag));
+                    SetProperty(app, flags[i], i >= first);
                 }
                 Call(app, "SetApplicationMode");
                 modes.Add(ApplicationService(app).Name);

@@ -88,10 +88,8 @@ public class ContentDialogService : IContentDialogService
             owner.Activate();
         }
 
-        TypedEventHandler<ContentDialog, ContentDialogOpenedEventArgs> opened = null;
-        opened = (d, e) =>
+        void OnOpened(ContentDialog d, ContentDialogOpenedEventArgs e)
         {
-            d.Opened -= opened;
             // Only a window that hosts the dialog alone is changed, never a window the dialog
             // was placed into by the caller.
             if (Window.GetWindow(d) is Window window && window.Content == d && window != owner)
@@ -102,8 +100,8 @@ public class ContentDialogService : IContentDialogService
             {
                 SystemSounds.Hand.Play();
             }
-        };
-        dialog.Opened += opened;
+        }
+        dialog.Opened += OnOpened;
 
         try
         {
@@ -111,7 +109,7 @@ public class ContentDialogService : IContentDialogService
         }
         finally
         {
-            dialog.Opened -= opened;
+            dialog.Opened -= OnOpened;
             if (openDialogs.TryGetValue(host, out var current) && current == dialog)
             {
                 openDialogs.Remove(host);

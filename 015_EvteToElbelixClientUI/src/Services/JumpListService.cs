@@ -29,7 +29,7 @@ public class JumpListService : IJumpListService
     public async Task SetUpAsync()
     {
         var preference = app.Preference;
-        var application = app.Current ?? Application.Current;
+        var application = app.Current;
         if (preference == null || application == null)
         {
             return;
