@@ -4,8 +4,8 @@ namespace EvteTo.Elbelix.Client.UI.Contracts
 {
     public interface IServerSettingsViewService
     {
-        IDialogWindowEx ShowDialog(IServer server, SettingType settingType, string name);
+        IDialogWindowEx ShowDialog(IServer server, SettingType settingType = SettingType.General, string name = null);
 
-        void NavigateToPage(IServer server, SettingType settingType, string name);
+        void NavigateToPage(IServer server, SettingType settingType = SettingType.General, string name = null);
     }
 }

@@ -56,6 +56,9 @@ namespace Prism.Common
             return default;
         }
 
+        /// <summary>The first value under the key, or null.</summary>
+        public object this[string key] => GetValue<object>(key);
+
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => entries.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -178,7 +178,7 @@ internal class MainAppService : BaseApplicationService
             serverService.IsBackground = false;
             OnClientShow();
 
-            serverSettingsViewService.NavigateToPage(serverService.Current, SettingType.General, null);
+            serverSettingsViewService.NavigateToPage(serverService.Current);
         }
         else if (settingsDialog?.IsWindow == true)
         {
@@ -187,7 +187,7 @@ internal class MainAppService : BaseApplicationService
         else
         {
             settingsDialog = serverSettingsViewService
-                .ShowDialog(serverService.Current, SettingType.General, null);
+                .ShowDialog(serverService.Current);
         }
     });
 

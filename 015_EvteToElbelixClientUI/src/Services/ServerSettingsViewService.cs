@@ -35,7 +35,7 @@ public class ServerSettingsViewService : IServerSettingsViewService
         parameter.FromParameters(CreateParameters(server, settingType, name));
 
         // Shown modeless; the returned window lets the caller track or close it.
-        return dialogService.ShowModaless("ServerSettingsView", parameter, null);
+        return dialogService.ShowModaless("ServerSettingsView", parameter);
     }
 
     public void NavigateToPage(IServer server, SettingType settingType, string? name)

@@ -481,8 +481,8 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             {
                 // The page is reused only for the same server and the same entitlement id; a page
                 // that has no entitlement yet accepts any navigation.
-                return Server == navigationContext.Parameters.GetValue<IServer>(nameof(Server)) 
-                && Entitlement.Id == navigationContext.Parameters.GetValue<IEntitlement>("Data")?.Id;
+                return Server == navigationContext.Parameters[nameof(Server)] 
+                && Entitlement.Id == (navigationContext.Parameters["Data"] as IEntitlement)?.Id;
             }
 
             return true;
