@@ -15,14 +15,15 @@ namespace EvteTo.Elbelix.Client.Controls
 {
     /// <summary>
     /// An icon of the application in the taskbar notification area, shown while the element is
-    /// Visible. It uses the executable's icon; a right click opens its ContextMenu, and
-    /// ShowCustomBalloonTip shows BalloonContent in BalloonTemplate above the notification area
-    /// for a while. Messages for the icon arrive through a NotifyIconSink window.
+    /// Visible. It uses the executable's icon; a right click opens its ContextMenu, ShowBalloonTip
+    /// shows the system's balloon, and ShowCustomBalloonTip shows BalloonContent in BalloonTemplate
+    /// above the notification area for a while. Messages for the icon arrive through a NotifyIconSink window.
     /// </summary>
     public class NotifyIcon : FrameworkElement, IDisposable
     {
         private const int CallbackMessage = 0x0400 + 1; // WM_USER + 1
         private const int WM_RBUTTONUP = 0x0205;
+        private const uint NIIF_USER = 0x4;
 
         public static readonly DependencyProperty BalloonContentProperty = DependencyProperty.Register(
             nameof(BalloonContent), typeof(object), typeof(NotifyIcon), new PropertyMetadata(null));
@@ -92,6 +93,28 @@ namespace EvteTo.Elbelix.Client.Controls
                 balloon.IsOpen = false;
             };
             balloonTimer.Start();
+        }
+
+        /// <summary>
+        /// Shows the system's balloon of the icon with title and message, for about timeout
+        /// milliseconds (the system decides); icon, when given, stands beside the title. Nothing is
+        /// shown while the icon is not in the notification area.
+        /// </summary>
+        public unsafe void ShowBalloonTip(int timeout, string title, string message, HICON? icon)
+        {
+            if (!added)
+            {
+                return;
+            }
+            var data = CreateData();
+            data.uFlags = NOTIFY_ICON_DATA_FLAGS.NIF_INFO;
+            data.Anonymous.uTimeout = (uint)timeout;
+            data.dwInfoFlags = icon.HasValue ? NIIF_USER : 0;
+            data.hBalloonIcon = icon ?? default;
+            // The fixed buffers end with a terminating zero, so longer texts are cut.
+            (title ?? string.Empty).AsSpan(0, Math.Min(title?.Length ?? 0, 63)).CopyTo(new Span<char>(data.szInfoTitle, 64));
+            (message ?? string.Empty).AsSpan(0, Math.Min(message?.Length ?? 0, 255)).CopyTo(new Span<char>(data.szInfo, 256));
+            PInvoke.Shell_NotifyIcon(NOTIFY_ICON_MESSAGE.NIM_MODIFY, in data);
         }
 
         /// <summary>

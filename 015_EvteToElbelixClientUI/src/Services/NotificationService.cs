@@ -164,8 +164,7 @@ internal class NotificationService : INotificationService
         }
         else if (notifyIcon != null)
         {
-            notifyIcon.BalloonContent = new { Title = title, Message = message };
-            notifyIcon.ShowCustomBalloonTip(Timeout);
+            notifyIcon.ShowBalloonTip(Timeout, title, message, null);
         }
         else
         {
