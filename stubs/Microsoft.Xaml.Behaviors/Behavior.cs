@@ -11,7 +11,7 @@ namespace Microsoft.Xaml.Behaviors
     /// as its inheritance context and bindings on its own dependency properties can use the
     /// element's DataContext and ElementName scope. It is attached to one element at a time.
     /// </summary>
-    public abstract class AttachableObject : Freezable, IAttachedObject
+    public abstract class AttachableObject : Freezable
     {
         private DependencyObject associatedObject;
 

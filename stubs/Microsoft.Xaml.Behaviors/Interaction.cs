@@ -28,65 +28,43 @@ namespace Microsoft.Xaml.Behaviors
         /// Returns the element's behavior collection, creating it on first use. Behaviors added to it
         /// are attached to <paramref name="obj"/>; removed ones are detached.
         /// </summary>
-        public static BehaviorCollection GetBehaviors(DependencyObject obj)
-        {
-            if (obj == null)
-            {
-                throw new ArgumentNullException(nameof(obj));
-            }
-
-            var collection = (BehaviorCollection)obj.GetValue(BehaviorsCollectionProperty);
-            if (collection == null)
-            {
-                collection = new BehaviorCollection();
-                // Setting it as a property value makes obj the collection's inheritance context, which
-                // the collection passes on to the behaviors it holds.
-                obj.SetValue(BehaviorsCollectionProperty, collection);
-                collection.Attach(obj);
-            }
-
-            return collection;
-        }
+        public static BehaviorCollection GetBehaviors(DependencyObject obj) =>
+            GetCollection<BehaviorCollection, Behavior>(obj, BehaviorsCollectionProperty);
 
         /// <summary>
-        /// Returns the element's trigger collection, creating it on first use. Triggers added to it
-        /// are attached to <paramref name="obj"/>; removed ones are detached.
+        /// Returns the element's trigger collection, creating it on first use, as GetBehaviors does.
         /// </summary>
-        public static TriggerCollection GetTriggers(DependencyObject obj)
+        public static TriggerCollection GetTriggers(DependencyObject obj) =>
+            GetCollection<TriggerCollection, TriggerBase>(obj, TriggersCollectionProperty);
+
+        private static T GetCollection<T, TItem>(DependencyObject obj, DependencyProperty property)
+            where T : AttachableCollection<TItem>, new()
+            where TItem : AttachableObject
         {
             if (obj == null)
             {
                 throw new ArgumentNullException(nameof(obj));
             }
 
-            var collection = (TriggerCollection)obj.GetValue(TriggersCollectionProperty);
+            var collection = (T)obj.GetValue(property);
             if (collection == null)
             {
-                collection = new TriggerCollection();
-                // As with behaviors, obj becomes the inheritance context of the triggers and their actions.
-                obj.SetValue(TriggersCollectionProperty, collection);
+                collection = new T();
+                // Setting it as a property value makes obj the collection's inheritance context, which
+                // the collection passes on to the objects it holds.
+                obj.SetValue(property, collection);
                 collection.Attach(obj);
             }
 
             return collection;
         }
-    }
-
-    /// <summary>
-    /// Something that a collection attaches to its owning element: a behavior or a trigger.
-    /// </summary>
-    internal interface IAttachedObject
-    {
-        void Attach(DependencyObject dependencyObject);
-
-        void Detach();
     }
 
     /// <summary>
     /// The attached objects of one element. Each one added is attached to the owning element and each
     /// removed one is detached.
     /// </summary>
-    public abstract class AttachableCollection<T> : FreezableCollection<T> where T : DependencyObject
+    public abstract class AttachableCollection<T> : FreezableCollection<T> where T : AttachableObject
     {
         private readonly List<T> attached = new List<T>();
         private DependencyObject owner;
@@ -115,7 +93,7 @@ namespace Microsoft.Xaml.Behaviors
         {
             foreach (var item in attached)
             {
-                ((IAttachedObject)item).Detach();
+                item.Detach();
             }
 
             attached.Clear();
@@ -149,7 +127,7 @@ namespace Microsoft.Xaml.Behaviors
                 if (!current.Contains(item))
                 {
                     attached.Remove(item);
-                    ((IAttachedObject)item).Detach();
+                    item.Detach();
                 }
             }
 
@@ -158,7 +136,7 @@ namespace Microsoft.Xaml.Behaviors
                 if (!attached.Contains(item))
                 {
                     attached.Add(item);
-                    ((IAttachedObject)item).Attach(owner);
+                    item.Attach(owner);
                 }
             }
         }
