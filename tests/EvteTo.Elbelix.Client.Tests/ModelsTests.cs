@@ -18,7 +18,7 @@ namespace EvteTo.Elbelix.Client.Tests
     /// <summary>
     /// Connecting, signing in, launching and logging out through the 006 models as the program joins
     /// them (ModelsHost), on the SDK stand-in's broker (broker.json: broker.example.test asks for a
-    /// Windows password; alice may launch the Office Desktop and Notepad).
+    /// Windows password from the domains EXAMPLE and SALES; alice may launch the Office Desktop and Notepad).
     /// </summary>
     public class ModelsTests : IDisposable
     {
@@ -120,6 +120,25 @@ namespace EvteTo.Elbelix.Client.Tests
                 $"ServerAuthenticate: WindowsPassword ({BadPassword})",
             }, host.Log);
             Assert.False(server.IsLoggedIn);
+        }
+
+        [Fact]
+        public void PasswordScreenListsTheServersDomainsAndItsLoginSignsIn()
+        {
+            var server = Connect();
+            host.Log.Clear();
+            var screen = host.Container.Resolve<WindowsPasswordAuthViewModel>();
+
+            // As MainAppService.OnServerAuthenticate navigates to it.
+            screen.OnNavigatedTo(new NavigationContext(null, new NavigationParameters { { "screen", screens.Last() } }));
+            screen.Username = "alice";
+            screen.Password = ModelsHost.Secret("alice-password");
+
+            Assert.Equal(new[] { "EXAMPLE", "SALES" }, screen.DomainsDisplay);
+            Assert.True(screen.LoginCommand.CanExecute());
+            screen.LoginCommand.Execute();
+            Assert.Contains("ServerLoggedIn: broker.example.test", host.Log);
+            Assert.True(server.IsLoggedIn);
         }
 
         [Fact]
