@@ -194,6 +194,11 @@ namespace EvteTo.Elbelix.Client.InterProcess
         private bool SendMessage(string pidFile, string[] args)
         {
             var pipeName = Path.GetFileName(pidFile);
+            // This instance's own pipe is busy with the request being handled: never send to it.
+            if (pipeName == PipeName)
+            {
+                return false;
+            }
             logger.For().Info("Find reusable connection from pipe '{PipeName}'", pipeName);
             try
             {
@@ -234,7 +239,7 @@ namespace EvteTo.Elbelix.Client.InterProcess
             {
                 logger.For().Info("My connection info:\r\n{Connection:l}.", myConn.ToString());
 
-                // The list includes this instance's own marker file, so it may send to itself.
+                // The list includes this instance's own marker file, which SendMessage skips.
                 foreach (var one in all)
                 {
                     List<IServerConnection> connections = PidFile.LoadConnections(one);

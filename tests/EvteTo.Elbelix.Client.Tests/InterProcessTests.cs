@@ -128,6 +128,27 @@ namespace EvteTo.Elbelix.Client.Tests
             Assert.True(File.Exists(Path.Combine(dir, live.PipeName)));
         }
 
+        [Fact]
+        public void InstanceHandlingAHandedOverLink_DoesNotSendItToItself_AndKeepsItsMarker()
+        {
+            var uri = new Uri("https://broker.example/");
+            var conn = new ServerConnection { ServerAddress = uri };
+            var received = new BlockingCollection<string[]>();
+            var owner = NewIdentity();
+            // As UseExistingHandler in the receiving instance: the link is offered to a running instance first.
+            Assert.True(StartWithoutContext(owner, args => received.Add(owner.SendMessage(args, conn, affinity: true) ? null : args)));
+            Assert.True(owner.SetServerConnectionInfo(FakeServer.Create(uri, conn)));
+            var sender = NewIdentity();
+            string[] link = ["evteto-view://broker.example/?useExisting=true"];
+
+            for (var i = 0; i < 2; i++)
+            {
+                Assert.True(sender.SendMessage(link, conn, affinity: true));
+                Assert.Equal(link, Next(received));
+                Assert.True(File.Exists(Path.Combine(dir, owner.PipeName)));
+            }
+        }
+
         /// <summary>IServer is large; only the two members the marker needs answer.</summary>
         public class FakeServer : DispatchProxy
         {
