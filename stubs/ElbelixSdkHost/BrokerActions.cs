@@ -4,9 +4,9 @@
  * callers only. A submission answers the server's current auth step: the broker checks it against
  * its data file (HostBroker.cs) and raises Authenticating, then the next step (or LoggedIn), or
  * AuthenticationFailed with a message and the same step again. A launch of one of the user's
- * entitlements raises Launching, SessionCreated and SessionConnected and keeps a session record on
- * the server until the session is logged off, reset or restarted, or the server logs out
- * (SessionEnded); any other item raises LaunchFailed.
+ * entitlements raises Launching, SessionCreated and SessionConnected and keeps a session record,
+ * with remotable content, on the server until the session is logged off, reset, restarted or
+ * disconnected, or the server logs out (SessionEnded); any other item raises LaunchFailed.
  */
 using System;
 using System.Collections.Generic;
@@ -83,6 +83,8 @@ namespace EvteTo.Elbelix.Client.SDK
             session.Set("Name", item.Get<string>("Name"));
             session.Set("Type", item.Get<string>("Type"));
             session.Set("Protocol", (HzProtocol)item.Get("DefaultProtocol", (int)HzProtocol.Blast));
+            // A connected desktop or application shows remote content.
+            session.Set("HasRemotableContent", true);
             item.Set("SessionId", session.Get<string>("Id"));
             var sessions = server.Get("Sessions", new List<HostObject>());
             sessions.Add(session);
@@ -94,21 +96,26 @@ namespace EvteTo.Elbelix.Client.SDK
             return true;
         }
 
-        /// <summary>A session logged off, reset or restarted from inside: its record ends.</summary>
-        public static void EndSession(HostObject session)
+        /// <summary>A session logged off, reset, restarted or disconnected from inside: its record ends.</summary>
+        public static void EndSession(HostObject session, string reason = LoggedOff)
         {
             if (session?.Owner is HostObject server)
-                EndSessions(server, candidate => candidate == session);
+                EndSessions(server, candidate => candidate == session, reason);
         }
 
-        /// <summary>Ends the server's session records that match: each raises SessionEnded with its session.</summary>
-        internal static void EndSessions(HostObject server, Predicate<HostObject> match)
+        private const string LoggedOff = "The session was logged off.";
+
+        /// <summary>
+        /// Ends the server's session records that match: each raises its session's Disconnected
+        /// with reason, then SessionEnded with the session.
+        /// </summary>
+        internal static void EndSessions(HostObject server, Predicate<HostObject> match, string reason = LoggedOff)
         {
             List<HostObject> sessions = server.Get("Sessions", new List<HostObject>());
             foreach (HostObject session in sessions.FindAll(match))
             {
                 sessions.Remove(session);
-                NativeMethods.WithUtf8("The session was logged off.", (reason, size) => NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)reason, size));
+                NativeMethods.WithUtf8(reason, (reason, size) => NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)reason, size));
                 WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionEnded, session);
                 HostTable.ReleaseBlock((void*)session.Get<IntPtr>("Record"));
             }

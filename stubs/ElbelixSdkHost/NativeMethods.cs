@@ -149,7 +149,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public static bool IsTitanMode(Server* server) => HostTable.Get(server).Get<bool>("TitanMode");
         public static bool IsReauthAvailable(Server* server) => HostTable.Get(server).Get<bool>("ReauthAvailable");
         public static bool IsItemFoldersEnabled(Server* server) => HostTable.Get(server).Get<bool>("ItemFoldersEnabled");
-        public static bool IsShortcutsConfigured(Server* server) => HostTable.Get(server).Get<bool>("ShortcutsConfigured");
+        public static bool IsShortcutsConfigured(Server* server) => HostBroker.ConfiguredShortcuts(HostTable.Get(server)).Count > 0;
         public static int GetCertificateState(Server* server) => HostTable.Get(server).Get<int>("CertificateState");
 
         public static sbyte* GetLaunchingUri(Server* server) => Str(server, "LaunchingUri");

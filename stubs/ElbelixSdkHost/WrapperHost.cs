@@ -195,16 +195,19 @@ namespace EvteTo.Elbelix.Client.SDK
 
         // ---- shortcuts and file associations: recorded; the async forms report the result ----------
 
+        /// <summary>
+        /// Installs the shortcuts that the broker configures for the server in place of the ones
+        /// installed before (shortcuts), and reports them.
+        /// </summary>
         public static void InstallShortcutsAsync(Server* server, ElbelixShortcuts shortcuts)
         {
             HostObject obj = HostTable.Get(server);
-            obj.Set("Shortcuts", shortcuts);
-            obj.Set("ShortcutsConfigured", shortcuts != null && shortcuts.Count > 0);
+            Dictionary<string, List<string>> installed = HostBroker.ConfiguredShortcuts(obj);
+            obj.Set("Shortcuts", installed);
             // The payload object holds the shortcuts as its values, one list per key.
-            HostObject payload = HostTable.Create("Shortcuts", shortcuts);
-            if (shortcuts != null)
-                foreach (KeyValuePair<string, List<string>> shortcut in shortcuts)
-                    payload.Set(shortcut.Key, new List<string>(shortcut.Value ?? new List<string>()));
+            HostObject payload = HostTable.Create("Shortcuts", installed);
+            foreach (KeyValuePair<string, List<string>> shortcut in installed)
+                payload.Set(shortcut.Key, new List<string>(shortcut.Value ?? new List<string>()));
             WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AA>(obj, HzEvent.EventShortcutsInstalled, payload);
         }
 
@@ -218,7 +221,6 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             HostObject obj = HostTable.Get(server);
             obj.Values.Remove("Shortcuts");
-            obj.Set("ShortcutsConfigured", false);
         }
 
         public static void RegisterAppAssociations(Server* server, ElbelixAppExtensions extensions) => HostTable.Get(server).Set("AppAssociations", extensions);
@@ -316,7 +318,16 @@ namespace EvteTo.Elbelix.Client.SDK
             return null;
         }
 
-        public static void Session_Disconnect(Session* session) => HostTable.Get(session).Set("ConnectRequested", false);
+        /// <summary>
+        /// The remote display ends the connection after the call has returned (posted, as its
+        /// Connected): the session's Disconnected, then the server's SessionEnded.
+        /// </summary>
+        public static void Session_Disconnect(Session* session)
+        {
+            HostObject obj = HostTable.Get(session);
+            obj.Set("ConnectRequested", false);
+            NativeMethods.Post(obj, () => HostBroker.EndSession(obj, "The session was disconnected."));
+        }
 
         public static void Session_AddRedirectUrl(Session* session, string url)
         {

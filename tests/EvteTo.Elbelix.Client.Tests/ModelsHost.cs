@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -91,7 +92,11 @@ namespace EvteTo.Elbelix.Client.Tests
             Container.RegisterInstance(HostFake<ISessionConnectionFactory>.Create((method, args) =>
             {
                 RemoteConnections.Add((ISession)args[0]);
-                return HostFake<ISessionConnection>.Create();
+                return HostFake<ISessionConnection>.Create((call, values) =>
+                {
+                    windowCalls.Add(call.Name + (values.Length == 0 ? "" : ": " + values[0]));
+                    return HostFake.Default(call);
+                });
             }));
 
             ServerService = Container.Resolve<IServerService>();
@@ -108,6 +113,11 @@ namespace EvteTo.Elbelix.Client.Tests
 
         /// <summary>The sessions a remote-session window was made for.</summary>
         public List<ISession> RemoteConnections { get; } = new List<ISession>();
+
+        private readonly BlockingCollection<string> windowCalls = new BlockingCollection<string>();
+
+        /// <summary>The next call that a session made on its window ("OnConnected", "OnDisconnected: reason").</summary>
+        public string NextWindowCall() => windowCalls.TryTake(out var call, 10000) ? call : "no call within 10 s";
 
         /// <summary>The events seen by Watch, in the order they were published.</summary>
         public List<string> Log { get; } = new List<string>();

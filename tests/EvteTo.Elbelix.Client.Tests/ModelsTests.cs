@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.Events;
 using EvteTo.Elbelix.Client.Models.Requests;
+using EvteTo.Elbelix.Client.SDK;
+using EvteTo.Elbelix.Client.SdkExtensions;
 using Microsoft.Win32;
 using Prism.Events;
 using Prism.Ioc;
@@ -141,19 +144,25 @@ namespace EvteTo.Elbelix.Client.Tests
             Assert.True(server.IsLoggedIn);
         }
 
+        /// <summary>
+        /// The UI's launch (015 EntitlementItem): the request, then EntitlementRequestEvent. The
+        /// session connects when the remote display says so, after the launch call returned.
+        /// </summary>
+        private ISession Launch(IServer server, string entitlement)
+        {
+            server.RequestEntitlementAction(new EntitlementLaunchRequest(host.ServerService) { Entitlement = entitlement });
+            host.Events.GetEvent<EntitlementRequestEvent>().Publish(server);
+            Assert.Equal("OnConnected", host.NextWindowCall());
+            return server.Sessions.Last();
+        }
+
         [Fact]
         public void LaunchRequestGoesThroughTheSchedulerToAConnectedSession()
         {
             var server = SignIn();
-            var connected = new System.Threading.ManualResetEventSlim();
-            host.Events.GetEvent<SessionConnectedEvent>().Subscribe(s => connected.Set(), ThreadOption.PublisherThread, true);
 
-            // The UI's launch (015 EntitlementItem): the request, then EntitlementRequestEvent.
-            server.RequestEntitlementAction(new EntitlementLaunchRequest(host.ServerService) { Entitlement = "desktop-office" });
-            host.Events.GetEvent<EntitlementRequestEvent>().Publish(server);
+            Launch(server, "desktop-office");
 
-            // The session connects when the remote display says so, after the launch call returned.
-            Assert.True(connected.Wait(10000));
             Assert.Equal(new[]
             {
                 "SessionLaunching: Office Desktop",
@@ -163,6 +172,35 @@ namespace EvteTo.Elbelix.Client.Tests
             var session = Assert.Single(server.Sessions);
             Assert.True(session.IsDesktop);
             Assert.Same(session, Assert.Single(host.RemoteConnections));
+        }
+
+        [Fact]
+        public void DisconnectFromTheSessionWindowEndsTheSessionAndTellsTheWindow()
+        {
+            var server = SignIn();
+            var session = Launch(server, "desktop-office");
+            Assert.True(session.IsMeaningful);
+
+            // RemoteWindowViewModel, once the user confirmed closing the window.
+            session.Disconnect();
+
+            Assert.Equal("OnDisconnected: The session was disconnected.", host.NextWindowCall());
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => server.Sessions.Count == 0, 10000));
+        }
+
+        [Fact]
+        public void IdleTimeoutWarningOfAServerWithAConnectedApplicationReachesTheApplicationService()
+        {
+            var server = SignIn();
+            Launch(server, "app-notepad");
+            var warnings = host.Watch<IdleTimeoutWarningEvent, IdleTimeoutWarningEventArgs>(a => a.Server.Uri.Host);
+
+            // As the native library raises it on the SDK server (MainApplication hands the event to
+            // IApplicationService.OnServerIdleTimeoutWarn).
+            var sdkServer = (IElbelixServer)server.GetType().GetProperty("ElbelixServer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+            sdkServer.IdleTimeoutWarning.CallRaise(sdkServer);
+
+            Assert.Same(server, Assert.Single(warnings).Server);
         }
 
         [Fact]

@@ -182,6 +182,37 @@ namespace EvteTo.Elbelix.Client.Tests
             }
         }
 
+        [Fact]
+        public void AppManagement_InstallsTheShortcutsTheServerConfiguresThenQuits()
+        {
+            var app = NewApplication();
+            // as Run does, but for the main window, which can't exist here; ProcessCommandLine's
+            // start-up parse attaches a Windows console, so the launcher parses as for a handed-over line
+            Call(app, "RegisterTypes");
+            var prefs = app.Container.Resolve<IParametricLauncher>().Invoke(["-serverURL", "broker.example.test", "-userName", "alice", "-password", "alice-password", "-domainName", "EXAMPLE", "-installShortcutsThenQuit"]);
+            SetProperty(app, "InstallShortcutsThenQuit", prefs.InstallShortcutsThenQuit == true);
+            Call(app, "SetApplicationMode");
+            // Shutdown destroys the main window (WPF): the application's other members answer as they are
+            var shutdowns = new List<ExitCode?>();
+            app.Container.RegisterInstance(HostFake<IApplication>.Create((method, args) =>
+            {
+                if (method.Name == nameof(IApplication.Shutdown))
+                {
+                    shutdowns.Add((ExitCode?)args[0]);
+                    return null;
+                }
+                return method.Invoke(app, args);
+            }));
+            Call(app, "SubscribeEvents");
+
+            app.Container.Resolve<IApplicationService>().Startup();
+
+            var server = app.Preference.Servers.Single();
+            Assert.Equal(["desktop-office", "app-notepad"], server.Shortcuts.Keys);
+            Assert.Equal(["Start Menu/Example broker/Notepad.lnk"], server.Shortcuts["app-notepad"]);
+            Assert.Equal([null], shutdowns);
+        }
+
         /// <summary>The compiled XAML (BAML) of a view, or null.</summary>
         private static Stream Baml(Type view)
         {
