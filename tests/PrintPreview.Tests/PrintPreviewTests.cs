@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Google.Protobuf;
@@ -73,14 +75,9 @@ namespace PrintPreview.Tests
         [Fact]
         public void PageSetupSettingsComeBackThroughDevmodeOnEveryPage()
         {
-            string job = WriteJob(StreamHeader.STREAM_FLAG_START);
-            JobOnStdin(job);
-            using (VMBrownPrintPreviewDlg dialog = new VMBrownPrintPreviewDlg())
+            using (VMBrownPrintPreviewDlg dialog = PreviewedDialog())
             {
-                Assert.True(dialog.Initialize(mPrinter, job));
                 PrintDocument document = dialog.Document;
-                // the first rendering reads the job from stdin; the next ones read the stored job
-                Assert.Equal(3, Preview(document).Length);
                 // what the user picks in Page Setup: landscape US Legal (the stand-in driver has no
                 // dialog of its own, so the settings it starts from are the choice)
                 PageSettings chosen = document.PrinterSettings.DefaultPageSettings;
@@ -101,6 +98,37 @@ namespace PrintPreview.Tests
                     Assert.Equal("US Legal", page.PaperSize.PaperName);
                 }
             }
+        }
+
+        [Fact]
+        public void PrintButtonSendsThePagesToThePrinter()
+        {
+            using (VMBrownPrintPreviewDlg dialog = PreviewedDialog())
+            {
+                // the preview has left its preview controller on the document, as Mono's does
+                PrintDocument document = dialog.Document;
+                int printed = 0;
+                document.PrintPage += (sender, e) => printed += document.PrintController.IsPreview ? 0 : 1;
+
+                // Mono's dialog: Print is the first button of its ToolBar, whose click raises ButtonClick
+                ToolBar toolBar = dialog.Controls.OfType<ToolBar>().Single();
+                typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(toolBar.Buttons[0]) });
+
+                Assert.Equal(3, printed);
+            }
+        }
+
+        /// <summary>The dialog on a job as the program starts it, with the preview it shows first.</summary>
+        VMBrownPrintPreviewDlg PreviewedDialog()
+        {
+            string job = WriteJob(StreamHeader.STREAM_FLAG_START);
+            JobOnStdin(job);
+            VMBrownPrintPreviewDlg dialog = new VMBrownPrintPreviewDlg();
+            Assert.True(dialog.Initialize(mPrinter, job));
+            // the first rendering reads the job from stdin; the next ones read the stored job
+            Assert.Equal(3, Preview(dialog.Document).Length);
+            return dialog;
         }
 
         static PaperSize Paper(PrinterSettings printer, string name)

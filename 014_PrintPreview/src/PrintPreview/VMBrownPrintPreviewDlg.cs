@@ -51,7 +51,8 @@ namespace PrintPreview
       {
          // Reads the base dialog's non-public toolStrip1 field by reflection. Mono's dialog has no
          // such field (its buttons sit on a ToolBar): there a strip of this dialog's own, put on that
-         // ToolBar after its buttons, takes the Page Setup button.
+         // ToolBar after its buttons, takes the Page Setup button, and the ToolBar's first button,
+         // Print, on which Mono's own handler only writes "do print here", prints by OnClickPrint.
          FieldInfo toolStripField = typeof(System.Windows.Forms.PrintPreviewDialog)
                                           .GetField("toolStrip1", BindingFlags.NonPublic | BindingFlags.Instance);
          ToolStrip toolStrip = toolStripField != null ? (ToolStrip)toolStripField.GetValue(this) : new ToolStrip();
@@ -69,6 +70,9 @@ namespace PrintPreview
                toolStrip.GripStyle = ToolStripGripStyle.Hidden;
                toolStrip.Location = new Point(right + 4, 0);
                toolBar.Controls.Add(toolStrip);
+               // without its tag, Mono's handler passes the button by
+               ((ToolBar)toolBar).Buttons[0].Tag = null;
+               ((ToolBar)toolBar).ButtonClick += OnClickPrint;
             }
          }
 
@@ -136,6 +140,17 @@ namespace PrintPreview
          this.Icon = (Icon)icon.Clone();
          DestroyIcon(iconHandle);
          icon.Dispose();
+      }
+
+      private void OnClickPrint(Object sender, ToolBarButtonClickEventArgs e)
+      {
+         if (e.Button == ((ToolBar)sender).Buttons[0])
+         {
+            // Mono's preview leaves its preview controller on the document; the printer takes
+            // the document's default one
+            this.Document.PrintController = new System.Drawing.Printing.StandardPrintController();
+            this.Document.Print();
+         }
       }
 
       private void OnClickPageSetup(Object sender, EventArgs e)
