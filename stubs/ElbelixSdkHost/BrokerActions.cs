@@ -115,7 +115,7 @@ namespace EvteTo.Elbelix.Client.SDK
             foreach (HostObject session in sessions.FindAll(match))
             {
                 sessions.Remove(session);
-                NativeMethods.WithUtf8(reason, (reason, size) => NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)reason, size));
+                NativeMethods.WithUtf8(reason, (text, size) => NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)text, size));
                 WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionEnded, session);
                 HostTable.ReleaseBlock((void*)session.Get<IntPtr>("Record"));
             }
