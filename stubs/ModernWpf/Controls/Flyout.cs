@@ -122,15 +122,18 @@ namespace ModernWpf.Controls
     }
 
     /// <summary>
-    /// Shows its Content with a drop-down mark; clicking it (or Enter, Space, F4) opens its Flyout
-    /// below it.
+    /// Shows its Content with a drop-down mark. Clicking the content (or Enter, Space) runs its
+    /// Command; clicking the mark (or F4), or the content when there is no Command, opens its
+    /// Flyout below it.
     /// </summary>
     public class SplitButton : ContentControl
     {
+        private const string MarkName = "SecondaryButton";
+
         private static readonly ControlTemplate DefaultTemplate = Templates.Create(typeof(SplitButton),
             Templates.Chrome().Add(
                 Templates.Element<DockPanel>().Add(
-                    Templates.Element<TextBlock>()
+                    Templates.Element<TextBlock>(MarkName)
                         .Set(TextBlock.TextProperty, "\u25BE")
                         .Set(FrameworkElement.MarginProperty, new Thickness(8, 0, 0, 0))
                         .Set(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center)
@@ -139,6 +142,9 @@ namespace ModernWpf.Controls
 
         public static readonly DependencyProperty FlyoutProperty = DependencyProperty.Register(
             nameof(Flyout), typeof(FlyoutBase), typeof(SplitButton), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(
+            nameof(Command), typeof(ICommand), typeof(SplitButton), new PropertyMetadata(null));
 
         static SplitButton()
         {
@@ -161,6 +167,12 @@ namespace ModernWpf.Controls
         {
             get => (FlyoutBase)GetValue(FlyoutProperty);
             set => SetValue(FlyoutProperty, value);
+        }
+
+        public ICommand Command
+        {
+            get => (ICommand)GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
         }
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
@@ -187,7 +199,7 @@ namespace ModernWpf.Controls
             if (!e.Handled && wasPressed && IsEnabled)
             {
                 e.Handled = true;
-                Flyout?.ShowAt(this);
+                Invoke(e.OriginalSource == GetTemplateChild(MarkName));
             }
         }
 
@@ -197,8 +209,21 @@ namespace ModernWpf.Controls
             if (!e.Handled && (e.Key == Key.Enter || e.Key == Key.Space || e.Key == Key.F4))
             {
                 e.Handled = true;
-                Flyout?.ShowAt(this);
+                Invoke(e.Key == Key.F4);
             }
+        }
+
+        private void Invoke(bool onMark)
+        {
+            if (!onMark && Command != null)
+            {
+                if (Command.CanExecute(null))
+                {
+                    Command.Execute(null);
+                }
+                return;
+            }
+            Flyout?.ShowAt(this);
         }
     }
 }
