@@ -113,6 +113,16 @@ namespace EvteTo.Elbelix.Client.Tests
         }
 
         [Fact]
+        public void TheSessionRefreshesTheWindowBindings()
+        {
+            // The session window binds its command bar before the factory hands it the session.
+            var changed = new List<string>();
+            model.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+            model.Session = session;
+            Assert.Contains(string.Empty, changed);
+        }
+
+        [Fact]
         public void CtrlAltDelReachesTheSession()
         {
             model.SendCADCommand.Execute();

@@ -60,6 +60,8 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
                 session = value;
 
                 Title = session?.Name;
+                // The window's bindings were read before the session came: they read again.
+                RaisePropertyChanged(string.Empty);
 
                 logger.For().Info("Created remote window for {session}.", session?.Id ?? "(null)");
             }
