@@ -1,6 +1,7 @@
 /*
  * The wrappers' missing members tied to native handles: constructors over a native block, the
- * server's callback registration, and the release routines their Dispose calls. ElbelixServer
+ * server's, session's and USB device's callback registration, and the release routines their
+ * Dispose calls. ElbelixServer
  * takes over the block it is given (the one NativeMethods.Client_CreateServer returns); the others
  * are built over blocks an event hands in for the time of the callback, so they take their own copy.
  */
@@ -99,9 +100,29 @@ namespace EvteTo.Elbelix.Client.SDK
 
     public partial class ElbelixUsbDevice
     {
+        /// <summary>
+        /// Wraps the device and registers OnEventCallback as one of its event callbacks, so its
+        /// Connected and Disconnected are raised when the device is shared or unshared.
+        /// </summary>
         public unsafe ElbelixUsbDevice(NativeTypes.SizedBlock16AS* device)
         {
             mUsbDevice = new UsbDeviceHandle().op_Assign(Module1.Block_Copy(device));
+            mEventCallback = new UsbEventCallback(OnEventCallback);
+            mEventCallback.set_Token(Interop.UsbDevice_AddEventCallback(mUsbDevice.op_MemberSelection(), mEventCallback.GetFunction(), null));
+        }
+
+        private unsafe int OnEventCallback(NativeTypes.SizedBlock16AS* usbDevice, HzEvent @event, void* args, ulong argSize, void* clientData)
+        {
+            switch (@event)
+            {
+                case HzEvent.EventUsbDeviceConnected:
+                    Connected.Raise(this);
+                    break;
+                case HzEvent.EventUsbDeviceDisconnected:
+                    Disconnected.Raise(this);
+                    break;
+            }
+            return 0;
         }
 
         private void ccj()

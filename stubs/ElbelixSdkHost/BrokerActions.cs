@@ -5,11 +5,12 @@
  * its data file (HostBroker.cs) and raises Authenticating, then the next step (or LoggedIn), or
  * AuthenticationFailed with a message and the same step again. A launch of one of the user's
  * entitlements raises Launching, SessionCreated and SessionConnected and keeps a session record,
- * with remotable content, on the server until the session is logged off, reset, restarted or
+ * with remotable content and the client's USB devices and drives, on the server until the session is logged off, reset, restarted or
  * disconnected, or the server logs out (SessionEnded); any other item raises LaunchFailed.
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EvteTo.Elbelix.Client.SDK;
 
 namespace EvteTo.Elbelix.Client.SDK
@@ -85,6 +86,14 @@ namespace EvteTo.Elbelix.Client.SDK
             session.Set("Protocol", (HzProtocol)item.Get("DefaultProtocol", (int)HzProtocol.Blast));
             // A connected desktop or application shows remote content.
             session.Set("HasRemotableContent", true);
+            // The client's USB devices and drives, unshared, which the session can redirect now.
+            BrokerClient client = server.Get<BrokerData>("Broker").Client;
+            session.Set("UsbDevices", client.UsbDevices.ConvertAll(device => SessionDevice(session, "UsbDevice",
+                ("Name", device.Name), ("Vid", device.Vid), ("Pid", device.Pid), ("Id", (long)client.UsbDevices.IndexOf(device) + 1), ("State", (int)ElbelixUsbDeviceState.Unshared))));
+            session.Set("StorageDrives", client.Drives.ConvertAll(drive => SessionDevice(session, "StorageDrive",
+                ("Name", drive.Name), ("Description", drive.Description), ("State", (int)ElbelixStorageDriveState.Unshared))));
+            session.Set("UsbState", HzUsbSessionState.Ready);
+            session.Set("StorageDriveState", HzStorageDriveSessionState.Ready);
             item.Set("SessionId", session.Get<string>("Id"));
             var sessions = server.Get("Sessions", new List<HostObject>());
             sessions.Add(session);
@@ -94,6 +103,16 @@ namespace EvteTo.Elbelix.Client.SDK
             NativeMethods.RaiseServerEvent(server, HzEvent.EventSessionConnected);
             NativeMethods.PostSessionEvent(session, HzEvent.EventSessionConnected);
             return true;
+        }
+
+        /// <summary>A device of session with these values; its record block keeps it while the session lives.</summary>
+        private static HostObject SessionDevice(HostObject session, string kind, params (string Key, object Value)[] values)
+        {
+            HostObject device = HostTable.Create(kind, session);
+            foreach ((string key, object value) in values)
+                device.Set(key, value);
+            device.Set("Record", (IntPtr)HostTable.NewBlock<NativeTypes.SizedBlock16AS>(device));
+            return device;
         }
 
         /// <summary>A session logged off, reset, restarted or disconnected from inside: its record ends.</summary>
@@ -117,6 +136,8 @@ namespace EvteTo.Elbelix.Client.SDK
                 sessions.Remove(session);
                 NativeMethods.WithUtf8(reason, (text, size) => NativeMethods.RaiseSessionEvent(session, HzEvent.EventSessionDisconnected, (void*)text, size));
                 WrapperHostData.RaiseWithPayload<NativeTypes.SizedBlock16AQ>(server, HzEvent.EventSessionEnded, session);
+                foreach (HostObject device in session.Get("UsbDevices", new List<HostObject>()).Concat(session.Get("StorageDrives", new List<HostObject>())))
+                    HostTable.ReleaseBlock((void*)device.Get<IntPtr>("Record"));
                 HostTable.ReleaseBlock((void*)session.Get<IntPtr>("Record"));
             }
         }

@@ -6,7 +6,10 @@
  * settings struct (Module1.agp()): those live in a native block laid out at the offsets
  * ElbelixClient reads, with strings as 24-byte string buffers (text pointer in the first field,
  * capacity at +20) and string lists as {begin, end} pointer pairs over such buffers.
- * Also the client's drives that sessions redirect (ElbelixStorageDrive).
+ * The client's printers, webcams, microphones and audio outputs are the ones the broker's data file
+ * lists under "client" (HostBroker.cs), read when the client object is made; a session's USB devices
+ * and drives are listed by the broker when it launches the session. Also the client's drives that
+ * sessions redirect (ElbelixStorageDrive).
  */
 using System;
 using System.Linq;
@@ -59,6 +62,11 @@ namespace EvteTo.Elbelix.Client.SDK
                         sClient.Set("BuildNumber", version.Revision.ToString());
                         sClient.Set("CopyrightYears", DateTime.Now.Year.ToString());
                         sClient.Set("ClientType", OperatingSystem.IsWindows() ? "Windows" : Environment.OSVersion.Platform.ToString());
+                        HostBroker.BrokerClient devices = HostBroker.Load().Client;
+                        sClient.Set("PrinterList", devices.Printers.Select((name, i) => (IElbelixPrinterInfo)new ElbelixPrinterInfo(name, i == 0, false)).ToList());
+                        sClient.Set("RtavWebcamList", devices.Webcams.Select(name => (IElbelixRtavDeviceInfo)new ElbelixRtavDeviceInfo(name, name)).ToList());
+                        sClient.Set("RtavMicrophoneList", devices.Microphones.Select(name => (IElbelixRtavDeviceInfo)new ElbelixRtavDeviceInfo(name, name)).ToList());
+                        sClient.Set("AudioOutDeviceList", devices.AudioOutputs.Select(name => (IElbelixAudioOutDeviceInfo)new ElbelixAudioOutDeviceInfo(name, name)).ToList());
                     }
                     return sClient;
                 }

@@ -103,10 +103,14 @@ namespace EvteTo.Elbelix.Client.SDK
         }
     }
 
-    /// <summary>The USB device's event callback (ElbelixUsbDevice.EventCallbackDelegate).</summary>
+    /// <summary>
+    /// The USB device's event callback (ElbelixUsbDevice.EventCallbackDelegate); disposing it
+    /// removes its registration (set_Token) from the device.
+    /// </summary>
     internal sealed class UsbEventCallback : IDisposable
     {
         private ElbelixUsbDevice.EventCallbackDelegate delegation;
+        private TokenHandle token;
 
         public UsbEventCallback(ElbelixUsbDevice.EventCallbackDelegate callback)
         {
@@ -115,7 +119,16 @@ namespace EvteTo.Elbelix.Client.SDK
 
         public unsafe void* GetFunction() => delegation == null ? null : Marshal.GetFunctionPointerForDelegate(delegation).ToPointer();
 
-        public void Dispose() => delegation = null;
+        [SpecialName]
+        public void set_Token(TokenHandle value) => token = value;
+
+        public unsafe void Dispose()
+        {
+            if (token != null && delegation != null)
+                Interop.UsbDevice_RemoveEventCallback(token, GetFunction());
+            token = null;
+            delegation = null;
+        }
     }
 
     /// <summary>A managed callback handed to the native side (the client's event callback).</summary>

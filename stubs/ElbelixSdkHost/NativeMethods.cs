@@ -382,13 +382,13 @@ namespace EvteTo.Elbelix.Client.SDK
 
         public static bool bpc(UsbDevice* device)
         {
-            HostTable.Get(device).Set("State", (int)ElbelixUsbDeviceState.Shared);
+            Interop.SetUsbDeviceState(HostTable.Get(device), ElbelixUsbDeviceState.Shared);
             return true;
         }
 
         public static bool bpd(UsbDevice* device)
         {
-            HostTable.Get(device).Set("State", (int)ElbelixUsbDeviceState.Unshared);
+            Interop.SetUsbDeviceState(HostTable.Get(device), ElbelixUsbDeviceState.Unshared);
             return true;
         }
 

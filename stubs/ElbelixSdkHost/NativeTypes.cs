@@ -78,6 +78,8 @@ namespace evteto.elbelix.client
         EventSessionDisconnected = 104, EventFileCopyPasteProgress = 105, EventFileCopyPasteError = 106,
         EventFileDragDropProgress = 107, EventFileDragDropError = 108, EventFolderRedirectionReady = 109,
         EventGeolocationRedirectionRequested = 110, EventHookedHotKeyPressed = 111,
+        // USB device events (ElbelixUsbDevice's callback)
+        EventUsbDeviceConnected = 120, EventUsbDeviceDisconnected = 121,
     }
 
     public enum HzCdsEvent

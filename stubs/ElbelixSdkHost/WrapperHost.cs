@@ -511,8 +511,57 @@ namespace EvteTo.Elbelix.Client.SDK
             if (target == null)
                 return false;
             obj.Set("Session", target);
-            obj.Set("State", (int)ElbelixUsbDeviceState.Shared);
+            SetUsbDeviceState(obj, ElbelixUsbDeviceState.Shared);
             return true;
+        }
+
+        /// <summary>
+        /// Adds callback (cdecl, ElbelixUsbDevice.EventCallbackDelegate) to the device's event
+        /// callbacks; each wrapper of the device registers its own. The events are posted, as a
+        /// session's, to the synchronization context of the registering thread. Returns the
+        /// registration's token, which UsbDevice_RemoveEventCallback takes.
+        /// </summary>
+        public static TokenHandle UsbDevice_AddEventCallback(UsbDevice* device, void* callback, void* clientData)
+        {
+            HostObject obj = HostTable.Get(device);
+            lock (obj.Values)
+                obj.Values["EventCallbacks"] = new List<(IntPtr, IntPtr)>(obj.Get("EventCallbacks", new List<(IntPtr, IntPtr)>())) { ((IntPtr)callback, (IntPtr)clientData) };
+            obj.Set("EventContext", System.Threading.SynchronizationContext.Current);
+            return new TokenHandle { Object = (IntPtr)device };
+        }
+
+        /// <summary>Removes callback from the device the token names, if that device still lives.</summary>
+        public static void UsbDevice_RemoveEventCallback(TokenHandle token, void* callback)
+        {
+            HostObject obj = HostTable.Get((void*)token.Object);
+            if (obj != null)
+                lock (obj.Values)
+                    obj.Values["EventCallbacks"] = obj.Get("EventCallbacks", new List<(IntPtr, IntPtr)>()).FindAll(entry => entry.Item1 != (IntPtr)callback);
+        }
+
+        /// <summary>
+        /// Stores the device's new state; sharing or unsharing it raises, after the call has
+        /// returned, Connected or Disconnected through each of the device's callbacks.
+        /// </summary>
+        internal static void SetUsbDeviceState(HostObject device, ElbelixUsbDeviceState state)
+        {
+            device.Set("State", (int)state);
+            HzEvent @event = state == ElbelixUsbDeviceState.Shared ? HzEvent.EventUsbDeviceConnected : HzEvent.EventUsbDeviceDisconnected;
+            NativeMethods.Post(device, () =>
+            {
+                foreach ((IntPtr callback, IntPtr clientData) in device.Get("EventCallbacks", new List<(IntPtr, IntPtr)>()))
+                {
+                    NativeTypes.SizedBlock16AS* block = HostTable.NewBlock<NativeTypes.SizedBlock16AS>(device);
+                    try
+                    {
+                        Marshal.GetDelegateForFunctionPointer<ElbelixUsbDevice.EventCallbackDelegate>(callback)(block, @event, null, 0, (void*)clientData);
+                    }
+                    finally
+                    {
+                        HostTable.ReleaseBlock(block);
+                    }
+                }
+            });
         }
 
         public static sbyte* RunningApplication_GetName(RunningApplication* application) { HostObject obj = HostTable.Get(application); return obj.Utf8(obj.Get<string>("Name")); }

@@ -14,6 +14,7 @@ using Xunit;
 
 namespace EvteTo.Elbelix.Client.Tests
 {
+    [Collection(ClientHosts.Name)]
     public class ControlsTests
     {
         [Fact]

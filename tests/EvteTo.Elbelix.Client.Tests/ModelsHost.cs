@@ -48,7 +48,8 @@ namespace EvteTo.Elbelix.Client.Tests
         public ModelsHost()
         {
             // The test thread is the UI thread: the aggregator takes its context, so UIThread
-            // subscribers run inline; the preference writes are counted, to wait for them at the end.
+            // subscribers run inline; work posted to it (the SDK's session events) runs when the
+            // test waits for the window; the preference writes are counted, to wait for them at the end.
             SynchronizationContext.SetSynchronizationContext(writes);
             var registry = Registry;
             var policies = new GroupPolicies(new GroupPolicyFactory(registry));
@@ -81,13 +82,7 @@ namespace EvteTo.Elbelix.Client.Tests
             Container.RegisterInstance(HostFake<ILogConfig>.Create());
             Container.RegisterInstance(HostFake<IStringLocalizer>.Create());
             Container.RegisterInstance(HostFake<IHotKeyService>.Create());
-            Container.RegisterInstance(HostFake<IMonitorService>.Create((method, args) => method.Name switch
-            {
-                "get_VirtualScreen" => new Rect(0, 0, 1920, 1080),
-                "ValidateMonitors" => new List<int>(),
-                "GetWindowedDisplaySize" or "GetLargeDisplaySize" or "GetSmallDisplaySize" => new DesktopSize(1280, 800),
-                _ => HostFake.Default(method),
-            }));
+            Container.RegisterInstance(Monitors());
             // The remote-session window (002) that Session.Connect asks for.
             Container.RegisterInstance(HostFake<ISessionConnectionFactory>.Create((method, args) =>
             {
@@ -101,6 +96,22 @@ namespace EvteTo.Elbelix.Client.Tests
 
             ServerService = Container.Resolve<IServerService>();
         }
+
+        /// <summary>The monitors of the machine (a host): one of 1920 by 1080.</summary>
+        public static IMonitorService Monitors() => HostFake<IMonitorService>.Create((method, args) => method.Name switch
+        {
+            "get_VirtualScreen" => new Rect(0, 0, 1920, 1080),
+            "ValidateMonitors" => new List<int>(),
+            "GetWindowedDisplaySize" or "GetLargeDisplaySize" or "GetSmallDisplaySize" => new DesktopSize(1280, 800),
+            _ => HostFake.Default(method),
+        });
+
+        /// <summary>
+        /// Makes the calling test's thread the UI thread, as the constructor does (xunit gives the
+        /// test method a context of its own): the SDK posts its session events to the thread that
+        /// made the session, and they run when the test waits for the window.
+        /// </summary>
+        public void AsUIThread() => SynchronizationContext.SetSynchronizationContext(writes);
 
         public UnityContainerExtension Container { get; }
 
@@ -117,7 +128,16 @@ namespace EvteTo.Elbelix.Client.Tests
         private readonly BlockingCollection<string> windowCalls = new BlockingCollection<string>();
 
         /// <summary>The next call that a session made on its window ("OnConnected", "OnDisconnected: reason").</summary>
-        public string NextWindowCall() => windowCalls.TryTake(out var call, 10000) ? call : "no call within 10 s";
+        public string NextWindowCall()
+        {
+            // the window hears from the remote display through work posted to the UI thread
+            string call = null;
+            return SpinWait.SpinUntil(() =>
+            {
+                writes.RunPosted();
+                return windowCalls.TryTake(out call);
+            }, 10000) ? call : "no call within 10 s";
+        }
 
         /// <summary>The events seen by Watch, in the order they were published.</summary>
         public List<string> Log { get; } = new List<string>();
@@ -148,6 +168,15 @@ namespace EvteTo.Elbelix.Client.Tests
             SynchronizationContext.SetSynchronizationContext(previous);
             try { Directory.Delete(dir, true); } catch (IOException) { }
         }
+    }
+
+    /// <summary>
+    /// The test classes that set Prism's ContainerLocator, which is one per process, run one after
+    /// the other.
+    /// </summary>
+    public static class ClientHosts
+    {
+        public const string Name = "ContainerLocator";
     }
 
     public static class HostFake

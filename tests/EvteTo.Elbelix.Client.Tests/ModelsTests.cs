@@ -55,6 +55,7 @@ namespace EvteTo.Elbelix.Client.Tests
         /// <summary>The UI's Connect command: the server from the service, then a connect request.</summary>
         private IServer Connect(string url = Broker)
         {
+            host.AsUIThread();
             var server = host.ServerService.Resolve(new Uri(url));
             Assert.True(host.ServerService.RequestConnect(new ServerConnectRequest(server, host.ServerService)));
             return server;
@@ -305,6 +306,7 @@ namespace EvteTo.Elbelix.Client.Tests
         public void SingleAutoConnectLaunchesTheUsersOnlyDesktopAtLogin_AndDropsOtherPendingLaunches()
         {
             host.Registry.Set(RegistryHive.LocalMachine, @"software\Policies\EvteTo, Inc.\EvteTo VDM\Client", "SingleAutoConnect", 1);
+            host.AsUIThread();
             // A launch queued with the connect request (bob's only entitlement is the desktop).
             var server = host.ServerService.Resolve(new Uri(Broker));
             Assert.True(host.ServerService.RequestConnect(new ServerConnectRequest(server, host.ServerService)
@@ -314,6 +316,8 @@ namespace EvteTo.Elbelix.Client.Tests
             host.Log.Clear();
 
             Assert.True(Submit("bob", "bob-password"));
+            // the connected session tells the scheduler (posted), which must not launch again
+            Assert.Equal("OnConnected", host.NextWindowCall());
 
             Assert.Equal(new[]
             {

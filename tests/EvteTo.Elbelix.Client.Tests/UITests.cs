@@ -17,11 +17,14 @@ using Prism.Unity;
 using Unity;
 using EvteTo.Elbelix.Client.Contracts;
 using EvteTo.Elbelix.Client.Infra.Services;
+using EvteTo.Elbelix.Client.Models.Contracts;
 using EvteTo.Elbelix.Client.Preferences;
 using EvteTo.Elbelix.Client.Preferences.Factories;
 using EvteTo.Elbelix.Client.UI;
 using EvteTo.Elbelix.Client.UI.Config;
 using EvteTo.Elbelix.Client.UI.Contracts;
+using EvteTo.Elbelix.Client.UI.ViewModels;
+using EvteTo.Elbelix.Client.UI.ViewModels.Settings;
 using Xunit;
 
 namespace EvteTo.Elbelix.Client.Tests
@@ -31,6 +34,7 @@ namespace EvteTo.Elbelix.Client.Tests
     /// main window, which can't exist on Linux, so the host fills its fields as the constructor
     /// does (with a fake registry) and calls its own start-up steps.
     /// </summary>
+    [Collection(ClientHosts.Name)]
     public class UITests : IDisposable
     {
         private const string Client = @"software\Policies\EvteTo, Inc.\EvteTo VDM\Client";
@@ -50,7 +54,15 @@ namespace EvteTo.Elbelix.Client.Tests
             registry.Set(RegistryHive.LocalMachine, @"software\Policies\EvteTo, Inc.\EvteTo VDM\Log", "LogFileDirectory", dir);
         }
 
-        public void Dispose() => Directory.Delete(dir, true);
+        public void Dispose()
+        {
+            SynchronizationContext.SetSynchronizationContext(previous);
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>The test thread as the UI thread of WithLaunchedDesktop.</summary>
+        private readonly PendingWrites uiThread = new PendingWrites();
+        private readonly SynchronizationContext previous = SynchronizationContext.Current;
 
         /// <summary>A UI thread whose posted work waits in a list.</summary>
         private class QueuedContext : SynchronizationContext
@@ -211,6 +223,102 @@ namespace EvteTo.Elbelix.Client.Tests
             Assert.Equal(["desktop-office", "app-notepad"], server.Shortcuts.Keys);
             Assert.Equal(["Start Menu/Example broker/Notepad.lnk"], server.Shortcuts["app-notepad"]);
             Assert.Equal([null], shutdowns);
+        }
+
+        /// <summary>
+        /// The client after RegisterTypes, with alice signed in to broker.example.test (stand-in
+        /// broker.json) and her Office Desktop launched; the session window (002), which can't
+        /// exist here, the content dialogs (WPF) and the monitors are host fakes.
+        /// </summary>
+        private (MainApplication App, IServer Server) WithLaunchedDesktop()
+        {
+            // the SDK posts the session's and devices' events to the thread that made them
+            SynchronizationContext.SetSynchronizationContext(uiThread);
+            var app = NewApplication();
+            Call(app, "RegisterTypes");
+            app.Container.RegisterInstance(HostFake<ISessionConnectionFactory>.Create((method, args) => HostFake<ISessionConnection>.Create()));
+            app.Container.RegisterInstance(ModelsHost.Monitors());
+            app.Container.RegisterInstance(HostFake<IContentDialogService>.Create());
+            var service = app.Container.Resolve<IServerService>();
+            service.Startup();
+            var server = service.Resolve(new Uri("https://broker.example.test"));
+            Assert.True(service.RequestConnect(new EvteTo.Elbelix.Client.Models.Requests.ServerConnectRequest(server, service)));
+            Assert.True(server.SubmitWindowsPassword("alice", ModelsHost.Secret("alice-password"), "EXAMPLE"));
+            // as 015's EntitlementItem launches
+            server.RequestEntitlementAction(new EvteTo.Elbelix.Client.Models.Requests.EntitlementLaunchRequest(service) { Entitlement = "desktop-office" });
+            app.Container.Resolve<IEventAggregator>().GetEvent<EvteTo.Elbelix.Client.Events.EntitlementRequestEvent>().Publish(server);
+            uiThread.RunPosted();
+            Assert.Single(server.Sessions);
+            return (app, server);
+        }
+
+        /// <summary>A settings page of 015 as the settings window navigates to it, for server (and data).</summary>
+        private static T Page<T>(MainApplication app, IServer server, object data = null, string type = null)
+        {
+            var page = (NavigationViewModelBase)app.Container.Resolve(type == null ? typeof(T) : typeof(MainApplication).Assembly.GetType(type));
+            page.OnNavigatedTo(new NavigationContext(null, new NavigationParameters { { "Server", server }, { "Data", data } }));
+            return (T)(object)page;
+        }
+
+        [Fact]
+        public void SessionDevicePages_ShareTheLaunchedDesktopsUsbDeviceAndDrive()
+        {
+            var (app, server) = WithLaunchedDesktop();
+
+            var usbPage = Page<SessionsViewModel>(app, server, type: "EvteTo.Elbelix.Client.UI.ViewModels.Settings.UsbRedirectionSettingViewModel");
+            var usb = Assert.IsType<SessionUsbViewModel>(Assert.Single(usbPage.Sessions));
+            // ready: no state text, the devices instead
+            Assert.Null(usb.UsbSessionStateText);
+            var device = Assert.IsType<UsbDeviceViewModel>(Assert.Single(usb.UsbDevices));
+            Assert.Equal("USB Flash Drive", device.Name);
+            device.IsConnected = true;
+            // the device says it is shared after the call has returned
+            Assert.False(device.IsEnabled);
+            uiThread.RunPosted();
+            Assert.True(device.IsConnected);
+            Assert.True(device.IsEnabled);
+
+            var drivePage = Page<StorageDriveRedirectionSettingViewModel>(app, server);
+            var drives = Assert.IsType<SessionStorageViewModel>(Assert.Single(drivePage.Sessions));
+            Assert.Null(drives.StorageDriveSessionStateText);
+            Assert.Equal(["C:", "D:"], drives.StorageDrives.Select(drive => ((StorageDriveViewModel)drive).Name));
+            var drive = Assert.IsType<StorageDriveViewModel>(drives.StorageDrives[0]);
+            drive.IsConnected = true;
+            Assert.True(drive.IsConnected && drive.IsEnabled);
+        }
+
+        [Fact]
+        public void ClientDevicePages_ListThePrintersAndMediaDevicesAndStoreTheChosenOnes()
+        {
+            var (app, server) = WithLaunchedDesktop();
+
+            var printers = Page<VIPSettingViewModel>(app, server).LocalPrinterList;
+            Assert.Equal(["Office Printer", "Label Printer"], printers.Select(printer => printer.Name));
+            Assert.True(printers[0].IsDefault);
+
+            var media = Page<RtavSettingViewModel>(app, server);
+            Assert.True(media.WebcamAvailable && media.MicrophoneAvailable && media.AudioOutDeviceAvailable);
+            media.PreferredWebcam = media.WebcamList.Single(webcam => webcam.Name == "Integrated Camera");
+            media.PreferredMicrophone = media.MicrophoneList.Single(microphone => microphone.Name == "Headset Microphone");
+            media.PreferredAudioOutDevice = media.AudioOutDeviceList.Single(output => output.Description == "Headphones");
+            Assert.Equal("Integrated Camera", app.Container.Resolve<IRtavService>().PreferredWebcam.Name);
+            Assert.Equal("Headset Microphone", app.Container.Resolve<IRtavService>().PreferredMicrophone.Name);
+            Assert.Equal(["Headphones"], app.Container.Resolve<IAudioOutService>().PreferredDeviceList.Select(output => output.Description));
+        }
+
+        [Fact]
+        public void LaunchItemPages_OfferNotepadForMultiLaunchAndTheDesktopsProtocols()
+        {
+            var (app, server) = WithLaunchedDesktop();
+
+            Assert.Contains(server.GetEntitlements(), item => item.CanMultiLaunch);
+            var multiLaunch = Page<MultiLaunchSettingViewModel>(app, server);
+            Assert.Equal(["Notepad"], multiLaunch.MultiLaunchEntitlements.Select(item => ((IEntitlementView)item).Entitlement.Name));
+
+            var desktop = Page<DesktopSettingViewModel>(app, server, server.GetEntitlements().Single(item => item.Name == "Office Desktop"));
+            Assert.True(desktop.ProtocolSelectable);
+            desktop.SelectedProtocol = desktop.SupportedProtocols.Single(protocol => protocol.Protocol == RemoteProtocol.RDP);
+            Assert.Equal(RemoteProtocol.RDP, server.ServerPreference.GetDesktop("desktop-office").Protocol);
         }
 
         /// <summary>The compiled XAML (BAML) of a view, or null.</summary>
