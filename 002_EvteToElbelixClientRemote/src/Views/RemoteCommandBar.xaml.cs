@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using EvteTo.Elbelix.Client.Remote.ViewModels;
 
 namespace EvteTo.Elbelix.Client.Remote.Views
 {
@@ -12,5 +13,12 @@ namespace EvteTo.Elbelix.Client.Remote.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The session's USB view lists the devices when its flyout opens and is deactivated when it closes.
+        /// </summary>
+        private void OnUsbFlyoutOpening(object sender, object e) => (DataContext as RemoteWindowViewModel)?.UsbSettings.OnActivated();
+
+        private void OnUsbFlyoutClosed(object sender, object e) => (DataContext as RemoteWindowViewModel)?.UsbSettings.OnDeactivated();
     }
 }
