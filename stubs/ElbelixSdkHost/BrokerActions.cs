@@ -5,8 +5,9 @@
  * its data file (HostBroker.cs) and raises Authenticating, then the next step (or LoggedIn), or
  * AuthenticationFailed with a message and the same step again. A launch of one of the user's
  * entitlements raises Launching, SessionCreated and SessionConnected and keeps a session record,
- * with remotable content and the client's USB devices and drives, on the server until the session is logged off, reset, restarted or
- * disconnected, or the server logs out (SessionEnded); any other item raises LaunchFailed.
+ * with remotable content and the client's USB devices and drives, on the server until the session
+ * is logged off, reset, restarted or disconnected, or the server logs out (SessionEnded); any other
+ * item raises LaunchFailed.
  */
 using System;
 using System.Collections.Generic;
