@@ -518,7 +518,7 @@ namespace EvteTo.Elbelix.Client.SDK
         /// <summary>
         /// Adds callback (cdecl, ElbelixUsbDevice.EventCallbackDelegate) to the device's event
         /// callbacks; each wrapper of the device registers its own. The events are posted, as a
-        /// session's, to the synchronization context of the registering thread. Returns the
+        /// session's, to the synchronization context of the thread that registered last. Returns the
         /// registration's token, which UsbDevice_RemoveEventCallback takes.
         /// </summary>
         public static TokenHandle UsbDevice_AddEventCallback(UsbDevice* device, void* callback, void* clientData)
