@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -181,6 +183,52 @@ namespace EvteTo.Elbelix.Client.Tests
             Assert.Equal(100, progress.Progress);
             progress.CancelCommand.Execute();
             Assert.Equal(new[] { "CancelFileCopyPaste" }, calls);
+        }
+
+        /// <summary>
+        /// The methods that a compiled method calls or takes as a delegate, in order: the operands
+        /// of its call, callvirt and ldftn instructions that name a method.
+        /// </summary>
+        private static IEnumerable<MethodBase> Called(MethodBase method)
+        {
+            var il = method.GetMethodBody().GetILAsByteArray();
+            for (var i = 0; i + 4 < il.Length; i++)
+            {
+                var at = il[i] == 0xFE && il[i + 1] == 0x06 ? i + 2 : il[i] is 0x28 or 0x6F ? i + 1 : -1;
+                if (at > 0 && at + 3 < il.Length && il[at + 3] is 0x06 or 0x0A)
+                {
+                    yield return method.Module.ResolveMethod(BitConverter.ToInt32(il, at));
+                    i = at + 3;
+                }
+            }
+        }
+
+        [Fact]
+        public void CommandBarFlyoutsTellTheWindowWhileTheyAreOpen()
+        {
+            // A flyout's popup lies outside the shade bar, which stays shown while the view model's
+            // IsCommandbarFlyoutOpen is set. The view can't be created here, so its compiled XAML's
+            // event hook-ups and its handlers are read; naming its type in code would load PresentationCore.
+            var view = typeof(RemoteWindowViewModel).Assembly.GetType("EvteTo.Elbelix.Client.Remote.Views.RemoteCommandBar");
+            var hooks = new List<string>();
+            string handler = null;
+            foreach (var called in Called(view.GetMethod("System.Windows.Markup.IComponentConnector.Connect", BindingFlags.NonPublic | BindingFlags.Instance)))
+            {
+                if (called.DeclaringType == view)
+                {
+                    handler = called.Name;
+                }
+                else if (called.Name.StartsWith("add_") && handler != null)
+                {
+                    hooks.Add($"{called.Name.Substring(4)} {handler}");
+                    handler = null;
+                }
+            }
+            bool setsFlyoutOpen(MethodBase method) => Called(method).Any(called =>
+                called.Name == "set_IsCommandbarFlyoutOpen" || called.DeclaringType == view && setsFlyoutOpen(called));
+
+            Assert.Equal(new[] { "Opening OnFlyoutOpening", "Closed OnFlyoutClosed", "Opening OnUsbFlyoutOpening", "Closed OnUsbFlyoutClosed" }, hooks);
+            Assert.All(hooks, hook => Assert.True(setsFlyoutOpen(view.GetMethod(hook.Split(' ')[1], BindingFlags.NonPublic | BindingFlags.Instance)), hook));
         }
     }
 }

@@ -15,10 +15,34 @@ namespace EvteTo.Elbelix.Client.Remote.Views
         }
 
         /// <summary>
+        /// While a flyout of the bar is open, the shade bar of a full-screen session stays shown:
+        /// the mouse in the flyout has left the bar.
+        /// </summary>
+        private void OnFlyoutOpening(object sender, object e) => SetFlyoutOpen(true);
+
+        private void OnFlyoutClosed(object sender, object e) => SetFlyoutOpen(false);
+
+        private void SetFlyoutOpen(bool isOpen)
+        {
+            if (DataContext is RemoteWindowViewModel viewModel)
+            {
+                viewModel.IsCommandbarFlyoutOpen = isOpen;
+            }
+        }
+
+        /// <summary>
         /// The session's USB view lists the devices when its flyout opens and is deactivated when it closes.
         /// </summary>
-        private void OnUsbFlyoutOpening(object sender, object e) => (DataContext as RemoteWindowViewModel)?.UsbSettings.OnActivated();
+        private void OnUsbFlyoutOpening(object sender, object e)
+        {
+            OnFlyoutOpening(sender, e);
+            (DataContext as RemoteWindowViewModel)?.UsbSettings.OnActivated();
+        }
 
-        private void OnUsbFlyoutClosed(object sender, object e) => (DataContext as RemoteWindowViewModel)?.UsbSettings.OnDeactivated();
+        private void OnUsbFlyoutClosed(object sender, object e)
+        {
+            OnFlyoutClosed(sender, e);
+            (DataContext as RemoteWindowViewModel)?.UsbSettings.OnDeactivated();
+        }
     }
 }
