@@ -185,24 +185,6 @@ namespace EvteTo.Elbelix.Client.Tests
             Assert.Equal(new[] { "CancelFileCopyPaste" }, calls);
         }
 
-        /// <summary>
-        /// The methods that a compiled method calls or takes as a delegate, in order: the operands
-        /// of its call, callvirt and ldftn instructions that name a method.
-        /// </summary>
-        private static IEnumerable<MethodBase> Called(MethodBase method)
-        {
-            var il = method.GetMethodBody().GetILAsByteArray();
-            for (var i = 0; i + 4 < il.Length; i++)
-            {
-                var at = il[i] == 0xFE && il[i + 1] == 0x06 ? i + 2 : il[i] is 0x28 or 0x6F ? i + 1 : -1;
-                if (at > 0 && at + 3 < il.Length && il[at + 3] is 0x06 or 0x0A)
-                {
-                    yield return method.Module.ResolveMethod(BitConverter.ToInt32(il, at));
-                    i = at + 3;
-                }
-            }
-        }
-
         [Fact]
         public void CommandBarFlyoutsTellTheWindowWhileTheyAreOpen()
         {
@@ -212,7 +194,7 @@ namespace EvteTo.Elbelix.Client.Tests
             var view = typeof(RemoteWindowViewModel).Assembly.GetType("EvteTo.Elbelix.Client.Remote.Views.RemoteCommandBar");
             var hooks = new List<string>();
             string handler = null;
-            foreach (var called in Called(view.GetMethod("System.Windows.Markup.IComponentConnector.Connect", BindingFlags.NonPublic | BindingFlags.Instance)))
+            foreach (var called in UITests.Called(view.GetMethod("System.Windows.Markup.IComponentConnector.Connect", BindingFlags.NonPublic | BindingFlags.Instance)))
             {
                 if (called.DeclaringType == view)
                 {
@@ -224,7 +206,7 @@ namespace EvteTo.Elbelix.Client.Tests
                     handler = null;
                 }
             }
-            bool setsFlyoutOpen(MethodBase method) => Called(method).Any(called =>
+            bool setsFlyoutOpen(MethodBase method) => UITests.Called(method).Any(called =>
                 called.Name == "set_IsCommandbarFlyoutOpen" || called.DeclaringType == view && setsFlyoutOpen(called));
 
             Assert.Equal(new[] { "Opening OnFlyoutOpening", "Closed OnFlyoutClosed", "Opening OnUsbFlyoutOpening", "Closed OnUsbFlyoutClosed" }, hooks);

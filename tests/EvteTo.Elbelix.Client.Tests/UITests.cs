@@ -403,24 +403,32 @@ namespace EvteTo.Elbelix.Client.Tests
         }
 
         /// <summary>
-        /// The views that the main window registers for navigation and as dialogs: the type
-        /// arguments of the RegisterForNavigation and RegisterDialog calls in its RegisterTypes.
+        /// The methods that a compiled method calls or takes as a delegate, in order: the operands
+        /// of its call, callvirt and ldftn instructions that name a method (a MethodDef, MemberRef
+        /// or MethodSpec token).
         /// </summary>
-        private static IEnumerable<Type> RegisteredViews()
+        internal static IEnumerable<MethodBase> Called(MethodBase method)
         {
-            var method = typeof(MainApplication).Assembly.GetType("EvteTo.Elbelix.Client.UI.Views.MainWindow").GetMethod("RegisterTypes", BindingFlags.NonPublic | BindingFlags.Instance);
             var il = method.GetMethodBody().GetILAsByteArray();
             for (var i = 0; i + 4 < il.Length; i++)
             {
-                // call (0x28) or callvirt (0x6F) of a generic method instance (a MethodSpec token, 0x2B......)
-                if ((il[i] == 0x28 || il[i] == 0x6F) && il[i + 4] == 0x2B
-                    && method.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)) is MethodInfo { IsGenericMethod: true } call
-                    && call.Name is "RegisterForNavigation" or "RegisterDialog")
+                var at = il[i] == 0xFE && il[i + 1] == 0x06 ? i + 2 : il[i] is 0x28 or 0x6F ? i + 1 : -1;
+                if (at > 0 && at + 3 < il.Length && il[at + 3] is 0x06 or 0x0A or 0x2B)
                 {
-                    yield return call.GetGenericArguments()[0];
+                    yield return method.Module.ResolveMethod(BitConverter.ToInt32(il, at));
+                    i = at + 3;
                 }
             }
         }
+
+        /// <summary>
+        /// The views that the main window registers for navigation and as dialogs: the type
+        /// arguments of the RegisterForNavigation and RegisterDialog calls in its RegisterTypes.
+        /// </summary>
+        private static IEnumerable<Type> RegisteredViews() =>
+            Called(typeof(MainApplication).Assembly.GetType("EvteTo.Elbelix.Client.UI.Views.MainWindow").GetMethod("RegisterTypes", BindingFlags.NonPublic | BindingFlags.Instance))
+                .OfType<MethodInfo>().Where(call => call.IsGenericMethod && call.Name is "RegisterForNavigation" or "RegisterDialog")
+                .Select(call => call.GetGenericArguments()[0]);
 
         [Fact]
         public void MainWindow_EveryRegisteredViewHasItsCompiledXaml()
