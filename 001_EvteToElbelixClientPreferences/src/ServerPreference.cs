@@ -60,11 +60,15 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 uri = value;
                 // Only the host and a non-default port are stored; scheme and path are dropped. A
-                // default port leaves any earlier serverPort attribute unchanged.
+                // default port removes any earlier serverPort attribute.
                 Preference.SetAttributeValue("serverName", uri.Host);
                 if (!uri.IsDefaultPort)
                 {
                     Preference.SetAttributeValue("serverPort", uri.Port);
+                }
+                else
+                {
+                    Preference.SetAttributeValue("serverPort", null);
                 }
             }
         }
