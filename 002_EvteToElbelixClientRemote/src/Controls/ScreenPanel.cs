@@ -99,8 +99,8 @@ namespace EvteTo.Elbelix.Client.Remote.Controls
                 // can still fill content first.
                 Dispatcher.BeginInvoke((Action)(() =>
                 {
-                    // Discard if the window is already closed.
-                    if (IsLoaded)
+                    // Discard if the window is already closed or content was set again meanwhile.
+                    if (IsLoaded && !ShouldBeVisible)
                     {
                         Visibility = Visibility.Collapsed;
                     }
@@ -166,8 +166,15 @@ namespace EvteTo.Elbelix.Client.Remote.Controls
 
                     if (Adorner == null)
                     {
-                        // One adorner is reused; later calls only swap its child instead of adding
-                        // another to the layer.
+                        // One adorner is reused per container; later calls only swap its child
+                        // instead of adding another to the layer.
+                        Adorner = new ContentAdorner(container, AdornerContent);
+                        layer.Add(Adorner);
+                    }
+                    else if (Adorner.AdornedElement != container)
+                    {
+                        (VisualTreeHelper.GetParent(Adorner) as AdornerLayer)?.Remove(Adorner);
+                        Adorner.Child = null;
                         Adorner = new ContentAdorner(container, AdornerContent);
                         layer.Add(Adorner);
                     }
