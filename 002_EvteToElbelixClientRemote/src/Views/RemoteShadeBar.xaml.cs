@@ -361,7 +361,7 @@ public partial class RemoteShadeBar : Window, INotifyPropertyChanged
       return;
 
     (Rect TargetBounds, Point relativeLocation)? moveTo =
-        !selectedMonitors.Any()
+        selectedMonitors == null || !selectedMonitors.Any()
         ? GetRepositionOnSingleMonitor(OwnerBounds)
         : GetRepositionOnAllMonitor(selectedMonitors);
 
