@@ -18,6 +18,8 @@ namespace EvteTo.Elbelix.Client.Remote.Views
         /// </summary>
         private int airspaceMitigation = 0;
 
+        private int adornerGeneration = 0;
+
         public ElbelixRemoteHost ElbelixRemoteHost { get; private set; }
 
         public RemoteWindow(IElbelixRemoteContext hzRemoteContext)
@@ -74,6 +76,7 @@ namespace EvteTo.Elbelix.Client.Remote.Views
         {
             this.RequestAirspaceMitigation();
 
+            this.adornerGeneration++;
             this.RemoteHostOverlay.SetAdorner(adorner);
         }
 
@@ -84,13 +87,14 @@ namespace EvteTo.Elbelix.Client.Remote.Views
             this.ReleaseAirspaceMitigation();
 
             // Delay the removal of the adorner to complete the animation
+            var generation = this.adornerGeneration;
             Task.Delay(600).ContinueWith((task, _) =>
             {
                 // The continuation runs on a pool thread, so the adorner is cleared through the
                 // dispatcher. IsWindow skips the clear if the window is gone by then.
                 SafeDispatcher.BeginInvoke(this, () =>
                 {
-                    if (this.IsWindow())
+                    if (this.IsWindow() && generation == this.adornerGeneration)
                     {
                         this.RemoteHostOverlay.SetAdorner(null);
                     }
