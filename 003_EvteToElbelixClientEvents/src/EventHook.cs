@@ -17,7 +17,7 @@ namespace EvteTo.Elbelix.Client.Events
             {
                 return handled;
             }
-            foreach (var hook in hooks)
+            foreach (var hook in new List<Func<T, bool>>(hooks))
             {
                 if (hook(args))
                 {

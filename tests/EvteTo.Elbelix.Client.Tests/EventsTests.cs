@@ -48,6 +48,13 @@ namespace EvteTo.Elbelix.Client.Tests
             token.Dispose();
             errors.Publish(new ServerGeneralErrorEventArgs { Message = "mine" });
             Assert.Equal(new[] { "other", "mine" }, delivered);
+
+            // A one-shot hook may release itself while an error is handed round.
+            IEventHookToken once = null;
+            once = errors.RegisterHook(args => { once.Dispose(); return false; });
+            errors.Publish(new ServerGeneralErrorEventArgs { Message = "again" });
+            errors.Publish(new ServerGeneralErrorEventArgs { Message = "last" });
+            Assert.Equal(new[] { "other", "mine", "again", "last" }, delivered);
         }
     }
 }
