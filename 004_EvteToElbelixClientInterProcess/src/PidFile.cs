@@ -65,9 +65,9 @@ namespace EvteTo.Elbelix.Client.InterProcess
         {
             try
             {
-                // OpenOrCreate means a vanished file is recreated empty, which then fails XML
-                // parsing and yields an empty list.
-                using var readStream = new FileStream(pidFile, FileMode.OpenOrCreate, FileAccess.ReadWrite, ReaderShareFlags);
+                // Open means a vanished file is not recreated; the open fails and yields an
+                // empty list.
+                using var readStream = new FileStream(pidFile, FileMode.Open, FileAccess.ReadWrite, ReaderShareFlags);
                 List<IServerConnection> list = new List<IServerConnection>();
                 XElement root = XElement.Load(readStream);
                 foreach (var connection in root.Elements("CurrentConnection"))

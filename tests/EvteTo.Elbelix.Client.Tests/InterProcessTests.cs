@@ -100,6 +100,11 @@ namespace EvteTo.Elbelix.Client.Tests
             // An empty address removes the entry for server.Uri, and the rewrite leaves no stale bytes.
             Assert.True(owner.SetServerConnectionInfo(FakeServer.Create(uri, new ServerConnection())));
             Assert.Empty(PidFile.LoadConnections(marker));
+
+            // The marker of an instance that ended before it was read is not made again.
+            var vanished = Path.Combine(dir, PidFile.PidFileNamePrefix + ".0.2");
+            Assert.Empty(PidFile.LoadConnections(vanished));
+            Assert.False(File.Exists(vanished));
         }
 
         [Theory]
