@@ -17,7 +17,7 @@ namespace EvteTo.Elbelix.Client.Extensions
                 return null;
             }
 
-            return Enum.TryParse<ApplicationReconnectBehavior>(@this, true, out var result) ? result : null;
+            return Enum.TryParse<ApplicationReconnectBehavior>(@this, true, out var result) && Enum.IsDefined(typeof(ApplicationReconnectBehavior), result) ? result : null;
 
         }
 
