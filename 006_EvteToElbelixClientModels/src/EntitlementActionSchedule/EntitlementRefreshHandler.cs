@@ -20,6 +20,7 @@ public class EntitlementRefreshHandler
     private readonly IEventAggregator eventAggregator;
     protected List<SubscriptionToken> subscriptionTokens = new List<SubscriptionToken>();
     private ConcurrentQueue<IEntitlementAction> refreshActions = new ConcurrentQueue<IEntitlementAction>();
+    private volatile bool headStarted;
 
     public EntitlementRefreshHandler(ILogger logger, IServer server, IEventAggregator eventAggregator)
     {
@@ -44,6 +45,7 @@ public class EntitlementRefreshHandler
         // Only the head is removed, so with several forced refreshes queued, each completion
         // releases one.
         refreshActions.TryDequeue(out _);
+        headStarted = false;
     }
 
     internal void RequestAction(IEntitlementAction action)
@@ -87,9 +89,14 @@ public class EntitlementRefreshHandler
             logger.For().Error("Failed to peek the refresh request from the queue.");
             return false;
         }
+        // The head runs once; later Process calls wait while it is queued, until RefreshDone
+        // removes it.
+        if (headStarted)
+        {
+            return true;
+        }
+        headStarted = true;
         logger.For().Info("Start the refresh request.");
-        // Each Process call while the request is queued runs it again, until RefreshDone removes
-        // it.
         req.Execute(server);
         return true;
     }
