@@ -303,6 +303,9 @@ namespace EvteTo.Elbelix.Client.Tests
             media.PreferredAudioOutDevice = media.AudioOutDeviceList.Single(output => output.Description == "Headphones");
             Assert.Equal("Integrated Camera", app.Container.Resolve<IRtavService>().PreferredWebcam.Name);
             Assert.Equal("Headset Microphone", app.Container.Resolve<IRtavService>().PreferredMicrophone.Name);
+            // the Default entry is stored as that choice, with no device of its own
+            media.PreferredMicrophone = media.MicrophoneList.Single(microphone => microphone == app.Container.Resolve<IRtavService>().DefaultMicrophoneDevice);
+            Assert.Same(app.Container.Resolve<IRtavService>().DefaultMicrophoneDevice, app.Container.Resolve<IRtavService>().PreferredMicrophone);
             Assert.Equal(["Headphones"], app.Container.Resolve<IAudioOutService>().PreferredDeviceList.Select(output => output.Description));
         }
 

@@ -128,9 +128,9 @@ public class RtavService : IRtavService
             }
             else
             {
-                SDK.ElbelixClient.Current().RtavPreferredMicrophone = SDK.ElbelixClient.Current().CreateElbelixRtavDeviceInfo(value.Id, value.Name);
+                SDK.ElbelixClient.Current().RtavPreferredMicrophone = value.Id == null ? null : SDK.ElbelixClient.Current().CreateElbelixRtavDeviceInfo(value.Id, value.Name);
                 // The option comes from the given device, so the All and Default placeholders set
-                // their own option while a specific device is also stored.
+                // their own option and store no specific device.
                 SDK.ElbelixClient.Current().RtavMicrophoneOption = value.MicrophoneOption.ToSdkMicrophoneDeviceOption();
             }
         }
