@@ -57,7 +57,7 @@ namespace Microsoft.Windows.Sdk
 
         public static SafeFileHandle GetStdHandle_SafeHandle(STD_HANDLE_TYPE nStdHandle)
         {
-            return new SafeFileHandle((IntPtr)GetStdHandle(nStdHandle), true);
+            return new SafeFileHandle((IntPtr)GetStdHandle(nStdHandle), false);
         }
 
         public static bool SetStdHandle(STD_HANDLE_TYPE nStdHandle, SafeHandle hHandle)
