@@ -1025,6 +1025,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public virtual unsafe void CancelUnlockSSO()
         {
             NativeMethods.CancelUnlockSSO(mServer.op_MemberSelection());
+            GC.KeepAlive(this);
         }
 
         public virtual unsafe void RefreshLaunchItemList()
