@@ -38,7 +38,10 @@ namespace EvteTo.Elbelix.Extensions.MVVM
                     // shell call is released here.
                     Marshal.Release(ppv);
                     list.GetIcon(id, (int)IMAGE_LIST_DRAW_STYLE.ILD_TRANSPARENT, out var iconHandle);
-                    return Imaging.CreateBitmapSourceFromHIcon(iconHandle.DangerousGetHandle(), Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    using (iconHandle)
+                    {
+                        return Imaging.CreateBitmapSourceFromHIcon(iconHandle.DangerousGetHandle(), Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    }
                 }
             }
             catch (Exception)
