@@ -66,15 +66,26 @@ namespace EvteTo.Elbelix.Extensions.MVVM
         private static readonly DependencyProperty CollectionChangedProperty =
             DependencyProperty.RegisterAttached("CollectionChanged", typeof(bool), typeof(ListBoxHelper));
 
+        /// <summary>
+        /// The collection handler attached to the current bound list.
+        /// </summary>
+        private static readonly DependencyProperty CollectionHandlerProperty =
+            DependencyProperty.RegisterAttached("CollectionHandler", typeof(NotifyCollectionChangedEventHandler), typeof(ListBoxHelper));
+
         private static void OnSelectedItemsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var listbox = (ListBox)d;
+
+            if (e.OldValue is INotifyCollectionChanged oldObservable && d.GetValue(CollectionHandlerProperty) is NotifyCollectionChangedEventHandler oldHandler)
+            {
+                oldObservable.CollectionChanged -= oldHandler;
+            }
 
             if (e.NewValue is INotifyCollectionChanged observable)
             {
                 // Mirrors later changes of this list into the selection; for a Replace, the old
                 // items are deselected before the new ones are selected.
-                observable.CollectionChanged += (_, arg) =>
+                NotifyCollectionChangedEventHandler handler = (_, arg) =>
                 {
                     if (GetSelectionChanged(d))
                     {
@@ -102,6 +113,8 @@ namespace EvteTo.Elbelix.Extensions.MVVM
 
                     SetCollectionChanged(d, false);
                 };
+                observable.CollectionChanged += handler;
+                d.SetValue(CollectionHandlerProperty, handler);
             }
 
             // Detaching first keeps a single selection handler when the property is set again,
@@ -139,12 +152,12 @@ namespace EvteTo.Elbelix.Extensions.MVVM
             // RemovedItems [A] and AddedItems [B], turning the bound list [A] into [B].
             foreach (var item in e.RemovedItems.OrEmpty())
             {
-                selectedItems.Remove(item);
+                selectedItems?.Remove(item);
             }
 
             foreach (var item in e.AddedItems.OrEmpty())
             {
-                selectedItems.Add(item);
+                selectedItems?.Add(item);
             }
 
             SetSelectionChanged(listBox, false);
