@@ -191,7 +191,7 @@ namespace EvteTo.Elbelix.Extensions.MVVM
 					src.CompositionTarget.RenderMode = RenderMode.SoftwareOnly;
 					window.Closed += (s, e) =>
 					{
-						DisableHWAcceleration(window, disable);
+						DisableHWAcceleration(window, false);
 					};
 				}
 				else
