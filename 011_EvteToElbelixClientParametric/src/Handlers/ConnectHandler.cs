@@ -37,12 +37,12 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                         {
                             Environment.ExitCode = 19;
                         }
-                        return false; // No need to propagate to next handler, for not to launch broker.
+                        return true; // No need to propagate to next handler, for not to launch broker.
                     }
                 }
                 logger.LogDebug($"Forced to connect to server '{groupPolicies.ServerURL}' by group policy setting.");
                 serverService.RequestConnect(serverService.Resolve(uri), new ParametricPreference(options));
-                return false; // No need to propagate to next handler, for not to launch broker.
+                return true; // No need to propagate to next handler, for not to launch broker.
             }
 
             if (string.IsNullOrEmpty(options.ServerURL))
@@ -65,7 +65,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             logger.LogDebug($"ConnectHandler.Handle: Request connect '{options.ServerURL}'");
             serverService.RequestConnect(serverService.Resolve(targetUri), new ParametricPreference(options));
 
-            return false; // No need to propagate to next handler, for not to launch broker.
+            return true; // No need to propagate to next handler, for not to launch broker.
         }
     }
 }
