@@ -287,7 +287,7 @@ namespace EvteTo.Elbelix.Client.Parametric
       {
          get
          {
-            return options.TitanBroker;
+            return options?.TitanBroker;
          }
       }
 
@@ -295,7 +295,7 @@ namespace EvteTo.Elbelix.Client.Parametric
       {
          get
          {
-            return options.DisplayName;
+            return options?.DisplayName;
          }
       }
 
