@@ -1,5 +1,6 @@
 using Prism.Events;
 using EvteTo.Elbelix.Client.Contracts;
+using EvteTo.Elbelix.Client.Events;
 
 namespace EvteTo.Elbelix.Client.Parametric.Requests;
 
@@ -19,11 +20,12 @@ internal class EntitlementRestartRequest : IEntitlementAction
 
     public bool Execute(IServer server)
     {
-        // Unlike the other requests, an unknown name returns false without publishing
-        // EntitlementNotFoundEvent.
+        // Like the other requests, an unknown name publishes EntitlementNotFoundEvent
+        // and returns false.
         var entitlement = server.LookupEntitlement(Entitlement);
         if (entitlement is null)
         {
+            eventAggregator.GetEvent<EntitlementNotFoundEvent>().Publish();
             return false;
         }
         server.RestartDesktop(entitlement.Id);
