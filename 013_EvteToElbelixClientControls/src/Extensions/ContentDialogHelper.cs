@@ -46,17 +46,19 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
             if (!(d is ContentDialog dialog))
                 return;
 
-            // Each new command adds another Closed handler and earlier handlers are never removed,
-            // so replacing the command makes both the old and new ones run.
-            if (e.NewValue is ICommand command)
+            // A single Closed handler is kept per dialog; it runs the command currently set.
+            dialog.Closed -= OnDialogClosed;
+            if (e.NewValue is ICommand)
             {
-                dialog.Closed += (ContentDialog _, ContentDialogClosedEventArgs __) =>
-                {
-                    // The dialog itself is passed as the command parameter; CanExecute is not
-                    // consulted.
-                    command.Execute(dialog);
-                };
+                dialog.Closed += OnDialogClosed;
             }
+        }
+
+        private static void OnDialogClosed(ContentDialog sender, ContentDialogClosedEventArgs args)
+        {
+            // The dialog itself is passed as the command parameter; CanExecute is not
+            // consulted.
+            GetCloseCommand(sender)?.Execute(sender);
         }
     }
 }
