@@ -1,4 +1,5 @@
 using Microsoft.Xaml.Behaviors;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -12,7 +13,48 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
     public class ContextMenuButtonBehavior : Behavior<Button>
     {
         public static readonly DependencyProperty ContextMenuOwnerProperty =
-            DependencyProperty.Register("ContextMenuOwner", typeof(FrameworkElement), typeof(ContextMenuButtonBehavior), new PropertyMetadata(null));
+            DependencyProperty.Register("ContextMenuOwner", typeof(FrameworkElement), typeof(ContextMenuButtonBehavior), new PropertyMetadata(null, OnContextMenuOwnerChanged));
+
+        private static readonly DependencyPropertyDescriptor ContextMenuDescriptor =
+            DependencyPropertyDescriptor.FromProperty(FrameworkElement.ContextMenuProperty, typeof(FrameworkElement));
+
+        private FrameworkElement hookedOwner;
+
+        private static void OnContextMenuOwnerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var behavior = (ContextMenuButtonBehavior)d;
+            if (behavior.AssociatedObject != null && behavior.button != null)
+            {
+                behavior.HookOwner(e.NewValue as FrameworkElement);
+                behavior.UpdateVisibility();
+            }
+        }
+
+        private void HookOwner(FrameworkElement owner)
+        {
+            if (hookedOwner != null)
+            {
+                ContextMenuDescriptor.RemoveValueChanged(hookedOwner, OnOwnerContextMenuChanged);
+            }
+            hookedOwner = owner;
+            if (hookedOwner != null)
+            {
+                ContextMenuDescriptor.AddValueChanged(hookedOwner, OnOwnerContextMenuChanged);
+            }
+        }
+
+        private void OnOwnerContextMenuChanged(object sender, System.EventArgs e)
+        {
+            UpdateVisibility();
+        }
+
+        private void UpdateVisibility()
+        {
+            if (button != null)
+            {
+                button.Visibility = ContextMenuOwner?.ContextMenu == null ? Visibility.Collapsed : Visibility.Visible;
+            }
+        }
 
         public FrameworkElement ContextMenuOwner
         {
@@ -27,20 +69,14 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
             base.OnAttached();
 
             button = AssociatedObject;
-            // ContextMenuOwner is read only once here; a menu assigned later does not make the
-            // button visible or hook Click.
+            // The owner and its ContextMenu are watched so the button follows later changes.
             if (button != null)
             {
                 // If there is no context menu then collapse the button. 
                 // This can be the case when the view has no selected items.
-                if (ContextMenuOwner?.ContextMenu == null)
-                {
-                    button.Visibility = Visibility.Collapsed;
-                }
-                else
-                {
-                    button.Click += OpenContextMenu;
-                }
+                HookOwner(ContextMenuOwner);
+                UpdateVisibility();
+                button.Click += OpenContextMenu;
             }
         }
 
@@ -50,9 +86,9 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
             
             if (button != null)
             {
-                // Clearing the handler is harmless even when it was never added because the button
-                // was collapsed.
+                // The Click handler and the owner watch are both removed here.
                 button.Click -= OpenContextMenu;
+                HookOwner(null);
             }
         }
 
