@@ -106,6 +106,12 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
             {
                 element.IsVisibleChanged -= OnIsVisibleChanged;
             }
+
+            if (window != null)
+            {
+                window.Activated -= OnActivated;
+                window = null;
+            }
         }
 
         Window window;
