@@ -84,7 +84,8 @@ public class HyperlinkContextMenuHelper
 
         if (GetCopyUri(d))
         {
-            // Each header change adds another item without removing the previous one.
+            // Each header change replaces the previous item with a new one.
+            RemoveCopyContextMenuItem(hyperlink);
             SetCopyContextMenuItem(hyperlink, (string)e.NewValue);
         }
     }
