@@ -49,5 +49,6 @@ public class HyperlinkHelper
     private static void OnLaunchByDefault(object sender, RequestNavigateEventArgs e)
     {
         (sender as Hyperlink).NavigateUri.AbsoluteUri.OpenUri(true);
+        e.Handled = true;
     }
 }
