@@ -23,6 +23,7 @@ public class ListBoxHelper
     /// </summary>
     private static readonly DependencyProperty SelectionChangedProperty = DependencyProperty.RegisterAttached("SelectionChanged", typeof(bool), typeof(ListBoxHelper));
     private static readonly DependencyProperty CollectionChangedProperty = DependencyProperty.RegisterAttached("CollectionChanged", typeof(bool), typeof(ListBoxHelper));
+    private static readonly DependencyProperty CollectionHandlerProperty = DependencyProperty.RegisterAttached("CollectionHandler", typeof(NotifyCollectionChangedEventHandler), typeof(ListBoxHelper));
 
     public static IList GetSelectedItems(DependencyObject d)
     {
@@ -68,11 +69,16 @@ public class ListBoxHelper
     {
         var listbox = (ListBox)d;
 
+        if (e.OldValue is INotifyCollectionChanged oldNotify && d.GetValue(CollectionHandlerProperty) is NotifyCollectionChangedEventHandler oldHandler)
+        {
+            oldNotify.CollectionChanged -= oldHandler;
+        }
+
+        d.SetValue(CollectionHandlerProperty, null);
         if (e.NewValue is INotifyCollectionChanged notify)
         {
-            // Handler is never removed, so replacing the bound list keeps syncing changes from the
-            // old one too.
-            notify.CollectionChanged += new NotifyCollectionChangedEventHandler((s, y) =>
+            // Handler is stored per listbox so it is removed when the bound list is replaced.
+            var handler = new NotifyCollectionChangedEventHandler((s, y) =>
             {
                 if (GetSelectionChanged(d))
                 {
@@ -100,6 +106,8 @@ public class ListBoxHelper
 
                 SetCollectionChanged(d, false);
             });
+            notify.CollectionChanged += handler;
+            d.SetValue(CollectionHandlerProperty, handler);
         }
 
         // Detach while seeding the selection so the initial fill is not written back into the new
@@ -134,12 +142,12 @@ public class ListBoxHelper
         SetSelectionChanged(listbox, true);
         foreach (var item in e.RemovedItems.OrEmpty())
         {
-            selected.Remove(item);
+            selected?.Remove(item);
         }
 
         foreach (var item in e.AddedItems.OrEmpty())
         {
-            selected.Add(item);
+            selected?.Add(item);
         }
 
         SetSelectionChanged(listbox, false);
