@@ -67,6 +67,11 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
         /// </summary>
         private bool isFocused;
 
+        /// <summary>
+        /// The last copy this helper wrote to the Password property; it is disposed once replaced.
+        /// </summary>
+        private SecureString ownedPassword;
+
         public SecurePasswordHelper(PasswordBox passwordBox)
         {
             this.passwordBox = passwordBox;
@@ -326,7 +331,8 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
 
         private void OnPasswordChanged(object sender, RoutedEventArgs e)
         {
-            var hasPassword = passwordBox.SecurePassword.Length > 0;
+            var securePassword = passwordBox.SecurePassword;
+            var hasPassword = securePassword.Length > 0;
             // The placeholder shows only while the secure password is empty.
             SetPlaceholderTextVisibility(passwordBox, hasPassword ? Visibility.Collapsed : Visibility.Visible);
 
@@ -336,8 +342,14 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
             // The flag makes the write-back one-way; without it, setting Password would call
             // SetSecurePassword on the box while it is still handling the same change.
             IsPasswordChanging = true;
-            SetPassword(passwordBox, passwordBox.SecurePassword);
+            var previousPassword = GetPassword(passwordBox);
+            SetPassword(passwordBox, securePassword);
             IsPasswordChanging = false;
+            if (previousPassword != null && previousPassword == ownedPassword)
+            {
+                previousPassword.Dispose();
+            }
+            ownedPassword = securePassword;
         }
 
         private void OnTextBoxIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
