@@ -82,7 +82,10 @@ public class ModernChromeWindow :
 	/// </summary>
 	private static void canResize_PropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 	{
-		((ModernChromeWindow)d).UpdateWindowStyle(e.NewValue is true, ((ModernChromeWindow)d).IsFullscreen);
+		if (d is ModernChromeWindow window)
+		{
+			window.UpdateWindowStyle(e.NewValue is true, window.IsFullscreen);
+		}
 	}
 	public static readonly DependencyProperty CanMoveProperty = DependencyProperty.RegisterAttached(
 		nameof(CanMove),
@@ -555,7 +558,7 @@ public class ModernChromeWindow :
 
 	private void WmSysCommand(HWND hWnd, WPARAM wParam, LPARAM lParam, ref bool handled)
 	{
-		var sc = (uint)wParam.Value;
+		var sc = (uint)wParam.Value & 0xFFF0;
 		// While fullscreen, no restore rectangle is tracked.
 		if (!IsFullscreen)
 		{
