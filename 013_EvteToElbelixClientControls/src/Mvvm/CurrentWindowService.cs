@@ -20,6 +20,8 @@ namespace EvteTo.Elbelix.Client.Controls.Mvvm
             container.Register<ICurrentWindowService>(this, null);
             AssociatedObject!.Loaded += OnLoaded;
             AssociatedObject.Unloaded += OnUnloaded;
+            if (AssociatedObject.IsLoaded)
+                OnLoaded(AssociatedObject, new RoutedEventArgs());
         }
 
         protected override void OnServiceDetaching(IServiceContainer container)
