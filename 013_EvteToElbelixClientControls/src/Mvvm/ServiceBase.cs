@@ -3,7 +3,7 @@
  * that value changes, it detaches from the old context's container, attaches to the new one and
  * then runs ServiceAttachedCommand with itself as the parameter. Subclasses register themselves in
  * OnServiceAttached and undo their subscriptions in OnServiceDetaching. A data context that is not
- * an IServiceClient passes a null container to both hooks.
+ * an IServiceClient passes a null container to OnServiceDetaching and skips OnServiceAttached.
  */
 using System;
 using System.Windows;
@@ -50,7 +50,11 @@ namespace EvteTo.Elbelix.Client.Controls.Mvvm
             // Detaching runs first so the previous context's handlers are removed before the new
             // attach adds them again.
             OnServiceDetaching((e.OldValue as IServiceClient)?.Container!);
-            OnServiceAttached((e.NewValue as IServiceClient)?.Container!);
+            var newContainer = (e.NewValue as IServiceClient)?.Container;
+            if (newContainer != null)
+            {
+                OnServiceAttached(newContainer);
+            }
             ServiceAttachedCommand?.Execute(this);
         }
 
