@@ -156,8 +156,8 @@ namespace PrintPreview
       }
 
       /// <summary>
-      /// Returns true only when every step succeeds. dmOut must already hold at least dmInSize
-      /// bytes, because exactly dmInSize bytes are copied into it. It returns false when nothing is
+      /// Returns true only when every step succeeds. The provider's returned DEVMODE size is copied
+      /// into dmOut, which is enlarged if it is too small. It returns false when nothing is
       /// pending, on any missing feature node, on any failed conversion and on any exception.
       /// </summary>
       public static bool UpdateDevMode(string printerName, int dmInSize, IntPtr dmIn, ref byte[] dmOut)
@@ -256,7 +256,7 @@ namespace PrintPreview
                // A missing layout option is not an error; the layout is then left as the driver
                // set it.
                XmlNode nupLayoutNode = featureNode.SelectSingleNode(xpath, xns);
-               if (nupLayoutNode != null)
+               if (nupLayoutNode != null && mNupLayout != "")
                {
                   ((XmlElement)nupLayoutNode).SetAttribute("name", mNupLayout);
                }
@@ -358,10 +358,12 @@ namespace PrintPreview
             Marshal.Release(pOutputStream);
 
             // Step 5: Fill in DevMode Structure
-            for (int i = 0; i < dmInSize; i++)
+            if (dmOut.Length < cbDevmode)
+               Array.Resize(ref dmOut, cbDevmode);
+            for (int i = 0; i < cbDevmode; i++)
             {
-               // Copies byte by byte from the provider's buffer, using the input size as the
-               // length; with dmInSize 220, bytes 0 to 219 are written to dmOut.
+               // Copies byte by byte from the provider's buffer, using the returned size as the
+               // length; with cbDevmode 220, bytes 0 to 219 are written to dmOut.
                dmOut[i] = Marshal.ReadByte(dmOutPtrByPrtProvider, i);
             }
 
@@ -373,7 +375,9 @@ namespace PrintPreview
             }
 
             // The provider is closed here, after its output buffer has been released.
-            if (PTCloseProvider(pPrintTicketProvider) != 0)
+            int hrClose = PTCloseProvider(pPrintTicketProvider);
+            pPrintTicketProvider = IntPtr.Zero;
+            if (hrClose != 0)
             {
                Logger.Error("failed to call PTCloseProvider");
                return false;
@@ -385,6 +389,11 @@ namespace PrintPreview
             // them end in false.
             Logger.Error("failed to UpdateDevMode: " + e.ToString());
             return false;
+         }
+         finally
+         {
+            if (pPrintTicketProvider != IntPtr.Zero)
+               PTCloseProvider(pPrintTicketProvider);
          }
 
          return true;
