@@ -58,7 +58,7 @@ namespace PrintPreview
 
             try
             {
-                IntializeLog(mFileName);
+                IntializeLog(args.Length > 0 ? System.IO.Path.GetFileName(args[0]) : mFileName);
                 if (args.Length < 2)
                 {
                     throw new ArgumentException("Invalid Parameter");
