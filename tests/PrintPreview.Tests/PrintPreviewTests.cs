@@ -63,6 +63,34 @@ namespace PrintPreview.Tests
         }
 
         [Fact]
+        public void PagesLargerThanThePipeHoldsAreReadWhole()
+        {
+            string job = WriteJob(StreamHeader.STREAM_FLAG_START, ImageFormat.Bmp);
+            byte[] bytes = File.ReadAllBytes(job);
+            int[] fds = new int[2];
+            Assert.Equal(0, pipe(fds));
+            Assert.Equal(0, dup2(fds[0], 0));
+            close(fds[0]);
+            // the job comes down the pipe in small writes, as from another program
+            System.Threading.Thread writer = new System.Threading.Thread(() =>
+            {
+                for (int at = 0; at < bytes.Length; at += 4096)
+                {
+                    byte[] chunk = bytes.Skip(at).Take(4096).ToArray();
+                    write(fds[1], chunk, (IntPtr)chunk.Length);
+                }
+                close(fds[1]);
+            }) { IsBackground = true };
+            writer.Start();
+            VMBrownPrintDocument document = new VMBrownPrintDocument();
+            Assert.True(document.Initialize(mPrinter, job));
+
+            PreviewPageInfo[] pages = Preview(document);
+            Assert.Equal(PageColors.Select(c => c.ToArgb()), pages.Select(p => CenterColor(p).ToArgb()));
+            Assert.True(writer.Join(10000));
+        }
+
+        [Fact]
         public void StreamThatDoesNotOpenWithAStartHeaderIsRefused()
         {
             string job = WriteJob(StreamHeader.STREAM_FLAG_DATA);
@@ -189,12 +217,17 @@ namespace PrintPreview.Tests
         static extern int dup2(int oldfd, int newfd);
         [DllImport("libc")]
         static extern int close(int fd);
+        [DllImport("libc")]
+        static extern int pipe(int[] fds);
+        [DllImport("libc")]
+        static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
 
         /// <summary>
         /// A job in the redirected stream's layout: a first header with the given flag and the
-        /// start message, three image pages each with an A5 portrait DEVMODE, and an end header.
+        /// start message, three image pages (PNG, or bitmaps of a few hundred KB) each with an A5
+        /// portrait DEVMODE, and an end header.
         /// </summary>
-        string WriteJob(uint firstFlag)
+        string WriteJob(uint firstFlag, ImageFormat pageFormat = null)
         {
             string path = Path.Combine(mDir, "job.bin");
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
@@ -203,7 +236,7 @@ namespace PrintPreview.Tests
                 w.Write(firstFlag); w.Write(0u); w.Write((uint)start.Length); w.Write(start);
                 foreach (Color color in PageColors)
                 {
-                    byte[] image = PageImage(color), devmode = Devmode(Portrait, A5);
+                    byte[] image = PageImage(color, pageFormat), devmode = Devmode(Portrait, A5);
                     uint extra = 8 + (uint)devmode.Length;
                     w.Write(StreamHeader.STREAM_FLAG_DATA); w.Write(8u); w.Write(8 + extra + (uint)image.Length);
                     w.Write(EMR.EMR_EXTRA_DATA); w.Write(extra);
@@ -228,15 +261,15 @@ namespace PrintPreview.Tests
             return PrintUtil.ConvertDevmodeStructToBytes(dm);
         }
 
-        static byte[] PageImage(Color color)
+        static byte[] PageImage(Color color, ImageFormat format)
         {
-            using (Bitmap bitmap = new Bitmap(60, 85))
+            using (Bitmap bitmap = format == null ? new Bitmap(60, 85) : new Bitmap(300, 425))
             using (Graphics g = Graphics.FromImage(bitmap))
-            using (MemoryStream png = new MemoryStream())
+            using (MemoryStream encoded = new MemoryStream())
             {
                 g.Clear(color);
-                bitmap.Save(png, ImageFormat.Png);
-                return png.ToArray();
+                bitmap.Save(encoded, format ?? ImageFormat.Png);
+                return encoded.ToArray();
             }
         }
     }

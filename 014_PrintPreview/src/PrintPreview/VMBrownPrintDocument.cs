@@ -273,6 +273,8 @@ namespace PrintPreview
                 byte[] arrayDevmode = PrintUtil.GetDevmodeData(mPrinterName, pDevmode);
                 if (arrayDevmode == null)
                 {
+                    PrintUtil.GlobalUnlock(hdevmode);
+                    PrintUtil.GlobalFree(hdevmode);
                     Logger.Error("Failed to get devmode array data");
                     return false;
                 }
@@ -309,8 +311,8 @@ namespace PrintPreview
 
                 
                     // workaround to set width and height of custom paper
-                    int width = dm.dmPaperWidth;
-                    int height = dm.dmPaperLength;
+                    int width = (int)Math.Round(dm.dmPaperWidth / 2.54);
+                    int height = (int)Math.Round(dm.dmPaperLength / 2.54);
 
                     PaperSize pgs = new PaperSize("Custom", width, height);
                     pgs.RawKind = 256;
@@ -441,6 +443,8 @@ namespace PrintPreview
             byte[] arrayDevmode = PrintUtil.GetDevmodeData(mPrinterName, pDevmode);
             if (arrayDevmode == null)
             {
+                PrintUtil.GlobalUnlock(hdevmode);
+                PrintUtil.GlobalFree(hdevmode);
                 Logger.Error("Failed to get devmode array data"); 
                 return false;
             }
@@ -510,6 +514,12 @@ namespace PrintPreview
 
             if (mPrintAction != PrintAction.PrintToPreview)
             {
+                if (mInputReader != null)
+                {
+                    mInputReader.Dispose();
+                    mInputReader = null;
+                    mIsInitialized = false;
+                }
                 string path = GetStoredDataFileName();
                 if (System.IO.File.Exists(path))
                 {
@@ -558,8 +568,8 @@ namespace PrintPreview
                 try
                 {
                     int Size = (int) mPageHdr.dataSize - mExtraDataSize;
-                    byte[] tmpBuf = new byte[Size];
-                    if (mInputReader.Read(tmpBuf, 0, Size) != Size)
+                    byte[] tmpBuf = mInputReader.ReadBytes(Size);
+                    if (tmpBuf.Length != Size)
                     {
                         Logger.Error("Failed to read data " + Size);
                         e.Cancel = true;
@@ -726,7 +736,7 @@ namespace PrintPreview
                     tmpBuf = new byte[dataSize];
                 }
 
-                mInputReader.Read(tmpBuf, 0, dataSize);
+                tmpBuf = mInputReader.ReadBytes(dataSize);
 
 
                 if (!ReadStreamHeader(ref mPageHdr))
@@ -830,18 +840,20 @@ namespace PrintPreview
             {
                 Logger.Info("try to set print job owner\n");
 
-                System.Printing.LocalPrintServer ps = new System.Printing.LocalPrintServer();
-                System.Printing.PrintQueue pq = ps.GetPrintQueue(mPrinterName);
-                pq.Refresh();
-
-                System.Printing.PrintJobInfoCollection jobs = pq.GetPrintJobInfoCollection();
-
-                foreach (System.Printing.PrintSystemJobInfo j in jobs)
+                using (System.Printing.LocalPrintServer ps = new System.Printing.LocalPrintServer())
+                using (System.Printing.PrintQueue pq = ps.GetPrintQueue(mPrinterName))
                 {
-                    if (j.Name == PrintDocName && j.JobStatus == System.Printing.PrintJobStatus.Spooling )
+                    pq.Refresh();
+
+                    System.Printing.PrintJobInfoCollection jobs = pq.GetPrintJobInfoCollection();
+
+                    foreach (System.Printing.PrintSystemJobInfo j in jobs)
                     {
-                        SetJobOwner(mPrinterName, (int)j.JobIdentifier, mUserName);
-                        break;
+                        if (j.Name == PrintDocName && j.JobStatus == System.Printing.PrintJobStatus.Spooling )
+                        {
+                            SetJobOwner(mPrinterName, (int)j.JobIdentifier, mUserName);
+                            break;
+                        }
                     }
                 }
 
