@@ -26,7 +26,7 @@ namespace PrintPreview
    internal class VMBrownPrintPreviewDlg : PrintPreviewDialog
    {
       #region System command
-      [DllImport("user32.dll", EntryPoint = "DestroyIcon", CallingConvention = CallingConvention.Cdecl)]
+      [DllImport("user32.dll", EntryPoint = "DestroyIcon", CallingConvention = CallingConvention.StdCall)]
       public static extern bool DestroyIcon(IntPtr handle);
       #endregion System command
 
@@ -165,6 +165,8 @@ namespace PrintPreview
          Int32 resultStatus = PrintUtil.OpenPrinter(mPrinterName, out hprinter, IntPtr.Zero);
          if (resultStatus == 0)
          {
+            PrintUtil.GlobalUnlock(devmodePtr);
+            PrintUtil.GlobalFree(devmodePtr);
             Logger.Error("Failed to open printer " + resultStatus);
             return;
          }
@@ -174,6 +176,8 @@ namespace PrintPreview
          if (resultStatus < 0)
          {
             PrintUtil.ClosePrinter(hprinter);
+            PrintUtil.GlobalUnlock(devmodePtr);
+            PrintUtil.GlobalFree(devmodePtr);
             Logger.Error("Failed to get devmode size " + resultStatus);
             return;
          }
@@ -190,6 +194,10 @@ namespace PrintPreview
 
             // Re-renders the preview pages with the new settings.
             this.PrintPreviewControl.InvalidatePreview();
+         }
+         else
+         {
+            Marshal.FreeHGlobal(pdevmodePtr);
          }
          // Releases the handle obtained from GetHdevmode on the path that reaches the driver call.
          PrintUtil.GlobalUnlock(devmodePtr);
