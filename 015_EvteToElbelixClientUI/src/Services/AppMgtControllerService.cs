@@ -64,7 +64,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             .Subscribe(
                (ServerAuthenticationFailedEventArgs args) =>
             {
-               var error = string.Format($"Failed to login {args.Server.Uri}" +
+               var error = ($"Failed to login {args.Server.Uri}" +
                   $": event 'ServerAuthenticationFailedEvent', error '{args.Error}'.");
 
                OnErrorHandler(error);
@@ -74,7 +74,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             .Subscribe(
                (ConnectionFailedEventArgs args) =>
                {
-                  var error = string.Format($"Failed to login {args.Server.Uri}" +
+                  var error = ($"Failed to login {args.Server.Uri}" +
                      $": event 'ServerConnetionFailedEvent', error '{args.Error}'.");
 
                   OnErrorHandler(error);
@@ -84,7 +84,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
             .Subscribe(
                (ServerGeneralErrorEventArgs args) =>
                {
-                  var error = string.Format($"Failed to login {args.Server.Uri}" +
+                  var error = ($"Failed to login {args.Server.Uri}" +
                      $": event 'ServerConnetionFailedEvent', error '{args.Error}'.");
 
                   OnErrorHandler(error);
