@@ -199,14 +199,24 @@ public class AuthenticationEndpointService : IAuthenticationEndpointService
         {
             NumberHandling = JsonNumberHandling.AllowReadingFromString
         };
-        var statePayload = JsonSerializer.Deserialize<AuthenticationEndpointState>(
-            System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(state)), options);
+        AuthenticationEndpointState statePayload;
+        try
+        {
+            statePayload = JsonSerializer.Deserialize<AuthenticationEndpointState>(
+                System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(state)), options);
+        }
+        catch
+        {
+            response.Close();
+            throw;
+        }
 
-        // A state that does not match this endpoint's is ignored and the response is left
-        // unwritten.
+        // A state that does not match this endpoint's is ignored and the response is closed
+        // without content.
         if (endpoint.State != statePayload.State)
         {
             logger.For().Warn("Ignore the unexpected request state: {State}", statePayload.State);
+            response.Close();
             return;
         }
 
