@@ -120,6 +120,7 @@ public class AutoUpdateService : IAutoUpdateService, IDisposable
     {
         isRunning = false;
         logger.For().Info("The auto update is about to shutdown...");
+        autoUpdateCancellation?.Cancel();
         autoUpdateCancellation?.Dispose();
         autoUpdateCancellation = null;
         Updater.NewVersionDetected.Handler -= NewVersionDetectedHandler;
