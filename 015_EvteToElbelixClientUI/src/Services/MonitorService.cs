@@ -31,7 +31,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
                 {
                     monitors = Screen.AllScreens.Select((s, index) => new Models.Monitor(s, index)).ToArray();
                     logger.For().Info($"The system have {monitors?.Length} monitors: {string.Join(", ", monitors.Select(m => m.Bounds.ToString()))}.");
-                    SystemEvents.DisplaySettingsChanging += OnDisplaySettingsChanging;
+                    SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanging;
                 }
                 return monitors;
             }
@@ -150,14 +150,14 @@ namespace EvteTo.Elbelix.Client.UI.Services
         }
 
         /// <summary>
-        /// Event handler of the <see cref="SystemEvents.DisplaySettingsChanging"/> event
+        /// Event handler of the <see cref="SystemEvents.DisplaySettingsChanged"/> event
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void OnDisplaySettingsChanging(object sender, EventArgs e)
         {
             this.logger.For().Info("The system display settings has been changed.");
-            SystemEvents.DisplaySettingsChanging -= OnDisplaySettingsChanging;
+            SystemEvents.DisplaySettingsChanged -= OnDisplaySettingsChanging;
             monitors= null;// reset
             this.DisplayChanged?.Invoke(this, EventArgs.Empty);
         }
