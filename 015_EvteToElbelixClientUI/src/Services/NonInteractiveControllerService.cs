@@ -119,10 +119,11 @@ namespace EvteTo.Elbelix.Client.UI.Services
                    ThreadOption.UIThread,
                    keepSubscriberReferenceAlive));
 
-            eventAggregator.GetEvent<ServerLoggedInEvent>().Subscribe(
-                OnServerLoggedIn,
-                ThreadOption.UIThread,
-                keepSubscriberReferenceAlive);
+            subscriptionTokens.Add(
+                eventAggregator.GetEvent<ServerLoggedInEvent>().Subscribe(
+                    OnServerLoggedIn,
+                    ThreadOption.UIThread,
+                    keepSubscriberReferenceAlive));
 
             subscriptionTokens.Add(
                 eventAggregator.GetEvent<ServerLoggedOutEvent>().Subscribe(
