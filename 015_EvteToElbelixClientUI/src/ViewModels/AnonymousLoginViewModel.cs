@@ -118,9 +118,8 @@ public class AnonymousLoginViewModel : BindableBase, INavigationAware
     public void OnNavigatedTo(NavigationContext navigationContext)
     {
         screen = navigationContext.Parameters.GetValue<IAuthenticationScreen>("screen");
-        // Assigned to the field directly, which skips the Error setter and so does not update
-        // footer visibility.
-        error = screen.Error;
+        // Assigned through the Error setter so footer visibility is updated as well.
+        Error = screen.Error;
 
         IParametricPreference parametricPreference = screen.Server?.ParametricPreference;
 
