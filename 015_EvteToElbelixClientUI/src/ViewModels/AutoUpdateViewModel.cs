@@ -294,6 +294,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 .Subscribe(() =>
                 {
                     AutoUpdateState = AutoUpdateState.NoNewVersion;
+                    DisableManualCheckForUpdate = false;
                 }, ThreadOption.UIThread));
 
             registeredEventTokens.Add(this.eventAggregator.GetEvent<CheckForUpdatesStartEvent>()
