@@ -202,6 +202,10 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             // The value from the view is cast to a RemoteProtocol. The choice is stored in this
             // desktop's preference, so Protocol reads it back on the next access.
             DesktopPreference.Protocol = (RemoteProtocol)e;
+            RaisePropertyChanged(nameof(Protocol));
+            RaisePropertyChanged(nameof(IsBlastChecked));
+            RaisePropertyChanged(nameof(IsPCoIPChecked));
+            RaisePropertyChanged(nameof(IsRDPChecked));
         }
 
         public string Name => Entitlement?.Name;
@@ -306,7 +310,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 // entitlement default when none is stored. If neither is in the supported list,
                 // this yields the enum's default value. A desktop with only one supported protocol
                 // skips the preference lookup entirely.
-                return Entitlement.SupportedProtocols.FirstOrDefault(p => p == (DesktopPreference.Protocol ?? Entitlement.DefaultProtocol));
+                return Entitlement.SupportedProtocols.FirstOrDefault(p => p == (DesktopPreference?.Protocol ?? Entitlement.DefaultProtocol));
             }
         }
 
