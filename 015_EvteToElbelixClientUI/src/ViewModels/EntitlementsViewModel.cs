@@ -299,6 +299,10 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             applicationService.OnClientShow();
 
             IEntitlement entitlement = args?.Server.LookupEntitlement(args.Entitlement);
+            if (entitlement == null)
+            {
+               return;
+            }
 
             var entitlementItem = this.DisplayEntitlementItems.FirstOrDefault(item => item.Entitlement.Id == entitlement.Id);
             if (entitlementItem != null)
@@ -406,7 +410,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
          this.iconsReadyToken = this.eventAggregator.GetEvent<EntitlementIconsReadyEvent>().Subscribe(s =>
          {
             // Icon events for other servers are ignored.
-            if (s.Uri == this.server.Uri)
+            if (s.Uri == this.server?.Uri)
             {
                foreach (var entitlementView in this.EntitlementItems)
                {
