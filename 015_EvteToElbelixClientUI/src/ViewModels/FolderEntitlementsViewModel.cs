@@ -107,6 +107,7 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
                                          Resources.Cancel_Text,
                                          ContentDialogButton.Primary).ConfigureAwait(true) == ContentDialogResult.Primary)
         {
+            var selectedId = SelectedItem?.Entitlement.Id;
             DisplayEntitlementItems.Remove(item);
 
             // The folder is rewritten as the remaining ids, so the removed item is excluded by
@@ -117,12 +118,15 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
             // replacing its contents.
             var editRet = server.UpdateEntitlementFolder(name, name, folderItemIds);
 
+            // Rebuilds from the server so the list reflects the stored folder rather than the
+            // local removal, which a failed update brings back. The rebuilt list holds new items,
+            // so the selection is found again by id; the removed item falls back.
+            UpdateDisplayEntitlementItems();
+            SelectedItem = DisplayEntitlementItems.FirstOrDefault(a => a.Entitlement.Id == selectedId);
+            UpdateSelectedItem(server.LastUsedDesktop);
+
             if (editRet)
             {
-                // Rebuilds from the server so the list reflects the stored folder rather than the
-                // local removal.
-                UpdateDisplayEntitlementItems();
-
                 // Removing the last item empties the folder, which is reported as a folder
                 // deletion.
                 if (folderItemIds?.Any() != true)
@@ -189,6 +193,10 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
                 applicationService.OnClientShow();
 
                 var itemlement = args?.Server.LookupEntitlement(args.Entitlement);
+                if (itemlement == null || DisplayEntitlementItems == null)
+                {
+                    return;
+                }
 
                 // Entitlements outside this folder are ignored and leave the selection unchanged.
                 var item = DisplayEntitlementItems.FirstOrDefault(item => item.Entitlement.Id == itemlement.Id);
@@ -206,6 +214,11 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
 
     private void OnAddFolderEvent(string folderName)
     {
+        if (server == null)
+        {
+            return;
+        }
+
         UpdateDisplayEntitlementItems();
         RaisePropertyChanged(nameof(DisplayEntitlementItems));
         RaisePropertyChanged(nameof(Name));
@@ -231,7 +244,9 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
 
         if (server != null)
         {
+            var selectedId = SelectedItem?.Entitlement.Id;
             UpdateDisplayEntitlementItems();
+            SelectedItem = DisplayEntitlementItems.FirstOrDefault(a => a.Entitlement.Id == selectedId);
             UpdateSelectedItem(server.LastUsedDesktop);
             ForceSelectedItemGetFocus();
         }
@@ -242,7 +257,7 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
             ?.Subscribe(s =>
             {
                 // Icon events for other servers are ignored.
-                if (s.Uri == server.Uri)
+                if (server != null && s.Uri == server.Uri)
                 {
                     foreach (var item in DisplayEntitlementItems)
                     {
