@@ -109,6 +109,7 @@ public class OAuthCodeViewModel : BindableBase, INavigationAware
     public void OnNavigatedTo(NavigationContext navigationContext)
     {
         screen = navigationContext.Parameters.GetValue<IAuthenticationScreen>("screen");
+        RaisePropertyChanged(string.Empty);
         // On arrival, a reusable session with a refresh token resumes silently; in every other
         // case the browser sign-in starts at once.
         if (CanContinue && screen?.Server.ParametricPreference?.RefreshToken != null) Continue();
