@@ -18,7 +18,19 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             }
         }
 
-        public Geometry Image { get; set; }
+        private Geometry image;
+
+        public Geometry Image
+        {
+            get
+            {
+                return image;
+            }
+            set
+            {
+                SetProperty(ref image, value);
+            }
+        }
 
         public ServerHomeItem(string name)
         {
