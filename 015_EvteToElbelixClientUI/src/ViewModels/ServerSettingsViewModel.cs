@@ -149,7 +149,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             }
 
             IRegion region = RegionManager.Regions[RegionName];
-            foreach (var view in region.ActiveViews)
+            foreach (var view in region.ActiveViews.ToList())
             {
                 region.Deactivate(view);
             }
