@@ -218,7 +218,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         [NavigatedToSupportedAttribute]
         public bool IsAllowDisplayScalingVisiable => SelectedProtocol.Protocol != RemoteProtocol.RDP
                                                      && (SelectedDesktopLayout.DesktopLayout == DesktopLayout.Fullscreen
-                                                         || Resolution.Width == 0);
+                                                         || (Resolution?.Width ?? 0) == 0);
 
         [NavigatedToSupportedAttribute]
         public bool AutoSyncToggleKeys
