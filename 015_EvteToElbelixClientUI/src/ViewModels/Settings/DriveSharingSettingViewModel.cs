@@ -80,7 +80,7 @@ public class DriveSharingSettingViewModel : ServerSettingViewModelBase
 
     private void AddSharingFolder()
     {
-        var dialog = new System.Windows.Forms.FolderBrowserDialog();
+        using var dialog = new System.Windows.Forms.FolderBrowserDialog();
         var result = dialog.ShowDialog();
         if (result == System.Windows.Forms.DialogResult.OK)
         {
@@ -244,8 +244,8 @@ public class DriveSharingSettingViewModel : ServerSettingViewModelBase
         // because the rebuilt list holds new item objects.
         string path = SelectedItem?.FolderPath;
         folderItems = null; // get a new list when re-navigate
-        // GetFolder reads the field, which was just cleared, so this yields null unless a read of
-        // FolderItems has rebuilt the list in between.
+        // Reading FolderItems rebuilds the list first, so GetFolder finds the matching new item.
+        _ = FolderItems;
         SelectedItem = GetFolder(path);
         RaisePropertiesChangedOnNavigatedTo();
     }
