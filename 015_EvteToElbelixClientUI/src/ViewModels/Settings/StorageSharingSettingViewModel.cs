@@ -60,8 +60,11 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
                 currentSelected = 0;
             }
 
-            // Throws if policy hid both views, since the region is then empty.
-            Region.Activate(Region.Views.ElementAt(currentSelected));
+            // Nothing is activated if policy hid both views, since the region is then empty.
+            if (Region.Views.Any())
+            {
+                Region.Activate(Region.Views.ElementAt(currentSelected));
+            }
         }
 
         public int SelectedTabIndex
@@ -87,7 +90,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
             base.OnNavigatedFrom(navigationContext);
 
             // For each view, call its OnDeactivated() if Deactivate() was ever called explicitly.
-            foreach (var view in Region.ActiveViews)
+            foreach (var view in Region.ActiveViews.ToList())
             {
                 Region.Deactivate(view);
             }
