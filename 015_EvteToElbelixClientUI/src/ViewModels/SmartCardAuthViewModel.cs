@@ -155,7 +155,11 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         public bool IsPinBlocked
         {
             get => isPinBlocked;
-            set => SetProperty(ref isPinBlocked, value);
+            set
+            {
+                SetProperty(ref isPinBlocked, value);
+                LoginCommand.RaiseCanExecuteChanged();
+            }
         }
 
         public string LoginButtonText
@@ -267,7 +271,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             {
                 if (this.Error == null)
                 {
-                    this.Login(this.Pin, this.UsernameHint);
+                    this.Login();
                 }
                 else
                 {
