@@ -139,6 +139,14 @@ namespace EvteTo.Elbelix.Client.Tests
             screen.Password = ModelsHost.Secret("alice-password");
 
             Assert.Equal(new[] { "EXAMPLE", "SALES" }, screen.DomainsDisplay);
+            // An unlisted domain turns the login off; each domain picked from the list asks again.
+            screen.Domain = "OTHER";
+            Assert.False(screen.LoginCommand.CanExecute());
+            var told = 0;
+            screen.LoginCommand.CanExecuteChanged += (_, _) => told++;
+            screen.DomainDisplay = "SALES";
+            screen.DomainDisplay = "EXAMPLE";
+            Assert.Equal(2, told);
             Assert.True(screen.LoginCommand.CanExecute());
             screen.LoginCommand.Execute();
             Assert.Contains("ServerLoggedIn: broker.example.test", host.Log);

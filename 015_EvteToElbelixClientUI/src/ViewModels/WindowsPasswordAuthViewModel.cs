@@ -68,8 +68,12 @@ public class WindowsPasswordAuthViewModel : BindableBase, INavigationAware
       // spelling; with no domain set, the first server domain is shown.
       get => serverDomains?.FirstOrDefault(d => d.CompareNoCase(domain) == 0) ?? domain ?? serverDomains?.FirstOrDefault();
 
-      // Writes the backing field directly, so the Domain change notification is not raised.
-      set => SetProperty(ref domain, value, nameof(DomainDisplay));
+      // Writes the backing field directly, so the Domain change notification is not raised; a
+      // domain picked from the list lets the login command be evaluated again.
+      set {
+         if (SetProperty(ref domain, value, nameof(DomainDisplay)))
+            LoginCommand.RaiseCanExecuteChanged();
+      }
    }
 
    public ObservableCollection<string> DomainsDisplay => domainsDisplay ??= new ObservableCollection<string> {};
@@ -191,6 +195,7 @@ public class WindowsPasswordAuthViewModel : BindableBase, INavigationAware
          Password = null;
          Domain = null;
          serverDomains = null;
+         DomainsDisplay.Clear();
       }
       screen = newScreen;
 
