@@ -36,7 +36,7 @@ public class WindowsPasswordChangeAuthViewModel : BindableBase, INavigationAware
       set => SetProperty(ref confirmPassword, value);
    }
 
-   public PasswordRevealMode PasswordRevealMode => groupPolicies.EnablePasswordReveal is not true ? PasswordRevealMode.Hidden : PasswordRevealMode.Peek;
+   public PasswordRevealMode PasswordRevealMode => groupPolicies?.EnablePasswordReveal is not true ? PasswordRevealMode.Hidden : PasswordRevealMode.Peek;
 
    public string Error
    {
@@ -49,7 +49,7 @@ public class WindowsPasswordChangeAuthViewModel : BindableBase, INavigationAware
       }
    }
 
-   public string ErrorFooterText => groupPolicies.ErrorFooterText;
+   public string ErrorFooterText => groupPolicies?.ErrorFooterText;
 
    public bool IsErrorFooterVisible
    {
@@ -122,7 +122,7 @@ public class WindowsPasswordChangeAuthViewModel : BindableBase, INavigationAware
       RaisePropertyChanged(nameof(ServerTrustState));
 
       // The user name always comes from the screen and is not editable here.
-      Username = screen.GetValue<string>("@user");
+      Username = screen?.GetValue<string>("@user");
       // Fields left over from a previous visit are wiped each time the screen is shown.
       OldPassword?.Clear();
       OldPassword = null;
