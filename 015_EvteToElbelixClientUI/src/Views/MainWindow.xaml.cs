@@ -245,7 +245,7 @@ namespace EvteTo.Elbelix.Client.UI.Views {
             // Force to shutdown application after 5 seconds
             _ = System.Threading.Tasks.Task.Delay(5000).ContinueWith((task, args) => {
                 logger.For().Info("Forcely shutdown the client application...");
-                System.Windows.Application.Current.Shutdown();
+                System.Windows.Application.Current.Dispatcher.Invoke(() => System.Windows.Application.Current.Shutdown());
             }, null, System.Threading.Tasks.TaskContinuationOptions.OnlyOnRanToCompletion);
         }
 
