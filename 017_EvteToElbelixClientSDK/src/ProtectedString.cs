@@ -1,6 +1,7 @@
 /*
- * Copies a zero-terminated native byte string into a SecureString, widening each byte straight to
- * a char with no encoding step. op_Implicit hands out that SecureString, and disposing clears it.
+ * Copies a zero-terminated native UTF-8 string into a SecureString, decoding it byte by byte so
+ * that no managed copy of the text is made. op_Implicit hands out that SecureString, and disposing
+ * clears it.
  */
 using System;
 using System.Runtime;
@@ -28,8 +29,14 @@ namespace EvteTo.Elbelix.Client.SDK
             // A null pointer is not an error: it leaves an empty SecureString.
             if (@string != null)
             {
+                var decoder = System.Text.Encoding.UTF8.GetDecoder();
+                char* chars = stackalloc char[2];
                 for (uint i = 0; i < (uint)StrLen(@string); i++)
-                    mString.AppendChar((char)*(@string + i));
+                {
+                    int count = decoder.GetChars((byte*)(@string + i), 1, chars, 2, false);
+                    for (int k = 0; k < count; k++)
+                        mString.AppendChar(chars[k]);
+                }
             }
         }
 
