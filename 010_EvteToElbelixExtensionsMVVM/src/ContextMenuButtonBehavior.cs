@@ -1,9 +1,10 @@
 /*
- * Lets a Button open another element's ContextMenu below itself when clicked. The owner is checked
- * once, when the behavior attaches: if the owner or its menu is missing then, the button is
- * collapsed and no click handler is added. On each click the menu is read from the owner again, so
- * a menu swapped in later is still the one shown.
+ * Lets a Button open another element's ContextMenu below itself when clicked. The owner and its
+ * ContextMenu are watched from attach to detach: the button is collapsed while the owner or its
+ * menu is missing. On each click the menu is read from the owner again, so a menu swapped in later
+ * is still the one shown.
  */
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Xaml.Behaviors;
@@ -14,9 +15,47 @@ namespace EvteTo.Elbelix.Extensions.MVVM
     {
         public static readonly DependencyProperty ContextMenuOwnerProperty =
             DependencyProperty.Register(nameof(ContextMenuOwner), typeof(FrameworkElement),
-                                        typeof(ContextMenuButtonBehavior), new PropertyMetadata(null));
+                                        typeof(ContextMenuButtonBehavior), new PropertyMetadata(null, OnContextMenuOwnerChanged));
+
+        private static readonly DependencyPropertyDescriptor ContextMenuDescriptor =
+            DependencyPropertyDescriptor.FromProperty(FrameworkElement.ContextMenuProperty, typeof(FrameworkElement));
 
         private Button button;
+
+        private FrameworkElement hookedOwner;
+
+        private static void OnContextMenuOwnerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var behavior = (ContextMenuButtonBehavior)d;
+            if (behavior.AssociatedObject != null && behavior.button != null)
+            {
+                behavior.HookOwner(e.NewValue as FrameworkElement);
+                behavior.UpdateVisibility();
+            }
+        }
+
+        private void HookOwner(FrameworkElement owner)
+        {
+            if (hookedOwner != null)
+            {
+                ContextMenuDescriptor.RemoveValueChanged(hookedOwner, OnOwnerContextMenuChanged);
+            }
+            hookedOwner = owner;
+            if (hookedOwner != null)
+            {
+                ContextMenuDescriptor.AddValueChanged(hookedOwner, OnOwnerContextMenuChanged);
+            }
+        }
+
+        private void OnOwnerContextMenuChanged(object sender, System.EventArgs e) => UpdateVisibility();
+
+        private void UpdateVisibility()
+        {
+            if (button != null)
+            {
+                button.Visibility = ContextMenuOwner?.ContextMenu == null ? Visibility.Collapsed : Visibility.Visible;
+            }
+        }
 
         public FrameworkElement ContextMenuOwner
         {
@@ -31,14 +70,9 @@ namespace EvteTo.Elbelix.Extensions.MVVM
 
             if (button != null)
             {
-                // An owner or menu that arrives after attach does not bring the button back, since
-                // this check never runs again.
-                if (ContextMenuOwner?.ContextMenu == null)
-                {
-                    button.Visibility = Visibility.Collapsed;
-                    return;
-                }
-
+                // An owner or menu that arrives after attach brings the button back.
+                HookOwner(ContextMenuOwner);
+                UpdateVisibility();
                 button.Click += OpenContextMenu;
             }
         }
@@ -49,9 +83,9 @@ namespace EvteTo.Elbelix.Extensions.MVVM
 
             if (button != null)
             {
-                // If the button was collapsed at attach, no handler was added, and removing one
-                // that was never added has no effect.
+                // The Click handler and the owner watch are both removed here.
                 button.Click -= OpenContextMenu;
+                HookOwner(null);
             }
         }
 
