@@ -91,9 +91,9 @@ namespace EvteTo.Elbelix.Client.SdkExtensions
                 return false;
             }
 
-            if (userName.ParseSAMAccountName(out var samDomain, out var samUserName))
+            if (userName.ParseSAMAccountName(out var samUserName, out var samDomain))
             {
-                domain = samUserName;
+                domain = samDomain;
             }
             else if (userName.IsUserPrincipalName())
             {
