@@ -370,14 +370,14 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 SaveAsync(p =>
                 {
-                    var broekerJumpList = p.BrokerJumpListItems.Elements("BrokerJump");
+                    var brokerJumpList = p.BrokerJumpListItems.Elements("BrokerJump");
                     // The list is replaced rather than merged, and a null value clears it.
-                    broekerJumpList?.Remove();
-                    foreach (var brokerName in (value).OrEmpty())
+                    brokerJumpList?.Remove();
+                    foreach (var brokerItem in (value).OrEmpty())
                     {
                         p.BrokerJumpListItems.Add(new XElement("BrokerJump",
-                                                     new XAttribute("BrokerName", brokerName.Name),
-                                                     new XAttribute("BrokerArguments", brokerName.Arguments)));
+                                                     new XAttribute("BrokerName", brokerItem.Name),
+                                                     new XAttribute("BrokerArguments", brokerItem.Arguments)));
                     }
                 });
             }
@@ -392,12 +392,12 @@ namespace EvteTo.Elbelix.Client.Preferences
                     var desktopJumpList = p.DesktopJumpListItems.Elements("DesktopJump");
                     // The list is replaced rather than merged, and a null value clears it.
                     desktopJumpList?.Remove();
-                    foreach (var desktopName in (value).OrEmpty())
+                    foreach (var desktopItem in (value).OrEmpty())
                     {
                         p.DesktopJumpListItems.Add(new XElement("DesktopJump",
-                                                     new XAttribute("DesktopName", desktopName.Name),
-                                                     new XAttribute("DesktopArguments", desktopName.Arguments),
-                                                     new XAttribute("JumpListIconPath", desktopName.IconPath)));
+                                                     new XAttribute("DesktopName", desktopItem.Name),
+                                                     new XAttribute("DesktopArguments", desktopItem.Arguments),
+                                                     new XAttribute("JumpListIconPath", desktopItem.IconPath)));
                     }
                 });
             }
@@ -412,12 +412,12 @@ namespace EvteTo.Elbelix.Client.Preferences
                     var applicationJumpList = p.ApplicationJumpListItems.Elements("ApplicationJump");
                     // The list is replaced rather than merged, and a null value clears it.
                     applicationJumpList?.Remove();
-                    foreach (var appName in (value).OrEmpty())
+                    foreach (var appItem in (value).OrEmpty())
                     {
                         p.ApplicationJumpListItems.Add(new XElement("ApplicationJump",
-                                                     new XAttribute("ApplicationName", appName.Name),
-                                                     new XAttribute("ApplicationArguments", appName.Arguments),
-                                                     new XAttribute("JumpListIconPath", appName.IconPath)));
+                                                     new XAttribute("ApplicationName", appItem.Name),
+                                                     new XAttribute("ApplicationArguments", appItem.Arguments),
+                                                     new XAttribute("JumpListIconPath", appItem.IconPath)));
                     }
                 });
             }
