@@ -123,10 +123,10 @@ namespace EvteTo.Elbelix.Client.InterProcess
 
         public void BroadcastMessage(string[] args)
         {
-            var all = PidFile.GetAllPidFiles(PidDir);
-            foreach (var one in all)
+            var pidFilePaths = PidFile.GetAllPidFiles(PidDir);
+            foreach (var pidFilePath in pidFilePaths)
             {
-                SendMessage(one, args);
+                SendMessage(pidFilePath, args);
             }
         }
 
@@ -234,18 +234,18 @@ namespace EvteTo.Elbelix.Client.InterProcess
         /// </summary>
         public bool SendMessage(string[] args, IServerConnection myConn, bool affinity)
         {
-            var all = PidFile.GetAllPidFiles(this.PidDir);
+            var pidFilePaths = PidFile.GetAllPidFiles(this.PidDir);
             if (myConn != null)
             {
                 logger.For().Info("My connection info:\r\n{Connection:l}.", myConn.ToString());
 
                 // The list includes this instance's own marker file, which SendMessage skips.
-                foreach (var one in all)
+                foreach (var pidFilePath in pidFilePaths)
                 {
-                    List<IServerConnection> connections = PidFile.LoadConnections(one);
+                    List<IServerConnection> connections = PidFile.LoadConnections(pidFilePath);
                     if (connections == null)
                     {
-                        logger.For().Trace("No connection in {PidFile}.", one);
+                        logger.For().Trace("No connection in {PidFile}.", pidFilePath);
                         continue;
                     }
 
@@ -253,13 +253,13 @@ namespace EvteTo.Elbelix.Client.InterProcess
 
                     if (connections.Any(conn => conn.IsReusableBy(myConn)))
                     {
-                        if (this.SendMessage(one, args))
+                        if (this.SendMessage(pidFilePath, args))
                         {
                             return true;
                         }
                         continue;
                     }
-                    logger.For().Trace("No reusable connection found in '{PidFile}'.", one);
+                    logger.For().Trace("No reusable connection found in '{PidFile}'.", pidFilePath);
                 }
             }
 
@@ -268,9 +268,9 @@ namespace EvteTo.Elbelix.Client.InterProcess
                 return false;
             }
 
-            foreach (var one in all)
+            foreach (var pidFilePath in pidFilePaths)
             {
-                if (SendMessage(one, args))
+                if (SendMessage(pidFilePath, args))
                 {
                     return true;
                 }
