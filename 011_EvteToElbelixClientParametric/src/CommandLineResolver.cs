@@ -138,19 +138,19 @@ namespace EvteTo.Elbelix.Client.Parametric
             // naming another file cannot recurse.
             if (!nested && !string.IsNullOrWhiteSpace(options.File))
             {
-                var file = ParseArgsFromFile(options.File)!;
-                logger.For().Debug("Read and formalize additional {count} command line parameters from {file}", file?.Length, options.File);
-                if (file?.Any() == true)
+                var fileArgs = ParseArgsFromFile(options.File)!;
+                logger.For().Debug("Read and formalize additional {count} command line parameters from {file}", fileArgs?.Length, options.File);
+                if (fileArgs?.Any() == true)
                 {
                     formalArgList ??= BuildFormalArgList();
-                    for (int i = 0; i < file.Length; i++)
+                    for (int i = 0; i < fileArgs.Length; i++)
                     {
-                        file[i] = file[i].CanonicalizeOption(formalArgList);
+                        fileArgs[i] = fileArgs[i].CanonicalizeOption(formalArgList);
                     }
 
                     // File arguments come first and the original start arguments follow, so the
                     // whole set is parsed again as one command line.
-                    ResolveInternal([.. file, .. result.StartArgs], result, (c, o) => Handle(c, o, result, true));
+                    ResolveInternal([.. fileArgs, .. result.StartArgs], result, (c, o) => Handle(c, o, result, true));
                     return;
                 }
 
@@ -190,18 +190,18 @@ namespace EvteTo.Elbelix.Client.Parametric
                 handler(console, options);
             });
 
-            var pr = builder.Build().Parse(args);
+            var parseResult = builder.Build().Parse(args);
             // Parse errors set the exit code but do not stop invocation, so help and error output
             // still reach the console.
-            if (pr?.Errors.Count > 0)
+            if (parseResult?.Errors.Count > 0)
             {
                 result.ExitCode = ExitCode.InvalidArguments;
-                pr.Errors.ToList().Select(e => e.Message).ToList()
+                parseResult.Errors.ToList().Select(e => e.Message).ToList()
                     .ForEach(msg => logger.For().Error("Option parsing failed: {ErrorMsg}", msg));
             }
 
             // Still need to call Wait for this method to print help information
-            pr.InvokeAsync().Wait();
+            parseResult.InvokeAsync().Wait();
 
             if (!handled)
             {
@@ -241,14 +241,14 @@ namespace EvteTo.Elbelix.Client.Parametric
                 commandLine = null;
                 if (argc > 0)
                 {
-                    var arg = new string[argc];
+                    var args = new string[argc];
                     for (int i = 0; i < argc; ++i)
                     {
                         var ptr = Marshal.ReadIntPtr(argv, i * IntPtr.Size);
-                        arg[i] = Marshal.PtrToStringUni(ptr)!;
+                        args[i] = Marshal.PtrToStringUni(ptr)!;
                     }
 
-                    return arg;
+                    return args;
                 }
             }
             catch (Exception ex)
