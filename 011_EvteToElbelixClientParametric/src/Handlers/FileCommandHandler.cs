@@ -49,7 +49,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
         /// <returns>similar to pre converted command line parameters.</returns>
         private unsafe string[] ParseFileArgument(string fileName)
         {
-            nint localAlloc = IntPtr.Zero;
+            nint argv = IntPtr.Zero;
             try
             {
                 var cmdLine = File.ReadAllText(fileName).Replace("\r\n", " ");
@@ -58,17 +58,17 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                 {
                     return null;
                 }
-                localAlloc = (IntPtr)PInvoke.CommandLineToArgv(cmdLine, out var nArgs);
+                argv = (IntPtr)PInvoke.CommandLineToArgv(cmdLine, out var nArgs);
                 cmdLine = null;
                 if (nArgs > 0)
                 {
-                    var retPtrs = new string[nArgs];
+                    var args = new string[nArgs];
                     for (int i = 0; i < nArgs; i++)
                     {
-                        var s = Marshal.ReadIntPtr(localAlloc, i * IntPtr.Size);
-                        retPtrs[i] = Marshal.PtrToStringUni(s);
+                        var ptr = Marshal.ReadIntPtr(argv, i * IntPtr.Size);
+                        args[i] = Marshal.PtrToStringUni(ptr);
                     }
-                    return retPtrs;
+                    return args;
                 }
             }
             catch (Exception e)
@@ -77,7 +77,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
             }
             finally
             {
-                PInvoke.LocalFree(localAlloc);
+                PInvoke.LocalFree(argv);
             }
             return null;
         }
