@@ -343,8 +343,8 @@ namespace EvteTo.Elbelix.Client.Parametric
                // Takes the first OptionAttribute, whether CliOption or UriOption, so the masking
                // flags must be the same on both attributes of a property. SamlArtifact, for
                // example, carries IsSensitiveData on each.
-               var customPrintDefine = property.GetCustomAttributes<OptionAttribute>(true).FirstOrDefault();
-               if (customPrintDefine == null)
+               var optionAttribute = property.GetCustomAttributes<OptionAttribute>(true).FirstOrDefault();
+               if (optionAttribute == null)
                {
                   // A property with no option attribute is never logged, even when it has a value.
                   continue;
@@ -352,11 +352,11 @@ namespace EvteTo.Elbelix.Client.Parametric
 
                // IsCredential is checked before IsSensitiveData, so a property with both flags is
                // hidden entirely rather than partly shown.
-               if (customPrintDefine.IsCredential)
+               if (optionAttribute.IsCredential)
                {
                   logger.For().Info("{OptionName} = ****", property.Name);
                }
-               else if (customPrintDefine.IsSensitiveData)
+               else if (optionAttribute.IsSensitiveData)
                {
                   logger.For().Info("{OptionName} = {SensitiveData}", property.Name,
                                     property.GetValue(this).ToString().MaskMiddle(4, "****"));
