@@ -76,13 +76,13 @@ internal class UriResolver : IParametricResolver
         // gives a null user name.
         Options ret = new() { UserName = string.IsNullOrEmpty(userInfo) ? null : userInfo, ServerURL = uri.Authority };
 
-        var repath = uri.LocalPath;
+        var path = uri.LocalPath;
         // Drops the leading slash, so "/Win10 Pool" becomes "Win10 Pool". The same path fills both
         // DesktopName and AppName, because the link does not say which kind it names.
-        repath = repath[1..];
-        if (!string.IsNullOrWhiteSpace(repath))
+        path = path[1..];
+        if (!string.IsNullOrWhiteSpace(path))
         {
-            ret.DesktopName = repath;
+            ret.DesktopName = path;
             ret.AppName = ret.DesktopName;
         }
 
