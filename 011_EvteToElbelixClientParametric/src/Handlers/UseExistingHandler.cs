@@ -63,7 +63,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                 return null;
             }
 
-            var serverConnection = new ServerConnection()
+            return new ServerConnection()
             {
                 IsFromURI = (options.ParametricType == ParametricType.URI),
                 ServerAddress = options.ServerURL.BuildHttpsUri(),
@@ -74,8 +74,6 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                 Unattended = options.Unattended == true,
                 UnauthenticatedAccessAccount = options.UnauthenticatedAccessAccount
             };
-
-            return serverConnection;
         }
     }
 }
