@@ -35,7 +35,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                         logger.LogError($"Abort to connect to server '{options.ServerURL}' due to conflicts of group policy setting '{groupPolicies.ServerURL}'.");
                         if (unattended)
                         {
-                            Environment.ExitCode = 19;
+                            Environment.ExitCode = (int)ExitCode.CLIGPOConflict;
                         }
                         return true; // No need to propagate to next handler, for not to launch broker.
                     }
@@ -57,7 +57,7 @@ namespace EvteTo.Elbelix.Client.Parametric.Handlers
                 logger.LogDebug("Invalid ServerURL: " + options.ServerURL);
                 if (unattended)
                 {
-                    Environment.ExitCode = 1;
+                    Environment.ExitCode = (int)ExitCode.InvalidServerURL;
                 }
                 return true;
             }
