@@ -177,10 +177,10 @@ namespace EvteTo.Elbelix.Client.Preferences
                 var dict = new Dictionary<String, List<String>>();
                 foreach (var preference in shortcutsPref.Elements("ShortCut"))
                 {
-                    var ele = new ShortcutPreference(preference);
+                    var shortcut = new ShortcutPreference(preference);
                     // Entries without a launch item ID are skipped. When an ID repeats, the last
                     // entry's paths win.
-                    if (ele.LaunchItemID?.Length > 0) dict[ele.LaunchItemID] = ele.ShortcutPaths;
+                    if (shortcut.LaunchItemID?.Length > 0) dict[shortcut.LaunchItemID] = shortcut.ShortcutPaths;
                 }
                 return dict;
             }
