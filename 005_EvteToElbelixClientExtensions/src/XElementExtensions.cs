@@ -26,18 +26,18 @@ namespace EvteTo.Elbelix.Client.Extensions
             }
 
             // create new
-            var newly = new XElement(name);
+            var newElement = new XElement(name);
             // A missing element is created and appended, so calling this changes the document when
             // nothing matches.
             if (key != null)
             {
-                newly.SetAttributeValue(key, value);
+                newElement.SetAttributeValue(key, value);
             }
 
             // append child
-            element.Add(newly);
+            element.Add(newElement);
             // return
-            return newly;
+            return newElement;
         }
 
         public static T GetAttributeValue<T>(
