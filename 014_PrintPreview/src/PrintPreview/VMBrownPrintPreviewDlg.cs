@@ -102,16 +102,16 @@ namespace PrintPreview
             var tmp_close_button = toolStrip.Items[close_index];
             toolStrip.Items.RemoveAt(close_index);
 
-            var tmp_print_button = toolStrip.Items[close_index];
-            tmp_print_button.Alignment = ToolStripItemAlignment.Left;
+            var tmp_page_counter = toolStrip.Items[close_index];
+            tmp_page_counter.Alignment = ToolStripItemAlignment.Left;
             toolStrip.Items.RemoveAt(close_index);
 
-            var tmp_zoom_button = toolStrip.Items[close_index];
-            tmp_zoom_button.Alignment = ToolStripItemAlignment.Left;
+            var tmp_page_label = toolStrip.Items[close_index];
+            tmp_page_label.Alignment = ToolStripItemAlignment.Left;
             toolStrip.Items.RemoveAt(close_index);
 
-            toolStrip.Items.Add(tmp_zoom_button);
-            toolStrip.Items.Add(tmp_print_button);
+            toolStrip.Items.Add(tmp_page_label);
+            toolStrip.Items.Add(tmp_page_counter);
 
             //add separator
             var toolStripSeparator = new ToolStripSeparator();
