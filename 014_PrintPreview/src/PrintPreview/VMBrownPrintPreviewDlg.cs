@@ -157,16 +157,16 @@ namespace PrintPreview
       {
          // GetHdevmode returns a global memory handle that the caller must free; it is locked to
          // get the current settings as input for the driver call.
-         IntPtr devmodePtr = Hdevmode.Get(mPrintDocument.PrinterSettings);
-         IntPtr devmode = PrintUtil.GlobalLock(devmodePtr);
+         IntPtr hdevmode = Hdevmode.Get(mPrintDocument.PrinterSettings);
+         IntPtr pDevmode = PrintUtil.GlobalLock(hdevmode);
          IntPtr hprinter = IntPtr.Zero;
-         IntPtr pdevmodePtr;
+         IntPtr pNewDevmode;
 
          Int32 resultStatus = PrintUtil.OpenPrinter(mPrinterName, out hprinter, IntPtr.Zero);
          if (resultStatus == 0)
          {
-            PrintUtil.GlobalUnlock(devmodePtr);
-            PrintUtil.GlobalFree(devmodePtr);
+            PrintUtil.GlobalUnlock(hdevmode);
+            PrintUtil.GlobalFree(hdevmode);
             Logger.Error("Failed to open printer " + resultStatus);
             return;
          }
@@ -176,33 +176,33 @@ namespace PrintPreview
          if (resultStatus < 0)
          {
             PrintUtil.ClosePrinter(hprinter);
-            PrintUtil.GlobalUnlock(devmodePtr);
-            PrintUtil.GlobalFree(devmodePtr);
+            PrintUtil.GlobalUnlock(hdevmode);
+            PrintUtil.GlobalFree(hdevmode);
             Logger.Error("Failed to get devmode size " + resultStatus);
             return;
          }
 
-         pdevmodePtr = Marshal.AllocHGlobal(resultStatus);
+         pNewDevmode = Marshal.AllocHGlobal(resultStatus);
          // Owned by this window, the driver call fills the new buffer from the locked current
          // settings, using mode value 14.
-         resultStatus = PrintUtil.DocumentProperties(this.Handle, hprinter, mPrinterName, pdevmodePtr, devmode, 14);
+         resultStatus = PrintUtil.DocumentProperties(this.Handle, hprinter, mPrinterName, pNewDevmode, pDevmode, 14);
          // Only a result of 1 applies the returned settings; any other result keeps the old ones.
          if (resultStatus == 1)
          {
-            mPrintDocument.SetDevmodePtr(pdevmodePtr);
-            Hdevmode.Set(mPrintDocument.PrinterSettings, pdevmodePtr);
+            mPrintDocument.SetDevmodePtr(pNewDevmode);
+            Hdevmode.Set(mPrintDocument.PrinterSettings, pNewDevmode);
 
             // Re-renders the preview pages with the new settings.
             this.PrintPreviewControl.InvalidatePreview();
          }
          else
          {
-            Marshal.FreeHGlobal(pdevmodePtr);
+            Marshal.FreeHGlobal(pNewDevmode);
          }
          // Releases the handle obtained from GetHdevmode on the path that reaches the driver call.
-         PrintUtil.GlobalUnlock(devmodePtr);
-         PrintUtil.GlobalFree(devmodePtr);
-         devmodePtr = IntPtr.Zero;
+         PrintUtil.GlobalUnlock(hdevmode);
+         PrintUtil.GlobalFree(hdevmode);
+         hdevmode = IntPtr.Zero;
          PrintUtil.ClosePrinter(hprinter);
       }
       #endregion Add Customized button in initialization
