@@ -230,11 +230,11 @@ namespace PrintPreview
       protected override void OnClosing(CancelEventArgs e)
       {
          // Needs Initialize to have run; otherwise mPrintDocument is null here.
-         String SessionRecordFilePath = mPrintDocument.GetStoredDataFileName();
-         if (File.Exists(SessionRecordFilePath))
+         String dataFilePath = mPrintDocument.GetStoredDataFileName();
+         if (File.Exists(dataFilePath))
          {
             String errMsg = "";
-            if (!DeleteTempFile(SessionRecordFilePath, ref errMsg))
+            if (!DeleteTempFile(dataFilePath, ref errMsg))
             {
                Logger.Error(errMsg);
                MessageBox.Show(errMsg, "Failed to delete file", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -242,7 +242,7 @@ namespace PrintPreview
          }
          else
          {
-            Logger.Error("To be deleted file " + SessionRecordFilePath + " does not exist");
+            Logger.Error("To be deleted file " + dataFilePath + " does not exist");
          }
          // The base close runs whether or not deletion worked, so a failure never keeps the dialog
          // open.
