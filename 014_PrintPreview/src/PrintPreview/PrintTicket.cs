@@ -205,12 +205,12 @@ namespace PrintPreview
             Marshal.Release(pIStream);
 
             // Seek to beginning of the buffer, read the contents and convert to xml
-            IntPtr pull = Marshal.AllocHGlobal(8);
+            IntPtr pNewPosition = Marshal.AllocHGlobal(8);
             // Origin 0 seeks from the start, and the 8-byte block receives the new 64-bit
             // position. Without the rewind, Load would start reading at the end of what the
             // provider wrote.
-            stream.Seek(0, 0, pull);
-            Marshal.FreeHGlobal(pull);
+            stream.Seek(0, 0, pNewPosition);
+            Marshal.FreeHGlobal(pNewPosition);
 
             XmlDocument xml = new XmlDocument();
             xml.Load(stream.GetStream());
@@ -318,23 +318,23 @@ namespace PrintPreview
             // Step4: Convert PrintTicket to DevMode 
 
             // Convert XmlDocument to Stream
-            var nullableStream = new StreamWrapper(new MemoryStream());
+            var outputStream = new StreamWrapper(new MemoryStream());
             // The edited XML goes into a fresh stream, so the provider reads only the modified
             // ticket.
-            xml.Save(nullableStream.GetStream());
+            xml.Save(outputStream.GetStream());
 
             // Seek to beginning of the buffer, read the contents and convert to xml
-            pull = Marshal.AllocHGlobal(8);
+            pNewPosition = Marshal.AllocHGlobal(8);
             // Rewinds so the provider reads the saved ticket from its first byte.
-            nullableStream.Seek(0, 0, pull);
-            Marshal.FreeHGlobal(pull);
+            outputStream.Seek(0, 0, pNewPosition);
+            Marshal.FreeHGlobal(pNewPosition);
 
             int cbDevmode = 0;
             IntPtr dmOutPtrByPrtProvider = IntPtr.Zero;
             string errMsg = string.Empty;
 
-            // Get COM Interface from nullable stream
-            IntPtr pOutputStream = Marshal.GetComInterfaceForObject(nullableStream, typeof(IStream));
+            // Get COM Interface from output stream
+            IntPtr pOutputStream = Marshal.GetComInterfaceForObject(outputStream, typeof(IStream));
 
             if (pOutputStream == IntPtr.Zero)
             {
