@@ -221,11 +221,11 @@ namespace PrintPreview
                     SetUserName(startStream.UserName);
                 }
 
-                int Size = startStream.DevMode.Length;
-                byte[] Value = new byte[Size];
-                startStream.DevMode.CopyTo(Value, 0);
-                IntPtr _ptr = Marshal.AllocHGlobal(Size);
-                Marshal.Copy(Value, 0, _ptr, Size);
+                int devmodeSize = startStream.DevMode.Length;
+                byte[] devmodeBytes = new byte[devmodeSize];
+                startStream.DevMode.CopyTo(devmodeBytes, 0);
+                IntPtr _ptr = Marshal.AllocHGlobal(devmodeSize);
+                Marshal.Copy(devmodeBytes, 0, _ptr, devmodeSize);
                 this.mDevmode = (DEVMODE)Marshal.PtrToStructure(_ptr, typeof(DEVMODE));
                 Marshal.FreeHGlobal(_ptr);
 
@@ -567,11 +567,11 @@ namespace PrintPreview
             {
                 try
                 {
-                    int Size = (int) mPageHdr.dataSize - mExtraDataSize;
-                    byte[] tmpBuf = mInputReader.ReadBytes(Size);
-                    if (tmpBuf.Length != Size)
+                    int pageDataSize = (int) mPageHdr.dataSize - mExtraDataSize;
+                    byte[] tmpBuf = mInputReader.ReadBytes(pageDataSize);
+                    if (tmpBuf.Length != pageDataSize)
                     {
-                        Logger.Error("Failed to read data " + Size);
+                        Logger.Error("Failed to read data " + pageDataSize);
                         e.Cancel = true;
                         e.HasMorePages = false;
                         return;
@@ -580,7 +580,7 @@ namespace PrintPreview
               
                         if ((mPageHdr.type & 0x08) == 0) //not image
                         {
-                            InstallFonts(emfFont, tmpBuf, Size);
+                            InstallFonts(emfFont, tmpBuf, pageDataSize);
                         }
                     
                         //set job owner
