@@ -147,8 +147,7 @@ namespace PrintPreview
 
         public string GetStoredDataFileName()
         {
-            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EvteTo", "VDM", "VIP", "PreviewFiles", mFileName);
-            return path;
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EvteTo", "VDM", "VIP", "PreviewFiles", mFileName);
         }
 
         private bool InitializeSetting()
