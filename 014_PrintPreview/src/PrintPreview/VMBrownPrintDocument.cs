@@ -726,7 +726,7 @@ namespace PrintPreview
 
                 if ((mPageHdr.type & 0x08) == 0) //not image
                 {
-                    dataSize = (int)mInputReader.ReadInt32();
+                    dataSize = mInputReader.ReadInt32();
                     tmpBuf = new byte[dataSize];
                 }
                 else
@@ -813,7 +813,7 @@ namespace PrintPreview
         private Rectangle GetPrintableRectangle(ref PrintPageEventArgs ev)
         {
             Graphics g = ev.Graphics;
-            RectangleF margins = (RectangleF)ev.MarginBounds;
+            RectangleF margins = ev.MarginBounds;
             RectangleF printableAreaInInch = ev.PageSettings.PrintableArea;           
    
             // Preview
@@ -850,7 +850,7 @@ namespace PrintPreview
                     {
                         if (j.Name == PrintDocName && j.JobStatus == System.Printing.PrintJobStatus.Spooling )
                         {
-                            SetJobOwner(mPrinterName, (int)j.JobIdentifier, mUserName);
+                            SetJobOwner(mPrinterName, j.JobIdentifier, mUserName);
                             break;
                         }
                     }

@@ -265,7 +265,7 @@ namespace PrintPreview
          catch (Exception exc)
          {
             errMsg = "Failed to delete file " + filepath + "\t\n";
-            if ((Object)exc is IOException)
+            if (exc is IOException)
             {
                errMsg += "file is in using by: ";
                System.Collections.Generic.List<Process> processList;
