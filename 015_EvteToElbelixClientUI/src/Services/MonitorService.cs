@@ -31,7 +31,7 @@ namespace EvteTo.Elbelix.Client.UI.Services
                 {
                     monitors = Screen.AllScreens.Select((s, index) => new Models.Monitor(s, index)).ToArray();
                     logger.For().Info($"The system have {monitors?.Length} monitors: {string.Join(", ", monitors.Select(m => m.Bounds.ToString()))}.");
-                    SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanging;
+                    SystemEvents.DisplaySettingsChanged += OnDisplaySettingsChanged;
                 }
                 return monitors;
             }
@@ -154,10 +154,10 @@ namespace EvteTo.Elbelix.Client.UI.Services
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnDisplaySettingsChanging(object sender, EventArgs e)
+        private void OnDisplaySettingsChanged(object sender, EventArgs e)
         {
             this.logger.For().Info("The system display settings has been changed.");
-            SystemEvents.DisplaySettingsChanged -= OnDisplaySettingsChanging;
+            SystemEvents.DisplaySettingsChanged -= OnDisplaySettingsChanged;
             monitors= null;// reset
             this.DisplayChanged?.Invoke(this, EventArgs.Empty);
         }
