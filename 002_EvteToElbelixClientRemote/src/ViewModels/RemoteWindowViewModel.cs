@@ -318,21 +318,21 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
 
             // Stays empty for layouts other than the small and large window ones, and then empty bounds
             // are passed on, which those layouts do not use.
-            var cs = Size.Empty;
+            var remoteSize = Size.Empty;
             switch (layout)
             {
                 case DesktopLayout.WindowSmall:
-                    cs = new Size(DesktopSize.Smallest.Width, DesktopSize.Smallest.Height);
+                    remoteSize = new Size(DesktopSize.Smallest.Width, DesktopSize.Smallest.Height);
                     break;
                 case DesktopLayout.WindowLarge:
-                    cs = new Size(width, height);
+                    remoteSize = new Size(width, height);
                     break;
             }
 
             var windowBounds = Rect.Empty;
-            if (!cs.IsEmpty)
+            if (!remoteSize.IsEmpty)
             {
-                windowBounds = CalcWindowedBounds(cs, monitor, true, true, true, true);
+                windowBounds = CalcWindowedBounds(remoteSize, monitor, true, true, true, true);
             }
 
             UpdateDesktopLayout(layout, windowBounds);
