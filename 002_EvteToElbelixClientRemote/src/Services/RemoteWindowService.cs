@@ -304,18 +304,18 @@ namespace EvteTo.Elbelix.Client.Remote.Services
             window.Left = loc.X + 200;
             window.Top = loc.Y + 200;
 
-            var r = workingArea.Right;
-            if (window.Left + window.ActualWidth > r)
+            var right = workingArea.Right;
+            if (window.Left + window.ActualWidth > right)
             {
                 // Only the right and bottom edges are clamped; a window wider than the working
                 // area can still end up left of it.
-                window.Left = Math.Min(r - window.ActualWidth, window.Left);
+                window.Left = Math.Min(right - window.ActualWidth, window.Left);
             }
 
-            var b = workingArea.Bottom;
-            if (window.Top + window.ActualHeight > b)
+            var bottom = workingArea.Bottom;
+            if (window.Top + window.ActualHeight > bottom)
             {
-                window.Top = Math.Min(b - window.ActualHeight, window.Top);
+                window.Top = Math.Min(bottom - window.ActualHeight, window.Top);
             }
 
             logger!.For().Debug("Reposition window to ({Left}, {Top}, {Width}, {Height}).",
