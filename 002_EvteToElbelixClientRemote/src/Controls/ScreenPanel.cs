@@ -220,10 +220,10 @@ namespace EvteTo.Elbelix.Client.Remote.Controls
                     foreach (var screen in Screens.OrderBy(s => s.Index))
                     {
                         var screenBounds = DpiAwareness.DeviceToLogicalUnits(screen.Bounds, dpi);
-                        var screenCanvas = new Border { Width = screenBounds.Width, Height = screenBounds.Height };
-                        screenCanvas.SetValue(Canvas.LeftProperty, screenBounds.Left - screensBounds.Left);
-                        screenCanvas.SetValue(Canvas.TopProperty, screenBounds.Top - screensBounds.Top);
-                        FullscreenRoot.Children.Add(screenCanvas);
+                        var screenBorder = new Border { Width = screenBounds.Width, Height = screenBounds.Height };
+                        screenBorder.SetValue(Canvas.LeftProperty, screenBounds.Left - screensBounds.Left);
+                        screenBorder.SetValue(Canvas.TopProperty, screenBounds.Top - screensBounds.Top);
+                        FullscreenRoot.Children.Add(screenBorder);
                     }
                 }
             }
