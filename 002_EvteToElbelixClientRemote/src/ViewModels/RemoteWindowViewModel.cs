@@ -1383,7 +1383,7 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
 
             // Only states ranked above EXCELLENT are looked at, and of those only POOR raises the
             // bar; other non-excellent states change nothing, including the throttle state.
-            if ((int)networkQualityState > (int)ElbelixNetworkQuality.ELBELIX_NETWORK_QUALITY_EXCELLENT)
+            if (networkQualityState > ElbelixNetworkQuality.ELBELIX_NETWORK_QUALITY_EXCELLENT)
             {
                 if (networkQualityState == ElbelixNetworkQuality.ELBELIX_NETWORK_QUALITY_POOR)
                 {
