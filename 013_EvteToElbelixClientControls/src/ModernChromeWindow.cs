@@ -880,10 +880,10 @@ public class ModernChromeWindow :
 			// A normal window keeps its top edge in the client area and insets only the left,
 			// right and bottom; a border of 6 at 150% scale gives 9 pixels. A fullscreen window
 			// that is not maximized keeps its whole rectangle as client area.
-			var logicalBorderSize = this.LogicalToDeviceUnits(LogicalResizeBorder);
-			rect.left += (int)logicalBorderSize.Width;
-			rect.right -= (int)logicalBorderSize.Width;
-			rect.bottom -= (int)logicalBorderSize.Height;
+			var deviceBorderSize = this.LogicalToDeviceUnits(LogicalResizeBorder);
+			rect.left += (int)deviceBorderSize.Width;
+			rect.right -= (int)deviceBorderSize.Width;
+			rect.bottom -= (int)deviceBorderSize.Height;
 		}
 	}
 
