@@ -168,17 +168,17 @@ public static class WindowExtensions
         var hWnd = (HWND)Handle(@this);
         // Thread ids of the current foreground window and of this window; SetForegroundWindow is
         // more likely to succeed when both threads share input state.
-        var uWnd = PInvoke.GetWindowThreadProcessId(PInvoke.GetForegroundWindow(), null);
-        var tWnd = PInvoke.GetWindowThreadProcessId(hWnd, null);
+        var foregroundThreadId = PInvoke.GetWindowThreadProcessId(PInvoke.GetForegroundWindow(), null);
+        var windowThreadId = PInvoke.GetWindowThreadProcessId(hWnd, null);
 
-        if (uWnd != tWnd)
+        if (foregroundThreadId != windowThreadId)
         {
             // Attach before SetForegroundWindow, then unattach
-            PInvoke.AttachThreadInput(uWnd, tWnd, true);
+            PInvoke.AttachThreadInput(foregroundThreadId, windowThreadId, true);
             PInvoke.SetForegroundWindow(hWnd);
             // Detach straight away so the two threads do not keep sharing input state after the
             // call.
-            PInvoke.AttachThreadInput(uWnd, tWnd, false);
+            PInvoke.AttachThreadInput(foregroundThreadId, windowThreadId, false);
         }
         else
         {
