@@ -207,14 +207,14 @@ public static class WindowExtensions
             return;
         }
 
-        var windowMonitorRect = @this.GetWindowRect();
+        var windowRect = @this.GetWindowRect();
 
         // Need to adjust for DPI when the window is staying on the same monitor
-        var dpiWindow = DpiAwareness.GetMonitorDpiFromPoint(windowMonitorRect.TopLeft, MonitorUtils.DefaultTo.Nearest);
+        var dpiWindow = DpiAwareness.GetMonitorDpiFromPoint(windowRect.TopLeft, MonitorUtils.DefaultTo.Nearest);
         var dpiMonitor = DpiAwareness.GetMonitorDpiFromPoint(rect.TopLeft, MonitorUtils.DefaultTo.Nearest);
         // Example: an 800 px wide window on a 96 DPI monitor (scale 1.0) moving to a 144 DPI one
         // (scale 1.5) is centered as 1200 px wide.
-        var finalPosition = rect.Center(windowMonitorRect.Width * dpiMonitor.DpiScaleX / dpiWindow.DpiScaleX, windowMonitorRect.Height * dpiMonitor.DpiScaleY / dpiWindow.DpiScaleY);
+        var finalPosition = rect.Center(windowRect.Width * dpiMonitor.DpiScaleX / dpiWindow.DpiScaleX, windowRect.Height * dpiMonitor.DpiScaleY / dpiWindow.DpiScaleY);
 
         if (!rect.Contains(finalPosition.TopLeft))
         {
@@ -224,7 +224,7 @@ public static class WindowExtensions
         }
         // Skips the SetWindowPos call when the window is already in place, avoiding a redundant
         // move.
-        if (windowMonitorRect.TopLeft != finalPosition.TopLeft)
+        if (windowRect.TopLeft != finalPosition.TopLeft)
         {
             @this.MoveTo(finalPosition.TopLeft);
         }
@@ -236,8 +236,8 @@ public static class WindowExtensions
     /// </summary>
     public static void TopCenter(this Window @this, Rect rect)
     {
-        var windowRect = @this.LogicalToDeviceUnits(new System.Windows.Size(@this.ActualWidth, @this.ActualHeight));
-        var finalPosition = rect.CenterTop(windowRect.Width, windowRect.Height);
+        var windowSize = @this.LogicalToDeviceUnits(new System.Windows.Size(@this.ActualWidth, @this.ActualHeight));
+        var finalPosition = rect.CenterTop(windowSize.Width, windowSize.Height);
 
         if (!rect.Contains(finalPosition.TopLeft))
         {
