@@ -292,10 +292,10 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions {
         /// </summary>
         private static void ClearEventHandler<T>(T target, string eventName) {
             const BindingFlags bindingFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            EventInfo type = typeof(T).GetEvent(eventName, bindingFlags);
+            EventInfo eventInfo = typeof(T).GetEvent(eventName, bindingFlags);
             var fieldInfo = typeof(T).GetField(eventName, bindingFlags);
             if (fieldInfo.GetValue(target) is Delegate multiCast) {
-                type.RemoveEventHandler(target, multiCast);
+                eventInfo.RemoveEventHandler(target, multiCast);
             }
         }
 
