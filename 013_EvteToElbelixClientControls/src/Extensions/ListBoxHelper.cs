@@ -78,7 +78,7 @@ public class ListBoxHelper
         if (e.NewValue is INotifyCollectionChanged notify)
         {
             // Handler is stored per listbox so it is removed when the bound list is replaced.
-            var handler = new NotifyCollectionChangedEventHandler((s, y) =>
+            var handler = new NotifyCollectionChangedEventHandler((s, args) =>
             {
                 if (GetSelectionChanged(d))
                 {
@@ -87,18 +87,18 @@ public class ListBoxHelper
 
                 SetCollectionChanged(d, true);
                 // Reset carries no item lists, so the whole selection is cleared.
-                if (y.Action == NotifyCollectionChangedAction.Reset)
+                if (args.Action == NotifyCollectionChangedAction.Reset)
                 {
                     listbox.SelectedItems.Clear();
                 }
                 else
                 {
-                    foreach (var item in y.OldItems.OrEmpty())
+                    foreach (var item in args.OldItems.OrEmpty())
                     {
                         listbox.SelectedItems.Remove(item);
                     }
 
-                    foreach (var item in y.NewItems.OrEmpty())
+                    foreach (var item in args.NewItems.OrEmpty())
                     {
                         listbox.SelectedItems.Add(item);
                     }
