@@ -96,14 +96,14 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions
         {
             // The menu is looked up again on each click so the owner's current ContextMenu is the
             // one shown.
-            ContextMenu cm = ContextMenuOwner?.ContextMenu;
-            if (cm != null)
+            ContextMenu contextMenu = ContextMenuOwner?.ContextMenu;
+            if (contextMenu != null)
             {
                 // Placing the menu against the button, below it, keeps it from opening at the
                 // mouse position as it would for the owner.
-                cm.PlacementTarget = button;
-                cm.Placement = PlacementMode.Bottom;
-                cm.IsOpen = true;
+                contextMenu.PlacementTarget = button;
+                contextMenu.Placement = PlacementMode.Bottom;
+                contextMenu.IsOpen = true;
             }
         }
     }
