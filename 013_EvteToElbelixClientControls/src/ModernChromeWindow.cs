@@ -330,7 +330,7 @@ public class ModernChromeWindow :
 				handled = true;
 				break;
 
-			case (int)PInvoke.WM_SYSCOMMAND:
+			case PInvoke.WM_SYSCOMMAND:
 				WmSysCommand((HWND)hWnd, wParam.WPARAM(), lParam.LPARAM(), ref handled);
 				break;
 
@@ -494,7 +494,7 @@ public class ModernChromeWindow :
 	private void WmWindowPosChanging(HWND hWnd, LPARAM lParam)
 	{
 		var wp = (WINDOWPOS)Marshal.PtrToStructure(lParam, typeof(WINDOWPOS));
-		var flags = (SET_WINDOW_POS_FLAGS)wp.flags;
+		var flags = wp.flags;
 
 		// Only calls that both move and size with a positive size are overridden; calls that only
 		// reorder or change the frame pass unchanged.
@@ -651,7 +651,7 @@ public class ModernChromeWindow :
 		// rcNormalPosition is in workspace coordinates unless the window has WS_EX_TOOLWINDOW, so
 		// only other windows get their corner converted to screen coordinates. The size is
 		// unchanged.
-		if (((int)this.GetExStyle() & (int)WINDOW_EX_STYLE.WS_EX_TOOLWINDOW) == 0)
+		if ((this.GetExStyle() & WINDOW_EX_STYLE.WS_EX_TOOLWINDOW) == 0)
 		{
 			pos.Location = pos.TopLeft.ToScreenArea();
 		}
@@ -666,7 +666,7 @@ public class ModernChromeWindow :
 		// normal rectangle changes.
 		PInvoke.GetWindowPlacement(Handle, ref wpl);
 
-		if (((int)this.GetExStyle() & (int)WINDOW_EX_STYLE.WS_EX_TOOLWINDOW) == 0)
+		if ((this.GetExStyle() & WINDOW_EX_STYLE.WS_EX_TOOLWINDOW) == 0)
 		{
 			// TopLeft needs to be ensured to be converted to work area, as opposed to screen area, in case we're
 			// restoring to an area, for example, the primary monitor, which does not have a (-8, -8) work area. For

@@ -117,7 +117,7 @@ public static class WindowExtensions
         const int WS_EX_TOOLWINDOW = 0x00000080;
 
         var hWnd = (HWND)Handle(@this);
-        var exStyle = (int)PInvoke.GetWindowLong(hWnd, WINDOW_LONG_PTR_INDEX.GWL_EXSTYLE);
+        var exStyle = PInvoke.GetWindowLong(hWnd, WINDOW_LONG_PTR_INDEX.GWL_EXSTYLE);
 
         if (isToolWindow)
         {
