@@ -547,7 +547,7 @@ public class ModernChromeWindow :
 		// Only the regular style is rewritten, so however the style gets set, caption and frame
 		// bits stay in line with CanResize, IsFullscreen and title visibility. Extended-style
 		// changes pass untouched.
-		if (wParam.ToInt64() == -16) // GWL_STYLE
+		if (wParam.ToInt64() == (int)WINDOW_LONG_PTR_INDEX.GWL_STYLE) // GWL_STYLE
 		{
 			var style = (WINDOW_STYLE)stylestruct.styleNew;
 			stylestruct.styleNew = (uint)CalculateWindowStyle(style, CanResize, IsFullscreen);
