@@ -49,7 +49,7 @@ namespace EvteTo.Elbelix.Extensions.MVVM
             {
                 // The command parameter is the flyout itself, not the event arguments, and
                 // CanExecute is not consulted before Execute.
-                EventHandler<object> newHandler = (s, bm) => newValue.Execute(d);
+                EventHandler<object> newHandler = (s, args) => newValue.Execute(d);
                 commandBarFlyout.Opening += newHandler;
                 commandBarFlyout.SetValue(OpeningHandlerProperty, newHandler);
             }
