@@ -61,7 +61,7 @@ public static class MonitorUtils
         // maximized windows will never be detected as being snapped since the window will
         // go under the task bar.
         var info = MonitorInfoFromWindow(hWnd, DefaultTo.Nearest);
-        // Snapped means full work-area height and aligned with its top; width and elbelixtal
+        // Snapped means full work-area height and aligned with its top; width and horizontal
         // position are ignored.
         if (info.rcWork.Height() == rect.Height && info.rcWork.top == rect.Top)
         {

@@ -11,7 +11,7 @@ namespace PrintRedir {
     /// </summary>
     public enum duplexOption {
         [Google.Protobuf.Reflection.OriginalName("simple")] Simple = 1,
-        [Google.Protobuf.Reflection.OriginalName("elbelixtal")] Elbelixtal = 2,
+        [Google.Protobuf.Reflection.OriginalName("horizontal")] Horizontal = 2,
         [Google.Protobuf.Reflection.OriginalName("vertical")] Vertical = 3,
     }
     public enum orientationOption {
