@@ -159,15 +159,15 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local;
+                string result;
                 // The native string is converted from UTF-8 into a managed string before the
                 // KeepAlive call. The managed string is the only value returned.
-                local = (new ManagedString(NativeMethods.GetLaunchingUri(mServer.op_MemberSelection()))).UTF8();
+                result = (new ManagedString(NativeMethods.GetLaunchingUri(mServer.op_MemberSelection()))).UTF8();
                 // Keeps this instance reachable until the native call has returned, so a finalizer
                 // cannot release mServer in the middle of the call. The same pattern is used in
                 // every member below.
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -178,10 +178,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsAnonymousAuthenticated(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsAnonymousAuthenticated(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -190,10 +190,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsSamlAuthenticated(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsSamlAuthenticated(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -202,10 +202,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsLoggedIn(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsLoggedIn(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -214,10 +214,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.HasPendingLaunch(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.HasPendingLaunch(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -226,10 +226,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsLaunchingFailed(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsLaunchingFailed(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -238,10 +238,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsWs1Mode(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsWs1Mode(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -250,10 +250,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsTitanMode(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsTitanMode(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -262,10 +262,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local;
-                local = NativeMethods.IsReauthAvailable(mServer.op_MemberSelection());
+                bool result;
+                result = NativeMethods.IsReauthAvailable(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -273,10 +273,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local;
-                local = (new ManagedString(NativeMethods.GetSignedInUser(mServer.op_MemberSelection()))).UTF8();
+                string result;
+                result = (new ManagedString(NativeMethods.GetSignedInUser(mServer.op_MemberSelection()))).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -284,10 +284,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local;
-                local = (new ManagedString(NativeMethods.GetSignedInUserName(mServer.op_MemberSelection()))).UTF8();
+                string result;
+                result = (new ManagedString(NativeMethods.GetSignedInUserName(mServer.op_MemberSelection()))).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -295,12 +295,12 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                SecureString local;
+                SecureString result;
                 // The native refresh token is wrapped in ProtectedString and handed back through
                 // its implicit conversion as a SecureString, not as a plain string.
-                local = new ProtectedString(NativeMethods.GetRefreshToken(mServer.op_MemberSelection())).op_Implicit();
+                result = new ProtectedString(NativeMethods.GetRefreshToken(mServer.op_MemberSelection())).op_Implicit();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -312,10 +312,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mConnecting);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mConnecting);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -323,10 +323,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mConnected);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mConnected);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -334,10 +334,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mHandoff);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mHandoff);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -345,10 +345,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mConnectionFailed);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mConnectionFailed);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -356,10 +356,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixAuthentication> local;
-                local = ElbelixEventT<IElbelixAuthentication>.GetEvent(ref mAuthenticationRequired);
+                ElbelixEventT<IElbelixAuthentication> result;
+                result = ElbelixEventT<IElbelixAuthentication>.GetEvent(ref mAuthenticationRequired);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -367,10 +367,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mAuthenticating);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mAuthenticating);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -378,10 +378,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mAuthenticationFailed);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mAuthenticationFailed);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -389,10 +389,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoggedIn);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoggedIn);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -400,10 +400,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoaded);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoaded);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -411,10 +411,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mIconReady);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mIconReady);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -422,10 +422,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mFileInstallInfoAllReady);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mFileInstallInfoAllReady);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -433,10 +433,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixInstallationInfo> local;
-                local = ElbelixEventT<IElbelixInstallationInfo>.GetEvent(ref mFileInstallDone);
+                ElbelixEventT<IElbelixInstallationInfo> result;
+                result = ElbelixEventT<IElbelixInstallationInfo>.GetEvent(ref mFileInstallDone);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -444,10 +444,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mFileInstallAllDone);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mFileInstallAllDone);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -455,10 +455,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mNetworkValidationFailed);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mNetworkValidationFailed);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -466,10 +466,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mAllIconsReady);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mAllIconsReady);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -477,10 +477,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mLocked);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mLocked);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -488,10 +488,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mUnlocking);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mUnlocking);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -499,10 +499,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mUnlocked);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mUnlocked);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -510,10 +510,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixEntitlement> local;
-                local = ElbelixEventT<IElbelixEntitlement>.GetEvent(ref mLaunching);
+                ElbelixEventT<IElbelixEntitlement> result;
+                result = ElbelixEventT<IElbelixEntitlement>.GetEvent(ref mLaunching);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -521,10 +521,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mLaunchFailed);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mLaunchFailed);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -532,10 +532,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mPrelaunchFailed);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mPrelaunchFailed);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -543,10 +543,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mLaunchDone);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mLaunchDone);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -554,10 +554,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoggingOut);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoggingOut);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -565,10 +565,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mLogoutRequired);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mLogoutRequired);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -576,10 +576,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoggedOut);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mLoggedOut);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -587,10 +587,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixSession> local;
-                local = ElbelixEventT<IElbelixSession>.GetEvent(ref mSessionCreated);
+                ElbelixEventT<IElbelixSession> result;
+                result = ElbelixEventT<IElbelixSession>.GetEvent(ref mSessionCreated);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -598,10 +598,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mSessionConnected);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mSessionConnected);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -609,10 +609,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixSessionTrueSSOUnlock> local;
-                local = ElbelixEventT<ElbelixSessionTrueSSOUnlock>.GetEvent(ref mSessionTrueSSOUnlock);
+                ElbelixEventT<ElbelixSessionTrueSSOUnlock> result;
+                result = ElbelixEventT<ElbelixSessionTrueSSOUnlock>.GetEvent(ref mSessionTrueSSOUnlock);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -620,10 +620,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixSession> local;
-                local = ElbelixEventT<IElbelixSession>.GetEvent(ref mSessionEnded);
+                ElbelixEventT<IElbelixSession> result;
+                result = ElbelixEventT<IElbelixSession>.GetEvent(ref mSessionEnded);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -631,10 +631,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mIdleTimeoutWarning);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mIdleTimeoutWarning);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -642,10 +642,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mIdleTimeout);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mIdleTimeout);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -653,10 +653,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerSessionTimeout);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerSessionTimeout);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -664,10 +664,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixBrokerSessionTimeoutWarning> local;
-                local = ElbelixEventT<ElbelixBrokerSessionTimeoutWarning>.GetEvent(ref mBrokerSessionTimeoutWarning);
+                ElbelixEventT<ElbelixBrokerSessionTimeoutWarning> result;
+                result = ElbelixEventT<ElbelixBrokerSessionTimeoutWarning>.GetEvent(ref mBrokerSessionTimeoutWarning);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -675,10 +675,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixShortcuts> local;
-                local = ElbelixEventT<ElbelixShortcuts>.GetEvent(ref mShortcutsInstalled);
+                ElbelixEventT<ElbelixShortcuts> result;
+                result = ElbelixEventT<ElbelixShortcuts>.GetEvent(ref mShortcutsInstalled);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -686,10 +686,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mShortcutsUninstalled);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mShortcutsUninstalled);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -697,10 +697,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mSmartCardRemoved);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mSmartCardRemoved);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -708,10 +708,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixSwitchProtocolInfo> local;
-                local = ElbelixEventT<ElbelixSwitchProtocolInfo>.GetEvent(ref mLaunchSwitchProtocol);
+                ElbelixEventT<ElbelixSwitchProtocolInfo> result;
+                result = ElbelixEventT<ElbelixSwitchProtocolInfo>.GetEvent(ref mLaunchSwitchProtocol);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -719,10 +719,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixLaunchRetryInfo> local;
-                local = ElbelixEventT<ElbelixLaunchRetryInfo>.GetEvent(ref mLaunchRetry);
+                ElbelixEventT<ElbelixLaunchRetryInfo> result;
+                result = ElbelixEventT<ElbelixLaunchRetryInfo>.GetEvent(ref mLaunchRetry);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -730,10 +730,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerErrorConfiguration);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerErrorConfiguration);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -741,10 +741,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerErrorKillSession);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerErrorKillSession);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -752,10 +752,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerErrorNotAuthenticated);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerErrorNotAuthenticated);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -763,10 +763,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerErrorNotEntitled);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerErrorNotEntitled);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -774,10 +774,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mServerErrorNotInCompliance);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mServerErrorNotInCompliance);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -785,10 +785,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mErrorWarning);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mErrorWarning);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -796,10 +796,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mErrorGeneral);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mErrorGeneral);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -807,10 +807,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mErrorCodeMonitor);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mErrorCodeMonitor);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -818,10 +818,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerErrorUnsupportedClientVersion);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerErrorUnsupportedClientVersion);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -829,10 +829,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mBrokerWarningRestrictedClientVersion);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mBrokerWarningRestrictedClientVersion);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -840,10 +840,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixAppExtensions> local;
-                local = ElbelixEventT<ElbelixAppExtensions>.GetEvent(ref mAppAssociationRegistered);
+                ElbelixEventT<ElbelixAppExtensions> result;
+                result = ElbelixEventT<ElbelixAppExtensions>.GetEvent(ref mAppAssociationRegistered);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -851,10 +851,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixAppExtensions> local;
-                local = ElbelixEventT<ElbelixAppExtensions>.GetEvent(ref mAppAssociationUnregistered);
+                ElbelixEventT<ElbelixAppExtensions> result;
+                result = ElbelixEventT<ElbelixAppExtensions>.GetEvent(ref mAppAssociationUnregistered);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -862,10 +862,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixCertificateError> local;
-                local = ElbelixEventT<IElbelixCertificateError>.GetEvent(ref mCertificateError);
+                ElbelixEventT<IElbelixCertificateError> result;
+                result = ElbelixEventT<IElbelixCertificateError>.GetEvent(ref mCertificateError);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -873,10 +873,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mTunnelDisconnected);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mTunnelDisconnected);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -884,10 +884,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mTunnelNetworkInterrupted);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mTunnelNetworkInterrupted);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -895,10 +895,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mTunnelSocketError);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mTunnelSocketError);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -906,10 +906,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mTunnelReconnectDisallowed);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mTunnelReconnectDisallowed);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -917,10 +917,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<string> local;
-                local = ElbelixEventT<string>.GetEvent(ref mTunnelGeneralError);
+                ElbelixEventT<string> result;
+                result = ElbelixEventT<string>.GetEvent(ref mTunnelGeneralError);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -928,10 +928,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<IElbelixServer> local;
-                local = ElbelixEventT<IElbelixServer>.GetEvent(ref mGetAuthStatusDone);
+                ElbelixEventT<IElbelixServer> result;
+                result = ElbelixEventT<IElbelixServer>.GetEvent(ref mGetAuthStatusDone);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -939,10 +939,10 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixLaunchRequest> local;
-                local = ElbelixEventT<ElbelixLaunchRequest>.GetEvent(ref mPartnerLaunchRequest);
+                ElbelixEventT<ElbelixLaunchRequest> result;
+                result = ElbelixEventT<ElbelixLaunchRequest>.GetEvent(ref mPartnerLaunchRequest);
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -953,10 +953,10 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool Connect()
         {
-            bool local;
-            local = NativeMethods.Connect(mServer.op_MemberSelection());
+            bool result;
+            result = NativeMethods.Connect(mServer.op_MemberSelection());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -967,10 +967,10 @@ namespace EvteTo.Elbelix.Client.SDK
             [MarshalAs(UnmanagedType.U1)]
                 bool fullyLogout)
         {
-            bool local;
-            local = NativeMethods.Disconnect(mServer.op_MemberSelection(), fullyLogout);
+            bool result;
+            result = NativeMethods.Disconnect(mServer.op_MemberSelection(), fullyLogout);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -979,10 +979,10 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool Disconnect()
         {
-            bool local;
-            local = NativeMethods.Disconnect(mServer.op_MemberSelection(), false);
+            bool result;
+            result = NativeMethods.Disconnect(mServer.op_MemberSelection(), false);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -1016,10 +1016,10 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool UnlockSSO()
         {
-            bool local;
-            local = NativeMethods.UnlockSSO(mServer.op_MemberSelection());
+            bool result;
+            result = NativeMethods.UnlockSSO(mServer.op_MemberSelection());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe void CancelUnlockSSO()
@@ -1046,19 +1046,19 @@ namespace EvteTo.Elbelix.Client.SDK
         /// </summary>
         public virtual unsafe ElbelixCertificateState GetCertificateState()
         {
-            ElbelixCertificateState local;
-            local = (ElbelixCertificateState) NativeMethods.GetCertificateState(mServer.op_MemberSelection());
+            ElbelixCertificateState result;
+            result = (ElbelixCertificateState) NativeMethods.GetCertificateState(mServer.op_MemberSelection());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool IsItemFoldersEnabled()
         {
-            bool local;
-            local = NativeMethods.IsItemFoldersEnabled(mServer.op_MemberSelection());
+            bool result;
+            result = NativeMethods.IsItemFoldersEnabled(mServer.op_MemberSelection());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -1077,19 +1077,19 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool ContinueAuthentication()
         {
-            bool local;
-            local = NativeMethods.ContinueAuthentication(mServer.op_MemberSelection());
+            bool result;
+            result = NativeMethods.ContinueAuthentication(mServer.op_MemberSelection());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool IsShortcutsConfigured()
         {
-            bool local;
-            local = NativeMethods.IsShortcutsConfigured(mServer.op_MemberSelection());
+            bool result;
+            result = NativeMethods.IsShortcutsConfigured(mServer.op_MemberSelection());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>

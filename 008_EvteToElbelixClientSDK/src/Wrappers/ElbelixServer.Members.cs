@@ -18,9 +18,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local = new ManagedString(NativeMethods.GetUrl(mServer.op_MemberSelection())).UTF8();
+                string result = new ManagedString(NativeMethods.GetUrl(mServer.op_MemberSelection())).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -28,9 +28,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local = new ManagedString(NativeMethods.GetName(mServer.op_MemberSelection())).UTF8();
+                string result = new ManagedString(NativeMethods.GetName(mServer.op_MemberSelection())).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -38,9 +38,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local = new ManagedString(NativeMethods.GetGuid(mServer.op_MemberSelection())).UTF8();
+                string result = new ManagedString(NativeMethods.GetGuid(mServer.op_MemberSelection())).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             set
             {
@@ -53,9 +53,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local = new ManagedString(NativeMethods.GetEffectiveUrl(mServer.op_MemberSelection())).UTF8();
+                string result = new ManagedString(NativeMethods.GetEffectiveUrl(mServer.op_MemberSelection())).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -64,9 +64,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsAnonymousLoginEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsAnonymousLoginEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -81,9 +81,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsHideServerInfo(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsHideServerInfo(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -92,9 +92,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsAzureActiveDirectoryLoginVADCEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsAzureActiveDirectoryLoginVADCEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -127,9 +127,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsAzureActiveDirectoryLoginVADCAlwaysPrompt(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsAzureActiveDirectoryLoginVADCAlwaysPrompt(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -144,9 +144,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsAzureActiveDirectoryLogin(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsAzureActiveDirectoryLogin(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -161,9 +161,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsLoginAsCurrentUserEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsLoginAsCurrentUserEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -178,9 +178,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsLastLoginAsCurrentUser(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsLastLoginAsCurrentUser(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -189,9 +189,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsAlwaysUseNTLM(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsAlwaysUseNTLM(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -206,9 +206,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsAllowFallBackToNTLM(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsAllowFallBackToNTLM(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -240,9 +240,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                int local = NativeMethods.GetPromptTimeBeforeIdleTimeout(mServer.op_MemberSelection());
+                int result = NativeMethods.GetPromptTimeBeforeIdleTimeout(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             set
             {
@@ -256,9 +256,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsListSmartCardCertsOnly(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsListSmartCardCertsOnly(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -273,9 +273,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsSmartCardSSOEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsSmartCardSSOEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -290,9 +290,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsUsbRedirectionEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsUsbRedirectionEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -306,9 +306,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                string local = new ManagedString(NativeMethods.GetWorkspaceOneHostname(mServer.op_MemberSelection())).UTF8();
+                string result = new ManagedString(NativeMethods.GetWorkspaceOneHostname(mServer.op_MemberSelection())).UTF8();
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             set
             {
@@ -322,9 +322,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsTitanEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsTitanEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -339,9 +339,9 @@ namespace EvteTo.Elbelix.Client.SDK
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool local = NativeMethods.IsTrueSSOUnlockEnabled(mServer.op_MemberSelection());
+                bool result = NativeMethods.IsTrueSSOUnlockEnabled(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -364,9 +364,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ushort local = NativeMethods.GetPort(mServer.op_MemberSelection());
+                ushort result = NativeMethods.GetPort(mServer.op_MemberSelection());
                 GC.KeepAlive(this);
-                return local;
+                return result;
             }
         }
 
@@ -400,21 +400,21 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             int count;
             sbyte** certificates = NativeMethods.GetPeerCertificates(mServer.op_MemberSelection(), &count);
-            X509Certificate2Collection local = new X509Certificate2Collection();
+            X509Certificate2Collection result = new X509Certificate2Collection();
             // Each certificate comes as base64 DER text.
             for (int i = 0; i < count; i++)
-                local.Add(X509CertificateLoader.LoadCertificate(Convert.FromBase64String(new ManagedString(certificates[i]).UTF8())));
+                result.Add(X509CertificateLoader.LoadCertificate(Convert.FromBase64String(new ManagedString(certificates[i]).UTF8())));
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe List<string> GetFavoriteList()
         {
             int count;
             sbyte** favorites = NativeMethods.GetFavoriteList(mServer.op_MemberSelection(), &count);
-            List<string> local = ToStringList(favorites, count);
+            List<string> result = ToStringList(favorites, count);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe void SetFavoriteList(List<string> favoriteList)
@@ -430,28 +430,28 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             int count;
             NativeTypes.SizedBlock16AN** items = NativeMethods.GetEntitlements(mServer.op_MemberSelection(), &count);
-            List<IElbelixEntitlement> local = new List<IElbelixEntitlement>(count);
+            List<IElbelixEntitlement> result = new List<IElbelixEntitlement>(count);
             for (int i = 0; i < count; i++)
-                local.Add(new ElbelixEntitlement(items[i]));
+                result.Add(new ElbelixEntitlement(items[i]));
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe List<string> GetEntitlementFolders()
         {
             int count;
             sbyte** folders = NativeMethods.GetEntitlementFolders(mServer.op_MemberSelection(), &count);
-            List<string> local = ToStringList(folders, count);
+            List<string> result = ToStringList(folders, count);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool UpdateItemFolder(string oldName, string newName, IList<string> entitlementIds)
         {
-            bool local = NativeMethods.UpdateItemFolder(mServer.op_MemberSelection(), oldName, newName, entitlementIds == null ? null : new List<string>(entitlementIds).ToArray());
+            bool result = NativeMethods.UpdateItemFolder(mServer.op_MemberSelection(), oldName, newName, entitlementIds == null ? null : new List<string>(entitlementIds).ToArray());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -484,57 +484,57 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool Launch(IElbelixEntitlement entitlement)
         {
-            bool local = NativeMethods.Launch(mServer.op_MemberSelection(), entitlement == null ? null : entitlement[null]);
+            bool result = NativeMethods.Launch(mServer.op_MemberSelection(), entitlement == null ? null : entitlement[null]);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool PreLaunch(IElbelixEntitlement entitlement)
         {
-            bool local = NativeMethods.PreLaunch(mServer.op_MemberSelection(), entitlement == null ? null : entitlement[null]);
+            bool result = NativeMethods.PreLaunch(mServer.op_MemberSelection(), entitlement == null ? null : entitlement[null]);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool LogoffDesktop(string idOrName)
         {
-            bool local = NativeMethods.LogoffDesktop(mServer.op_MemberSelection(), idOrName);
+            bool result = NativeMethods.LogoffDesktop(mServer.op_MemberSelection(), idOrName);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool LogoffDesktopAndReconnect(string idOrName)
         {
-            bool local = NativeMethods.LogoffDesktopAndReconnect(mServer.op_MemberSelection(), idOrName);
+            bool result = NativeMethods.LogoffDesktopAndReconnect(mServer.op_MemberSelection(), idOrName);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool ResetDesktop(string idOrName)
         {
-            bool local = NativeMethods.ResetDesktop(mServer.op_MemberSelection(), idOrName);
+            bool result = NativeMethods.ResetDesktop(mServer.op_MemberSelection(), idOrName);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool RestartDesktop(string idOrName)
         {
-            bool local = NativeMethods.RestartDesktop(mServer.op_MemberSelection(), idOrName);
+            bool result = NativeMethods.RestartDesktop(mServer.op_MemberSelection(), idOrName);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool ResetAppSession(string idOrName)
         {
-            bool local = NativeMethods.ResetAppSession(mServer.op_MemberSelection(), idOrName);
+            bool result = NativeMethods.ResetAppSession(mServer.op_MemberSelection(), idOrName);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -544,72 +544,72 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool UnlockDesktop(string session, string ticket, SecureString secret)
         {
-            bool local;
+            bool result;
             IntPtr nativeSecret = SecretToNative(secret);
             try
             {
-                local = NativeMethods.UnlockDesktop(mServer.op_MemberSelection(), session, ticket, (char*)nativeSecret);
+                result = NativeMethods.UnlockDesktop(mServer.op_MemberSelection(), session, ticket, (char*)nativeSecret);
             }
             finally
             {
                 FreeNativeSecret(nativeSecret);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitAnonymousLogin(string user)
         {
-            bool local = NativeMethods.SubmitAnonymousLogin(mServer.op_MemberSelection(), user);
+            bool result = NativeMethods.SubmitAnonymousLogin(mServer.op_MemberSelection(), user);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitKioskWindowsPassword(string user, SecureString password, string domain)
         {
-            bool local;
+            bool result;
             IntPtr nativePassword = SecretToNative(password);
             try
             {
-                local = NativeMethods.SubmitKioskWindowsPassword(mServer.op_MemberSelection(), user, (char*)nativePassword, domain);
+                result = NativeMethods.SubmitKioskWindowsPassword(mServer.op_MemberSelection(), user, (char*)nativePassword, domain);
             }
             finally
             {
                 FreeNativeSecret(nativePassword);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitWindowsPassword(string user, SecureString password, string domain)
         {
-            bool local;
+            bool result;
             IntPtr nativePassword = SecretToNative(password);
             try
             {
-                local = NativeMethods.SubmitWindowsPassword(mServer.op_MemberSelection(), user, (char*)nativePassword, domain);
+                result = NativeMethods.SubmitWindowsPassword(mServer.op_MemberSelection(), user, (char*)nativePassword, domain);
             }
             finally
             {
                 FreeNativeSecret(nativePassword);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitWindowsPasswordChange(string user, SecureString oldPassword, SecureString newPassword, SecureString confirmPassword)
         {
-            bool local;
+            bool result;
             IntPtr nativeOld = SecretToNative(oldPassword);
             IntPtr nativeNew = SecretToNative(newPassword);
             IntPtr nativeConfirm = SecretToNative(confirmPassword);
             try
             {
-                local = NativeMethods.SubmitWindowsPasswordChange(mServer.op_MemberSelection(), user, (char*)nativeOld, (char*)nativeNew, (char*)nativeConfirm);
+                result = NativeMethods.SubmitWindowsPasswordChange(mServer.op_MemberSelection(), user, (char*)nativeOld, (char*)nativeNew, (char*)nativeConfirm);
             }
             finally
             {
@@ -618,52 +618,52 @@ namespace EvteTo.Elbelix.Client.SDK
                 FreeNativeSecret(nativeConfirm);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitSecurIdPasscode(string user, SecureString passcode)
         {
-            bool local;
+            bool result;
             IntPtr nativePasscode = SecretToNative(passcode);
             try
             {
-                local = NativeMethods.SubmitSecurIdPasscode(mServer.op_MemberSelection(), user, (char*)nativePasscode);
+                result = NativeMethods.SubmitSecurIdPasscode(mServer.op_MemberSelection(), user, (char*)nativePasscode);
             }
             finally
             {
                 FreeNativeSecret(nativePasscode);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitSecurIdNextTokencode(SecureString nextTokencode)
         {
-            bool local;
+            bool result;
             IntPtr nativeTokencode = SecretToNative(nextTokencode);
             try
             {
-                local = NativeMethods.SubmitSecurIdNextTokencode(mServer.op_MemberSelection(), (char*)nativeTokencode);
+                result = NativeMethods.SubmitSecurIdNextTokencode(mServer.op_MemberSelection(), (char*)nativeTokencode);
             }
             finally
             {
                 FreeNativeSecret(nativeTokencode);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitSecurIdPinChange(SecureString newPin, SecureString confirmPin)
         {
-            bool local;
+            bool result;
             IntPtr nativeNewPin = SecretToNative(newPin);
             IntPtr nativeConfirmPin = SecretToNative(confirmPin);
             try
             {
-                local = NativeMethods.SubmitSecurIdPinChange(mServer.op_MemberSelection(), (char*)nativeNewPin, (char*)nativeConfirmPin);
+                result = NativeMethods.SubmitSecurIdPinChange(mServer.op_MemberSelection(), (char*)nativeNewPin, (char*)nativeConfirmPin);
             }
             finally
             {
@@ -671,57 +671,57 @@ namespace EvteTo.Elbelix.Client.SDK
                 FreeNativeSecret(nativeConfirmPin);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitSmartCardAuth(SecureString pin, string usernameHint)
         {
-            bool local;
+            bool result;
             IntPtr nativePin = SecretToNative(pin);
             try
             {
-                local = NativeMethods.SubmitSmartCardAuth(mServer.op_MemberSelection(), (char*)nativePin, usernameHint);
+                result = NativeMethods.SubmitSmartCardAuth(mServer.op_MemberSelection(), (char*)nativePin, usernameHint);
             }
             finally
             {
                 FreeNativeSecret(nativePin);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool RequestAuthUrl(string redirectUrl, string tenantDomain)
         {
-            bool local = NativeMethods.RequestAuthUrl(mServer.op_MemberSelection(), redirectUrl, tenantDomain);
+            bool result = NativeMethods.RequestAuthUrl(mServer.op_MemberSelection(), redirectUrl, tenantDomain);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitOAuthCode(string code, string tenantDomain, string redirectUri, int version)
         {
-            bool local = NativeMethods.SubmitOAuthCode(mServer.op_MemberSelection(), code, tenantDomain, redirectUri, version);
+            bool result = NativeMethods.SubmitOAuthCode(mServer.op_MemberSelection(), code, tenantDomain, redirectUri, version);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool SubmitOAuthRefreshToken(SecureString token, string tenantDomain)
         {
-            bool local;
+            bool result;
             IntPtr nativeToken = SecretToNative(token);
             try
             {
-                local = NativeMethods.SubmitOAuthRefreshToken(mServer.op_MemberSelection(), (char*)nativeToken, tenantDomain);
+                result = NativeMethods.SubmitOAuthRefreshToken(mServer.op_MemberSelection(), (char*)nativeToken, tenantDomain);
             }
             finally
             {
                 FreeNativeSecret(nativeToken);
             }
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe void RevokeOta(SecureString ota)
@@ -741,9 +741,9 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool IsAutoConnectTo(string entitlement)
         {
-            bool local = NativeMethods.IsAutoConnectTo(mServer.op_MemberSelection(), entitlement);
+            bool result = NativeMethods.IsAutoConnectTo(mServer.op_MemberSelection(), entitlement);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe void SetAutoConnectTo(string entitlement, [MarshalAs(UnmanagedType.U1)] bool autoConnect)
@@ -803,9 +803,9 @@ namespace EvteTo.Elbelix.Client.SDK
 
         public virtual unsafe string GetUserPreference(string preference)
         {
-            string local = new ManagedString(NativeMethods.GetUserPreference(mServer.op_MemberSelection(), preference)).UTF8();
+            string result = new ManagedString(NativeMethods.GetUserPreference(mServer.op_MemberSelection(), preference)).UTF8();
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         public virtual unsafe void SetUserPreference(string preference, string value)
@@ -820,9 +820,9 @@ namespace EvteTo.Elbelix.Client.SDK
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool StartFileInstallation(IList<string> ids)
         {
-            bool local = NativeMethods.StartFileInstallation(mServer.op_MemberSelection(), ids == null ? null : new List<string>(ids).ToArray());
+            bool result = NativeMethods.StartFileInstallation(mServer.op_MemberSelection(), ids == null ? null : new List<string>(ids).ToArray());
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -833,9 +833,9 @@ namespace EvteTo.Elbelix.Client.SDK
         public virtual unsafe IList<IElbelixInstallationFileInfo> GetInstallationFileInfo()
         {
             int count = NativeMethods.GetInstallationFileCount(mServer.op_MemberSelection());
-            IList<IElbelixInstallationFileInfo> local = new List<IElbelixInstallationFileInfo>(count);
+            IList<IElbelixInstallationFileInfo> result = new List<IElbelixInstallationFileInfo>(count);
             GC.KeepAlive(this);
-            return local;
+            return result;
         }
 
         private static unsafe List<string> ToStringList(sbyte** items, int count)
