@@ -1101,40 +1101,40 @@ namespace EvteTo.Elbelix.Client.SDK
         /// </summary>
         private unsafe int OnEventCallback(NativeTypes.SizedBlock16AP* server, HzEvent @event, void* args, ulong argSize, void* clientData)
         {
-            string str;
-            ElbelixLaunchRequest detail;
-            string str2;
-            string str3;
-            string str4;
-            string str5;
-            ElbelixCertificateError e9;
-            ElbelixAppExtensions extensions2;
-            ElbelixAppExtensions extensions;
-            string str6;
-            string str7;
-            string str8;
-            string str9;
-            string str10;
-            string str11;
-            string str12;
-            string str13;
-            string str14;
-            string str15;
-            ElbelixLaunchRetryInfo e26;
-            ElbelixSwitchProtocolInfo e27;
-            ElbelixShortcuts e28;
-            string str16;
-            ElbelixBrokerSessionTimeoutWarning e29;
-            ElbelixSession session;
-            ElbelixSessionTrueSSOUnlock e30;
-            ElbelixSession session2;
-            string str17;
-            string str18;
-            string str19;
-            ElbelixEntitlement info;
-            ElbelixInstallationInfo item;
-            string str20;
-            string str21;
+            string tunnelReconnectDisallowedText;
+            ElbelixLaunchRequest launchRequest;
+            string tunnelSocketErrorText;
+            string tunnelNetworkInterruptedText;
+            string tunnelDisconnectedText;
+            string tunnelGeneralErrorText;
+            ElbelixCertificateError certificateError;
+            ElbelixAppExtensions registeredExtensions;
+            ElbelixAppExtensions unregisteredExtensions;
+            string errorCodeMonitorText;
+            string errorWarningText;
+            string errorGeneralText;
+            string serverErrorNotInComplianceText;
+            string brokerWarningRestrictedClientVersionText;
+            string brokerErrorUnsupportedClientVersionText;
+            string brokerErrorNotEntitledText;
+            string brokerErrorNotAuthenticatedText;
+            string brokerErrorKillSessionText;
+            string brokerErrorConfigurationText;
+            ElbelixLaunchRetryInfo launchRetryInfo;
+            ElbelixSwitchProtocolInfo switchProtocolInfo;
+            ElbelixShortcuts shortcuts;
+            string logoutRequiredText;
+            ElbelixBrokerSessionTimeoutWarning sessionTimeoutWarning;
+            ElbelixSession endedSession;
+            ElbelixSessionTrueSSOUnlock trueSsoUnlock;
+            ElbelixSession createdSession;
+            string brokerSessionTimeoutText;
+            string prelaunchFailedText;
+            string launchFailedText;
+            ElbelixEntitlement launchingEntitlement;
+            ElbelixInstallationInfo installationInfo;
+            string iconReadyText;
+            string authenticationFailedText;
             ElbelixAuthentication authentication;
             // Native event codes start at 1, so the switch works on the code minus one: code 1
             // lands in case 0 and code 0x11 in case 0x10. The unchecked cast to uint turns a code
@@ -1175,8 +1175,8 @@ namespace EvteTo.Elbelix.Client.SDK
                     break;
 
                 case 6:
-                    str21 = (new ManagedString((sbyte*) args).UTF8());
-                    AuthenticationFailed.Raise(str21);
+                    authenticationFailedText = (new ManagedString((sbyte*) args).UTF8());
+                    AuthenticationFailed.Raise(authenticationFailedText);
                     break;
 
                 case 7:
@@ -1188,8 +1188,8 @@ namespace EvteTo.Elbelix.Client.SDK
                     break;
 
                 case 9:
-                    str20 = (new ManagedString((sbyte*) args).UTF8());
-                    IconReady.Raise(str20);
+                    iconReadyText = (new ManagedString((sbyte*) args).UTF8());
+                    IconReady.Raise(iconReadyText);
                     break;
 
                 case 10:
@@ -1216,13 +1216,13 @@ namespace EvteTo.Elbelix.Client.SDK
 
                 case 15:
                     // args is treated as the native entitlement block for the item being launched.
-                    info = new ElbelixEntitlement((NativeTypes.SizedBlock16AN*) args);
-                    Launching.Raise(info);
+                    launchingEntitlement = new ElbelixEntitlement((NativeTypes.SizedBlock16AN*) args);
+                    Launching.Raise(launchingEntitlement);
                     break;
 
                 case 0x10:
-                    str19 = (new ManagedString((sbyte*) args).UTF8());
-                    LaunchFailed.Raise(str19);
+                    launchFailedText = (new ManagedString((sbyte*) args).UTF8());
+                    LaunchFailed.Raise(launchFailedText);
                     break;
 
                 case 0x11:
@@ -1230,8 +1230,8 @@ namespace EvteTo.Elbelix.Client.SDK
                     break;
 
                 case 0x12:
-                    str18 = (new ManagedString((sbyte*) args).UTF8());
-                    PrelaunchFailed.Raise(str18);
+                    prelaunchFailedText = (new ManagedString((sbyte*) args).UTF8());
+                    PrelaunchFailed.Raise(prelaunchFailedText);
                     break;
 
                 case 0x13:
@@ -1247,8 +1247,8 @@ namespace EvteTo.Elbelix.Client.SDK
                 case 0x16:
                     // Session creation and session end both wrap the same native block type in
                     // ElbelixSession.
-                    session2 = new ElbelixSession((NativeTypes.SizedBlock16AQ*) args);
-                    SessionCreated.Raise(session2);
+                    createdSession = new ElbelixSession((NativeTypes.SizedBlock16AQ*) args);
+                    SessionCreated.Raise(createdSession);
                     break;
 
                 case 0x19:
@@ -1257,32 +1257,32 @@ namespace EvteTo.Elbelix.Client.SDK
 
                 case 0x1f:
                     // args is treated as the TrueSSO unlock struct for the session.
-                    e30 = new ElbelixSessionTrueSSOUnlock((HzSessionTrueSSOUnlock*) args);
-                    SessionTrueSSOUnlock.Raise(e30);
+                    trueSsoUnlock = new ElbelixSessionTrueSSOUnlock((HzSessionTrueSSOUnlock*) args);
+                    SessionTrueSSOUnlock.Raise(trueSsoUnlock);
                     break;
 
                 case 0x20:
-                    session = new ElbelixSession((NativeTypes.SizedBlock16AQ*) args);
-                    SessionEnded.Raise(session);
+                    endedSession = new ElbelixSession((NativeTypes.SizedBlock16AQ*) args);
+                    SessionEnded.Raise(endedSession);
                     break;
 
                 case 0x21:
                     // The timeout warning carries a struct rather than a string, unlike the final
                     // BrokerSessionTimeout case that follows it.
-                    e29 = new ElbelixBrokerSessionTimeoutWarning((HzBrokerSessionTimeoutWarning*) args);
-                    BrokerSessionTimeoutWarning.Raise(e29);
+                    sessionTimeoutWarning = new ElbelixBrokerSessionTimeoutWarning((HzBrokerSessionTimeoutWarning*) args);
+                    BrokerSessionTimeoutWarning.Raise(sessionTimeoutWarning);
                     break;
 
                 case 0x22:
-                    str17 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerSessionTimeout.Raise(str17);
+                    brokerSessionTimeoutText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerSessionTimeout.Raise(brokerSessionTimeoutText);
                     break;
 
                 case 0x23:
                     // args is treated as the native shortcuts block. Uninstall, by contrast,
                     // carries no payload.
-                    e28 = new ElbelixShortcuts((NativeTypes.SizedBlock16AA*) args);
-                    ShortcutsInstalled.Raise(e28);
+                    shortcuts = new ElbelixShortcuts((NativeTypes.SizedBlock16AA*) args);
+                    ShortcutsInstalled.Raise(shortcuts);
                     break;
 
                 case 0x24:
@@ -1294,8 +1294,8 @@ namespace EvteTo.Elbelix.Client.SDK
                     break;
 
                 case 0x26:
-                    str16 = (new ManagedString((sbyte*) args).UTF8());
-                    LogoutRequired.Raise(str16);
+                    logoutRequiredText = (new ManagedString((sbyte*) args).UTF8());
+                    LogoutRequired.Raise(logoutRequiredText);
                     break;
 
                 case 0x27:
@@ -1305,13 +1305,13 @@ namespace EvteTo.Elbelix.Client.SDK
                 case 0x2d:
                     // Register and unregister share a payload type. Only the event code decides
                     // which of the two events is raised.
-                    extensions2 = new ElbelixAppExtensions((NativeTypes.SizedBlock16AB*) args);
-                    AppAssociationRegistered.Raise(extensions2);
+                    registeredExtensions = new ElbelixAppExtensions((NativeTypes.SizedBlock16AB*) args);
+                    AppAssociationRegistered.Raise(registeredExtensions);
                     break;
 
                 case 0x2e:
-                    extensions = new ElbelixAppExtensions((NativeTypes.SizedBlock16AB*) args);
-                    AppAssociationUnregistered.Raise(extensions);
+                    unregisteredExtensions = new ElbelixAppExtensions((NativeTypes.SizedBlock16AB*) args);
+                    AppAssociationUnregistered.Raise(unregisteredExtensions);
                     break;
 
                 case 0x2f:
@@ -1320,103 +1320,103 @@ namespace EvteTo.Elbelix.Client.SDK
 
                 case 50:
                     // args is treated as the protocol-switch struct.
-                    e27 = new ElbelixSwitchProtocolInfo((HzSwitchProtocolInfo*) args);
-                    LaunchSwitchProtocol.Raise(e27);
+                    switchProtocolInfo = new ElbelixSwitchProtocolInfo((HzSwitchProtocolInfo*) args);
+                    LaunchSwitchProtocol.Raise(switchProtocolInfo);
                     break;
 
                 case 0x33:
                     // args is treated as the launch-retry struct.
-                    e26 = new ElbelixLaunchRetryInfo((HzLaunchRetryInfo*) args);
-                    LaunchRetry.Raise(e26);
+                    launchRetryInfo = new ElbelixLaunchRetryInfo((HzLaunchRetryInfo*) args);
+                    LaunchRetry.Raise(launchRetryInfo);
                     break;
 
                 case 0x34:
-                    str15 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerErrorConfiguration.Raise(str15);
+                    brokerErrorConfigurationText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerErrorConfiguration.Raise(brokerErrorConfigurationText);
                     break;
 
                 case 0x35:
-                    str14 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerErrorKillSession.Raise(str14);
+                    brokerErrorKillSessionText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerErrorKillSession.Raise(brokerErrorKillSessionText);
                     break;
 
                 case 0x36:
-                    str13 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerErrorNotAuthenticated.Raise(str13);
+                    brokerErrorNotAuthenticatedText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerErrorNotAuthenticated.Raise(brokerErrorNotAuthenticatedText);
                     break;
 
                 case 0x37:
-                    str12 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerErrorNotEntitled.Raise(str12);
+                    brokerErrorNotEntitledText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerErrorNotEntitled.Raise(brokerErrorNotEntitledText);
                     break;
 
                 case 0x38:
-                    str11 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerErrorUnsupportedClientVersion.Raise(str11);
+                    brokerErrorUnsupportedClientVersionText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerErrorUnsupportedClientVersion.Raise(brokerErrorUnsupportedClientVersionText);
                     break;
 
                 case 0x39:
-                    str10 = (new ManagedString((sbyte*) args).UTF8());
-                    BrokerWarningRestrictedClientVersion.Raise(str10);
+                    brokerWarningRestrictedClientVersionText = (new ManagedString((sbyte*) args).UTF8());
+                    BrokerWarningRestrictedClientVersion.Raise(brokerWarningRestrictedClientVersionText);
                     break;
 
                 case 0x3a:
-                    str9 = (new ManagedString((sbyte*) args).UTF8());
-                    ServerErrorNotInCompliance.Raise(str9);
+                    serverErrorNotInComplianceText = (new ManagedString((sbyte*) args).UTF8());
+                    ServerErrorNotInCompliance.Raise(serverErrorNotInComplianceText);
                     break;
 
                 // These two neighbouring cases assign their strings out of declaration order. Each
                 // string still goes only to the event raised in its own case.
                 case 0x3b:
-                    str7 = (new ManagedString((sbyte*) args).UTF8());
-                    ErrorWarning.Raise(str7);
+                    errorWarningText = (new ManagedString((sbyte*) args).UTF8());
+                    ErrorWarning.Raise(errorWarningText);
                     break;
 
                 case 60:
-                    str8 = (new ManagedString((sbyte*) args).UTF8());
-                    ErrorGeneral.Raise(str8);
+                    errorGeneralText = (new ManagedString((sbyte*) args).UTF8());
+                    ErrorGeneral.Raise(errorGeneralText);
                     break;
 
                 case 0x3d:
-                    str6 = (new ManagedString((sbyte*) args).UTF8());
-                    ErrorCodeMonitor.Raise(str6);
+                    errorCodeMonitorText = (new ManagedString((sbyte*) args).UTF8());
+                    ErrorCodeMonitor.Raise(errorCodeMonitorText);
                     break;
 
                 case 0x41:
                     // args is treated as the native certificate error struct.
-                    e9 = new ElbelixCertificateError((CdkCertificateError*) args);
-                    CertificateError.Raise(e9);
+                    certificateError = new ElbelixCertificateError((CdkCertificateError*) args);
+                    CertificateError.Raise(certificateError);
                     break;
 
                 case 0x42:
-                    str5 = (new ManagedString((sbyte*) args).UTF8());
-                    TunnelGeneralError.Raise(str5);
+                    tunnelGeneralErrorText = (new ManagedString((sbyte*) args).UTF8());
+                    TunnelGeneralError.Raise(tunnelGeneralErrorText);
                     break;
 
                 case 0x43:
-                    str4 = (new ManagedString((sbyte*) args).UTF8());
-                    TunnelDisconnected.Raise(str4);
+                    tunnelDisconnectedText = (new ManagedString((sbyte*) args).UTF8());
+                    TunnelDisconnected.Raise(tunnelDisconnectedText);
                     break;
 
                 case 0x44:
-                    str3 = (new ManagedString((sbyte*) args).UTF8());
-                    TunnelNetworkInterrupted.Raise(str3);
+                    tunnelNetworkInterruptedText = (new ManagedString((sbyte*) args).UTF8());
+                    TunnelNetworkInterrupted.Raise(tunnelNetworkInterruptedText);
                     break;
 
                 case 0x45:
-                    str2 = (new ManagedString((sbyte*) args).UTF8());
-                    TunnelSocketError.Raise(str2);
+                    tunnelSocketErrorText = (new ManagedString((sbyte*) args).UTF8());
+                    TunnelSocketError.Raise(tunnelSocketErrorText);
                     break;
 
                 case 0x47:
-                    str = (new ManagedString((sbyte*) args).UTF8());
-                    TunnelReconnectDisallowed.Raise(str);
+                    tunnelReconnectDisallowedText = (new ManagedString((sbyte*) args).UTF8());
+                    TunnelReconnectDisallowed.Raise(tunnelReconnectDisallowedText);
                     break;
 
                 case 0x49:
                     // args is treated as the partner launch request struct.
-                    detail = new ElbelixLaunchRequest((HzLaunchRequest*) args);
-                    PartnerAppLaunchRequest.Raise(detail);
+                    launchRequest = new ElbelixLaunchRequest((HzLaunchRequest*) args);
+                    PartnerAppLaunchRequest.Raise(launchRequest);
                     break;
 
                 case 0x54:
@@ -1426,8 +1426,8 @@ namespace EvteTo.Elbelix.Client.SDK
                 case 0x55:
                     // args describes a single completed install. The "all done" code that follows
                     // it carries no payload.
-                    item = new ElbelixInstallationInfo((_CdkInstallationInfo*) args);
-                    FileInstallDone.Raise(item);
+                    installationInfo = new ElbelixInstallationInfo((_CdkInstallationInfo*) args);
+                    FileInstallDone.Raise(installationInfo);
                     break;
 
                 case 0x56:
