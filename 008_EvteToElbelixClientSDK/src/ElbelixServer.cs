@@ -1448,14 +1448,14 @@ namespace EvteTo.Elbelix.Client.SDK
         }
 
         /// <summary>
-        /// Standard dispose pattern. A_0 is true when called from Dispose() and false when called
+        /// Standard dispose pattern. disposing is true when called from Dispose() and false when called
         /// from a finalizer.
         /// </summary>
         protected virtual void Dispose(
             [MarshalAs(UnmanagedType.U1)]
-                bool A_0)
+                bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 // The try/finally makes sure mServer is disposed even if ReleaseResources throws.
                 try
