@@ -119,7 +119,7 @@ namespace EvteTo.Elbelix.Client.SDK
         /// </summary>
         private void ReleaseEvents()
         {
-            bxn();
+            ReleaseEventCallback();
         }
 
         public virtual unsafe string Name
@@ -756,7 +756,7 @@ namespace EvteTo.Elbelix.Client.SDK
             else
             {
                 // On the finalizer path only events are released; the handle is not disposed here.
-                bxn();
+                ReleaseEventCallback();
             }
         }
 

@@ -3,8 +3,8 @@
  * address. Its Dispose, OnDestroy and OnFinalize all call Reset with zero. ElbelixUsbDevice wraps
  * one handle. State, Connect and Disconnect each read the device pointer from the handle and
  * return the result of a Module1 routine given that pointer. Connected and Disconnected come from
- * GetEvent on per-instance fields. On explicit disposal, ccj runs through OnDestroy and then the
- * handle is disposed; on the finalizer path only ccj runs.
+ * GetEvent on per-instance fields. On explicit disposal, ReleaseEventCallback runs through
+ * OnDestroy and then the handle is disposed; on the finalizer path only ReleaseEventCallback runs.
  */
 using System;
 using System.Runtime.CompilerServices;
@@ -81,7 +81,7 @@ namespace EvteTo.Elbelix.Client.SDK {
     ElbelixEventT<IElbelixUsbDevice> mDisconnected;
 
     void OnDestroy() {
-      ccj();
+      ReleaseEventCallback();
     }
 
     public virtual unsafe ElbelixUsbDeviceState State {
@@ -142,7 +142,7 @@ namespace EvteTo.Elbelix.Client.SDK {
 
     /// <summary>
     /// The finalizer path leaves the handle alone, since another managed object may already have
-    /// been finalized, and only calls ccj.
+    /// been finalized, and only calls ReleaseEventCallback.
     /// </summary>
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
       if (disposing) {
@@ -152,7 +152,7 @@ namespace EvteTo.Elbelix.Client.SDK {
           mUsbDevice.Dispose();
         }
       } else {
-        ccj();
+        ReleaseEventCallback();
       }
     }
 

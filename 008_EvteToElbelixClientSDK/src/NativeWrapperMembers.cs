@@ -39,7 +39,7 @@ namespace EvteTo.Elbelix.Client.SDK
             mEventCallback.set_Token(NativeMethods.Session_SetEventCallback(mSession.op_MemberSelection(), mEventCallback.op_Implicit(), null));
         }
 
-        private void bxn()
+        private void ReleaseEventCallback()
         {
             mEventCallback?.Dispose();
             mEventCallback = null;
@@ -125,7 +125,7 @@ namespace EvteTo.Elbelix.Client.SDK
             return 0;
         }
 
-        private void ccj()
+        private void ReleaseEventCallback()
         {
             mEventCallback?.Dispose();
             mEventCallback = null;
