@@ -1,6 +1,6 @@
 /*
  * The callback holders' missing members: the constructors that take the managed callback and
- * start an empty registration token, and the release routines (byv, byt, bzb, bzz) their Dispose
+ * start an empty registration token, and the release routines (Unregister) their Dispose
  * and Destroy call. Releasing unregisters the callback from the native object it was handed to
  * (ServerEventCallback) and drops the delegate.
  */
@@ -14,7 +14,7 @@ namespace EvteTo.Elbelix.Client.SDK
             token = new TokenHandle();
         }
 
-        private unsafe void byv()
+        private unsafe void Unregister()
         {
             if (token != null && token.Object != System.IntPtr.Zero)
                 NativeMethods.Server_SetEventCallback((evteto.elbelix.client.@internal.Server*)token.Object, null, null).Dispose();
@@ -29,7 +29,7 @@ namespace EvteTo.Elbelix.Client.SDK
             token = new TokenHandle();
         }
 
-        private unsafe void byt()
+        private unsafe void Unregister()
         {
             if (token != null && token.Object != System.IntPtr.Zero)
                 NativeMethods.Session_SetEventCallback((evteto.elbelix.client.@internal.Session*)token.Object, null, null).Dispose();
@@ -43,7 +43,7 @@ namespace EvteTo.Elbelix.Client.SDK
             token = new TokenHandle();
         }
 
-        private void bzb()
+        private void Unregister()
         {
         }
     }
@@ -56,7 +56,7 @@ namespace EvteTo.Elbelix.Client.SDK
             token = new TokenHandle();
         }
 
-        private void bzz()
+        private void Unregister()
         {
         }
     }

@@ -88,9 +88,9 @@ namespace EvteTo.Elbelix.Client.SDK
         }
 
         /// <summary>
-        /// On the disposing path the token is released in finally, so it is freed even if byt
-        /// throws. The finalizer path leaves the token alone, because that managed object may
-        /// already have been finalized.
+        /// On the disposing path the token is released in finally, so it is freed even if
+        /// Unregister throws. The finalizer path leaves the token alone, because that managed
+        /// object may already have been finalized.
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -98,7 +98,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 try
                 {
-                    this.byt();
+                    this.Unregister();
                 }
                 finally
                 {
@@ -107,7 +107,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             else
             {
-                this.byt();
+                this.Unregister();
             }
         }
 
@@ -120,7 +120,7 @@ namespace EvteTo.Elbelix.Client.SDK
 
         private void Destroy()
         {
-            this.byt();
+            this.Unregister();
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace EvteTo.Elbelix.Client.SDK
         }
 
         /// <summary>
-        /// The token is released only on the disposing path; the finalizer path calls byv alone.
+        /// The token is released only on the disposing path; the finalizer path calls Unregister alone.
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -208,7 +208,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 try
                 {
-                    this.byv();
+                    this.Unregister();
                 }
                 finally
                 {
@@ -217,7 +217,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             else
             {
-                this.byv();
+                this.Unregister();
             }
         }
 
@@ -230,7 +230,7 @@ namespace EvteTo.Elbelix.Client.SDK
 
         private void Destroy()
         {
-            this.byv();
+            this.Unregister();
         }
 
         /// <summary>
@@ -895,7 +895,7 @@ namespace EvteTo.Elbelix.Client.SDK
 
         private void Destroy()
         {
-            this.bzb();
+            this.Unregister();
         }
 
         public unsafe void* GetFunction()
@@ -960,7 +960,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 try
                 {
-                    bzb();
+                    Unregister();
                 }
                 finally
                 {
@@ -969,7 +969,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             else
             {
-                bzb();
+                Unregister();
             }
         }
 
@@ -1308,7 +1308,7 @@ namespace EvteTo.Elbelix.Client.SDK
         }
 
         /// <summary>
-        /// The token is released only when disposing; the finalizer path calls bzz alone.
+        /// The token is released only when disposing; the finalizer path calls Unregister alone.
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -1316,7 +1316,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 try
                 {
-                    bzz();
+                    Unregister();
                 }
                 finally
                 {
@@ -1325,7 +1325,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             else
             {
-                bzz();
+                Unregister();
             }
         }
 
@@ -1338,7 +1338,7 @@ namespace EvteTo.Elbelix.Client.SDK
 
         private void Destroy()
         {
-            this.bzz();
+            this.Unregister();
         }
 
         /// <summary>
