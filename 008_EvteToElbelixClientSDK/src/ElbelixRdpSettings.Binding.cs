@@ -265,7 +265,7 @@ public partial class ElbelixRdpSettings : IDisposable
     {
         if (disposing)
         {
-            ((IDisposable)mSession).Dispose();
+            mSession.Dispose();
         }
     }
 

@@ -65,7 +65,7 @@ namespace EvteTo.Elbelix.Client.SDK
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
   }
 }
@@ -151,7 +151,7 @@ namespace EvteTo.Elbelix.Client.SDK
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     public unsafe void* GetFunction()
@@ -213,7 +213,7 @@ namespace EvteTo.Elbelix.Client.SDK
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     public unsafe void* GetFunction()

@@ -53,7 +53,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 if (!completed && (state & 1U) != 0U)
                 {
-                    ((IDisposable) result).Dispose();
+                    result.Dispose();
                 }
             }
         }
@@ -84,7 +84,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 value.Dispose();
             // Keeps this object reachable until the native copy is done, so a finalizer cannot run
             // while the call is in progress.
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 }
                 finally
                 {
-                    ((IDisposable) this.token).Dispose();
+                    this.token.Dispose();
                 }
             }
             else
@@ -114,8 +114,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
 
         private void Destroy()
@@ -133,7 +133,7 @@ namespace EvteTo.Elbelix.Client.SDK
             void* pointer = function.ToPointer();
             // Without this, the object could be collected between building the pointer and
             // returning it.
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return pointer;
         }
 
@@ -169,7 +169,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 if (!completed && (state & 1U) != 0U)
                 {
-                    ((IDisposable) result).Dispose();
+                    result.Dispose();
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             if (value != null)
                 value.Dispose();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 }
                 finally
                 {
-                    ((IDisposable) this.token).Dispose();
+                    this.token.Dispose();
                 }
             }
             else
@@ -224,8 +224,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
 
         private void Destroy()
@@ -240,7 +240,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             IntPtr function = Marshal.GetFunctionPointerForDelegate<ElbelixServer.EventCallbackDelegate>(this.delegation);
             void* pointer = function.ToPointer();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return pointer;
         }
 
@@ -468,7 +468,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public unsafe CdsUpdateMgr* op_MemberSelection()
         {
             CdsUpdateMgr* updateMgrPtr = *(CdsUpdateMgr**) this.mPtr;
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return updateMgrPtr;
         }
 
@@ -489,7 +489,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 isNull = false;
             else
                 isNull = true;
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return isNull;
         }
 
@@ -505,8 +505,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -569,7 +569,7 @@ namespace EvteTo.Elbelix.Client.SDK
             mEventCallback = new UpdaterEventCallback(new EventCallbackDelegate(OnEventCallback));
             mCdsUpdateMgr.op_Assign(Module1.UpdateMgr_Create(mUpdateUrl, locale));
             mEventCallback.set_Token(Module1.UpdateMgr_SetEventCallback(mCdsUpdateMgr.op_MemberSelection(), mEventCallback.op_Implicit(), null));
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -582,7 +582,7 @@ namespace EvteTo.Elbelix.Client.SDK
             if(mCdsUpdateMgr.IsNull())
                 return false;
             Module1.UpdateMgr_CheckForUpdates(mCdsUpdateMgr.op_MemberSelection());
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return true;
         }
 
@@ -604,7 +604,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public unsafe void Exit()
         {
             mCdsUpdateMgr.Reset(0L);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -615,7 +615,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             if(!mCdsUpdateMgr.IsNull())
                 Module1.ang(mCdsUpdateMgr.op_MemberSelection());
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -625,7 +625,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             if(!mCdsUpdateMgr.IsNull())
                 Module1.anh(mCdsUpdateMgr.op_MemberSelection());
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -636,7 +636,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             if(!mCdsUpdateMgr.IsNull())
                 Module1.ani(mCdsUpdateMgr.op_MemberSelection());
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <value>
@@ -664,7 +664,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 // GetEvent is given the field by reference so the event object can be created on
                 // first access and reused after that.
                 ElbelixEventT<ElbelixClientNewVersion> eventT = ElbelixEventT<ElbelixClientNewVersion>.GetEvent(ref this.mNewVersionDetected);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return eventT;
             }
         }
@@ -677,7 +677,7 @@ namespace EvteTo.Elbelix.Client.SDK
             get
             {
                 ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mNewVersionNotFound);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return eventT;
             }
         }
@@ -690,7 +690,7 @@ namespace EvteTo.Elbelix.Client.SDK
             get
             {
                 ElbelixEventT<ElbelixClientUpdateTask> eventT = ElbelixEventT<ElbelixClientUpdateTask>.GetEvent(ref this.mUpdateProgress);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return eventT;
             }
         }
@@ -703,7 +703,7 @@ namespace EvteTo.Elbelix.Client.SDK
             get
             {
                 ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mDownloadResult);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return eventT;
             }
         }
@@ -716,7 +716,7 @@ namespace EvteTo.Elbelix.Client.SDK
             get
             {
                 ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mInstallResult);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return eventT;
             }
         }
@@ -729,7 +729,7 @@ namespace EvteTo.Elbelix.Client.SDK
             get
             {
                 ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mActionAborted);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return eventT;
             }
         }
@@ -744,7 +744,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 return;
             UpdaterEventCallback callback = this.mEventCallback;
             callback?.Dispose();
-            this.mEventCallback = (UpdaterEventCallback) null;
+            this.mEventCallback = null;
         }
 
         /// <summary>
@@ -795,7 +795,7 @@ namespace EvteTo.Elbelix.Client.SDK
                     this.ActionAborted.Raise(true);
                     break;
             }
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return 0;
         }
 
@@ -829,7 +829,7 @@ namespace EvteTo.Elbelix.Client.SDK
             clientUpdateTask.Action = action;
             clientUpdateTask.Progress = progress;
             this.UpdateProgress.Raise(clientUpdateTask);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -865,7 +865,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 }
                 finally
                 {
-                    ((IDisposable) mCdsUpdateMgr).Dispose();
+                    mCdsUpdateMgr.Dispose();
                 }
             }
             else
@@ -877,8 +877,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -902,7 +902,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             IntPtr function = Marshal.GetFunctionPointerForDelegate<ElbelixClientUpdater.EventCallbackDelegate>(this.delegation);
             void* pointer = function.ToPointer();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return pointer;
         }
 
@@ -928,7 +928,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 if (!completed && (state & 1U) != 0U)
                 {
-                    ((IDisposable) result).Dispose();
+                    result.Dispose();
                 }
             }
         }
@@ -951,7 +951,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             if (value != null)
                 value.Dispose();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -964,7 +964,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 }
                 finally
                 {
-                    ((IDisposable) this.token).Dispose();
+                    this.token.Dispose();
                 }
             }
             else
@@ -976,8 +976,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -996,7 +996,7 @@ namespace EvteTo.Elbelix.Client.SDK
         /// </summary>
         public ElbelixFolderRedirectionItem(string from)
         {
-            this.sharingFrom = (string) null;
+            this.sharingFrom = null;
             this.allowAutoUnshare = false;
             this.sharingFrom = from;
         }
@@ -1169,7 +1169,7 @@ namespace EvteTo.Elbelix.Client.SDK
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         internal unsafe delegate void LoggerDelegate(sbyte* source, HzLogLevel level, sbyte* message);
 
-        private static IElbelixLogger mCurrent = (IElbelixLogger) new ElbelixLoggerInt();
+        private static IElbelixLogger mCurrent = new ElbelixLoggerInt();
         private ElbelixLoggerDelegate mLogger;
 
         private LoggerEventCallback mCallback;
@@ -1185,7 +1185,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public virtual unsafe void Exit()
         {
             Module1.bkr(Module1.amh());
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -1198,7 +1198,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 return;
             LoggerEventCallback callback = this.mCallback;
             callback?.Dispose();
-            this.mCallback = (LoggerEventCallback) null;
+            this.mCallback = null;
         }
 
         private ElbelixLoggerInt()
@@ -1228,7 +1228,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 string file = new ManagedString(source).UTF8();
                 logger(file, (ElbelixLogLevel) level, logMessage);
             }
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -1249,8 +1249,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -1278,7 +1278,7 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 if (!completed && (state & 1U) != 0U)
                 {
-                    ((IDisposable) result).Dispose();
+                    result.Dispose();
                 }
             }
         }
@@ -1304,7 +1304,7 @@ namespace EvteTo.Elbelix.Client.SDK
             }
             if (value != null)
                 value.Dispose();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -1320,7 +1320,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 }
                 finally
                 {
-                    ((IDisposable) token).Dispose();
+                    token.Dispose();
                 }
             }
             else
@@ -1332,8 +1332,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
 
         private void Destroy()
@@ -1348,7 +1348,7 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             IntPtr function = Marshal.GetFunctionPointerForDelegate<ElbelixLoggerInt.LoggerDelegate>(this.delegation);
             void* pointer = function.ToPointer();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return pointer;
         }
 
@@ -1412,7 +1412,7 @@ namespace EvteTo.Elbelix.Client.SDK
         public unsafe evteto.elbelix.client.@internal.win32.RemoteContextWin* op_MemberSelection()
         {
             evteto.elbelix.client.@internal.win32.RemoteContextWin* remoteContextWinPtr = *(evteto.elbelix.client.@internal.win32.RemoteContextWin**) this.mPtr;
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return remoteContextWinPtr;
         }
 
@@ -1432,8 +1432,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -1471,7 +1471,7 @@ namespace EvteTo.Elbelix.Client.SDK
                 }
                 finally
                 {
-                    ((IDisposable) mRemoteContext).Dispose();
+                    mRemoteContext.Dispose();
                 }
             }
         }
@@ -1479,8 +1479,8 @@ namespace EvteTo.Elbelix.Client.SDK
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 }

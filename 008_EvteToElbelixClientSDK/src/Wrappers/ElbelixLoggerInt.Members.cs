@@ -17,7 +17,7 @@ namespace EvteTo.Elbelix.Client.SDK
             mLogger = logger;
             mCallback = new LoggerEventCallback(OnLoggerCallback);
             Interop.Logger_Init(Module1.amh(), (HzLogLevel)minLevel, maxDebugLogs, mCallback.GetFunction());
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
     }
 }
