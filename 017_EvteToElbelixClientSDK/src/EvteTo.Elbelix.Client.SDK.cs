@@ -523,7 +523,7 @@ namespace EvteTo.Elbelix.Client.SDK {
         /// <summary>
         /// Holds no cleanup of its own, so disposing releases nothing held by this class.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool flag) {
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
         }
         
         public void Dispose() {
