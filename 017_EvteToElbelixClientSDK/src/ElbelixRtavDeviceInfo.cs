@@ -9,24 +9,24 @@ namespace EvteTo.Elbelix.Client.SDK
 
         public unsafe ElbelixRtavDeviceInfo(RtavDeviceInfo* rtavDeviceInfo)
         {
-            sbyte* value = (sbyte*) rtavDeviceInfo;
+            sbyte* idText = (sbyte*) rtavDeviceInfo;
 
             if (*(uint*) ((byte*) rtavDeviceInfo + 20) >= 16)
             {
-                value = (sbyte*) *(int*) rtavDeviceInfo;
+                idText = (sbyte*) *(int*) rtavDeviceInfo;
             }
 
-            ManagedString idString = new ManagedString(value);
+            ManagedString idString = new ManagedString(idText);
             mId = idString.UTF8();
 
             std.NativeStringBuffer* nameBuffer = (std.NativeStringBuffer*) ((byte*) rtavDeviceInfo + 24);
-            sbyte* value2 = (sbyte*) nameBuffer;
+            sbyte* nameText = (sbyte*) nameBuffer;
             if (*(uint*) ((byte*) nameBuffer + 20) >= 16)
             {
-                value2 = (sbyte*) *(int*) nameBuffer;
+                nameText = (sbyte*) *(int*) nameBuffer;
             }
 
-            ManagedString nameString = new ManagedString(value2);
+            ManagedString nameString = new ManagedString(nameText);
             mName = nameString.UTF8();
         }
 

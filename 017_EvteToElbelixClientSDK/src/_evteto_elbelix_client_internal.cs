@@ -21,19 +21,19 @@ namespace EvteTo.Elbelix.Client.SDK
     [SpecialName]
     public void get_Token(ref SecurityToken result)
     {
-      bool flag1 = false;
+      bool handedOut = false;
       SecurityToken tokenCopy = new SecurityToken(this.token);
       try
       {
-        flag1 = true;
+        handedOut = true;
         result = tokenCopy;
       }
       finally
       {
-        if (!flag1)
+        if (!handedOut)
           ((IDisposable) result).Dispose();
         else
-          flag1 = false;
+          handedOut = false;
       }
     }
 
@@ -111,19 +111,19 @@ namespace EvteTo.Elbelix.Client.SDK
     [SpecialName]
     public void get_Token(ref SecurityToken result)
     {
-      bool flag1 = false;
+      bool handedOut = false;
       SecurityToken tokenCopy = new SecurityToken(this.token);
       try
       {
-        flag1 = true;
+        handedOut = true;
         result = tokenCopy;
       }
       finally
       {
-        if (!flag1)
+        if (!handedOut)
           ((IDisposable) result).Dispose();
         else
-          flag1 = false;
+          handedOut = false;
       }
     }
 
@@ -173,19 +173,19 @@ namespace EvteTo.Elbelix.Client.SDK
     [SpecialName]
     public void get_Token(ref SecurityToken result)
     {
-      bool flag1 = false;
+      bool handedOut = false;
       SecurityToken tokenCopy = new SecurityToken(this.token);
       try
       {
-        flag1 = true;
+        handedOut = true;
         result = tokenCopy;
       }
       finally
       {
-        if (!flag1)
+        if (!handedOut)
           ((IDisposable) result).Dispose();
         else
-          flag1 = false;
+          handedOut = false;
       }
     }
 
