@@ -864,7 +864,7 @@ namespace EvteTo.Elbelix.Client.Models
 
             // These are named methods rather than lambdas, so RemoveEventHandlers can detach them.
             // The lambda handlers above cannot be removed.
-            server.TunnelNetworkInterrupted.Handler += OnTunnelNetwworkInterrupted;
+            server.TunnelNetworkInterrupted.Handler += OnTunnelNetworkInterrupted;
             server.TunnelSocketError.Handler += OnTunnelSocketError;
             server.TunnelDisconnected.Handler += OnTunnelDisconnectAndLogOff;
             server.TunnelReconnectDisallowed.Handler += OnTunnelDisconnectAndLogOff;
@@ -881,7 +881,7 @@ namespace EvteTo.Elbelix.Client.Models
             if (server != null)
             {
                 logger.For().Debug("Remove the registered event handlers for the server {uri}", Uri);
-                server.TunnelNetworkInterrupted.Handler -= OnTunnelNetwworkInterrupted;
+                server.TunnelNetworkInterrupted.Handler -= OnTunnelNetworkInterrupted;
                 server.TunnelSocketError.Handler -= OnTunnelSocketError;
                 server.TunnelDisconnected.Handler -= OnTunnelDisconnectAndLogOff;
                 server.TunnelReconnectDisallowed.Handler -= OnTunnelDisconnectAndLogOff;
@@ -1204,10 +1204,10 @@ namespace EvteTo.Elbelix.Client.Models
                 var farmPreference = serverPreference.GetFarm(entitlement.OriginId);
                 if (entitlement.MultiLaunchChangeAllowed)
                 {
-                    var mutiSessionEnabled = farmPreference?.GetMultiSessionEnabled(entitlement.Id);
-                    if (mutiSessionEnabled != null)
+                    var multiSessionEnabled = farmPreference?.GetMultiSessionEnabled(entitlement.Id);
+                    if (multiSessionEnabled != null)
                     {
-                        entitlement.IsMultiLaunchMode = (bool)mutiSessionEnabled;
+                        entitlement.IsMultiLaunchMode = (bool)multiSessionEnabled;
                     }
                 }
 
@@ -1793,7 +1793,7 @@ namespace EvteTo.Elbelix.Client.Models
             return files;
         }
 
-        private void OnTunnelNetwworkInterrupted(string error)
+        private void OnTunnelNetworkInterrupted(string error)
         {
             serverService.TunnelNetwworkInterrupted(this, error);
         }
