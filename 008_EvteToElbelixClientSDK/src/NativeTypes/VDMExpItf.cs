@@ -663,9 +663,9 @@ namespace EvteTo.Elbelix.Client.SDK
             {
                 // GetEvent is given the field by reference so the event object can be created on
                 // first access and reused after that.
-                ElbelixEventT<ElbelixClientNewVersion> eventT = ElbelixEventT<ElbelixClientNewVersion>.GetEvent(ref this.mNewVersionDetected);
+                ElbelixEventT<ElbelixClientNewVersion> result = ElbelixEventT<ElbelixClientNewVersion>.GetEvent(ref this.mNewVersionDetected);
                 GC.KeepAlive(this);
-                return eventT;
+                return result;
             }
         }
 
@@ -676,9 +676,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mNewVersionNotFound);
+                ElbelixEventT<bool> result = ElbelixEventT<bool>.GetEvent(ref this.mNewVersionNotFound);
                 GC.KeepAlive(this);
-                return eventT;
+                return result;
             }
         }
 
@@ -689,9 +689,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<ElbelixClientUpdateTask> eventT = ElbelixEventT<ElbelixClientUpdateTask>.GetEvent(ref this.mUpdateProgress);
+                ElbelixEventT<ElbelixClientUpdateTask> result = ElbelixEventT<ElbelixClientUpdateTask>.GetEvent(ref this.mUpdateProgress);
                 GC.KeepAlive(this);
-                return eventT;
+                return result;
             }
         }
 
@@ -702,9 +702,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mDownloadResult);
+                ElbelixEventT<bool> result = ElbelixEventT<bool>.GetEvent(ref this.mDownloadResult);
                 GC.KeepAlive(this);
-                return eventT;
+                return result;
             }
         }
 
@@ -715,9 +715,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mInstallResult);
+                ElbelixEventT<bool> result = ElbelixEventT<bool>.GetEvent(ref this.mInstallResult);
                 GC.KeepAlive(this);
-                return eventT;
+                return result;
             }
         }
 
@@ -728,9 +728,9 @@ namespace EvteTo.Elbelix.Client.SDK
         {
             get
             {
-                ElbelixEventT<bool> eventT = ElbelixEventT<bool>.GetEvent(ref this.mActionAborted);
+                ElbelixEventT<bool> result = ElbelixEventT<bool>.GetEvent(ref this.mActionAborted);
                 GC.KeepAlive(this);
-                return eventT;
+                return result;
             }
         }
 
