@@ -442,11 +442,11 @@ namespace EvteTo.Elbelix.Client.Models.Services
         public string CopyrightYears => sdkClient.CopyrightYears;
         public bool AllowDataSharing { set { sdkClient.AllowDataSharing = value; } }
         /// <summary>
-        /// The supressUI value is only logged; the shutdown event is published whatever its value.
+        /// The suppressUI value is only logged; the shutdown event is published whatever its value.
         /// </summary>
-        private void PartnerAppShutDownClientHandler(bool supressUI)
+        private void PartnerAppShutDownClientHandler(bool suppressUI)
         {
-            logger.LogDebug("Received shutdown request from partner app with supressUI: {SupressUI}.", supressUI);
+            logger.LogDebug("Received shutdown request from partner app with supressUI: {SupressUI}.", suppressUI);
             eventAggregator.GetEvent<ShutdownEvent>().Publish();
         }
 
