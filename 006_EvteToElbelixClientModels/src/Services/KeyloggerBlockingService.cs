@@ -115,7 +115,7 @@ public class KeyloggerBlockingService : IKeyloggerBlockingService
         {
             BeltanoServiceStatus status = this.clientService.BeltanoServiceStatus;
             bool enabled = this.clientService.BeltanoServiceEnabled;
-            bool myself = this.clientService.BeltanoMyselfProtected;
+            bool selfProtected = this.clientService.BeltanoMyselfProtected;
 
             // The enabled flag is the requested state and the status is what the service reports;
             // a status that does not fit the request yields an Incorrect state.
@@ -127,7 +127,7 @@ public class KeyloggerBlockingService : IKeyloggerBlockingService
                         state = KeyloggerBlockingState.TurningOn;
                         break;
                     case BeltanoServiceStatus.Running:
-                        state = myself ? KeyloggerBlockingState.On : KeyloggerBlockingState.OnButSelfProtectUnsupported;
+                        state = selfProtected ? KeyloggerBlockingState.On : KeyloggerBlockingState.OnButSelfProtectUnsupported;
                         break;
                     default:
                         state = KeyloggerBlockingState.IncorrectOnState;
