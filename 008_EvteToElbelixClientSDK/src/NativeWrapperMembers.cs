@@ -94,7 +94,7 @@ namespace EvteTo.Elbelix.Client.SDK
         /// <summary>Reads and writes the settings block in place; the session owns the block.</summary>
         public unsafe ElbelixRdpSettings(NativeTypes.RdpSettingsBlock* settings)
         {
-            mSession = new gz(settings);
+            mSettings = new gz(settings);
         }
     }
 
