@@ -192,14 +192,14 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
             {
                 applicationService.OnClientShow();
 
-                var itemlement = args?.Server.LookupEntitlement(args.Entitlement);
-                if (itemlement == null || DisplayEntitlementItems == null)
+                var entitlement = args?.Server.LookupEntitlement(args.Entitlement);
+                if (entitlement == null || DisplayEntitlementItems == null)
                 {
                     return;
                 }
 
                 // Entitlements outside this folder are ignored and leave the selection unchanged.
-                var item = DisplayEntitlementItems.FirstOrDefault(item => item.Entitlement.Id == itemlement.Id);
+                var item = DisplayEntitlementItems.FirstOrDefault(item => item.Entitlement.Id == entitlement.Id);
                 if (item != null)
                 {
                     SelectedItem = item;
