@@ -15,7 +15,7 @@ internal class AuthenticatingViewModel : BindableBase, INavigationAware
     private DelegateCommand cancelCommand;
     private IServer server;
     private IAuthenticationEndpoint endpoint;
-    private IEventHookToken generalErrorEvent;
+    private IEventHookToken generalErrorToken;
     public DelegateCommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand(() =>
     {
         // The endpoint is cancelled first, then the server is notified and disconnected without
@@ -33,7 +33,7 @@ internal class AuthenticatingViewModel : BindableBase, INavigationAware
     public void OnNavigatedFrom(NavigationContext navigationContext)
     {
         // Releases the error hook so a page that is no longer shown does not handle errors.
-        generalErrorEvent.Dispose();
+        generalErrorToken.Dispose();
     }
 
     public void OnNavigatedTo(NavigationContext navigationContext)
@@ -41,7 +41,7 @@ internal class AuthenticatingViewModel : BindableBase, INavigationAware
         server = navigationContext.Parameters.GetValue<IServer>("server");
         endpoint = navigationContext.Parameters.GetValue<IAuthenticationEndpoint>("endpoint");
 
-        generalErrorEvent = eventAggregator.GetEvent<ServerGeneralErrorEvent>().RegisterHook((args) =>
+        generalErrorToken = eventAggregator.GetEvent<ServerGeneralErrorEvent>().RegisterHook((args) =>
         {
             // Returning false leaves errors from other servers to other handlers.
             if (server != args.Server) {

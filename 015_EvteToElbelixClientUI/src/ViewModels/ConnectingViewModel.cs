@@ -33,13 +33,13 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
       /// Releases the error hook registered on arrival, so a view left behind no longer turns
       /// errors into connection failures.
       /// </summary>
-      public void OnNavigatedFrom(NavigationContext navigationContext) => generalErrorEvent.Dispose();
+      public void OnNavigatedFrom(NavigationContext navigationContext) => generalErrorToken.Dispose();
       public void OnNavigatedTo(NavigationContext navigationContext)
       {
          server = navigationContext.Parameters.GetValue<IServer>("server");
          // The hook claims only errors for this screen's server, returning true after reporting
          // the failure and false to leave other servers' errors untouched.
-         generalErrorEvent = eventAggregator.GetEvent<Events.ServerGeneralErrorEvent>().RegisterHook(args =>
+         generalErrorToken = eventAggregator.GetEvent<Events.ServerGeneralErrorEvent>().RegisterHook(args =>
          {
             if (server != args.Server)
             {
@@ -63,7 +63,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
       #region Privates
       private DelegateCommand cancelCommand;
       private IServer server;
-      private Events.IEventHookToken generalErrorEvent;
+      private Events.IEventHookToken generalErrorToken;
       #endregion
    }
 }
