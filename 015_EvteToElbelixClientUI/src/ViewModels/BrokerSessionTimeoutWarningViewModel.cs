@@ -41,13 +41,13 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                 
                 RaisePropertyChanged(nameof(TimeoutRemainingTime));
 
-                TimeSpan warningTimernterval = TimeSpan.FromSeconds(1);
-                warningTimer = timerService.New(warningTimernterval);
+                TimeSpan warningTimerInterval = TimeSpan.FromSeconds(1);
+                warningTimer = timerService.New(warningTimerInterval);
                 warningTimer.Tick += (_, __) =>
                 {
                     // E.g. a warning time of 30 gives 30 ticks; the timer stops once the remaining
                     // time reaches zero, so it never shows negative time.
-                    remainingTime -= warningTimernterval;
+                    remainingTime -= warningTimerInterval;
                     RaisePropertyChanged(nameof(TimeoutRemainingTime));
 
                     if (remainingTime.TotalSeconds <= 0)
