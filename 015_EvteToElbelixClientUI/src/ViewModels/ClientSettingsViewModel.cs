@@ -32,7 +32,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         /// </summary>
         protected override ObservableCollection<SettingItem> CreateSettingItems()
         {
-            ObservableCollection<SettingItem> items = new ObservableCollection<SettingItem>()
+            return new ObservableCollection<SettingItem>()
             {
                 new SettingItem(SettingType.DataSharing)
                 {
@@ -53,7 +53,6 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
                     View = "BlastSettingView"
                 },
             };
-            return items;
         }
 
         public DelegateCommand GoBackCommand => goBackCommand ?? (goBackCommand = new DelegateCommand(() =>
