@@ -74,8 +74,8 @@ public class PeerCertificateViewModel : BindableBase, INavigationAware
             {
                 // The dialog is owned by the window hosting the attached view; the behavior must
                 // already be attached to a loaded control or the cast and handle lookup fail.
-                IntPtr intPtr = ((HwndSource) PresentationSource.FromVisual(PeerCertificateView.GetAssociatedObject<UserControl>())).Handle;
-                X509CertificateControl.ShowCertificateDialog(screen.Server.PeerCertificates, intPtr);
+                IntPtr handle = ((HwndSource) PresentationSource.FromVisual(PeerCertificateView.GetAssociatedObject<UserControl>())).Handle;
+                X509CertificateControl.ShowCertificateDialog(screen.Server.PeerCertificates, handle);
             }
         }));
 
