@@ -124,7 +124,7 @@ public class AnonymousLoginViewModel : BindableBase, INavigationAware
         IParametricPreference parametricPreference = screen.Server?.ParametricPreference;
 
         // A missing preference counts as prompting, so the checkbox starts unchecked.
-        AlwaysUseThisAccount = (bool)(screen?.Server.ServerPreference.AnonymousPrompt == false);
+        AlwaysUseThisAccount = screen?.Server.ServerPreference.AnonymousPrompt == false;
 
         RaisePropertyChanged("ServerUrl");
         RaisePropertyChanged("IsHideServerInfo");

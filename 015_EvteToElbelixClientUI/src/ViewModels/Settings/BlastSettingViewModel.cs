@@ -188,8 +188,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
 
         public bool BlastDisableNetworkStateDisplay
         {
-            // The cast throws if both the policy value and the preference are null.
-            get => (bool)(groupPolicies.DisableDisplayNetworkState ?? Preference.DisableDisplayNetworkState);
+            get => groupPolicies.DisableDisplayNetworkState ?? Preference.DisableDisplayNetworkState;
             set
             {
                 if (!groupPolicies.DisableDisplayNetworkState.HasValue)
