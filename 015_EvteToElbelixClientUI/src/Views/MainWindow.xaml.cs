@@ -49,11 +49,11 @@ namespace EvteTo.Elbelix.Client.UI.Views {
             Title = Properties.Resources.ApplicationName;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
-            Rect displayMetrics = SystemParameters.WorkArea;
+            Rect workArea = SystemParameters.WorkArea;
             // Clamped to the work area so the window fits on small screens, e.g. a 1280x720 work
             // area gives 1280x720 instead of 1290x840.
-            Width = Math.Min(DefaultWidth, displayMetrics.Width);
-            Height = Math.Min(DefaultHeight, displayMetrics.Height);
+            Width = Math.Min(DefaultWidth, workArea.Width);
+            Height = Math.Min(DefaultHeight, workArea.Height);
 
             Icon = app.Icon;
 
@@ -61,7 +61,7 @@ namespace EvteTo.Elbelix.Client.UI.Views {
         }
 
         private void SetInitialContent() {
-            // Placeholder logo shown until the region is attached; Destroy0 puts it back before
+            // Placeholder logo shown until the region is attached; DestroyCore puts it back before
             // closing so region views are released.
             Content = new Image() {
                 Width = 64,
@@ -236,7 +236,7 @@ namespace EvteTo.Elbelix.Client.UI.Views {
         }
 
         /// <summary>
-        /// Reached only through Destroy0, which unhooks OnClosing first.
+        /// Reached only through DestroyCore, which unhooks OnClosing first.
         /// </summary>
         protected override void OnClosed(EventArgs e) {
             logger.For().Info("The main window closed.");
@@ -261,10 +261,10 @@ namespace EvteTo.Elbelix.Client.UI.Views {
             if (contentDialogService.Value != null) {
                 logger.For().Debug("Close the content dialog...");
                 contentDialogService.Value.Hide(this, () => {
-                    Destroy0();
+                    DestroyCore();
                 });
             } else {
-                Destroy0();
+                DestroyCore();
             }
         }
 
@@ -285,7 +285,7 @@ namespace EvteTo.Elbelix.Client.UI.Views {
         /// <summary>
         /// Do the real <see cref="Destroy"/> action.
         /// </summary>
-        private void Destroy0() {
+        private void DestroyCore() {
             logger.For().Debug("Destroying the main window...");
             try {
                 SetInitialContent();
