@@ -30,16 +30,16 @@ namespace EvteTo.Elbelix.Client.UI.Views {
       {
          // Without an owner the requested value passes through unchanged, so an unowned dialog can
          // still be hidden.
-         if (d is ControlDialog adornerWindow && adornerWindow.Owner is not null) {
+         if (d is ControlDialog window && window.Owner is not null) {
             if ((Visibility)value != Visibility.Visible) {
                return Visibility.Visible;
             }
 
             // Activation is deferred through the dispatcher because calling Activate inside a
             // coercion callback would run during a property change.
-            adornerWindow.BeginInvoke (
-                                       () => { adornerWindow.Activate (); }
-                                      );
+            window.BeginInvoke (
+                                () => { window.Activate (); }
+                               );
          }
 
          return value;

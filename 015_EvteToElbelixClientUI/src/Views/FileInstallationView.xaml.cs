@@ -31,10 +31,10 @@ namespace EvteTo.Elbelix.Client.UI.Views {
             return Visibility.Visible;
          }
 
-         if (d is FileInstallationView adornerWindow) {
+         if (d is FileInstallationView window) {
             // Brings the window to the front after the property change completes, queued on the
             // dispatcher rather than run inside coercion.
-            adornerWindow.BeginInvoke (() => { adornerWindow.Activate (); });
+            window.BeginInvoke (() => { window.Activate (); });
          }
 
          return value;
