@@ -273,16 +273,16 @@ internal class FolderEntitlementsViewModel : BindableBase, INavigationAware
     /// </summary>
     private void UpdateDisplayEntitlementItems()
     {
-        var entitlement = new ObservableCollection<IEntitlementView>();
+        var entitlementViews = new ObservableCollection<IEntitlementView>();
         foreach (var item in server.GetEntitlements())
         {
             if (!item.IsApplicationSession)
             {
-                entitlement.Add(entitlementItemService.CreateEntitlementView(item, server));
+                entitlementViews.Add(entitlementItemService.CreateEntitlementView(item, server));
             }
         }
 
-        DisplayEntitlementItems = new ObservableCollection<IEntitlementView>(entitlement.Where(item => item.Entitlement.IsItemInEntitlementFolder(name)));
+        DisplayEntitlementItems = new ObservableCollection<IEntitlementView>(entitlementViews.Where(item => item.Entitlement.IsItemInEntitlementFolder(name)));
     }
 
     /// <summary>
