@@ -59,10 +59,10 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
       /// </summary>
       public bool Add(string entitlementId)
       {
-         IList<IEntitlement> updatedListIEntitlement = GetEntitlements(folderName);
+         IList<IEntitlement> folderEntitlements = GetEntitlements(folderName);
          List<string> updatedFolderList = new List<string>();
 
-         foreach(IEntitlement entitlement in updatedListIEntitlement)
+         foreach(IEntitlement entitlement in folderEntitlements)
          {
             updatedFolderList.Add(entitlement.Id);
          }
