@@ -224,12 +224,12 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         public bool IsInstalling
         {
             get => isInstalling;
-            // The attached window must be a ModernChromeWindow, or the cast throws. CanClose is
-            // updated before the change is raised, so the window blocks closing for exactly as
-            // long as CanCloseDialog does.
+            // The attached window must be a ModernWindow, or the lookup gives null and this throws.
+            // CanClose is updated before the change is raised, so the window blocks closing for
+            // exactly as long as CanCloseDialog does.
             set
             {
-                ((ModernChromeWindow)AttachedView.GetAssociatedObject<ModernWindow>()).CanClose = !value;
+                AttachedView.GetAssociatedObject<ModernWindow>().CanClose = !value;
                 SetProperty(ref isInstalling, value);
             }
         }
