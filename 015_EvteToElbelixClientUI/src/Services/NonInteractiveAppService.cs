@@ -132,8 +132,8 @@ namespace EvteTo.Elbelix.Client.UI.Services
             dialog.CloseButtonText = Resources.NO_Text;
             dialog.DefaultButton = ContentDialogButton.Primary;
 
-            var r = await contentDialogService.ShowAsync(dialog, this.MainWindow, this.MainWindow).ConfigureAwait(true);
-            if (r == ContentDialogResult.Primary)
+            var result = await contentDialogService.ShowAsync(dialog, this.MainWindow, this.MainWindow).ConfigureAwait(true);
+            if (result == ContentDialogResult.Primary)
             {
                 this.eventAggregator.GetEvent<ShutdownEvent>().Publish();
             }
