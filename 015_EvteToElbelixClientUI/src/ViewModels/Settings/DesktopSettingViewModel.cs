@@ -92,7 +92,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels.Settings
         [NavigatedToSupportedAttribute]
         public bool IsCustomRemoteSettingsVisible => SelectedDesktopLayout != entitlementService.FullDesktopLayouts.First() && SelectedProtocol.Protocol != RemoteProtocol.RDP;
         [NavigatedToSupportedAttribute]
-        public bool IsSelectiveMonitorVisible => SelectedProtocol.Protocol != RemoteProtocol.RDP && DesktopPreference.DesktopLayout <= 0 && monitorService.AllMonitors.Length > 1;
+        public bool IsSelectiveMonitorVisible => SelectedProtocol.Protocol != RemoteProtocol.RDP && DesktopPreference.DesktopLayout <= DesktopLayout.MultiMonitor && monitorService.AllMonitors.Length > 1;
 
         [NavigatedToSupportedAttribute]
         public string MonitorSelectionErrorMessage 
