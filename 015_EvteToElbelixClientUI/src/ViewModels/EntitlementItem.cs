@@ -135,16 +135,16 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         {
             get
             {
-                var IsFolderEnabled = server?.IsEntitlementFoldersEnabled ?? false;
+                var isFolderEnabled = server?.IsEntitlementFoldersEnabled ?? false;
                 // The policy is stored as "disable", so it is inverted here. Null means not
                 // configured and falls back to enabled on the next line. True hides the folder
                 // menu item.
-                var IsFolderFeatureEnabled = groupPolicies.DisableEntitlementFolderFeature == null ? default(bool?) : !(bool)groupPolicies.DisableEntitlementFolderFeature;
-                var isDisableGroupPolicySet = IsFolderFeatureEnabled ?? true;
+                var policyFolderFeatureEnabled = groupPolicies.DisableEntitlementFolderFeature == null ? default(bool?) : !(bool)groupPolicies.DisableEntitlementFolderFeature;
+                var isFolderFeatureEnabled = policyFolderFeatureEnabled ?? true;
 
                 // The menu item shows only when there is at least one folder to add to, the server
                 // has folders enabled, and policy does not disable them.
-                return EntitlementFolderListToBeAdded.Count > 0 && IsFolderEnabled && isDisableGroupPolicySet;
+                return EntitlementFolderListToBeAdded.Count > 0 && isFolderEnabled && isFolderFeatureEnabled;
             }
         }
 
