@@ -490,8 +490,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         {
             get
             {
-                var userPreferredLayout = (DesktopLayout?)DesktopPreference.DesktopLayout;
-                DesktopLayout? preferred = userPreferredLayout;
+                DesktopLayout? preferred = DesktopPreference.DesktopLayout;
                 // A group policy layout overrides the user's stored layout, and
                 // DesktopLayoutEnabled then locks the selector.
                 if (groupPolicies.DesktopLayout.HasValue)
