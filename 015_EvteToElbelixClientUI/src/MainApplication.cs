@@ -1,5 +1,5 @@
 #pragma warning disable IDE0005
-using kernel32 = Windows.Win32.PInvoke;
+using PInvoke = Windows.Win32.PInvoke;
 #pragma warning restore IDE0005
 using Microsoft.Extensions.Logging;
 using Prism.Events;
@@ -93,7 +93,7 @@ namespace EvteTo.Elbelix.Client.UI
 					// The frame whose width matches the system small-icon size is preferred. If
 					// there is none, the smallest frame is used. SingleOrDefault throws if two
 					// frames have that width.
-					int iconSize = kernel32.GetSystemMetrics(SYSTEM_METRICS_INDEX.SM_CXSMICON);
+					int iconSize = PInvoke.GetSystemMetrics(SYSTEM_METRICS_INDEX.SM_CXSMICON);
 					icon = decoder.Frames.SingleOrDefault(f => f.Width == iconSize);
 					if (icon == null)
 					{
