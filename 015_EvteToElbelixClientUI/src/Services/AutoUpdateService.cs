@@ -354,35 +354,35 @@ public class NewVersionInfo : INewVersionInfo
         var delimiter = new char[] { '-', '.', ' ' };
         // "8.1.0" and "12345" give 8, 1, 0, 12345; a string with more segments counts as newer
         // regardless of values.
-        var current = $"{BuildVersion}-{BuildNumber}".Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
-        var _another = another.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
-        if (current.Length > _another.Length)
+        var currentSegments = $"{BuildVersion}-{BuildNumber}".Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
+        var anotherSegments = another.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
+        if (currentSegments.Length > anotherSegments.Length)
         {
             return 1;
         }
-        else if (current.Length < _another.Length)
+        else if (currentSegments.Length < anotherSegments.Length)
         {
             return -1;
         }
 
-        for (int i = 0; i < current.Length; i++)
+        for (int i = 0; i < currentSegments.Length; i++)
         {
             // A non-numeric segment on this side makes it older; on the other side, newer.
-            if (!long.TryParse(current[i], out long c))
+            if (!long.TryParse(currentSegments[i], out long currentValue))
             {
                 return -1;
             }
 
-            if (!long.TryParse(_another[i], out long a))
+            if (!long.TryParse(anotherSegments[i], out long anotherValue))
             {
                 return 1;
             }
 
-            if (c > a)
+            if (currentValue > anotherValue)
             {
                 return 1;
             }
-            else if (c < a)
+            else if (currentValue < anotherValue)
             {
                 return -1;
             }
