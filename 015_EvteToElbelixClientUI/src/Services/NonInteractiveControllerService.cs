@@ -331,9 +331,9 @@ namespace EvteTo.Elbelix.Client.UI.Services
 
                 var server = serverService.Current;
                 var entitlement = server.LookupEntitlement(GetLaunchItem());
-                var launishItemType = entitlement != null && entitlement.IsDesktop ? SettingType.DesktopOrApp : SettingType.General;
+                var settingType = entitlement != null && entitlement.IsDesktop ? SettingType.DesktopOrApp : SettingType.General;
 
-                settingsDialog = serverSettingsViewService.ShowDialog(server, launishItemType, entitlement?.Name);
+                settingsDialog = serverSettingsViewService.ShowDialog(server, settingType, entitlement?.Name);
             }));
         }
 
