@@ -263,14 +263,14 @@ namespace EvteTo.Elbelix.Client.UI.Services
 
       private void OnAuthenticationRequired(IAuthenticationScreen screen)
       {
-         var anonymousAuthenticator = new List<string>
+         var excludedAuthNames = new List<string>
          {
             "AnonymousAuth",
             "SmartCardAuth",
             "SmartCardReAuth"
          };
 
-         var res = screen.AutoLogin(groupPolicies, out string errorMsg, anonymousAuthenticator, true);
+         var res = screen.AutoLogin(groupPolicies, out string errorMsg, excludedAuthNames, true);
          if (!res)
          {
             logger.For().Error("{Error}", errorMsg);
