@@ -15,7 +15,7 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         private AttachableBehavior<ContentDialog> switchProtocolDialog;
         private IServer server;
 
-        private string entitlement;
+        private string entitlementId;
         private RemoteProtocol? existingProtocol;
 
         private DelegateCommand connectCommand;
@@ -32,19 +32,19 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
             // pending launch is cancelled before relaunching with the protocol already in use.
             if (existingProtocol.HasValue)
             {
-                var entitlementObject = server.LookupEntitlement(entitlement);
-                if (entitlementObject.IsDesktop)
+                var entitlement = server.LookupEntitlement(entitlementId);
+                if (entitlement.IsDesktop)
                 {
                     server.CancelLaunchItemConnect(false);
-                    entitlementObject.Protocol = (RemoteProtocol)existingProtocol;
-                    server.Launch(entitlementObject);
+                    entitlement.Protocol = (RemoteProtocol)existingProtocol;
+                    server.Launch(entitlement);
                 }
             }
         }));
 
         public DelegateCommand LogoutAndReconnectCommand => logoutAndReconnectCommand ?? (logoutAndReconnectCommand = new DelegateCommand(() =>
         {
-            server.LogoffDesktopAndReconnect(entitlement);
+            server.LogoffDesktopAndReconnect(entitlementId);
         }));
 
         public DelegateCommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand(() =>
@@ -55,9 +55,9 @@ namespace EvteTo.Elbelix.Client.UI.ViewModels
         }));
         #endregion
 
-        public SwitchProtocolViewModel(string entitlement, RemoteProtocol? existingProtocol, IServer server)
+        public SwitchProtocolViewModel(string entitlementId, RemoteProtocol? existingProtocol, IServer server)
         {
-            this.entitlement = entitlement;
+            this.entitlementId = entitlementId;
             this.existingProtocol = existingProtocol;
             this.server = server;
         }
