@@ -164,17 +164,19 @@ namespace EvteTo.Elbelix.Client.Remote.Controls
                         AdornerContent.ClearValue(FrameworkElement.LayoutTransformProperty);
                     }
 
+                    if (Adorner != null && Adorner.AdornedElement != container)
+                    {
+                        // After a change of screens the old adorner leaves its layer and frees the
+                        // content for a new one on the current container.
+                        (VisualTreeHelper.GetParent(Adorner) as AdornerLayer)?.Remove(Adorner);
+                        Adorner.Child = null;
+                        Adorner = null;
+                    }
+
                     if (Adorner == null)
                     {
                         // One adorner is reused per container; later calls only swap its child
                         // instead of adding another to the layer.
-                        Adorner = new ContentAdorner(container, AdornerContent);
-                        layer.Add(Adorner);
-                    }
-                    else if (Adorner.AdornedElement != container)
-                    {
-                        (VisualTreeHelper.GetParent(Adorner) as AdornerLayer)?.Remove(Adorner);
-                        Adorner.Child = null;
                         Adorner = new ContentAdorner(container, AdornerContent);
                         layer.Add(Adorner);
                     }
