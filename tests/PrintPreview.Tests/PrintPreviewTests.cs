@@ -76,7 +76,8 @@ namespace PrintPreview.Tests
             {
                 for (int at = 0; at < bytes.Length; at += 4096)
                 {
-                    byte[] chunk = bytes.Skip(at).Take(4096).ToArray();
+                    byte[] chunk = new byte[Math.Min(4096, bytes.Length - at)];
+                    Array.Copy(bytes, at, chunk, 0, chunk.Length);
                     write(fds[1], chunk, (IntPtr)chunk.Length);
                 }
                 close(fds[1]);
