@@ -1713,9 +1713,8 @@ namespace EvteTo.Elbelix.Client.Models
             }
             else
             {
-                // The scheduler is not null-checked here, so this throws once enforced launch has
-                // been disabled.
-                entitlementActionScheduler.CancelAll(true);
+                // The scheduler is gone once enforced launch has been disabled.
+                entitlementActionScheduler?.CancelAll(true);
                 logger.For().Debug("The entitlement actions are also canceled because of the re-auth is canceled.");
 
                 CancelLaunchItemConnect(false);

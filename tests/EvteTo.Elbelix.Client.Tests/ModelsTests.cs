@@ -252,6 +252,21 @@ namespace EvteTo.Elbelix.Client.Tests
         }
 
         [Fact]
+        public void CancelledReAuthenticationPublishesReAuthCanceled_AlsoWithEnforcedLaunchOff()
+        {
+            var server = SignIn();
+            host.Watch<ServerReAuthCanceledEvent, IServer>(s => s.Uri.Host);
+            // as app management mode (015 AppMgtAppService) turns it off
+            server.EnforcedLaunchEnabled = false;
+
+            // The re-authentication screen's Cancel (015 sign-in view models).
+            server.CancelLogin(true);
+
+            Assert.Contains("ServerReAuthCanceled: broker.example.test", host.Log);
+            Assert.True(server.IsLoggedIn);
+        }
+
+        [Fact]
         public void SchedulerRunsRefreshThenAuthStatusThenLaunch_WhateverOrderTheyWereRequestedIn()
         {
             var server = SignIn();
