@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -17,8 +18,9 @@ namespace EvteTo.Elbelix.Client.Preferences
         private readonly ILogger logger;
         private IGroupPolicies policies;
         private string filePath;
-        private XElement rootElement = null;
-        private int concurrency = 0;
+        // Boxed, so that a clone shares the tree and the counter with its original.
+        private StrongBox<XElement> rootElement = new StrongBox<XElement>();
+        private StrongBox<int> concurrency = new StrongBox<int>();
         private object locker = new object();
 
         /// <summary>
@@ -29,11 +31,11 @@ namespace EvteTo.Elbelix.Client.Preferences
         {
             get
             {
-                if (rootElement is null)
+                if (rootElement.Value is null)
                 {
                     Load();
                 }
-                return rootElement;
+                return rootElement.Value;
             }
         }
         private XElement ApplicationSettings => RootElement.RequireElement("ApplicationSettings");
@@ -525,7 +527,7 @@ namespace EvteTo.Elbelix.Client.Preferences
             {
                 Save(p => {
                     p.RemoveServerElement(server.Uri);
-                    p.rootElement.AddFirst(server.Preference);
+                    p.rootElement.Value.AddFirst(server.Preference);
                 });
             }
         }
@@ -536,14 +538,14 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public void Load()
         {
-            if (Interlocked.Increment(ref concurrency) == 1)
+            if (Interlocked.Increment(ref concurrency.Value) == 1)
             {
                 using (var preferenceFile = new PreferenceFile(filePath, logger))
                 {
-                    rootElement = preferenceFile.Load();
+                    rootElement.Value = preferenceFile.Load();
                 }
             }
-            Interlocked.Decrement(ref concurrency);
+            Interlocked.Decrement(ref concurrency.Value);
         }
 
         /// <summary>
@@ -552,11 +554,11 @@ namespace EvteTo.Elbelix.Client.Preferences
         /// </summary>
         public void Save()
         {
-            Interlocked.Increment(ref concurrency);
+            Interlocked.Increment(ref concurrency.Value);
             using (var preferenceFile = new PreferenceFile(filePath, logger))
             {
-                preferenceFile.Save(rootElement);
-                Interlocked.Decrement(ref concurrency);
+                preferenceFile.Save(rootElement.Value);
+                Interlocked.Decrement(ref concurrency.Value);
             }
         }
 
@@ -574,11 +576,11 @@ namespace EvteTo.Elbelix.Client.Preferences
                 // changes made by other processes are picked up. If a background write is still
                 // pending, reloading here would discard the changes it is about to write, so the
                 // in-memory tree is reused instead.
-                if (Interlocked.Increment(ref concurrency) == 1)
+                if (Interlocked.Increment(ref concurrency.Value) == 1)
                 {
                     using (var preferenceFile = new PreferenceFile(filePath, logger))
                     {
-                        rootElement = preferenceFile.Load();
+                        rootElement.Value = preferenceFile.Load();
                     }
                 }
                 updating(this);
@@ -592,8 +594,8 @@ namespace EvteTo.Elbelix.Client.Preferences
                 {
                     using (var preferenceFile = new PreferenceFile(filePath, logger))
                     {
-                        preferenceFile.Save(rootElement);
-                        Interlocked.Decrement(ref concurrency);
+                        preferenceFile.Save(rootElement.Value);
+                        Interlocked.Decrement(ref concurrency.Value);
                     }
                 }
             }).ConfigureAwait(true);
@@ -611,20 +613,20 @@ namespace EvteTo.Elbelix.Client.Preferences
                 {
                     // This uses the same rule as SaveAsync: the file is reread only when nothing
                     // else holds the counter.
-                    if (Interlocked.Increment(ref concurrency) == 1)
+                    if (Interlocked.Increment(ref concurrency.Value) == 1)
                     {
-                        rootElement = preferenceFile.Load();
+                        rootElement.Value = preferenceFile.Load();
                     }
                     updating(this);
-                    preferenceFile.Save(rootElement);
-                    Interlocked.Decrement(ref concurrency);
+                    preferenceFile.Save(rootElement.Value);
+                    Interlocked.Decrement(ref concurrency.Value);
                 }
             }
         }
 
         /// <summary>
-        /// This is a shallow copy. The clone shares the same XML tree and lock object as the
-        /// original, so changes made through either one affect both.
+        /// This is a shallow copy. The clone shares the same XML tree, counter and lock object as
+        /// the original, so changes made through either one affect both.
         /// </summary>
         public IPreference Clone()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Win32;
 using EvteTo.Elbelix.Client.Contracts;
@@ -65,6 +66,29 @@ namespace EvteTo.Elbelix.Client.Tests
 
             preference.RemoveServer(new Uri("https://second.example"));
             Assert.Equal(["broker.example"], Open().Servers.Select(s => s.Uri.Host));
+        }
+
+        [Fact]
+        public void ACloneSetWhileTheOriginalsWriteIsPendingKeepsBothChanges_WithFakeNamedSemaphore()
+        {
+            var writes = new PendingWrites();
+            SynchronizationContext.SetSynchronizationContext(writes);
+            var preference = Open();
+            var clone = preference.Clone();
+
+            // The original's background write waits for the lock that this thread holds, so it is
+            // still pending when the clone's setter runs.
+            var locker = typeof(Preference).GetField("locker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preference);
+            lock (locker)
+            {
+                preference.CertificateVerification = CertificateVerifyMode.Insecure;
+                clone.AppReconnectBehavior = ApplicationReconnectBehavior.Never;
+            }
+            Assert.True(writes.WaitForIdle());
+
+            var reread = Open();
+            Assert.Equal(CertificateVerifyMode.Insecure, reread.CertificateVerification);
+            Assert.Equal(ApplicationReconnectBehavior.Never, reread.AppReconnectBehavior);
         }
 
         [Fact]
