@@ -443,6 +443,29 @@ namespace EvteTo.Elbelix.Client.Tests
         }
 
         [Fact]
+        public void PeerCertificateScreen_ShowsAThumbprintStoreFailure_AndOffersContinueForAMismatch()
+        {
+            (bool ErrorTextVisible, bool ContinueButtonVisible) Navigate(PeerCertificateErrorCode code)
+            {
+                var server = HostFake<IServer>.Create((method, args) =>
+                    method.Name == "get_ServerTrustState" ? CertificateState.Trusted : HostFake.Default(method));
+                var screen = HostFake<IAuthenticationScreen>.Create((method, args) => method.Name switch
+                {
+                    "get_Server" => server,
+                    "GetValue" when (string)args[0] == "@peerCertificatesErrorCode" => code,
+                    _ => HostFake.Default(method),
+                });
+                var page = new PeerCertificateViewModel(HostFake<IStringLocalizer>.Create());
+                // as MainAppService.OnServerAuthenticate navigates to it
+                page.OnNavigatedTo(new NavigationContext(null, new NavigationParameters { { "screen", screen } }));
+                return (page.ErrorTextVisible, page.ContinueButtonVisible);
+            }
+
+            Assert.Equal((true, false), Navigate(PeerCertificateErrorCode.AccessToThumbprintStoreFailed));
+            Assert.Equal((false, true), Navigate(PeerCertificateErrorCode.ServerCertMismatch));
+        }
+
+        [Fact]
         public void Localizer_GivesTheResourceText()
         {
             var app = NewApplication();

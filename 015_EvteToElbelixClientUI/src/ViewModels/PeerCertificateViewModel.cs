@@ -111,10 +111,13 @@ public class PeerCertificateViewModel : BindableBase, INavigationAware
         {
             certErrorCode = PeerCertificateErrorCode.ServerCertMismatch;
         }
+        else if (peerCertificatesErrorCode == PeerCertificateErrorCode.AccessToThumbprintStoreFailed)
+        {
+            certErrorCode = PeerCertificateErrorCode.AccessToThumbprintStoreFailed;
+        }
         else
         {
-            // Any other code, including store-access failure, maps to Success, so the error text
-            // for store failure never shows from this path.
+            // Any other code maps to Success.
             certErrorCode = PeerCertificateErrorCode.None;
         }
 
