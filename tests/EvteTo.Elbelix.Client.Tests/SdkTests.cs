@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using EvteTo.Elbelix.Client.SDK;
 using Xunit;
 
@@ -44,6 +46,24 @@ namespace EvteTo.Elbelix.Client.Tests
             var failure = Assert.Single(events);
             Assert.StartsWith("ConnectionFailed: ", failure);
             Assert.Contains("unknown.example.test", failure);
+        }
+
+        [Fact]
+        public void UpdaterTellsWhetherTheInstallSucceeded()
+        {
+            var updater = ElbelixClientUpdater.Current();
+            var results = new List<bool>();
+            ElbelixEventHandler<bool> handler = results.Add;
+            updater.InstallResult.Handler += handler;
+
+            // as the native update manager calls back at the end of an install
+            var callback = typeof(ElbelixClientUpdater).GetMethod("OnEventCallback", BindingFlags.NonPublic | BindingFlags.Instance);
+            var events = callback.GetParameters()[1].ParameterType;
+            callback.Invoke(updater, [null, Enum.Parse(events, "CDS_EVENT_INSTALL_COMPLETE"), null, 0UL, null]);
+            callback.Invoke(updater, [null, Enum.Parse(events, "CDS_EVENT_INSTALL_FAILED"), null, 0UL, null]);
+            updater.InstallResult.Handler -= handler;
+
+            Assert.Equal([true, false], results);
         }
     }
 }

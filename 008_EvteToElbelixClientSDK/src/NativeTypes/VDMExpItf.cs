@@ -750,8 +750,7 @@ namespace EvteTo.Elbelix.Client.SDK
         /// <summary>
         /// Called from native code. Args is read as an int for the four progress events and as an
         /// HzCdsNewVersion for a detected version; every other event leaves args unread. The return
-        /// value is always 0. The error and install result events are received here but raise
-        /// nothing.
+        /// value is always 0. The error event is received here but raises nothing.
         /// </summary>
         private unsafe int OnEventCallback(SizedBlock16AI* updateMgr, HzCdsEvent @event, void* args, ulong argSize, void* clientData)
         {
@@ -788,8 +787,10 @@ namespace EvteTo.Elbelix.Client.SDK
                     this.DownloadResult.Raise(false);
                     break;
                 case HzCdsEvent.CDS_EVENT_INSTALL_COMPLETE:
+                    this.InstallResult.Raise(true);
                     break;
                 case HzCdsEvent.CDS_EVENT_INSTALL_FAILED:
+                    this.InstallResult.Raise(false);
                     break;
                 case HzCdsEvent.CDS_EVENT_ACTION_ABORTED:
                     this.ActionAborted.Raise(true);
