@@ -756,9 +756,9 @@ namespace EvteTo.Elbelix.Client.Remote.ViewModels
             RaisePropertyChanged(nameof(IsFullscreenVisible));
             RaisePropertyChanged(nameof(IsSelectiveMonitorVisible));
 
-            // Notified before refilling; SelectedScreens is never cleared here, so any monitors
-            // still in it are added again.
+            // Notified before refilling, which starts from an empty selection.
             RaisePropertyChanged(nameof(SelectedScreens));
+            SelectedScreens.Clear();
             SelectedScreens.AddRange(monitors.Select(i => monitorService.At(i)));
 
             // PKE-435 Sometimes the windowed size is changed by Windows, so correct it.
