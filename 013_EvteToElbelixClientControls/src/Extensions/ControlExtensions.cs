@@ -372,7 +372,7 @@ namespace EvteTo.Elbelix.Client.Controls.Extensions {
             DependencyProperty.RegisterAttached("IsOpenNotification", typeof(bool), typeof(CommandBarFlyoutHelper), new PropertyMetadata(false, OnIsOpenNotificationChanged));
 
         public static readonly DependencyProperty IsOpenProperty =
-            DependencyProperty.RegisterAttached("IsOpen", typeof(bool), typeof(CommandBarFlyoutHelper), new PropertyMetadata(null));
+            DependencyProperty.RegisterAttached("IsOpen", typeof(bool), typeof(CommandBarFlyoutHelper), new PropertyMetadata(false));
 
         public static System.Windows.Input.ICommand GetOpeningCommand(DependencyObject dp) {
             return (System.Windows.Input.ICommand)dp.GetValue(OpeningCommandProperty);
