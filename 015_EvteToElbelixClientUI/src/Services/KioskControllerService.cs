@@ -305,7 +305,12 @@ namespace EvteTo.Elbelix.Client.UI.Services
 
       private void OnEntitlementLoaded(IServer server)
       {
-         var desktop = server.GetEntitlements().First(e => e.IsDesktop);
+         var desktop = server.GetEntitlements().FirstOrDefault(e => e.IsDesktop);
+         if (desktop == null)
+         {
+            OnErrorHandler(ExitCode.LAUNCH_ITEM_NOT_FOUND, Resources.EntitlementNotFound_Text, Resources.NotEntitledError_Title);
+            return;
+         }
          serverService.RequestEntitlementAction(null, new EntitlementLaunchRequest(serverService)
          { 
             Entitlement = desktop.Id, LaunchingType = LaunchingType.LaunchingWithParametricPrefence, ParametricPreference = server.ParametricPreference
