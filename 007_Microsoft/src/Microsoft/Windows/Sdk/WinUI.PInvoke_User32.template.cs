@@ -91,7 +91,26 @@ namespace Microsoft.Windows.Sdk
 
         public static DeleteDCSafeHandle GetDC_SafeHandle(HWND hWnd)
         {
-            return new DeleteDCSafeHandle((IntPtr)GetDC(hWnd), true);
+            return new ReleaseDCSafeHandle(hWnd, (IntPtr)GetDC(hWnd));
+        }
+
+        /// <summary>
+        /// A DC that GetDC gave goes back with ReleaseDC for its window; DeleteDC is for DCs
+        /// that were created.
+        /// </summary>
+        private sealed class ReleaseDCSafeHandle : DeleteDCSafeHandle
+        {
+            private readonly HWND hWnd;
+
+            public ReleaseDCSafeHandle(HWND hWnd, IntPtr preexistingHandle) : base(preexistingHandle, true)
+            {
+                this.hWnd = hWnd;
+            }
+
+            protected override bool ReleaseHandle()
+            {
+                return ReleaseDC(hWnd, (HDC)handle) == 1;
+            }
         }
 
         public static bool GetWindowRect(HWND hWnd, out RECT lpRect)
