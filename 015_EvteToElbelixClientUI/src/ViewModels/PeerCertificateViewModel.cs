@@ -107,13 +107,10 @@ public class PeerCertificateViewModel : BindableBase, INavigationAware
                 certErrorCode = PeerCertificateErrorCode.WarnButProceed;
             }
         }
-        else if (peerCertificatesErrorCode == PeerCertificateErrorCode.ServerCertMismatch)
+        else if (peerCertificatesErrorCode == PeerCertificateErrorCode.ServerCertMismatch ||
+                 peerCertificatesErrorCode == PeerCertificateErrorCode.AccessToThumbprintStoreFailed)
         {
-            certErrorCode = PeerCertificateErrorCode.ServerCertMismatch;
-        }
-        else if (peerCertificatesErrorCode == PeerCertificateErrorCode.AccessToThumbprintStoreFailed)
-        {
-            certErrorCode = PeerCertificateErrorCode.AccessToThumbprintStoreFailed;
+            certErrorCode = peerCertificatesErrorCode;
         }
         else
         {
