@@ -64,8 +64,8 @@ namespace EvteTo.Elbelix.Client.UI.Services
             .Subscribe(
                (ServerAuthenticationFailedEventArgs args) =>
             {
-               var error = ($"Failed to login {args.Server.Uri}" +
-                  $": event 'ServerAuthenticationFailedEvent', error '{args.Error}'.");
+               var error = $"Failed to login {args.Server.Uri}" +
+                  $": event 'ServerAuthenticationFailedEvent', error '{args.Error}'.";
 
                OnErrorHandler(error);
             }, ThreadOption.UIThread));
@@ -74,8 +74,8 @@ namespace EvteTo.Elbelix.Client.UI.Services
             .Subscribe(
                (ConnectionFailedEventArgs args) =>
                {
-                  var error = ($"Failed to login {args.Server.Uri}" +
-                     $": event 'ServerConnetionFailedEvent', error '{args.Error}'.");
+                  var error = $"Failed to login {args.Server.Uri}" +
+                     $": event 'ServerConnetionFailedEvent', error '{args.Error}'.";
 
                   OnErrorHandler(error);
                }, ThreadOption.UIThread));
@@ -84,8 +84,8 @@ namespace EvteTo.Elbelix.Client.UI.Services
             .Subscribe(
                (ServerGeneralErrorEventArgs args) =>
                {
-                  var error = ($"Failed to login {args.Server.Uri}" +
-                     $": event 'ServerConnetionFailedEvent', error '{args.Error}'.");
+                  var error = $"Failed to login {args.Server.Uri}" +
+                     $": event 'ServerConnetionFailedEvent', error '{args.Error}'.";
 
                   OnErrorHandler(error);
                }, ThreadOption.UIThread));
